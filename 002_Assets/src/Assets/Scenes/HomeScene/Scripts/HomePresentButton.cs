@@ -1,0 +1,51 @@
+/// <summary>
+/// Homeシーンのプレゼントボタン制御用クラス
+/// </summary>
+using UnityEngine;
+
+public class HomePresentButton : MonoBehaviour
+{
+	private bool _onMouse;
+	int _onPressCounter = 0;
+	
+	void Start ()
+	{
+		_onMouse = false;
+	}
+
+	void Update()
+	{
+
+		if ( 0 < _onPressCounter )
+			_onPressCounter--;
+
+	}
+		
+	void OnPress( bool isDown )
+	{
+		if ( 0 < _onPressCounter )
+			return;
+			
+		_onPressCounter = GameSettings.TAP_COUNT;
+		if( isDown )
+		{
+			_onMouse = true;
+		}else{
+			if( _onMouse )
+			{
+				if( 0 < UserData.trnMypageNoticeInfo.presentCount )
+				{
+					SoundSwitchManager.playVoicePut("8000_0050");
+				}
+				_onMouse = false;
+				SoundSwitchManager.playSE(SoundManager.SE.DONE);
+				SceneTransitionManager.LoadLevel( "PresentBoxScene", true, true );
+			}
+		}
+	}
+
+	void OnDragOut()
+	{
+		_onMouse = false;
+	}
+}

@@ -1,0 +1,18 @@
+public class TrnUserStatic
+{
+	public int TrnUserId
+	{
+		get;
+		set;
+	}
+
+	public string DeviceUuid
+	{
+		get;
+		set;
+	}
+
+	public TrnUserStatic ()
+	{
+	}
+}

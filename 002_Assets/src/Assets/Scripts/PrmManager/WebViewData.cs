@@ -1,0 +1,5 @@
+public static class WebVieData
+{
+	public static WebViewManager webViewManager = new WebViewManager();
+
+}

@@ -1,0 +1,73 @@
+using UnityEngine;
+
+/// <summary>
+/// アイテムカタログのTableButtonと兼用
+/// </summary>
+public class DetailButton : MonoBehaviour {
+
+	/// <summary>
+	/// タップされたか
+	/// </summary>
+	bool _isDragOut;
+
+	/// <summary>
+	/// タップ後動きがあるまで通らない
+	/// </summary>
+	private int _onPressCounter;
+
+	/// <summary>
+	/// 初期化
+	/// </summary>
+	void Start () {
+		_isDragOut = false;
+	}
+	
+	/// <summary>
+	/// 更新
+	/// </summary>
+	void Update () {
+
+		if( 0 < _onPressCounter ){
+			_onPressCounter --;
+		}
+	}
+	
+	/// <summary>
+	/// プレスで呼ばれる
+	/// </summary>
+	/// <param name="isDown">ボタンを押しているか</param>
+	void OnPress (bool isDown) {
+		if( 0 < _onPressCounter ){
+			return;
+		}
+		_onPressCounter = GameSettings.TAP_COUNT;
+		
+		if (isDown) {
+			_isDragOut = false;
+		} else {
+			if( _isDragOut ){
+				return;
+			}
+			_isDragOut=true;		
+			SoundSwitchManager.playSE(SoundManager.SE.DONE);
+
+			int FreeKiraKira = GameObject.Find ("ItemCatalogManager").GetComponent<ItemCtalogManager> ().FreeKiraKira;
+			int PayKiraKira = GameObject.Find ("ItemCatalogManager").GetComponent<ItemCtalogManager> ().PayKiraKira;
+
+			GameObject rootObj = GameObject.Find ("UI Root");
+			GameObject recoveryObj = NGUITools.AddChild (rootObj, Resources.Load<GameObject>("ItemCatalogScene/Prefabs/kirakiraPopup"));
+
+			recoveryObj.transform.FindChild("buy").GetComponent<UILabel>().text = PayKiraKira.ToString() + "個";
+			recoveryObj.transform.FindChild("free").GetComponent<UILabel>().text = FreeKiraKira.ToString() + "個";
+
+		}
+		
+	}
+	
+	/// <summary>
+	/// ドラッグされたらボタン押下処理を行わない（行かない）
+	/// </summary>
+	void OnDragOut() {
+		_isDragOut=true;
+	}
+}
