@@ -14,4 +14,5 @@ public class EvolutionItemList {
         Id = int.Parse(jsonData["id"].ToString());
         Count = int.Parse(jsonData["count"].ToString());
     }
+    public EvolutionItemList() { }
 }
