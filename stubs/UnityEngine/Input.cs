@@ -1,0 +1,38 @@
+// Stand-in for Unity's UnityEngine.Input, Touch, KeyCode and TouchScreenKeyboard (engine not rebuilt): no device; the Player
+// taps through NGUI's camera and types into the keyboard last opened (TouchScreenKeyboard.lastOpened: set text, then done).
+namespace UnityEngine
+{
+    public enum KeyCode { None = 0, Escape = 27 }
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
+    }
+
+    public static class Input
+    {
+        public static Vector3 mousePosition;
+        public static int touchCount => 0;
+        public static Touch GetTouch(int index) => default;
+        public static bool GetMouseButtonDown(int button) => false;
+        public static bool GetMouseButton(int button) => false;
+        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetKey(KeyCode key) => false;
+        public static bool GetKeyDown(KeyCode key) => false;
+    }
+
+    public class TouchScreenKeyboard
+    {
+        public static TouchScreenKeyboard lastOpened;
+        public string text;
+        public bool done;
+        public bool active = true;
+        public TouchScreenKeyboardType type;
+        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default) =>
+            lastOpened = new TouchScreenKeyboard { text = text, type = keyboardType };
+    }
+}

@@ -1,0 +1,101 @@
+// Stand-in for Unity's UnityEngine.Object (engine not rebuilt): a destroyed object compares equal to null and converts to false;
+// Destroy takes effect at the end of the frame; Instantiate copies a GameObject hierarchy with its components.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class Object
+    {
+        string _name;
+        internal bool destroyed;
+
+        public virtual string name { get { return _name; } set { _name = value; } }
+
+        static bool Alive(Object o) => !(o is null) && !o.destroyed;
+        public static implicit operator bool(Object o) => Alive(o);
+        public static bool operator ==(Object a, Object b) => Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true;
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public override bool Equals(object o) => o is Object obj ? this == obj : o == null && !Alive(this);
+        public override int GetHashCode() => base.GetHashCode();
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+
+        public static void Destroy(Object obj) { Destroy(obj, 0f); }
+        public static void Destroy(Object obj, float t) { if (Alive(obj)) EngineLoop.QueueDestroy(obj, t); }
+        public static void DestroyImmediate(Object obj) { if (Alive(obj)) EngineLoop.DestroyNow(obj); }
+        public static void DontDestroyOnLoad(Object obj)
+        {
+            GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.keepOnLoad = true;
+        }
+
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        public static Object FindObjectOfType(Type type)
+        {
+            foreach (GameObject go in EngineLoop.AllObjects())
+                if (go.activeInHierarchy)
+                    foreach (Component c in go.components)
+                        if (type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        public static Object Instantiate(Object original) => Clone(original);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+        {
+            Object copy = Clone(original);
+            Transform t = (copy as GameObject)?.transform ?? (copy as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return copy;
+        }
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original);
+
+        // Copies the hierarchy, re-points references inside it to the copies, then wakes the copy as Unity does.
+        static Object Clone(Object original)
+        {
+            GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+            if (src == null)
+            {
+                Object o = (Object)original.MemberwiseClone();
+                o.name = original.name + "(Clone)";
+                return o;
+            }
+            var map = new Dictionary<Object, Object>();
+            GameObject copy = CopyTree(src, null, map);
+            copy.name = src.name + "(Clone)";
+            foreach (var pair in map)
+                if (pair.Value is Component c && !(c is Transform)) Remap(c, map);
+            EngineLoop.Woken(copy);
+            return original is Component ? map[original] : copy;
+        }
+
+        static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
+        {
+            GameObject go = new GameObject(src.name, false);
+            go.tag = src.tag; go.layer = src.layer; go.isPlaceholder = src.isPlaceholder;
+            go.activeSelfRaw = src.activeSelf;
+            Transform t = go.transform, st = src.transform;
+            t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;
+            if (parent != null) t.Attach(parent); else EngineLoop.AddRoot(go);
+            map[src] = go; map[st] = t;
+            foreach (Component c in src.components)
+            {
+                if (c is Transform) continue;
+                Component cc = (Component)c.MemberwiseClone();
+                cc.ResetEngineState(go);
+                go.components.Add(cc);
+                map[c] = cc;
+            }
+            foreach (Transform child in st.children) CopyTree(child.gameObject, t, map);
+            return go;
+        }
+
+        static void Remap(Component c, Dictionary<Object, Object> map)
+        {
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) is Object v && map.TryGetValue(v, out Object nv))
+                        f.SetValue(c, nv);
+        }
+    }
+}
