@@ -96,6 +96,7 @@ namespace UnityEngine
             return true;
         }
         public void Stop() { playing = null; }
+        public void Stop(string name) { if (playing == name) playing = null; }
         public bool IsPlaying(string name) => isPlaying && playing == name;
         public bool isPlaying => playing != null && (clips[playing].wrapMode == WrapMode.Loop || clips[playing].wrapMode == WrapMode.PingPong || Time.time < playedAt + clips[playing].length);
     }

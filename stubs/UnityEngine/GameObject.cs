@@ -59,6 +59,14 @@ namespace UnityEngine
             return c;
         }
 
+        // Unity 4's AddComponent by class name.
+        public Component AddComponent(string className)
+        {
+            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                foreach (Type t in asm.GetTypes()) if (t.Name == className && typeof(Component).IsAssignableFrom(t)) return AddComponent(t);
+            return null;
+        }
+
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type)
         {
