@@ -1,0 +1,5 @@
+public static class DebugPrologueTapped
+{
+	// デバッグで選んだ ADV の種類
+	public static SceneStart.advType type;
+}
