@@ -1,0 +1,19 @@
+// Stand-in for NGUI 3.x UICamera (library not served by a registry): there is no screen to raycast, so a tap is delivered to a named
+// object with Tap, as NGUI delivers a touch to the collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it).
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public bool allowMultiTouch = true;
+
+	// False when NGUI would not deliver the touch: the object is inactive or its collider is disabled.
+	public static bool Tap(GameObject go)
+	{
+		Collider col = go.GetComponent<Collider>();
+		if (!go.activeInHierarchy || (col != null && !col.enabled)) return false;
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		return true;
+	}
+}
