@@ -1,5 +1,5 @@
 using UnityEngine;
-using AssemblyCSharp;
+//using AssemblyCSharp;
 
 public class SenarioControl
 	{

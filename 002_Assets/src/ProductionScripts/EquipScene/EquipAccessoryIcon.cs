@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using WWWKit;
-using WWWKitChara;
-using WWWKitResourceManager;
+//using WWWKitChara;
+//using WWWKitResourceManager;
 
 /// <summary>
 /// 各装備ボタンクラス

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using MasterDataTable;
+//using MasterDataTable;
 using WWWKit;
 using Spine;
 

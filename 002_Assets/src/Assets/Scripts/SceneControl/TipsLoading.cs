@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using UnityChan;
+//using UnityChan;
 
 public class TipsLoading : MonoBehaviour
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using WWWKit;
-using DialogUtil;
+//using DialogUtil;
 
 //============================================================
 /// <summary>

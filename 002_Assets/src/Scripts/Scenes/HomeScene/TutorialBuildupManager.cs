@@ -1,7 +1,7 @@
 using UnityEngine;
 using WWWKit;
 using System.Collections.Generic;
-using AssemblyCSharp;
+//using AssemblyCSharp;
 
 /// <summary>
 /// Buildup

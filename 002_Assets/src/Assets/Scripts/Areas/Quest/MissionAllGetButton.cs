@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using ConstValue;
+//using ConstValue;
 
 public class MissionAllGetButton : MonoBehaviour {
   const int MAX_ALL_GET_NUM = 20;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using ConstValue;
+//using ConstValue;
 
 public class RewardButton : MonoBehaviour {
   [SerializeField] private UI2DSprite _label;

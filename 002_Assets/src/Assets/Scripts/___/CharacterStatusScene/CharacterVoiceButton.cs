@@ -1,5 +1,5 @@
 using UnityEngine;
-using gardadexlib;
+//using gardadexlib;
 
 /// <summary>
 /// キャラクターステータスの セリフ・ボイス ボタンコントロールクラス

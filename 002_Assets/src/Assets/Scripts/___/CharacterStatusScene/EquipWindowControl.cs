@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using WWWKit;
-using gardadexlib;
+//using gardadexlib;
 
 public class EquipWindowControl : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using gardadexlib;
+//using gardadexlib;
 
 public class EquipWindowOffButton : MonoBehaviour
 {

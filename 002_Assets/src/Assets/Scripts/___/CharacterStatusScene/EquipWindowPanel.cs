@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using gardadexlib;
+//using gardadexlib;
 
 /// <summary>
 /// 着用ウィンドウのパネル用スクリプト

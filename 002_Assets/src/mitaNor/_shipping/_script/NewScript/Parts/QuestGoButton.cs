@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using WWWKit.Json;
+//using WWWKit.Json;
 using System.Collections.Generic;
 using System.Linq;
 

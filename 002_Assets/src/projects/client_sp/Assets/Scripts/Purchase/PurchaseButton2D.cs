@@ -1,6 +1,6 @@
 using UnityEngine;
 using WWWKit;
-using ConstantParam;
+//using ConstantParam;
 
 /// <summary>
 /// 遷移前紹介シーンで使用するボタンControl
