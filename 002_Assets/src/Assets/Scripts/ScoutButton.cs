@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using WWWKit;
 
 public class ScoutButton : MonoBehaviour {
 	public const string ONCE = "1";

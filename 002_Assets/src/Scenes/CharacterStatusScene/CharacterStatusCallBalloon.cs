@@ -21,7 +21,7 @@ public class CharacterStatusCallBalloon : MonoBehaviour {
 		} else if (gameObject.name == "Affinity1") {
 			// 属性を反映するアクセサリーがつけてある場合は
 			// アクセサリーの属性変更を優先
-			UserData.TrnUserCharacter tUserChara = UserData.trnUserCharacter[CharacterStatusControl.SelectCharaId];
+			TrnUserCharacter tUserChara = UserData.trnUserCharacter[CharacterStatusControl.SelectCharaId];
 			int tUserAccId = tUserChara.equipAccessoryId;
 			int mstAccId = 0;
 			int field = UNKNOWN_FIELD_ID;

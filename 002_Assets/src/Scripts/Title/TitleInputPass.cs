@@ -1,5 +1,5 @@
 using UnityEngine;
-using Live2D;
+using live2d;
 
 public class TitleInputPass : MonoBehaviour
 {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 using UnityEngine;
+using WWWKit;
 
 /*
  * Http(user-agent)

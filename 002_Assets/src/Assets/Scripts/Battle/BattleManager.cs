@@ -821,14 +821,7 @@ public partial class BattleManager : MonoBehaviour
     bool ParkGuideVoiceGroundFlg = false;
     bool ParkGuideVoiceMoveFlg = false;
 
-    public enum SKIP_STATUS
-    {
-        NONE,
-        DROP,
-        END,
-    };
-
-    public SKIP_STATUS SkipStatus = SKIP_STATUS.NONE;
+    public SKIP_STATUS SkipStatus = SKIP_STATUS.NON;
 
     bool RaidProgressFlg240sec;
     bool RaidProgressFlg10percent;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using WWWKit;
 
 public class NameInputOkButton : MonoBehaviour
 {

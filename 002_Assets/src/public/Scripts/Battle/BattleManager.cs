@@ -2,7 +2,8 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Live2D;
+using live2d;
+using WWWKit;
 
 /// <summary>
 ///     バトルを管理するクラス

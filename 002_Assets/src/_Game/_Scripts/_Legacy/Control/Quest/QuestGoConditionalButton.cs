@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ConnectData;
+using static ConnectData;
+using WWWKit;
 
 public class QuestGoConditionalButton : MonoBehaviour {
 	private bool _onMouse;

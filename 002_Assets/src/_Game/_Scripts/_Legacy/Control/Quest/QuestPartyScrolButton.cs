@@ -1,5 +1,5 @@
 using UnityEngine;
-using ConnectData;
+using static ConnectData;
 
 public class QuestPartyScrolButton : MonoBehaviour {
 

@@ -393,7 +393,7 @@ public class HomeControl : MonoBehaviour
                     _noLookSerifIdList.Add(i);
                 }
             }
-            int dataIndex = Random.Range(0, _noLookSerifIdList.Count);
+            int dataIndex = UnityEngine.Random.Range(0, _noLookSerifIdList.Count);
             int id = _noLookSerifIdList[dataIndex];
 
             if (1 < _serifList.Count && _messageObj.text == _serifList[id])

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using WWWKit;
 
 public class TutorialPartyManager : MonoBehaviour {
 
