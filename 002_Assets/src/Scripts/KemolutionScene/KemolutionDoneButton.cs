@@ -55,7 +55,7 @@ public class KemolutionDoneButton : MonoBehaviour {
 		
 		string baseMstCharacterId = GameObject.Find("KemolutionManager").GetComponent<KemolutionManager>().getCharacterId().ToString();
 		client.AddData("base_character_id", baseMstCharacterId);
-		client.postConnect(GameSettings.ApiType.Kemolution, true);
+		client.postConnect(GameSettings.ApiType.CharacterEvolution, true);
 	}
 
 	void OnDragOut() {
