@@ -151,6 +151,31 @@ public static class GameSettings
         COSTUME = 6,
     }
 
+    // PlayerPrefsのキー
+    public enum StatusString
+    {
+        newDrawShopScene,   // ショップ新着表示
+        first_shop,         // 初回ショップ
+    }
+
+    // ショップ[アイテムBOX拡張]の種類(バナー画像番号)
+    public enum SHOP_EXTENSION
+    {
+        CHARA = 1,          // キャラ
+        ACCESSORY = 2,      // アクセサリ
+    }
+
+    // 衣装の装備条件サイズ
+    public enum COND_SIZE_TYPE
+    {
+        BOTH_S = 1,         // Sのみ
+        BOTH_M,             // Mのみ
+        BOTH_L,             // Lのみ
+        BOTH_NOT_S,         // S以外
+        BOTH_NOT_M,         // M以外
+        BOTH_NOT_L,         // L以外
+    }
+
     // その他
     public static bool DEBUG_BUILD = false;
 
@@ -506,7 +531,7 @@ public static class GameSettings
 		// スタミナ全回復が未来なら通知する
 		if (MaxTime > sec) {
 			long leftTime = MaxTime - sec;
-			LocalPush.setAlarm ("けもフレ", "けもフレ", "APが全回復しました！", (int)leftTime, false, LocalPush.EFFECT_TYPE.NORMAL);
+			LocalPush.setAlarm ("けもフレ", "けもフレ", "APが全回復しました！", (int)leftTime, false, LocalPush.EFFECT_TYPE.USE_ALL);
 		}
 		
 	}

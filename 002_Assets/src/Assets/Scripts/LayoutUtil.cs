@@ -3,6 +3,9 @@ using UnityEngine;
 
 public static class LayoutUtil
 {
+    public const int StandardWidth = GameSettings.SCREEN_WIDTH;     // 基準画面幅(NGUIの設定)
+    public const int StandardHeight = GameSettings.SCREEN_HEIGHT;   // 基準画面高さ(NGUIの設定)
+
     public static void setupLabel(UILabel target, string paramText, float sizeX = 1f, float sizeY = 1f)
     {
         string[] data = paramText.Split(' ');

@@ -313,11 +313,11 @@ public class EquipAccessoryIcon : MonoBehaviour {
             CommonDialog.OpenFromText("装備を外しますか？", "いいえ", "はい", nonDelegate, yesDelegate);
         }
         // 夜行性キャラで夜行性アクセサリ装備不可の場合
-        else if (accessoryType == (Int32)GameSettings.AccessoryType.AccessoryNocturnalHp && MasterData.mstCharacter[dMstCharacterId].Nocturnal != 0) {
+        else if (accessoryType == (Int32)CharacterStatus.EquipEffectType.Nocturnal && MasterData.mstCharacter[dMstCharacterId].Nocturnal != 0) {
             CommonDialog.OpenFromText(EquipAccessoryControl._nocturnalDialogText, EquipAccessoryControl._nocturnalDialogButtonText, null);
         }
         // 相性のいいフィールドの場合
-        else if (accessoryType == (Int32)GameSettings.AccessoryType.AccessoryFieldHp && accessoryEffect == MasterData.mstCharacter[dMstCharacterId].GoodField) {
+        else if (accessoryType == (Int32)CharacterStatus.EquipEffectType.GoodField && accessoryEffect == MasterData.mstCharacter[dMstCharacterId].GoodField) {
             String dAddText = EquipAccessoryControl._fieldDialogText.Replace("[fname]", GameSettings.getFieldName(accessoryEffect));
 
             CommonDialog.OpenFromText(dAddText, EquipAccessoryControl._fieldDialogButtonText, null);

@@ -28,6 +28,23 @@ public class MstSkillEffect
 		TIME_NONE = 0
 	};
 
+	/// <summary>
+	/// 対象ステータス
+	/// </summary>
+	public enum TARGET{
+		HP = 1,			// HP
+		ATK,			// 攻撃力
+		ATK_SPEED,		// 攻撃速度
+		MOVE_SPEED,		// 移動速度
+		ATTACK_RANGE,	// 攻撃範囲
+		WEIGHT,			// 重さ
+		SEPCIAL_CHARGE,	// スキルチャージ
+		REACH,			// リーチ
+		WOUNDED_RATE,	// 被ダメージ率
+		GROUP_ID,		// グループ
+		DEFENSE,		// 防御
+	};
+
 	public int Id { get; private set; }
 	public int Type { get; set; }
 	public int EffectType { get; set; }

@@ -13,7 +13,19 @@ public static class ShopData
 		Costume,
 		Other,
 		JapariBus,
-		Character
+		Character,
+		Ticket
+	}
+
+	/// <summary>
+	/// Defines the ItemId (mstItem id)
+	/// </summary>
+	public enum ItemId
+	{
+		GOLD = 1,
+		JEWEL = 2,
+		JAPARICOIN = 5,
+		RELEASE_CRYSTAL = 7
 	}
 
 	/// <summary>

@@ -563,7 +563,7 @@ public partial class BattleManager : MonoBehaviour
 
             switch (check_skill.EffectType)
             {
-                case (int)BattleCharacterControl.SKILL_EFFECT_TYPE.CriticalOnHit:
+                case (int)BattleCharacterControl.SKILL_EFFECT_TYPE.Berserk:
                     break;
                 case (int)BattleCharacterControl.SKILL_EFFECT_TYPE.Paralysis:
                     break;

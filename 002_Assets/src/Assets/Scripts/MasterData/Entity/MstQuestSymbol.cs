@@ -1,6 +1,14 @@
 using LitJson;
 
 public class MstQuestSymbol {
+    // シンボルの種類(Type)
+    public static class SYMBOL_TYPE {
+        public const int COMMON = 1;    // 共通
+        public const int RANKING = 2;
+        public const int SP = 3;        // スペシャル
+        public const int EVENT = 4;     // イベント
+    }
+
     public int Id { get; private set;}
     public int Type { get; private set;}
     public int IconId { get; private set;}

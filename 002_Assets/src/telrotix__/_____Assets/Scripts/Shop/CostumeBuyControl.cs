@@ -187,7 +187,7 @@ public class CostumeBuyControl : MonoBehaviour
 
 		private void buyConnect()
 		{
-				int itemType = (int)GameSettings.ITEM_TYPE.COSTUME;
+				int itemType = (int)ShopData.ItemType.Costume;
 				int payType = CostumeData.payType;
 				int payItemId = CostumeData.payId;
 
