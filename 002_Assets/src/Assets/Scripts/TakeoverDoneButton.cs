@@ -78,7 +78,7 @@ public class TakeoverDoneButton : MonoBehaviour {
 								"プリをダウンロード後、タイトル画面の「データ引継ぎ」ボタ\n" +
 									"ンから、引継ぎIDと設定したパスワードを入力してください。";
 
-					GameObject window = CommonDialog.OpenFromTextVeryLarge(message, CommonDialog.CommonButtonText.OK, SuccessCallBack);
+					GameObject window = CommonDialog.OpenFromTextVeryLarge(message, "OK", SuccessCallBack);
 
 					//ラベル説明
 					GameObject label = NGUITools.AddChild(window, _font);
@@ -97,15 +97,15 @@ public class TakeoverDoneButton : MonoBehaviour {
 					selection.transform.localScale = new Vector3(1, 1, 1);
 				};
 				client.OnNormalError += delegate(NormalError normalError) {
-					CommonDialog.OpenFromTextLarge(normalError.ErrorMessage, CommonDialog.CommonButtonText.OK, null);
+					CommonDialog.OpenFromTextLarge(normalError.ErrorMessage, "OK", null);
 				};
 				client.OnError += delegate(Error error) {
 					error.CancelAutoExecution = true;
-					CommonDialog.OpenFromTextLarge(error.ErrorMessage, CommonDialog.CommonButtonText.OK, null);
+					CommonDialog.OpenFromTextLarge(error.ErrorMessage, "OK", null);
 				};
 				client.OnFailure += delegate(Error error) {
 					error.CancelAutoExecution = true;
-					CommonDialog.OpenFromTextLarge(error.ErrorMessage, CommonDialog.CommonButtonText.OK, null);
+					CommonDialog.OpenFromTextLarge(error.ErrorMessage, "OK", null);
 				};
 				client.AddData("id", TakeoverControl.MigrationId);
 				client.AddData("pass", _pass);

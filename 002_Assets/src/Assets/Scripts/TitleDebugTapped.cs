@@ -31,7 +31,7 @@ public class TitleDebugTapped : MonoBehaviour {
 					};
 					Action failCallback = () => {
 					};
-					CommonDialog.OpenFromText(message, "NG", CommonDialog.CommonButtonText.OK, failCallback, successCallback);
+					CommonDialog.OpenFromText(message, CommonDialog.CommonButtonText.NG, CommonDialog.CommonButtonText.OK, failCallback, successCallback);
 				}
 			}
 		}

@@ -155,7 +155,7 @@ public class AreaSelectPanel : MonoBehaviour {
 				_panelControl.destroyQuest();
 			}else{
 				//	SE
-				GameObject.Find("UI Root").GetComponent<UiControl>().uiIn();
+				GameObject.Find("UI Root").GetComponent<UiControl>().uiIn(false);
 				//	データ入れて
 				QuestSelectControl.selectMapId = _mapID;
 				QuestSelectControl.selectAreaId = _areaID;

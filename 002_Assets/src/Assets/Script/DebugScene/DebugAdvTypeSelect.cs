@@ -50,7 +50,7 @@ public class DebugAdvTypeSelect : MonoBehaviour {
 			{
 				DebugPrologueTapped.type = SceneStart.advType.SAMPLE_PROLOGUE;
 			}
-			CommonDialog closeDial = CommonDialog.OpenFromText("タイプに " + DebugPrologueTapped.type + " を設定しました","はい",null);
+			CommonDialog.OpenFromText("タイプに " + DebugPrologueTapped.type + " を設定しました","はい",null);
 		}
 	}
 

@@ -41,7 +41,7 @@ public class DebugCut : MonoBehaviour
 			System.Action cancel = () => {
 				return;
 			};
-			CommonDialog closeDial = CommonDialog.OpenFromText("デバッグボタン表示をオフにします" , "いいえ", "はい", cancel, callback);
+			CommonDialog.OpenFromText("デバッグボタン表示をオフにします" , "いいえ", "はい", cancel, callback);
 		}
 	}
 	

@@ -52,7 +52,7 @@ public class DebugMainConnectPass : MonoBehaviour
 		} else if (_onMouse && GameSettings.DEBUG_BUILD) {
 			if (Application.loadedLevelName != "TitleScene") {
 				SoundSwitchManager.playSE(SoundManager.SE.CLOSE);
-				CommonDialog closeDial = CommonDialog.OpenFromText("この機能はタイトル画面でのみ使用可能です" , "OK", null);
+				CommonDialog.OpenFromText("この機能はタイトル画面でのみ使用可能です" , "OK", null);
 			}
 			else {
 				SoundSwitchManager.playSE(SoundManager.SE.DONE);

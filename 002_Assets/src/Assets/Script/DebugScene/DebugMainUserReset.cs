@@ -46,7 +46,7 @@ public class DebugMainUserReset : MonoBehaviour
 		} else if (_onMouse && GameSettings.DEBUG_BUILD) {
 			if (Application.loadedLevelName != "TitleScene") {
 				SoundSwitchManager.playSE(SoundManager.SE.CLOSE);
-				CommonDialog closeDial = CommonDialog.OpenFromText("この機能はタイトル画面でのみ使用可能です" , "OK", null);
+				CommonDialog.OpenFromText("この機能はタイトル画面でのみ使用可能です" , "OK", null);
 			}
 			else {
 				SoundSwitchManager.playSE(SoundManager.SE.DONE);
@@ -63,7 +63,7 @@ public class DebugMainUserReset : MonoBehaviour
 				System.Action cancel = () => {
 					return;
 				};
-				CommonDialog closeDial = CommonDialog.OpenFromText("ユーザーリセットを行いますか？" , "いいえ", "はい" , cancel , callback);
+				CommonDialog.OpenFromText("ユーザーリセットを行いますか？" , "いいえ", "はい" , cancel , callback);
 			}
 		}
 	}

@@ -32,7 +32,7 @@ public class ScoutResultNewManager : MonoBehaviour
 
 		for( int i = 0; i < charaMstIdList.Count; i++ )
 		{
-			foreach( DictionaryEntry pair in UserData.trnUserCharacter )
+			foreach( DictionaryEntry pair in (IDictionary)UserData.trnUserCharacter )
 			{
 				if( charaMstIdList[i] == ( (TrnUserCharacter)pair.Value ).mstId )
 				{

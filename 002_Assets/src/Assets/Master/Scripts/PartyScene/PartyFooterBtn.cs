@@ -47,11 +47,11 @@ public class PartyFooterBtn : MonoBehaviour
 			{
 				if("BackBtn" == gameObject.name)
 				{
-					SoundSwitchManager.playSE("SE_02");
+					SoundSwitchManager.playSE(SoundManager.SE.CANCEL);
 				}
 				else
 				{
-					SoundSwitchManager.playSE("SE_01");
+					SoundSwitchManager.playSE(SoundManager.SE.DONE);
 				}
 
 				// 編成キャラを取得
@@ -90,18 +90,18 @@ public class PartyFooterBtn : MonoBehaviour
 			}
 			else if("Change" == PartyData.Scene)
 			{
-				SoundSwitchManager.playSE("SE_02");
+				SoundSwitchManager.playSE(SoundManager.SE.CANCEL);
 				_characterManager.initOrganization();
 			}
 			else
 			{
 				if("BackBtn" == gameObject.name)
 				{
-					SoundSwitchManager.playSE("SE_02");
+					SoundSwitchManager.playSE(SoundManager.SE.CANCEL);
 				}
 				else
 				{
-					SoundSwitchManager.playSE("SE_01");
+					SoundSwitchManager.playSE(SoundManager.SE.DONE);
 				}
 
 				loadScene(gameObject.name);

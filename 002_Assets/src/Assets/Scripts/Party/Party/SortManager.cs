@@ -145,7 +145,7 @@ public class SortManager : MonoBehaviour
 		List<int> sortList = new List<int>();
 
 		// 今設定しているやつ＋ON設定しているやつ
-		foreach( DictionaryEntry data in UserData.trnUserCharacter )
+		foreach( DictionaryEntry data in (IDictionary)UserData.trnUserCharacter )
 		{
 			int charaId = int.Parse( data.Key.ToString() );
 
@@ -190,7 +190,7 @@ public class SortManager : MonoBehaviour
 	{
 		// 所持キャラリスト取得
 		SortedList<string, int> tempList = new SortedList<string, int>();
-		foreach( DictionaryEntry data in UserData.trnUserCharacter )
+		foreach( DictionaryEntry data in (IDictionary)UserData.trnUserCharacter )
 		{
 			int charaId = int.Parse( data.Key.ToString() );
 
@@ -587,7 +587,7 @@ public class SortManager : MonoBehaviour
 	{
 		List<int> sortList = new List<int>();
 
-		foreach( DictionaryEntry data in UserData.trnUserCharacter )
+		foreach( DictionaryEntry data in (IDictionary)UserData.trnUserCharacter )
 		{
 			int charaId = int.Parse( data.Key.ToString() );
 
@@ -621,7 +621,7 @@ public class SortManager : MonoBehaviour
 	{
 		// 所持キャラリスト取得
 		SortedList<string, int> tempList = new SortedList<string,int>();
-		foreach( DictionaryEntry data in UserData.trnUserCharacter )
+		foreach( DictionaryEntry data in (IDictionary)UserData.trnUserCharacter )
 		{
 			int charaId = int.Parse( data.Key.ToString() );
 
@@ -653,7 +653,7 @@ public class SortManager : MonoBehaviour
 	{
 		// 所持キャラリスト取得
 		SortedList<string, int> tempList = new SortedList<string, int>();
-		foreach( DictionaryEntry data in UserData.trnUserCharacter )
+		foreach( DictionaryEntry data in (IDictionary)UserData.trnUserCharacter )
 		{
 			int charaId = int.Parse( data.Key.ToString() );
 

@@ -684,7 +684,7 @@ public partial class BattleManager : MonoBehaviour
                             break;
                         }
 
-                        int idx = UnityEngine.Random.Range(0, characterList.Count);
+                        idx = UnityEngine.Random.Range(0, characterList.Count);
                         Target.Add(characterList[idx]);
                         targetCount--;
                         characterList.RemoveAt(idx);
