@@ -53,6 +53,19 @@ public partial class BattleManager : MonoBehaviour
     static int _type = -1;
     static int _wave = -1;
 
+    // チュートリアルバトルの種別とウェーブ
+    public static void setTutorialParam(int type, int wave)
+    {
+        _type = type;
+        _wave = wave;
+    }
+
+    // チュートリアルバトル終了時のコールバック
+    public static void setTutorialEndCallBack(Action callback)
+    {
+        _tutorialEndCB = callback;
+    }
+
     //演出用_宣言
     public static float _battleSpeed;
     public bool IsWaveRunning;
