@@ -56,7 +56,7 @@ public class KemolutionManager : MonoBehaviour {
 	private void setItem() {
 		int itemSlot = 1;
 		// 必要なアイテムリスト 
-		List<EvolutionItemList> itemLists = MasterData.mstCharacterClass[SelectCharaMstId].evolutionItemList;
+		List<EvolutionItemList> itemLists = MasterData.mstCharacter[SelectCharaMstId].evolutionItemList;
 
 		for (int i = 0; i < itemLists.Count; i++) {
 			int mstItmeId = itemLists[i].Id;
@@ -131,7 +131,7 @@ public class KemolutionManager : MonoBehaviour {
 		UI2DSprite afterImage = GameObject.Find ("Character/AfterCharacter").GetComponent<UI2DSprite> ();
 
 		beforeImage.sprite2D = ResourceManager.loadSprite (ResourceManager.FileType.CHARA_PRF, SelectCharaMstId, new Vector2(0.5f, 0.5f), true);
-		int afterMstId = MasterData.mstCharacterClass [SelectCharaMstId].EvolutionCharacterId;
+		int afterMstId = MasterData.mstCharacter [SelectCharaMstId].EvolutionCharacterId;
 		afterImage.sprite2D = ResourceManager.loadSprite (ResourceManager.FileType.CHARA_PRF, afterMstId, new Vector2(0.5f, 0.5f), true);
 		afterImage.color = Color.gray;
 	}
