@@ -52,10 +52,10 @@ public class QuestPartyFormationButton : MonoBehaviour {
 			PartySceneManager.DeckNo = selectDeckNo;
 			PartySceneManager._scrollPosX = 0;
 			
-			ConnectData.UserData.mapId = QuestSelectControl.selectMapId;
-			ConnectData.UserData.areaId = QuestSelectControl.selectAreaId;
-			ConnectData.UserData.questId = AreaMapPopupControl.selectQuestId;
-			ConnectData.UserData.questCharaId = AreaMapPopupControl.selectCharaId;
+			UserData.mapId = QuestSelectControl.selectMapId;
+			UserData.areaId = QuestSelectControl.selectAreaId;
+			UserData.questId = AreaMapPopupControl.selectQuestId;
+			UserData.questCharaId = AreaMapPopupControl.selectCharaId;
 			
 			PartyData.Scene = "Organization";
 			PartyData.preScene = Application.loadedLevelName;
