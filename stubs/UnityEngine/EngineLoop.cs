@@ -3,7 +3,7 @@
 //   Application.persistentDataPath = dir   - the data folder (PlayerPrefs file lives there);
 //   EngineLoop.LoadScene(name)             - loads a scene now (Application.LoadLevel loads at the end of the frame);
 //   EngineLoop.Frame()                     - one frame of FrameTime game seconds; Run(seconds) runs frames for that game time;
-//   EngineLoop.IsWaiting                   - a coroutine waits on time/WWW/AsyncOperation, an Invoke, a Destroy or a load is pending;
+//   EngineLoop.IsWaiting                   - a Start, an Invoke, a Destroy, a load or WWW is pending, or a coroutine waits on time/WWW/AsyncOperation;
 //   EngineLoop.RunUntilIdle(maxSeconds)    - frames until nothing waits (true) or maxSeconds of game time passed (false);
 //   EngineLoop.Roots()                     - the root objects of the scene, for `show`.
 // A frame: Start (first time), Update, due Invokes, coroutines, LateUpdate, WaitForEndOfFrame coroutines, due Destroys, a level load.
@@ -36,7 +36,7 @@ namespace UnityEngine
         public static IReadOnlyList<GameObject> Roots() => roots.ToArray();
 
         public static bool IsWaiting =>
-            pendingLoad != null || destroys.Count > 0 || invokes.Any(i => i.rate < 0) || WWW.InFlight > 0 ||
+            pendingLoad != null || Behaviours().Any(mb => !mb.started && mb.enabled) || destroys.Count > 0 || invokes.Any(i => i.rate < 0) || WWW.InFlight > 0 ||
             coroutines.Any(c => !c.done && (c.wait is WaitForSeconds || c.wait is CustomYieldInstruction || c.wait is AsyncOperation));
 
         public static void Run(float seconds)
@@ -248,6 +248,7 @@ namespace UnityEngine
                 return;
             }
             coroutines.Remove(co);
+            foreach (Coroutine parent in coroutines.ToArray()) if (parent.wait == co && !parent.done) Step(parent);
         }
         static void Resume(bool endOfFrame)
         {
@@ -258,7 +259,7 @@ namespace UnityEngine
                 {
                     WaitForEndOfFrame _ => endOfFrame,
                     WaitForSeconds _ => !endOfFrame && co.frame < frame && Time.time >= co.until,
-                    Coroutine c => c.done,
+                    Coroutine c => !endOfFrame && c.done,
                     CustomYieldInstruction y => !y.keepWaiting,
                     AsyncOperation op => op.isDone,
                     _ => !endOfFrame && co.frame < frame,
