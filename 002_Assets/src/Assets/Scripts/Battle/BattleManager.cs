@@ -756,6 +756,181 @@ public partial class BattleManager : MonoBehaviour
         }
 	}
 
+	// バトル開始の準備（フィールド、編成キャラ、サポーター、敵の表示枠）
+	void BeginBattle()
+	{
+		StartQuestData sqd = ConnectData.StartQuest;
+
+		//フィールド
+		FieldType = sqd.MstQuest.FieldId;
+		FieldNight = sqd.MstQuest.Night;
+		FieldGimmick = sqd.MstQuest.FieldGimmick;
+		_winCound = sqd.MstQuest.WinCond;
+		_continue = AreaMapPopupControl.Continue;
+		_recallNum = -1;
+		MaxWaveCount = sqd.MstQuest.MstWave.Count;
+
+		FieldTypeObject = GameObject.Find("UI Root/Header/FieldType");
+		FieldTypeObject.GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite(ResourceManager.FileType.MAP_TERRAIN_ICON, FieldType + 1, true);
+		NocturnalityObject = GameObject.Find("UI Root/Header/Nocturnality");
+		NocturnalityObject.SetActive(0 != FieldNight);
+		GimmickObject = GameObject.Find("UI Root/Header/Gimmick");
+		GimmickObject.SetActive(0 != FieldGimmick);
+
+		//背景（近景・遠景 各FIELD_IMAGE_BASE_NUM枚を折り返して使う）
+		NearBackground = GameObject.Find("Field Root/NearBackground");
+		DistantBackground = GameObject.Find("Field Root/DistantBackground");
+		NearBackgroundBgList = new List<GameObject>();
+		DistantBackgroundBgList = new List<GameObject>();
+		for (int i = 0; i < FIELD_IMAGE_BASE_NUM; i++) {
+			NearBackgroundBgList.Add(NearBackground.transform.FindChild("bg" + i).gameObject);
+			NearBackgroundBgList[i].GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite(ResourceManager.FileType.BATTLE_BG_FRONT, FieldType + 1, FieldNight, i + 1, true);
+			DistantBackgroundBgList.Add(DistantBackground.transform.FindChild("bg" + i).gameObject);
+			DistantBackgroundBgList[i].GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite(ResourceManager.FileType.BATTLE_BG_BACK, FieldType + 1, FieldNight, i + 1, true);
+		}
+		_FieldImageSize = GameSettings.SCREEN_WIDTH;
+		FieldLength = _FieldImageSize * FIELD_IMAGE_BASE_NUM;
+
+		//けもポイント
+		totalKpLabel = GameObject.Find("UI Root/Header/TotalKemonoPoint").GetComponent<UILabel>();
+		kpUpButton = GameObject.Find("Icon Root/Kp_up");
+		KemonoLevel = 1;
+		TotalKemonoPoint = sqd.InitKp;
+
+		GameObject spineRoot = GameObject.Find("Spine Root");
+
+		//編成キャラ
+		for (int i = 0; i < sqd.DeckInfo.Count; i++) {
+			StartQuestData.DeckInfoData deckInfo = sqd.DeckInfo[i];
+			if (0 >= deckInfo.MstId) {
+				NGUITools.SetActive(CharacterIcon[i], false);
+				continue;
+			}
+			int arrayIndex = _characterControl.Count;
+			_characterEffect.Add(GameObject.Find("Effect Root/CharaEffect" + i));
+			CharacterStatusBaloon.Add(GameObject.Find("Effect Root/CharaBaloon" + i));
+			Character_Link_light.Add(GameObject.Find("Spine Root/Link_light" + i));
+			Character_Link_light[arrayIndex].SetActive(false);
+
+			GameObject motion = new GameObject("CharaMotion" + i);
+			motion.transform.parent = spineRoot.transform;
+			motion.layer = SPINE_LAYER;
+			BattleCharacterControl chara = new BattleCharacterControl(this);
+			_characterControl.Add(chara);
+			chara.initChara(i, arrayIndex, deckInfo, motion);
+			CharacterIcon[i].transform.FindChild("Exist/Chara/image").GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite(ResourceManager.FileType.CHARA_ICON, deckInfo.MstId, true);
+
+			int cosId = UserData.trnUserCharacter[deckInfo.Id].equipCostumeId;
+			int cosMstId = 0;
+			int cosColorId = 0;
+			if (0 != cosId) {
+				cosMstId = UserData.trnUserCostume[cosId].mstId;
+				cosColorId = UserData.trnUserCostume[cosId].color;
+			}
+			initDeckUnit(arrayIndex, cosMstId, cosColorId);
+		}
+
+		//サポーター
+		for (int i = 0; i < sqd.SupporterInfo.Count; i++) {
+			StartQuestData.SupporterInfoData.UserCharacterData supporter = sqd.SupporterInfo[i].UserCharacter;
+			_supporterEffect.Add(GameObject.Find("Effect Root/SupporterEffect" + i));
+			_supporterControlBaloon.Add(GameObject.Find("Effect Root/SupporterBaloon" + i));
+
+			GameObject motion = new GameObject("SupporterMotion" + i);
+			motion.transform.parent = spineRoot.transform;
+			motion.layer = SPINE_LAYER;
+			BattleCharacterControl chara = new BattleCharacterControl(this);
+			_supporterControl.Add(chara);
+			chara.initSupportChara(i, i, supporter, motion);
+			chara.setMotionPos(new Vector3(CHARACTER_INIT_X - 100f, 0, chara._posZ));
+			initSupporterUnit(i, chara._CostumeId, chara._CostumeColorId);
+		}
+		if (0 == sqd.SupporterInfo.Count) {
+			NGUITools.SetActive(GameObject.Find("Icon Root/SupporterIcon"), false);
+		}
+
+		//敵の表示枠
+		for (int i = 0; i < WAVE_MAX_ENEMY; i++) {
+			EnemyEffect.Add(GameObject.Find("Effect Root/EnemyEffect" + i));
+			_enemyControlBaloon.Add(GameObject.Find("Effect Root/EnemyBaloon" + i));
+			_enemySkillBaloon.Add(GameObject.Find("Effect Root/EnemySkillBaloon" + i));
+			EnemyHPGauge.Add(GameObject.Find("UI Root/EnemyHPGauge" + i));
+			Big.Add(GameObject.Find("Effect Root/Big" + i));
+		}
+
+		kl();
+	}
+
+	// ウェーブ開始（フィールドを戻し、敵を生成してウェーブ演出の後に開始）
+	IEnumerator BeginWave()
+	{
+		StartQuestData sqd = ConnectData.StartQuest;
+		int[] mstWaveIdArray = sqd.MstQuest.MstWave.Keys.ToArray();
+
+		CurrentWaveCount++;
+		Wave = sqd.MstQuest.MstWave[mstWaveIdArray[CurrentWaveCount - 1]];
+		RemainingEnemyCount = Wave.EnemyList.Count;
+
+		//フィールドを先頭に戻す
+		_FieldPos = 0;
+		_FieldImageNearMoveCnt = 0;
+		_FieldImageDistantMoveCnt = 0;
+		NearBackground.transform.localPosition = Vector3.zero;
+		DistantBackground.transform.localPosition = Vector3.zero;
+		for (int i = 0; i < FIELD_IMAGE_BASE_NUM; i++) {
+			NearBackgroundBgList[i].transform.localPosition = new Vector3(_FieldImageSize * i, 0, 0);
+			DistantBackgroundBgList[i].transform.localPosition = new Vector3(_FieldImageSize * i, 0, 0);
+		}
+
+		//前ウェーブの敵を破棄
+		for (int i = 0; i < _enemyControl.Count; i++) {
+			NGUITools.Destroy(_enemyControl[i]._CharaMotion);
+		}
+		_enemyControl.Clear();
+
+		int raidIndex = -1;
+		for (int i = 0; i < UserData.trnRaidList.Count; i++) {
+			if (0 < _raidId && UserData.trnRaidList[i].raidId == _raidId) {
+				raidIndex = i;
+			}
+		}
+
+		//敵の生成
+		GameObject spineRoot = GameObject.Find("Spine Root");
+		for (int i = 0; i < Wave.EnemyList.Count; i++) {
+			StartQuestData.MstQuestData.MstWaveData.EnemyListData enemyData = Wave.EnemyList[i];
+			GameObject motion = new GameObject("EnemyMotion" + i);
+			motion.transform.parent = spineRoot.transform;
+			motion.transform.localScale = Vector3.one * enemyScale[enemyData.Size];
+			motion.layer = SPINE_LAYER;
+			NGUITools.SetActive(EnemyEffect[i], true);
+			NGUITools.SetActive(_enemyControlBaloon[i], true);
+			NGUITools.SetActive(Big[i], 1 < enemyData.Size);
+			NGUITools.SetActive(EnemyHPGauge[i], 0 != enemyData.BossFlg);
+
+			BattleCharacterControl enemy = new BattleCharacterControl(this);
+			_enemyControl.Add(enemy);
+			enemy.initEnemy(i, i, enemyData, motion, raidIndex);
+			enemy.setMotionPos(new Vector3(1200f + 100f * i, characterLocationY[CHARA_MAX, i % CHARA_MAX] - 80, 0));
+		}
+		createEnemyUnit(0, Wave.EnemyList.Count);
+
+		//2ウェーブ目からはウェーブのBGM
+		if (1 < CurrentWaveCount) {
+			CurrentBGMid = Wave.Bgm;
+			SoundSwitchManager.playBGM("bgm" + CurrentBGMid.ToString("00"), this, true);
+		}
+
+		//ウェーブ演出
+		WaveSpine.SetActive(true);
+		WaveSpine.GetComponent<SkeletonAnimation>().AnimationName = null;
+		WaveSpine.GetComponent<SkeletonAnimation>().AnimationName = CurrentWaveCount.ToString();
+		yield return new WaitForSeconds(2f);
+		WaveSpine.SetActive(false);
+
+		IsWaveRunning = true;
+	}
+
 	public List<Sprite> battle_status_obj;
 
 	GameObject WaveSpine;
