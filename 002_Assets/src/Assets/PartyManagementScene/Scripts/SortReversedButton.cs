@@ -75,7 +75,7 @@ public class SortReversedButton : MonoBehaviour {
 
 		UIButton[] uiButtons = this.gameObject.GetComponents<UIButton>();
 		foreach(UIButton button in uiButtons){
-			Transform tweenTarget = button.tweenTarget;
+			GameObject tweenTarget = button.tweenTarget;
 			if("Label" == tweenTarget.name){
 				button.normalSprite2D = buttonSprite;
 			}
