@@ -74,22 +74,26 @@ public static class TextUtil
 		return (elapsed / (60 * 60 * 24)) + "日前";
 	}
 
-	// index から始まるカラーテキスト([ffffff] か [-])の文字数、なければ0
+	// index から始まるカラーテキスト([ff]/[ffffff]/[ffffffff] か [-])の文字数、なければ0
 	private static int getColorsetLength(string text, int index) {
 		if ('[' != text[index]) {
 			return 0;
 		}
-		if (index + 3 <= text.Length && "[-]" == text.Substring(index, 3)) {
-			return 3;
+		int close = text.IndexOf(']', index);
+		if (close < 0) {
+			return 0;
 		}
-		if (index + 8 <= text.Length && ']' == text[index + 7]) {
-			for (int i = index + 1; i < index + 7; i++) {
-				if (!Uri.IsHexDigit(text[i])) {
+		string inner = text.Substring(index + 1, close - index - 1);
+		if ("-" != inner) {
+			if (2 != inner.Length && 6 != inner.Length && 8 != inner.Length) {
+				return 0;
+			}
+			foreach (char c in inner) {
+				if (!Uri.IsHexDigit(c)) {
 					return 0;
 				}
 			}
-			return 8;
 		}
-		return 0;
+		return inner.Length + 2;
 	}
 }

@@ -10,7 +10,6 @@ public static class UtilUILabel
 		obj.transform.localPosition = position;
 		obj.transform.localScale = Vector3.one;
 		UILabel label = obj.AddComponent<UILabel>();
-		label.overflowMethod = UILabel.Overflow.ResizeFreely;
 		label.text = text;
 		return obj;
 	}
