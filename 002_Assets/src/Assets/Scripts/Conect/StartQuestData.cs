@@ -129,6 +129,9 @@ public class StartQuestData {
 			}
 		}
 
+		public int FieldId;
+		public int Night;
+		public int FieldGimmick;
 		public int WinCond;
 		public int Story;
 		public int StartAdvId;
@@ -142,6 +145,9 @@ public class StartQuestData {
 		public Dictionary<int, MstWaveData> MstWave = new Dictionary<int, MstWaveData>();
 
 		public MstQuestData(JsonData jsonData) {
+			FieldId = int.Parse(jsonData["fieldId"].ToString());
+			Night = int.Parse(jsonData["night"].ToString());
+			FieldGimmick = int.Parse(jsonData["fieldGimmick"].ToString());
 			WinCond = int.Parse(jsonData["winCond"].ToString());
 			Story = int.Parse(jsonData["story"].ToString());
 			StartAdvId = int.Parse(jsonData["startAdvId"].ToString());
