@@ -772,10 +772,6 @@ public partial class BattleManager : MonoBehaviour
 
 		FieldTypeObject = GameObject.Find("UI Root/Header/FieldType");
 		FieldTypeObject.GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite(ResourceManager.FileType.MAP_TERRAIN_ICON, FieldType + 1, true);
-		NocturnalityObject = GameObject.Find("UI Root/Header/Nocturnality");
-		NocturnalityObject.SetActive(0 != FieldNight);
-		GimmickObject = GameObject.Find("UI Root/Header/Gimmick");
-		GimmickObject.SetActive(0 != FieldGimmick);
 
 		//背景（近景・遠景 各FIELD_IMAGE_BASE_NUM枚を折り返して使う）
 		NearBackground = GameObject.Find("Field Root/NearBackground");
@@ -810,7 +806,6 @@ public partial class BattleManager : MonoBehaviour
 			_characterEffect.Add(GameObject.Find("Effect Root/CharaEffect" + i));
 			CharacterStatusBaloon.Add(GameObject.Find("Effect Root/CharaBaloon" + i));
 			Character_Link_light.Add(GameObject.Find("Spine Root/Link_light" + i));
-			Character_Link_light[arrayIndex].SetActive(false);
 
 			GameObject motion = new GameObject("CharaMotion" + i);
 			motion.transform.parent = spineRoot.transform;
@@ -844,9 +839,6 @@ public partial class BattleManager : MonoBehaviour
 			chara.initSupportChara(i, i, supporter, motion);
 			chara.setMotionPos(new Vector3(CHARACTER_INIT_X - 100f, 0, chara._posZ));
 			initSupporterUnit(i, chara._CostumeId, chara._CostumeColorId);
-		}
-		if (0 == sqd.SupporterInfo.Count) {
-			NGUITools.SetActive(GameObject.Find("Icon Root/SupporterIcon"), false);
 		}
 
 		//敵の表示枠
