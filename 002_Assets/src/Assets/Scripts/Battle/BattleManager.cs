@@ -882,7 +882,7 @@ public partial class BattleManager : MonoBehaviour
 
 		int raidIndex = -1;
 		for (int i = 0; i < UserData.trnRaidList.Count; i++) {
-			if (0 < _raidId && UserData.trnRaidList[i].raidId == _raidId) {
+			if (UserData.trnRaidList[i].raidId == _raidId) {
 				raidIndex = i;
 			}
 		}
