@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// お知らせウィンドウ（タブ付きWebView）の管理
-/// タブはお知らせの種類名の子オブジェクト（NOTICE_EVENT など）で、InfoTabControl から選ばれる。
+/// タブは名前の最後がお知らせの種類の番号（1:イベント 2:スカウト 3:ショップ 4:インフォメーション）で、InfoTabControl から選ばれる。
 /// お知らせのバージョンはマイページ通信の tabInfo（種類の番号 : バージョン）から受け取り、
 /// 見たバージョンを PlayerPrefs に保存して新着を判定する。
 /// </summary>
@@ -20,7 +20,7 @@ public class WebViewNewDrawManager : MonoBehaviour
 	/// </summary>
 	public void selectTab(GameObject tab)
 	{
-		selectTab((WebViewManager.WebViewApiType)System.Enum.Parse(typeof(WebViewManager.WebViewApiType), tab.name));
+		selectTab((WebViewManager.WebViewApiType)int.Parse(tab.name.Substring(tab.name.Length - 1)));
 	}
 
 	/// <summary>
@@ -28,12 +28,6 @@ public class WebViewNewDrawManager : MonoBehaviour
 	/// </summary>
 	public void selectTab(WebViewManager.WebViewApiType type)
 	{
-		foreach (Transform tab in transform) {
-			UIButton button = tab.GetComponent<UIButton>();
-			if (null != button) {
-				button.isEnabled = (tab.name != type.ToString());
-			}
-		}
 		WebVieData.webViewManager.connectWebView(type);
 		saveNoTabFlg(type);
 	}
