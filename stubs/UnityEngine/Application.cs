@@ -42,7 +42,7 @@ namespace UnityEngine
             return prefs;
         }
         static void Set(string key, object value) { Prefs()[key] = value; Save(); }
-        public static void Save() { File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Prefs())); }
+        static void Save() { File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"), JsonSerializer.Serialize(Prefs())); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
@@ -71,16 +71,12 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get; private set; }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
 
         internal static void Advance(float step)
         {
-            frameCount++;
-            unscaledDeltaTime = step;
             deltaTime = step * timeScale;
             time += deltaTime;
             realtimeSinceStartup += step;

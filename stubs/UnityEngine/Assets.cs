@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine
 {
     public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { RGB24 = 3, RGBA32 = 4, RGBA4444 = 13 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA4444 = 13 }
     public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
 
     public class Texture : Object
@@ -23,7 +23,6 @@ namespace UnityEngine
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         void Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; }
         public void SetPixel(int x, int y, Color color) { pixels[y * width + x] = color; }
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void Apply() { }
         // Keeps the image bytes; a PNG's size is read from its header.
         public bool LoadImage(byte[] data)
@@ -46,10 +45,7 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
             new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) =>
-            Create(texture, rect, pivot, pixelsPerUnit);
     }
-    public enum SpriteMeshType { FullRect, Tight }
 
     public class Shader : Object
     {
@@ -62,7 +58,6 @@ namespace UnityEngine
         public Texture mainTexture;
         public Color color = Color.white;
         public Material(Shader shader) { this.shader = shader; name = shader?.name; }
-        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; name = source.name; }
         internal Material() { }
     }
 
@@ -87,7 +82,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text = "";
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
     }
 
     public class AnimationCurve

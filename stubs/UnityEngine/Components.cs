@@ -55,12 +55,9 @@ namespace UnityEngine
     }
     public class LineRenderer : Renderer
     {
-        readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-        public Color startColor, endColor;
-        public float startWidth, endWidth;
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-        public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-        public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+        public void SetColors(Color start, Color end) { }
+        public void SetWidth(float start, float end) { }
+        public void SetPosition(int index, Vector3 position) { }
     }
     public class MeshFilter : Component { public Mesh mesh = new Mesh(); }
     public class TextMesh : Component

@@ -100,16 +100,9 @@ namespace UnityEngine
                 foreach (Component c in go.components) if (c is T t) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-                foreach (Component c in t.gameObject.components) if (c is T found) return found;
-            return default;
-        }
 
         public Renderer renderer => GetComponent<Renderer>();
         public Camera camera => GetComponent<Camera>();
-        public bool CompareTag(string t) => tag == t;
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -154,6 +147,5 @@ namespace UnityEngine
             foreach (GameObject go in EngineLoop.AllObjects()) if (go.tag == tag && go.activeInHierarchy) return go;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
     }
 }

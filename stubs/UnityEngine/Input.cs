@@ -8,7 +8,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -19,10 +18,7 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
     }
 
     public class TouchScreenKeyboard
@@ -30,7 +26,6 @@ namespace UnityEngine
         public static TouchScreenKeyboard lastOpened;
         public string text;
         public bool done;
-        public bool active = true;
         public TouchScreenKeyboardType type;
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default) =>
             lastOpened = new TouchScreenKeyboard { text = text, type = keyboardType };

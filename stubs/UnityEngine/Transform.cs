@@ -54,7 +54,6 @@ namespace UnityEngine
             }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
         static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public void Translate(Vector3 v) { localPosition += localRotation * v; }
@@ -91,8 +90,6 @@ namespace UnityEngine
             }
             return t;
         }
-
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t._parent) if (t == p) return true; return false; }
 
         // The objects of this subtree, depth first (inactive branches skipped unless asked).
         internal IEnumerable<GameObject> Tree(bool includeInactive)

@@ -18,7 +18,6 @@ namespace UnityEngine
         readonly Task<byte[]> task;
         byte[] data;
 
-        public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public float progress => isDone ? 1f : 0f;
@@ -31,7 +30,6 @@ namespace UnityEngine
         public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            this.url = url;
             task = Task.Run(() => Fetch(url, postData, headers));
             inFlight.Add(this);
         }
@@ -62,7 +60,7 @@ namespace UnityEngine
         }
 
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public AssetBundle assetBundle => new AssetBundle { name = url };
+        public AssetBundle assetBundle => new AssetBundle();
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
         public void Dispose() { }
     }
