@@ -8,8 +8,8 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-    public enum DeviceType { Unknown, Handheld, Console, Desktop }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, WindowsEditor = 7, Android = 11 }
+    public enum DeviceType { Handheld = 1 }
 
     public static class Application
     {

@@ -4,9 +4,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Point, Bilinear }
     public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA4444 = 13 }
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8 }
+    public enum WrapMode { Default = 0, Loop = 2, PingPong = 4 }
 
     public class Texture : Object
     {

@@ -90,7 +90,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in transform.Tree(false))
                 foreach (Component c in go.components) if (type.IsInstanceOfType(c)) return c;
-            return GetComponent(type);
+            return isPlaceholder ? GetComponent(type) : null;
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive)

@@ -2,8 +2,8 @@
 // taps through NGUI's camera and types into the keyboard last opened (TouchScreenKeyboard.lastOpened: set text, then done).
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape = 27 }
+    public enum TouchPhase { Began, Moved, Ended = 3 }
     public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
 
     public struct Touch
