@@ -29,9 +29,6 @@ namespace UnityEngine
         static List<Component> built;
         internal static int frame;
 
-        // Unity's runtime knows Shift_JIS, which the game reads files with.
-        static EngineLoop() { System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance); }
-
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
         public static IReadOnlyList<GameObject> Roots() => roots.ToArray();
 

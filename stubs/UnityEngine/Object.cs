@@ -11,6 +11,9 @@ namespace UnityEngine
         string _name;
         internal bool destroyed;
 
+        // Unity's runtime knows Shift_JIS, which the game reads files with: registered before any engine object exists.
+        static Object() { System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance); }
+
         public virtual string name { get { return _name; } set { _name = value; } }
 
         static bool Alive(Object o) => !(o is null) && !o.destroyed;
