@@ -31,12 +31,14 @@ public class UIButton : UIButtonColor
 		}
 	}
 
+	// The sprite first, so that a placeholder target gets a UI2DSprite (which the colour then tints), not a bare UIWidget.
 	public override void UpdateColor(bool instant)
 	{
-		base.UpdateColor(instant);
+		if (tweenTarget == null) tweenTarget = gameObject;
 		UI2DSprite sp = tweenTarget.GetComponent<UI2DSprite>();
 		Sprite s = isEnabled ? mNormalSprite2D : disabledSprite2D;
 		if (sp != null && s != null) sp.sprite2D = s;
+		base.UpdateColor(instant);
 	}
 
 	void OnClick()

@@ -19,7 +19,7 @@ public class UIGrid : UIWidgetContainer
 		int y = 0;
 		foreach (Transform t in list.OrderByDescending(t => t.localPosition.y))
 		{
-			t.localPosition = new Vector3(0f, -cellHeight * y++, t.localPosition.z);
+			t.localPosition = new Vector3(0f, 0f - cellHeight * y++, t.localPosition.z);
 		}
 	}
 }
