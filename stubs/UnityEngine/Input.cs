@@ -2,13 +2,12 @@
 // taps through NGUI's camera and types into the keyboard last opened (TouchScreenKeyboard.lastOpened: set text, then done).
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27 }
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum KeyCode { Escape = 27 }
+    public enum TouchPhase { Began, Moved, Ended = 3 }
     public enum TouchScreenKeyboardType { Default = 0, NumberPad = 4 }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -19,10 +18,7 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
         public static bool GetKey(KeyCode key) => false;
-        public static bool GetKeyDown(KeyCode key) => false;
     }
 
     public class TouchScreenKeyboard
@@ -30,7 +26,6 @@ namespace UnityEngine
         public static TouchScreenKeyboard lastOpened;
         public string text;
         public bool done;
-        public bool active = true;
         public TouchScreenKeyboardType type;
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default) =>
             lastOpened = new TouchScreenKeyboard { text = text, type = keyboardType };
