@@ -18,7 +18,7 @@ public class TutorialDeadLine : MonoBehaviour
 	{
 		// バトルは止まっている（timeScale = 0）ので実時間で点滅させる
 		Color color = _sprite.color;
-		color.a = 0.75f * Mathf.Abs((float)System.Math.Cos(Time.realtimeSinceStartup * BLINK_SPEED));
+		color.a = 0.75f * Mathf.Abs(Mathf.Sin(Time.realtimeSinceStartup * BLINK_SPEED));
 		_sprite.color = color;
 	}
 }

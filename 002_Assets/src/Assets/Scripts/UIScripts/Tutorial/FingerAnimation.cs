@@ -17,16 +17,16 @@ public class FingerAnimation : MonoBehaviour
 		_basePosition = position;
 		switch (target) {
 		case TutorialImageManager.TargetObjectPosition.Top:
-			_direction = new Vector3(0f, 1f, 0f);
+			_direction = Vector3.up;
 			break;
 		case TutorialImageManager.TargetObjectPosition.Bottom:
-			_direction = new Vector3(0f, -1f, 0f);
+			_direction = Vector3.down;
 			break;
 		case TutorialImageManager.TargetObjectPosition.Right:
-			_direction = new Vector3(1f, 0f, 0f);
+			_direction = Vector3.right;
 			break;
 		case TutorialImageManager.TargetObjectPosition.Left:
-			_direction = new Vector3(-1f, 0f, 0f);
+			_direction = Vector3.left;
 			break;
 		}
 	}
@@ -34,6 +34,6 @@ public class FingerAnimation : MonoBehaviour
 	void Update()
 	{
 		// チュートリアル中は時間が止まっている（timeScale = 0）ので実時間で動かす
-		transform.localPosition = _basePosition + _direction * (Mathf.Abs((float)System.Math.Sin(Time.realtimeSinceStartup * MOVE_SPEED)) * MOVE_WIDTH);
+		transform.localPosition = _basePosition + _direction * (Mathf.Abs(Mathf.Sin(Time.realtimeSinceStartup * MOVE_SPEED)) * MOVE_WIDTH);
 	}
 }
