@@ -4,7 +4,7 @@ public static class GUIUtils
 {
 	// 1ピクセルの色画像を size の大きさに伸ばした SpriteRenderer を作る
 	public static SpriteRenderer createColorSprite(Color color, Vector3 size) {
-		Texture2D texture = new Texture2D(1, 1, TextureFormat.RGBA32, false);
+		Texture2D texture = new Texture2D(1, 1, TextureFormat.ARGB32, false);
 		texture.SetPixel(0, 0, color);
 		texture.Apply();
 
