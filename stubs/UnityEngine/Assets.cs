@@ -5,7 +5,7 @@ using System;
 namespace UnityEngine
 {
     public enum FilterMode { Point, Bilinear }
-    public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA4444 = 13, RGBA32 = 4 }
+    public enum TextureFormat { RGB24 = 3, ARGB32 = 5, RGBA4444 = 13 }
     public enum WrapMode { Default = 0, Loop = 2, PingPong = 4 }
 
     public class Texture : Object
