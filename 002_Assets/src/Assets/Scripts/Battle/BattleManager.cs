@@ -53,6 +53,19 @@ public partial class BattleManager : MonoBehaviour
     static int _type = -1;
     static int _wave = -1;
 
+    // チュートリアルバトルの種別とウェーブ
+    public static void setTutorialParam(int type, int wave)
+    {
+        _type = type;
+        _wave = wave;
+    }
+
+    // チュートリアルバトル終了時のコールバック
+    public static void setTutorialEndCallBack(Action callback)
+    {
+        _tutorialEndCB = callback;
+    }
+
     //演出用_宣言
     public static float _battleSpeed;
     public bool IsWaveRunning;
@@ -821,14 +834,7 @@ public partial class BattleManager : MonoBehaviour
     bool ParkGuideVoiceGroundFlg = false;
     bool ParkGuideVoiceMoveFlg = false;
 
-    public enum SKIP_STATUS
-    {
-        NONE,
-        DROP,
-        END,
-    };
-
-    public SKIP_STATUS SkipStatus = SKIP_STATUS.NONE;
+    public SKIP_STATUS SkipStatus = SKIP_STATUS.NON;
 
     bool RaidProgressFlg240sec;
     bool RaidProgressFlg10percent;
