@@ -23,6 +23,7 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == _parent) return;
+            for (Transform t = p; t != null; t = t._parent) if (t == this) return; // Unity refuses a parent inside the object itself
             Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
             bool was = gameObject.live;
             if (_parent != null) _parent.children.Remove(this); else EngineLoop.RemoveRoot(gameObject);
