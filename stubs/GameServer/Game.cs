@@ -1,0 +1,697 @@
+// Stand-in for the game's server (the server is not rebuilt): the answer of each API path, in the JSON shape that
+// WWWKit.WWWClient's callbacks and the data classes they build read, and the change each request makes to the
+// player's state (its keys are the client's: user, userCharacter, userItem, userDeck, userMap, presentList, ...).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// Item types (MstItem.itemType) kept as a field of the user rather than a count in userItem
+		static readonly string[] UserField = { "", "gold", "freeMoney", "payMoney", "stockExp", "parkCoin", "ticket" };
+		static readonly Random Dice = new Random();
+
+		JsonObject User { get { return Player["user"].AsObject(); } }
+
+		static int Int(JsonNode node)
+		{
+			return node.GetValue<int>();
+		}
+
+		static JsonObject Obj(JsonObject parent, string key)
+		{
+			if (parent[key] == null) parent[key] = new JsonObject();
+			return parent[key].AsObject();
+		}
+
+		static JsonObject With(JsonObject target, params (string, JsonNode)[] pairs)
+		{
+			foreach ((string key, JsonNode value) in pairs) target[key] = value;
+			return target;
+		}
+
+		static int Now()
+		{
+			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		JsonNode Mst(string table, object id)
+		{
+			return (Master["start"][table] ?? Master["myPage"][table])[id.ToString()];
+		}
+
+		JsonNode Copy(string key)
+		{
+			return Player[key].DeepClone();
+		}
+
+		int NextId()
+		{
+			int id = Int(Player["nextId"]);
+			Player["nextId"] = id + 1;
+			return id;
+		}
+
+		void AddTo(string field, int amount)
+		{
+			User[field] = Int(User[field]) + amount;
+		}
+
+		// The kirakira (free first, then paid); false when there is not enough.
+		bool PayMoney(int price)
+		{
+			int free = Int(User["freeMoney"]), paid = Int(User["payMoney"]);
+			if (free + paid < price) return false;
+			User["freeMoney"] = Math.Max(0, free - price);
+			User["payMoney"] = paid - Math.Max(0, price - free);
+			return true;
+		}
+
+		JsonObject NewCharacter(int mstId)
+		{
+			JsonNode mst = Mst("mstCharacter", mstId);
+			int id = NextId();
+			JsonObject chara = new JsonObject {
+				["id"] = id, ["mstId"] = mstId, ["lv"] = 1, ["exp"] = 0, ["hp"] = Int(mst["hp"]), ["attack"] = Int(mst["attack"]),
+				["limitBreakCount"] = 0, ["equipAccessoryId"] = 0, ["equipCostumeId"] = 0, ["friendshipDegree"] = 0, ["protectFlg"] = 0, ["newFlg"] = 1
+			};
+			Obj(Player, "userCharacter")[id.ToString()] = chara;
+			Put("book", mstId.ToString());
+			return chara;
+		}
+
+		// Gives one reward (type as GameSettings.ItemRewardType) and records what changed in the answer.
+		void Give(JsonObject answer, int type, int value, int amount, int color = 0, int size = 0)
+		{
+			switch (type) {
+			case 1:
+				for (int i = 0; i < Math.Max(1, amount); i++) {
+					JsonObject chara = NewCharacter(value);
+					Obj(answer, "addUserCharacter")[chara["id"].ToString()] = chara.DeepClone();
+				}
+				break;
+			case 2:
+				AddTo("parkCoin", amount);
+				break;
+			case 3:
+				int itemType = Int(Mst("mstItem", value)["itemType"]);
+				if (itemType < UserField.Length) {
+					AddTo(UserField[itemType], amount);
+				} else {
+					JsonObject item = Obj(Obj(Player, "userItem"), value.ToString());
+					item["mstId"] = value;
+					item["count"] = (item["count"] == null ? 0 : Int(item["count"])) + amount;
+					Obj(answer, "userItem")[value.ToString()] = item.DeepClone();
+				}
+				break;
+			case 4:
+				int accessoryId = NextId();
+				JsonObject accessory = new JsonObject { ["id"] = accessoryId, ["mstId"] = value, ["equipCharacterId"] = 0, ["getTimestamp"] = Now() };
+				Player["userAccessory"][accessoryId.ToString()] = accessory;
+				Obj(answer, "userAccessory")[accessoryId.ToString()] = accessory.DeepClone();
+				break;
+			case 6:
+				int costumeId = NextId();
+				JsonObject costume = new JsonObject { ["id"] = costumeId, ["mstId"] = value, ["size"] = size, ["color"] = color, ["equipCharacterId"] = 0, ["getTimestamp"] = Now() };
+				Player["userCostume"][costumeId.ToString()] = costume;
+				Obj(answer, "userCostume")[costumeId.ToString()] = costume.DeepClone();
+				break;
+			}
+			answer["user"] = User.DeepClone();
+		}
+
+		void AddPresent(string text, JsonNode reward)
+		{
+			int id = NextId();
+			Player["presentList"][id.ToString()] = new JsonObject {
+				["id"] = id, ["text"] = text, ["receiveLimitData"] = "", ["rewardList"] = new JsonArray(reward.DeepClone())
+			};
+		}
+
+		// The current AP: it recovers one point per staminaRecoveryTime seconds up to the level's maximum.
+		int Stamina()
+		{
+			int max = Int(Mst("mstLevel", User["level"])["maxStamina"]);
+			int stamina = Int(User["stamina"]);
+			if (stamina >= max) return stamina;
+			return Math.Min(max, stamina + (Now() - Int(User["staminaUpdateTime"])) / Int(User["staminaRecoveryTime"]));
+		}
+
+		void SetStamina(int stamina)
+		{
+			User["stamina"] = stamina;
+			User["staminaUpdateTime"] = Now();
+		}
+
+		// Player EXP: the level rises while the next level's total EXP is reached, and the AP is refilled.
+		void AddExp(int exp)
+		{
+			AddTo("exp", exp);
+			while (Mst("mstLevel", Int(User["level"]) + 1) is JsonNode next && Int(User["exp"]) >= Int(next["exp"])) {
+				User["level"] = Int(User["level"]) + 1;
+				SetStamina(Math.Max(Stamina(), Int(next["maxStamina"])));
+			}
+		}
+
+		// A character's level from its EXP (mstLevelCharacter by rarity) and its HP/attack between the master's base and max.
+		void SetCharacterExp(JsonObject chara, int exp)
+		{
+			JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+			JsonArray levels = Mst("mstLevelCharacter", mst["rarity"])["characterLevelList"].AsArray();
+			int maxLevel = Int(mst["maxLevel"]);
+			int lv = 1;
+			while (lv < maxLevel && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			chara["exp"] = exp;
+			chara["lv"] = lv;
+			chara["hp"] = Int(mst["hp"]) + (Int(mst["maxHp"]) - Int(mst["hp"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
+			chara["attack"] = Int(mst["attack"]) + (Int(mst["maxAttack"]) - Int(mst["attack"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
+		}
+
+		// Lists of ids in the state: book (characters ever owned), missionGot, friendList, friendRequest, friendNotice
+		bool Has(string list, object id)
+		{
+			return Player[list].AsArray().Any(n => n.ToString() == id.ToString());
+		}
+
+		void Put(string list, string id)
+		{
+			if (!Has(list, id)) Player[list].AsArray().Add(int.Parse(id));
+		}
+
+		void Drop(string list, string id)
+		{
+			JsonArray ids = Player[list].AsArray();
+			foreach (JsonNode n in ids.Where(n => n.ToString() == id).ToList()) ids.Remove(n);
+		}
+
+		// Other players as the friend lists carry them, keyed by userId
+		JsonObject Friends(string list)
+		{
+			JsonObject friends = new JsonObject();
+			foreach (JsonNode id in Player[list].AsArray()) friends[id.ToString()] = Others[id.ToString()].DeepClone();
+			return friends;
+		}
+
+		// Pays with GOLD(1), kirakira(2), japari coin(3), ticket(4) or an item(5), as ShopData.payType; false when short.
+		bool Pay(int payType, string itemId, int price)
+		{
+			if (payType == 2) return PayMoney(price);
+			JsonNode holder = payType == 5 ? Player["userItem"][itemId] : User;
+			string field = new[] { "", "gold", "", "parkCoin", "ticket", "count" }[payType];
+			if (holder == null || Int(holder[field]) < price) return false;
+			holder[field] = Int(holder[field]) - price;
+			return true;
+		}
+
+		JsonObject LevelMission(string id)
+		{
+			JsonObject mission = Master["levelMission"][id].DeepClone().AsObject();
+			mission["id"] = int.Parse(id);
+			mission["status"] = Has("missionGot", id) ? 2 : Int(User["level"]) >= Int(mission["level"]) ? 1 : 0;
+			return mission;
+		}
+
+		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> _api;
+		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> Api { get { return _api ??= Answers(); } }
+
+		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> Answers()
+		{
+			JsonObject Ok(string key, JsonNode body) => new JsonObject { [key] = body };
+			JsonObject none = new JsonObject();
+			return new Dictionary<string, Func<Dictionary<string, string>, JsonObject>> {
+			["inspection/check"] = q => Ok("getUrl", new JsonObject {
+				["urlApp"] = Url, ["urlWebView"] = Url + "webview/", ["urlResource"] = Url + "pack", ["urlStore"] = Url + "webview/store",
+				["reviewFlg"] = 0, ["friendInviteActive"] = 0, ["serialInputActive"] = 0, ["zipFlg"] = 1 }),
+			["resource/get_mst"] = q => Ok("getMstResource", new JsonObject {
+				["maintenance"] = new JsonObject { ["maintenanceFlg"] = Maintenance ? 1 : 0, ["url"] = Url + "webview/maintenance" },
+				["mstResource"] = new JsonArray(Directory.GetDirectories(Path.Combine(Dir, "resources")).Select(Path.GetFileName).Select(folder => (JsonNode)new JsonObject {
+					["type"] = folder == "adv" ? 11 : 23, ["file"] = folder + "/" + folder + ".zip", ["ver"] = Master["resourceVersion"].DeepClone(), ["deleteFlg"] = 0 }).ToArray()) }),
+			["regist/account"] = q => {
+				Player = Load("player.json");
+				Player["uuid"] = Guid.NewGuid().ToString("N");
+				User["name"] = q["name"];
+				return Ok("userRegister", new JsonObject { ["uuid"] = Player["uuid"].DeepClone() });
+			},
+			["home/login"] = q => {
+				if (q["uuid"] != (string)Player["uuid"]) return Error(2001, "ユーザーが見つかりません");
+				SetSession(q["uuid"]);
+				JsonObject start = new JsonObject { ["commonData"] = Master["commonData"].DeepClone(), ["dataRevision"] = Master["revision"].DeepClone() };
+				if (_dataRevision != Master["revision"].ToString()) {
+					foreach (KeyValuePair<string, JsonNode> table in Master["start"].AsObject()) start[table.Key] = table.Value.DeepClone();
+				}
+				foreach (string key in new[] { "user", "userItem", "userCharacter", "userAccessory", "userCostume", "userBus", "userBusLevel" }) start[key] = Copy(key);
+				return Ok("start", start);
+			},
+			["mypage/get"] = q => {
+				JsonObject page = Master["myPage"].DeepClone().AsObject();
+				string today = DateTime.Now.ToString("yyyy-MM-dd");
+				if (Int(User["tutorialProgress"]) == 9999 && (string)Player["loginDay"] != today) {
+					Player["loginDay"] = today;
+					int count = Int(Player["loginCount"]) % Master["start"]["mstLogin"].AsObject().Count + 1;
+					Player["loginCount"] = count;
+					AddPresent("ログインボーナス", Mst("mstLogin", count)["rewardList"][0]);
+					page["login"] = new JsonObject {
+						["firstFlg"] = count == 1 ? 1 : 0, ["count"] = count, ["month"] = DateTime.Now.Month, ["countMax"] = Master["start"]["mstLogin"].AsObject().Count,
+						["limitDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd"), ["displayCharacterId"] = 10, ["serif"] = "きょうも来てくれたんだね！" };
+				}
+				page["marquee"] = new JsonObject { ["text"] = Master["marquee"].DeepClone() };
+				page["noticeInfo"] = new JsonObject {
+					["newNoticeNum"] = 0, ["presentCount"] = Player["presentList"].AsObject().Count, ["missionClearCount"] = 0, ["eventMissionClearCount"] = 0,
+					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() } };
+				page["friendInfo"] = new JsonObject { ["friendCount"] = Player["friendList"].AsArray().Count, ["friendRequestCount"] = Player["friendNotice"].AsArray().Count };
+				foreach (string key in new[] { "user", "userDeck", "userMap", "userClearQuestDifficulty", "userClearCharacterStoryQuest", "userBusLevel" }) page[key] = Copy(key);
+				return Ok("getMyPage", page);
+			},
+			["tutorial/update"] = q => {
+				User["tutorialProgress"] = int.Parse(q["tutorial_step"]);
+				return Ok("tutorial", new JsonObject { ["userCharacter"] = Copy("userCharacter") });
+			},
+			["other/post_devicetoken"] = q => none,
+			["other/set_option"] = q => none,
+			["mypage/set_profile"] = q => {
+				User["name"] = q["name"];
+				User["comment"] = q["comment"];
+				return none;
+			},
+			["character/regist_deck"] = q => {
+				string[] decks = q["deck_list"].Split('|');
+				for (int i = 0; i < decks.Length; i++) Player["userDeck"][(i + 1).ToString()] = new JsonObject { ["CharacterIdList"] = decks[i] };
+				User["activeDeckNo"] = int.Parse(q["active"]);
+				return Ok("registDeck", new JsonObject());
+			},
+			["quest/start"] = q => {
+				JsonObject quest = Master["quest"][q["quest_id"]].DeepClone().AsObject();
+				// a character's story quest (character_id) costs its own AP, a map quest the AP of its difficulty
+				string[] staminas = q["character_id"] != "0" ? new[] { Master["start"]["mstCharacterStoryQuest"][q["character_id"]][q["quest_id"]]["stamina"].ToString() }
+					: ((string)Master["myPage"]["mstQuest"][q["map_id"]][q["area_id"]][q["quest_id"]]["stamina"]).Split(',');
+				int ap = int.Parse(staminas[Math.Min(staminas.Length, Math.Max(1, int.Parse(q["difficulty"]))) - 1]);
+				if (Stamina() < ap) return NormalError(3001, "AP(スタミナ)が足りません");
+				SetStamina(Stamina() - ap);
+				JsonArray deck = new JsonArray();
+				foreach (string id in ((string)Player["userDeck"][q["pt_no"]]["CharacterIdList"]).Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					JsonNode chara = Player["userCharacter"][id];
+					JsonNode c = Mst("mstCharacter", chara["mstId"]);
+					deck.Add(new JsonObject {
+						["id"] = int.Parse(id), ["mstId"] = chara["mstId"].DeepClone(), ["attribute"] = c["attribute"].DeepClone(), ["cost"] = c["cost"].DeepClone(),
+						["sameAttackCount"] = c["sameAttackCount"].DeepClone(), ["hp"] = chara["hp"].DeepClone(), ["attack"] = chara["attack"].DeepClone(),
+						["knockBack"] = c["knockBack"].DeepClone(), ["weight"] = c["weight"].DeepClone(), ["attackSpeed"] = c["attackSpeed"].DeepClone(),
+						["moveSpeed"] = c["moveSpeed"].DeepClone(), ["reach"] = c["reach"].DeepClone(), ["attackRange"] = c["attackRange"].DeepClone(),
+						["skillChargeSpeed"] = c["skillChargeSpeed"].DeepClone(), ["skillId"] = c["mstSkillId"].DeepClone() });
+				}
+				JsonArray supporters = new JsonArray();
+				if (q.TryGetValue("supporter_id", out string supporter) && Others[supporter] is JsonNode other) {
+					supporters.Add(new JsonObject { ["userCharacter"] = other["userCharacter"].DeepClone() });
+				}
+				string token = Guid.NewGuid().ToString("N");
+				Player["questToken"] = token;
+				return Ok("startQuest", new JsonObject {
+					["questInfo"] = new JsonObject { ["token"] = token }, ["mstQuest"] = quest, ["deckInfo"] = deck, ["supporterInfo"] = supporters,
+					["initKp"] = Master["initKp"].DeepClone(), ["supporterJoinTime"] = Master["supporterJoinTime"].DeepClone() });
+			},
+			["quest/result"] = q => {
+				if (q["token"] != (string)Player["questToken"]) return NormalError(3002, "クエスト情報が見つかりません");
+				Player["questToken"] = "";
+				JsonObject result = new JsonObject();
+				if (q["quest_result"] == "1") {
+					JsonNode quest = Master["quest"][q["quest_id"]];
+					AddExp(Int(quest["playerExp"]));
+					AddTo("parkCoin", Int(quest["parkCoin"]));
+					JsonArray drops = new JsonArray();
+					foreach (KeyValuePair<string, JsonNode> wave in quest["mstWave"].AsObject()) {
+						foreach (JsonNode enemy in wave.Value["enemyList"].AsArray()) {
+							AddTo("gold", Int(enemy["gold"]));
+							AddTo("stockExp", Int(enemy["exp"]));
+							foreach (JsonNode drop in enemy["drop"].AsArray()) {
+								Give(result, Int(drop["type"]), Int(drop["typeValue"]), Int(drop["amount"]), Int(drop["color"]), Int(drop["size"]));
+								drops.Add(drop.DeepClone());
+							}
+						}
+					}
+					result["drop"] = drops;
+					if (q["character_id"] != "0") {
+						JsonObject cleared = Obj(Obj(Player, "userClearCharacterStoryQuest"), q["character_id"]);
+						cleared[q["quest_id"]] = new JsonObject { ["clearCount"] = (cleared[q["quest_id"]] == null ? 0 : Int(cleared[q["quest_id"]]["clearCount"])) + 1 };
+						result["userClearCharacterStoryQuest"] = new JsonObject { [q["character_id"]] = new JsonObject { [q["quest_id"]] = cleared[q["quest_id"]].DeepClone() } };
+						return Ok("resultQuest", With(result, ("userData", User.DeepClone()), ("userLevelUpInfo", User.DeepClone())));
+					}
+					// clearing a map quest records its difficulty and opens the quests it leads to
+					string[] map = { q["map_id"], q["area_id"], q["quest_id"] };
+					JsonObject clear = Obj(Obj(Obj(Player, "userClearQuestDifficulty"), map[0]), map[1]);
+					string list = (string)clear[map[2]]?["difficultyList"];
+					clear[map[2]] = new JsonObject { ["difficultyList"] = string.IsNullOrEmpty(list) ? q["difficulty"] : list + "," + q["difficulty"] };
+					result["userClearQuestDifficulty"] = new JsonObject { [map[0]] = new JsonObject { [map[1]] = new JsonObject { [map[2]] = new JsonObject { ["difficulty"] = int.Parse(q["difficulty"]) } } } };
+					string nextIds = (string)Master["myPage"]["mstQuest"][map[0]][map[1]][map[2]]["nextIds"];
+					foreach (string next in nextIds.Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+						string[] n = next.Split('-');
+						JsonObject userMap = Obj(Obj(Player, "userMap"), n[0]);
+						userMap["id"] = int.Parse(n[0]);
+						JsonObject area = Obj(Obj(userMap, "areaInfo"), n[1]);
+						area["id"] = int.Parse(n[1]);
+						string released = (string)area["releaseIds"] ?? "";
+						if (!released.Split(',').Contains(n[2])) area["releaseIds"] = released.Length == 0 ? n[2] : released + "," + n[2];
+					}
+					result["userMap"] = Copy("userMap");
+				}
+				result["userData"] = User.DeepClone();
+				result["userLevelUpInfo"] = User.DeepClone();
+				return Ok("resultQuest", result);
+			},
+			["quest/select_friend_list"] = q => {
+				JsonArray friends = new JsonArray(), others = new JsonArray();
+				foreach (KeyValuePair<string, JsonNode> other in Others) {
+					(Has("friendList", other.Key) ? friends : others).Add(other.Value.DeepClone());
+				}
+				return Ok("getSelectFriendList", new JsonObject { ["SelectFriendList"] = friends, ["SelectFriendListNora"] = others });
+			},
+			["quest/levelup_reset"] = q => {
+				Player["userClearQuestDifficulty"][q["map_id"]]?.AsObject().Remove(q["area_id"]);
+				return Ok("levelupReset", new JsonObject { ["userMap"] = Copy("userMap"), ["userClearQuestDifficulty"] = Copy("userClearQuestDifficulty") });
+			},
+			["quest/raid_list"] = q => Ok("raidList", new JsonObject { ["userRaidList"] = new JsonArray() }),
+			["quest/raid_info"] = q => Ok("raidInfo", new JsonObject { ["raidUserList"] = new JsonArray() }),
+			["quest/get_raid_reward"] = q => Ok("raidRewardGet", With(new JsonObject(), ("user", User.DeepClone()), ("rewardList", new JsonArray()), ("receivedRaidList", new JsonArray()))),
+			["quest/share"] = q => none,
+			// AP recovery: an item of type 12 gives its itemTypeValue, 10 the level's maximum; the kirakira (items 2 and 3) are paid for it
+			["item/item_use"] = q => {
+				JsonNode mst = Mst("mstItem", q["item_id"]);
+				int count = int.Parse(q["count"]), itemType = Int(mst["itemType"]), max = Int(Mst("mstLevel", User["level"])["maxStamina"]);
+				JsonObject item = Player["userItem"][q["item_id"]]?.AsObject();
+				bool paid = itemType <= 3 ? PayMoney(Int(Master["apRecoveryMoney"]) * count) : item != null && Int(item["count"]) >= count;
+				if (!paid) return NormalError(4001, "アイテムが足りません");
+				if (itemType > 3) item["count"] = Int(item["count"]) - count;
+				SetStamina(Stamina() + (itemType == 12 ? Int(mst["itemTypeValue"]) : max) * count);
+				JsonObject used = new JsonObject { ["user"] = User.DeepClone() };
+				if (item != null) used["userItem"] = item.DeepClone();
+				return Ok("itemUse", used);
+			},
+			["item/money_use"] = q => {
+				if (!PayMoney(int.Parse(q["count"]))) return NormalError(4002, "キラキラが足りません");
+				return Ok("moneyUse", new JsonObject { ["freeCount"] = User["freeMoney"].DeepClone(), ["payCount"] = User["payMoney"].DeepClone() });
+			},
+			["character/buildup"] = q => {
+				JsonObject chara = Player["userCharacter"][q["base_character_id"]].AsObject();
+				int use = int.Parse(q["use_stock_exp"]);
+				if (Int(User["stockExp"]) < use) return NormalError(5001, "ストック経験値が足りません");
+				AddTo("stockExp", -use);
+				SetCharacterExp(chara, Int(chara["exp"]) + use);
+				return Ok("characterBuildup", new JsonObject { ["buildupUserCharacter"] = chara.DeepClone(), ["user"] = User.DeepClone() });
+			},
+			["character/sale"] = q => {
+				JsonArray released = new JsonArray();
+				foreach (string id in q["character_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					JsonNode chara = Player["userCharacter"][id];
+					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["stockExp"]));
+					foreach (string kind in new[] { "userAccessory", "userCostume" }) {
+						foreach (KeyValuePair<string, JsonNode> equip in Player[kind].AsObject()) {
+							if (Int(equip.Value["equipCharacterId"]) == int.Parse(id)) equip.Value["equipCharacterId"] = 0;
+						}
+					}
+					released.Add(new JsonObject { ["characterId"] = int.Parse(id) });
+					Player["userCharacter"].AsObject().Remove(id);
+				}
+				return Ok("characterSale", new JsonObject { ["userData"] = User.DeepClone(), ["releaseAccessoryList"] = released, ["releaseCostumeList"] = released.DeepClone() });
+			},
+			["character/protect"] = q => {
+				Player["userCharacter"][q["character_id"]]["protectFlg"] = int.Parse(q["protect"]);
+				return Ok("characterProtect", new JsonObject());
+			},
+			["character/limit_break"] = q => {
+				JsonObject chara = Player["userCharacter"][q["character_id"]].AsObject();
+				JsonNode rarity = Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"]);
+				JsonObject crystal = Player["userItem"]["7"]?.AsObject();
+				if (Int(chara["limitBreakCount"]) >= Int(rarity["maxLimitBreakCount"])) return NormalError(5002, "これ以上野生解放できません");
+				if (crystal == null || Int(crystal["count"]) < 1) return NormalError(5003, "野生解放に必要なアイテムが足りません");
+				if (Int(User["gold"]) < Int(rarity["maxLimitBreakReduceCoin"])) return NormalError(5004, "ゴールドが足りません");
+				crystal["count"] = Int(crystal["count"]) - 1;
+				AddTo("gold", -Int(rarity["maxLimitBreakReduceCoin"]));
+				chara["limitBreakCount"] = Int(chara["limitBreakCount"]) + 1;
+				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
+			},
+			["character/evolution"] = q => {
+				foreach (JsonNode chara in Player["userCharacter"].AsObject().Select(c => c.Value)) {
+					JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+					if (Int(chara["mstId"]) == int.Parse(q["base_character_id"]) && Int(mst["evolutionCharacterId"]) != 0) {
+						foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
+							JsonNode item = Player["userItem"][need["id"].ToString()];
+							if (item == null || Int(item["count"]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+							item["count"] = Int(item["count"]) - Int(need["count"]);
+						}
+						chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
+					}
+				}
+				return none;
+			},
+			["character/equip_accessory"] = q => Equip(q["character_id"], q["accessory_id"], "userAccessory", "equipAccessoryId", "characterAccessory"),
+			["character/equip_costume"] = q => Equip(q["character_id"], q["costume_id"], "userCostume", "equipCostumeId", "characterCostume"),
+			["accessory/sale"] = q => {
+				foreach (string id in q["accessory_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					AddTo("gold", Int(Mst("mstAccessory", Player["userAccessory"][id]["mstId"])["salePrice"]));
+					JsonNode owner = Player["userCharacter"][Player["userAccessory"][id]["equipCharacterId"].ToString()];
+					if (owner != null) owner["equipAccessoryId"] = 0;
+					Player["userAccessory"].AsObject().Remove(id);
+				}
+				return Ok("accessorySale", new JsonObject { ["userData"] = User.DeepClone() });
+			},
+			["costume/sale"] = q => {
+				foreach (string id in q["costume_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					AddTo("gold", Int(Mst("mstCostume", Player["userCostume"][id]["mstId"])["salePrice"]));
+					JsonNode owner = Player["userCharacter"][Player["userCostume"][id]["equipCharacterId"].ToString()];
+					if (owner != null) owner["equipCostumeId"] = 0;
+					Player["userCostume"].AsObject().Remove(id);
+				}
+				return Ok("costumeSale", new JsonObject { ["userCostumeIdList"] = Copy("userCostume"), ["userData"] = User.DeepClone() });
+			},
+			["bus/buildup"] = q => {
+				int level = int.Parse(q["level"]);
+				JsonArray levels = Mst("mstBusLevel", q["parts_type"])["busLevelList"].AsArray();
+				JsonObject parts = Player["userBusLevel"][q["parts_type"]].AsObject();
+				int cost = Int(levels[level]["gold"]) - Int(levels[Int(parts["level"])]["gold"]);
+				if (Int(User["gold"]) < cost) return NormalError(6001, "ゴールドが足りません");
+				AddTo("gold", -cost);
+				parts["level"] = level;
+				return Ok("busBuildup", new JsonObject { ["userBus"] = new JsonObject { [q["parts_type"]] = parts.DeepClone() }, ["user"] = User.DeepClone() });
+			},
+			["bus/exterior_change"] = q => {
+				JsonArray buses = new JsonArray();
+				foreach (KeyValuePair<string, JsonNode> bus in Player["userBus"].AsObject()) {
+					bus.Value["exteriorFlg"] = bus.Key == q["bus_id"] ? 1 : 0;
+					buses.Add(bus.Value.DeepClone());
+				}
+				return Ok("busExteriorChange", new JsonObject { ["userBus"] = buses });
+			},
+			["friend/friend_list"] = q => Ok("getFriendList", new JsonObject {
+				["friendList"] = Friends("friendList"), ["friendRequest"] = Friends("friendRequest"), ["friendNotice"] = Friends("friendNotice") }),
+			["friend/apply"] = q => {
+				if (Player["friendList"].AsArray().Count >= Int(Master["commonData"]["maxFriendCount"])) return NormalError(7001, "フレンドがいっぱいです");
+				if (!Has("friendList", q["user_id"])) Put("friendRequest", q["user_id"]);
+				return none;
+			},
+			["friend/cancel"] = q => {
+				Drop("friendRequest", q["user_id"]);
+				return Ok("deleteRequestFriend", new JsonObject { ["friendRequest"] = new JsonObject { ["0"] = new JsonObject { ["userId"] = int.Parse(q["user_id"]) } } });
+			},
+			["friend/approve"] = q => {
+				if (Player["friendList"].AsArray().Count >= Int(Master["commonData"]["maxFriendCount"])) return NormalError(7001, "フレンドがいっぱいです");
+				Drop("friendNotice", q["user_id"]);
+				Put("friendList", q["user_id"]);
+				return Ok("okNoticeFriend", new JsonObject { ["friendList"] = new JsonObject { [q["user_id"]] = Others[q["user_id"]].DeepClone() } });
+			},
+			["friend/reject"] = q => {
+				Drop("friendNotice", q["user_id"]);
+				return Ok("ngNoticeFriend", new JsonObject { ["friendNotice"] = new JsonObject { [q["user_id"]] = Others[q["user_id"]].DeepClone() } });
+			},
+			["friend/remove"] = q => {
+				Drop("friendList", q["user_id"]);
+				return none;
+			},
+			["friend/search_user"] = q => {
+				JsonObject found = new JsonObject();
+				foreach (KeyValuePair<string, JsonNode> other in Others) {
+					if ((string)other.Value["searchId"] == q["user"]) found[other.Key] = other.Value.DeepClone();
+				}
+				if (found.Count == 0) return NormalError(7002, "ユーザーが見つかりませんでした");
+				return Ok("searchFriend", new JsonObject { ["searchFriendList"] = found });
+			},
+			["gacha/index"] = q => Ok("gachaInfo", new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() }),
+			["gacha/run"] = q => {
+				JsonNode gacha = Master["mstGacha"][q["gacha_id"]];
+				bool series = q["type"] == "2";
+				int price = Int(gacha[series ? "seriesPoint" : "oncePoint"]);
+				int count = series ? Int(gacha["seriesCount"]) : 1;
+				if (!PayMoney(price)) return NormalError(8001, "キラキラが不足しています");
+				JsonArray lineup = Master["gachaLineup"][q["gacha_id"]].AsArray();
+				JsonArray rewards = new JsonArray();
+				JsonObject got = new JsonObject();
+				for (int i = 0; i < count; i++) {
+					int mstId = Int(lineup[Dice.Next(lineup.Count)]);
+					bool isNew = !Has("book", mstId);
+					Give(got, 1, mstId, 1);
+					rewards.Add(new JsonObject { ["type"] = 1, ["typeValue"] = mstId, ["amount"] = 1, ["newFlg"] = isNew ? 1 : 0 });
+				}
+				return Ok("gachaExec", new JsonObject {
+					["rewardList"] = rewards, ["limitBreakList"] = new JsonArray(), ["limitBreakIds"] = "", ["limitBreakOverIds"] = "", ["updateMstIdList"] = new JsonArray(),
+					["bonusMessage"] = "", ["user"] = User.DeepClone(), ["userCharacter"] = got["addUserCharacter"].DeepClone(), ["userItem"] = new JsonObject() });
+			},
+			["other/get_album"] = q => {
+				JsonObject book = new JsonObject();
+				foreach (JsonNode mstId in Player["book"].AsArray()) book[mstId.ToString()] = 1;
+				return Ok("getBook", new JsonObject { ["userCharacterBook"] = book });
+			},
+			["group/group_list"] = q => {
+				JsonObject albums = new JsonObject();
+				foreach (KeyValuePair<string, JsonNode> group in Master["start"]["mstGroup"].AsObject()) {
+					IEnumerable<string> members = ((string)group.Value["members"]).Split(',').Where(m => Has("book", m));
+					albums[group.Key] = new JsonObject { ["characterIds"] = string.Join(",", members) };
+				}
+				return Ok("getGroupList", new JsonObject { ["albumList"] = albums });
+			},
+			["shop/lineup_list"] = q => Ok("getLineupList", Master["shopLineup"].DeepClone()),
+			["shop/product_list"] = q => Ok("getProductList", Master["productList"].DeepClone()),
+			// item_type as ShopData.ItemType (1 item, 2 accessory, 3 costume, 6 character, 7 ticket), item_id the thing's master id
+			["shop/buy_item"] = q => {
+				int itemType = int.Parse(q["item_type"]);
+				JsonNode goods = Master["shopLineup"][itemType == 2 ? "accessoryShopList" : itemType == 3 ? "costumeShopList" : "exchangeShopList"]
+					.AsArray().First(g => g["id"].ToString() == q["item_id"]);
+				string payItem = q.GetValueOrDefault("pay_item_id", "0");
+				if (!Pay(int.Parse(q["pay_type"]), payItem, Int(goods["price"]))) return NormalError(9001, "お支払いに必要なものが足りません");
+				JsonObject bought = new JsonObject();
+				Give(bought, new[] { 0, 3, 4, 6, 3, 0, 1, 3 }[itemType], itemType == 7 ? 6 : int.Parse(q["item_id"]), Int(goods["amount"] ?? 1),
+					int.Parse(q.GetValueOrDefault("color", "0")), int.Parse(q.GetValueOrDefault("size", "0")));
+				if (Player["userItem"][payItem] != null) Obj(bought, "userItem")[payItem] = Player["userItem"][payItem].DeepClone();
+				return Ok("buyItem", bought);
+			},
+			["shop/box_extension"] = q => {
+				JsonNode extension = Master["shopLineup"][q["type"] == "1" ? "saleCharacterExtension" : "saleAccessoryExtension"];
+				if (!PayMoney(Int(extension["money"]))) return NormalError(9002, "キラキラが足りません");
+				string limit = q["type"] == "1" ? "characterStorage" : "accessoryStorage";
+				AddTo(limit, Int(extension["amount"]));
+				return Ok("buyExtension", new JsonObject { ["user"] = With(User.DeepClone().AsObject(),
+					("characterLimit", User["characterStorage"].DeepClone()), ("accessoryLimit", User["accessoryStorage"].DeepClone()), ("costumeLimit", User["costumeStorage"].DeepClone())) });
+			},
+			// Billing answers unpaid: no receipt is ever confirmed.
+			["shop/buy_money"] = q => NormalError(9003, "購入を確認できませんでした"),
+			["shop/buy_money_gp"] = q => NormalError(9003, "購入を確認できませんでした"),
+			["presentbox/present_list"] = q => Ok("getPresentList", new JsonObject { ["presentList"] = Copy("presentList"), ["overflow"] = 0 }),
+			["presentbox/get"] = q => {
+				JsonObject got = new JsonObject { ["deletePresentList"] = new JsonArray() };
+				foreach (string id in q["get_id_list"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					JsonNode present = Player["presentList"][id];
+					if (present == null) continue;
+					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray().Any(r => Int(r["type"]) == 1)) {
+						got["overflowMessage"] = "フレンズがいっぱいのため受け取れないプレゼントがあります";
+						continue;
+					}
+					foreach (JsonNode reward in present["rewardList"].AsArray()) {
+						Give(got, Int(reward["type"]), Int(reward["typeValue"]), Int(reward["amount"]), Int(reward["color"]), Int(reward["size"]));
+					}
+					got["deletePresentList"].AsArray().Add(new JsonObject { ["id"] = int.Parse(id) });
+					Player["presentList"].AsObject().Remove(id);
+				}
+				got["user"] = User.DeepClone();
+				return Ok("getPresent", got);
+			},
+			["mission/show_event_progress"] = q => {
+				JsonObject mission = Master["eventMission"].DeepClone().AsObject();
+				foreach (KeyValuePair<string, JsonNode> child in mission["childrenMission"].AsObject()) {
+					child.Value["status"] = Has("missionGot", child.Value["id"]) ? 2
+						: Int(User["level"]) >= Int(child.Value["level"]) ? 1 : 0;
+				}
+				return Ok("showProgress", mission);
+			},
+			["mission/show_level_progress"] = q => {
+				JsonArray list = new JsonArray();
+				foreach (KeyValuePair<string, JsonNode> mission in Master["levelMission"].AsObject()) list.Add(LevelMission(mission.Key));
+				int done = list.Count(m => Int(m["status"]) == 2);
+				return Ok("showProgress", new JsonObject { ["missionList"] = list, ["completionRate"] = done * 100 / list.Count });
+			},
+			["mission/get"] = q => {
+				JsonObject reward = new JsonObject { ["rewardItemName"] = "" };
+				foreach (string id in q["mission_id"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					JsonNode mission = q["type"] == "1" ? LevelMission(id)
+						: Master["eventMission"]["childrenMission"].AsObject().Select(c => c.Value).First(c => c["id"].ToString() == id);
+					if (Int(User["level"]) < Int(mission["level"]) || Has("missionGot", id)) continue;
+					Put("missionGot", id);
+					AddPresent((string)mission["reward"], mission["present"]);
+					reward["rewardItemName"] = mission["reward"].DeepClone();
+					string next = q["type"] == "1" ? Mst("mstLevelMission", id)["nextMissionId"].ToString() : "0";
+					if (next != "0") reward["nextMission"] = LevelMission(next);
+				}
+				return Ok("getMissionReward", reward);
+			},
+			["story/show_progress"] = q => {
+				JsonObject progress = new JsonObject();
+				foreach (KeyValuePair<string, JsonNode> map in Player["userClearQuestDifficulty"].AsObject()) {
+					foreach (KeyValuePair<string, JsonNode> area in map.Value.AsObject()) {
+						foreach (KeyValuePair<string, JsonNode> quest in area.Value.AsObject()) {
+							JsonObject story = Master["story"][quest.Key]?.DeepClone().AsObject();
+							if (story == null) continue;
+							int clears = ((string)quest.Value["difficultyList"]).Split(',').Length;
+							With(story, ("id", int.Parse(quest.Key)), ("normalEntryCount", clears), ("normalClearCount", clears));
+							Obj(Obj(progress, map.Key), area.Key)[quest.Key] = story;
+						}
+					}
+				}
+				JsonObject characters = new JsonObject();
+				foreach (KeyValuePair<string, JsonNode> chara in Player["userClearCharacterStoryQuest"].AsObject()) {
+					foreach (KeyValuePair<string, JsonNode> quest in chara.Value.AsObject()) {
+						JsonNode mst = Master["start"]["mstCharacterStoryQuest"][chara.Key][quest.Key];
+						Obj(characters, chara.Key)[quest.Key] = new JsonObject {
+							["id"] = int.Parse(quest.Key), ["entryCount"] = quest.Value["clearCount"].DeepClone(), ["clearCount"] = quest.Value["clearCount"].DeepClone(),
+							["chapterSubtitle"] = mst["chapterSubtitle"].DeepClone(), ["episodeSubtitle"] = mst["episodeSubtitle"].DeepClone() };
+					}
+				}
+				return Ok("storyShowProgress", new JsonObject { ["questProgress"] = progress, ["characterQuestProgress"] = characters });
+			},
+			["mypage/select_box_login"] = q => {
+				JsonNode reward = Master["start"]["mstLogin"]["1"]["rewardList"][0];
+				AddPresent("ログインボーナス", reward);
+				return Ok("loginBonus", new JsonObject { ["specialBox"] = 0, ["reward"] = reward.DeepClone(), ["presentCount"] = Player["presentList"].AsObject().Count });
+			},
+			["changedevice/get"] = q => {
+				Player["migrationId"] ??= Guid.NewGuid().ToString("N").Substring(0, 10);
+				return Ok("getMigration", new JsonObject { ["migrationId"] = Player["migrationId"].DeepClone() });
+			},
+			["changedevice/regist"] = q => {
+				if (q["pass"] != q["check_pass"]) return NormalError(10001, "パスワードが一致しません");
+				Player["migrationPass"] = q["pass"];
+				return Ok("setMigration", new JsonObject { ["expireDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd HH:mm") });
+			},
+			["changedevice/change"] = q => {
+				if (q["id"] != (string)Player["migrationId"] || q["pass"] != (string)Player["migrationPass"]) return NormalError(10002, "IDまたはパスワードが違います");
+				Player["uuid"] = Guid.NewGuid().ToString("N");
+				return Ok("userMigration", new JsonObject { ["uuid"] = Player["uuid"].DeepClone() });
+			},
+			};
+		}
+
+		// Equips (or with id 0 takes off) an accessory or costume: character id 0 takes everything off.
+		JsonObject Equip(string characterId, string equipId, string kind, string field, string key)
+		{
+			JsonObject characters = new JsonObject(), equips = new JsonObject();
+			foreach (KeyValuePair<string, JsonNode> chara in Player["userCharacter"].AsObject()) {
+				if (characterId != "0" && chara.Key != characterId) continue;
+				string old = chara.Value[field].ToString();
+				if (Player[kind][old] != null) {
+					Player[kind][old]["equipCharacterId"] = 0;
+					equips[old] = Player[kind][old].DeepClone();
+				}
+				chara.Value[field] = int.Parse(equipId);
+				characters[chara.Key] = new JsonObject { ["id"] = int.Parse(chara.Key), [field] = int.Parse(equipId) };
+			}
+			if (equipId != "0") {
+				string oldOwner = Player[kind][equipId]["equipCharacterId"].ToString();
+				if (Player["userCharacter"][oldOwner] != null && oldOwner != characterId) {
+					Player["userCharacter"][oldOwner][field] = 0;
+					characters[oldOwner] = new JsonObject { ["id"] = int.Parse(oldOwner), [field] = 0 };
+				}
+				Player[kind][equipId]["equipCharacterId"] = int.Parse(characterId);
+				equips[equipId] = Player[kind][equipId].DeepClone();
+			}
+			return new JsonObject { [key] = new JsonObject { ["userCharacter"] = characters, [kind] = equips } };
+		}
+	}
+}
