@@ -215,6 +215,26 @@ namespace GameServer
 			return mission;
 		}
 
+		// The box login bonus: boxOpened maps each opened box to the lineup entry it held; each entry fills allAmount boxes.
+		int BoxesDrawn(int entry)
+		{
+			return Obj(Player, "boxOpened").Count(box => Int(box.Value) == entry);
+		}
+
+		List<int> BoxesLeft()
+		{
+			JsonArray lineup = Master["boxLogin"]["lineup"].AsArray();
+			return Enumerable.Range(0, lineup.Count).SelectMany(i => Enumerable.Repeat(i, Int(lineup[i]["allAmount"]) - BoxesDrawn(i))).ToList();
+		}
+
+		// The lineup as BoxLoginBonus reads it: amount is how many of the entry were drawn, allAmount how many the box holds.
+		JsonArray BoxLineup()
+		{
+			JsonArray lineup = Master["boxLogin"]["lineup"].DeepClone().AsArray();
+			for (int i = 0; i < lineup.Count; i++) lineup[i]["amount"] = BoxesDrawn(i);
+			return lineup;
+		}
+
 		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> _api;
 		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> Api { get { return _api ??= Answers(); } }
 
@@ -231,6 +251,7 @@ namespace GameServer
 				["mstResource"] = new JsonArray(Directory.GetDirectories(Path.Combine(Dir, "resources")).Select(Path.GetFileName).Select(folder => (JsonNode)new JsonObject {
 					["type"] = folder == "adv" ? 11 : 23, ["file"] = folder + "/" + folder + ".zip", ["ver"] = Master["resourceVersion"].DeepClone(), ["deleteFlg"] = 0 }).ToArray()) }),
 			["regist/account"] = q => {
+				if (Master["ngWords"].AsArray().Any(word => q["name"].Contains((string)word))) return NormalError(2002, "ng word");
 				Player = Load("player.json");
 				Player["uuid"] = Guid.NewGuid().ToString("N");
 				User["name"] = q["name"];
@@ -257,6 +278,10 @@ namespace GameServer
 					page["login"] = new JsonObject {
 						["firstFlg"] = count == 1 ? 1 : 0, ["count"] = count, ["month"] = DateTime.Now.Month, ["countMax"] = Master["start"]["mstLogin"].AsObject().Count,
 						["limitDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd"), ["displayCharacterId"] = 10, ["serif"] = "きょうも来てくれたんだね！" };
+					if (BoxesLeft().Count > 0) {
+						page["boxLogin"] = new JsonObject { ["rewardList"] = BoxLineup(), ["mstSerif"] = Master["boxLogin"]["serif"].DeepClone(),
+							["selectedIdList"] = string.Join(",", Obj(Player, "boxOpened").Select(box => box.Key)) };
+					}
 				}
 				page["marquee"] = new JsonObject { ["text"] = Master["marquee"].DeepClone() };
 				page["noticeInfo"] = new JsonObject {
@@ -646,10 +671,17 @@ namespace GameServer
 				}
 				return Ok("storyShowProgress", new JsonObject { ["questProgress"] = progress, ["characterQuestProgress"] = characters });
 			},
+			// the chosen box (select_id) holds one of the rewards still left, drawn at random
 			["mypage/select_box_login"] = q => {
-				JsonNode reward = Master["start"]["mstLogin"]["1"]["rewardList"][0];
+				List<int> left = BoxesLeft();
+				int drawn = left[Dice.Next(left.Count)];
+				Obj(Player, "boxOpened")[q["select_id"]] = drawn;
+				JsonNode box = Master["boxLogin"]["lineup"][drawn];
+				JsonObject reward = new JsonObject { ["type"] = box["type"].DeepClone(), ["typeValue"] = box["typeValue"].DeepClone(), ["amount"] = box["count"].DeepClone(),
+					["color"] = box["color"].DeepClone(), ["size"] = box["size"].DeepClone() };
 				AddPresent("ログインボーナス", reward);
-				return Ok("loginBonus", new JsonObject { ["specialBox"] = 0, ["reward"] = reward.DeepClone(), ["presentCount"] = Player["presentList"].AsObject().Count });
+				return Ok("loginBonus", new JsonObject { ["specialBox"] = 0, ["reward"] = reward, ["mstSerif"] = Master["boxLogin"]["selectSerif"].DeepClone(),
+					["presentCount"] = Player["presentList"].AsObject().Count });
 			},
 			["changedevice/get"] = q => {
 				Player["migrationId"] ??= Guid.NewGuid().ToString("N").Substring(0, 10);

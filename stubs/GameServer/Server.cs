@@ -22,7 +22,7 @@ namespace GameServer
 		static readonly string Dir = AppContext.BaseDirectory;
 		static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		// Paths answered without a session
-		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login" };
+		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login", "changedevice/change" };
 
 		HttpListener _listener;
 		HttpListenerResponse _response;
@@ -133,11 +133,13 @@ namespace GameServer
 			}
 			Console.Error.WriteLine("[GameServer] " + path + " " + string.Join(" ", q));
 			_dataRevision = request.Headers["data_rev"];
-			if (request.Headers["app_ver"] != (string)Master["appVer"]) {
+			// inspection/check still gives an old app the store address
+			if (path != "inspection/check" && request.Headers["app_ver"] != (string)Master["appVer"]) {
 				return Error(1010, "新しいバージョンのアプリがあります。\nストアから更新してください。");
 			}
+			// on the title the client opens the message as the maintenance page
 			if (Maintenance) {
-				return Error(1020, "ただいまメンテナンス中です。");
+				return Error(1020, Url + "webview/maintenance");
 			}
 			if (Array.IndexOf(Open, path) < 0 && request.Cookies["sid"]?.Value != _session) {
 				return Error(1111, "ログインしていません");

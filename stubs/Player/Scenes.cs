@@ -51,11 +51,30 @@ public static partial class Scenes
 		UiRoot();
 		Obj("UI Root/TitleBg", typeof(BoxCollider), typeof(TitleBg), typeof(TitleControl));
 		Obj("UI Root/Ver", typeof(TitleSetVer));
-		Obj("UI Root/ID", typeof(BoxCollider), typeof(TitleSetID), typeof(TitleDebugTapped));
+		Obj("UI Root/Text/ID", typeof(BoxCollider), typeof(TitleSetID), typeof(TitleDebugTapped));
 		Obj("UI Root/RecoveryButton", typeof(BoxCollider), typeof(RecoveryTapped));
 		Hidden("UI Root/RecoveryWindow");
 		Obj("UI Root/RecoveryWindow/DoneButton", typeof(BoxCollider), typeof(RecoveryDoneButton));
 		Obj("UI Root/RecoveryWindow/CancelButton", typeof(BoxCollider), typeof(RecoveryCancelButton));
+		// data transfer: nothing in the code opens this window, so it is open on the title; TransferDoneButton closes it
+		Obj("UI Root/TransferWindow/InputID/Label", typeof(UILabel));
+		Obj("UI Root/TransferWindow/InputID", typeof(BoxCollider), typeof(TitleInputID));
+		Obj("UI Root/TransferWindow/InputPass/Label", typeof(UILabel));
+		Obj("UI Root/TransferWindow/InputPass", typeof(BoxCollider), typeof(TitleInputPass));
+		Obj("UI Root/TransferWindow/DoneButton", typeof(BoxCollider), typeof(TransferDoneButton));
+		Obj("UI Root/TransferWindow/CloseButton", typeof(BoxCollider), typeof(RecoveryCancelButton));
+		if (GameSettings.DEBUG_BUILD) DebugMenu();
+	}
+
+	// The debug menu (DEBUG_BUILD only); DebugCut removes it, DebugMainProfile shows Profile and UseMemory.
+	static void DebugMenu()
+	{
+		Type[] buttons = { typeof(DebugMainConnectPass), typeof(DebugMainUserReset), typeof(DebugMainEncode), typeof(DebugMainFps),
+			typeof(DebugMainProfile), typeof(DebugInfo), typeof(DebugCut), typeof(DebugLogin), typeof(DebugMypage) };
+		foreach (Type t in buttons) Obj("UI Root/Debug/Window/Buttons/" + t.Name, typeof(BoxCollider), t);
+		Hidden("UI Root/Debug/Profile");
+		Hidden("UI Root/Debug/UseMemory");
+		Obj("UI Root/Debug/DeviceToken", typeof(UILabel), typeof(DebugDeviceToken));
 	}
 
 	static void UpdateScene()
@@ -76,7 +95,69 @@ public static partial class Scenes
 		Obj("UI Root/AgreementButton", typeof(BoxCollider), typeof(AgreementButton));
 		Obj("UI Root/CancelButton", typeof(BoxCollider), typeof(CancelButton));
 		Obj("UI Root/ShowAgreementButton", typeof(BoxCollider), typeof(ShowAgreementButton));
-		Hidden("UI Root/WebViewCloseButton", typeof(BoxCollider), typeof(WebViewCloseButton));
+		// nothing in the code shows it, so it is shown: it closes the terms page and hides itself
+		Obj("UI Root/WebViewCloseButton", typeof(BoxCollider), typeof(WebViewCloseButton));
+	}
+
+	static void NameInputScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(NameInputSceneControl));
+		Obj("UI Root/Bg/Frame/NameInputWindow/InputName", typeof(UILabel));
+		Obj("UI Root/Bg/Frame/NameInputWindow", typeof(BoxCollider), typeof(NameInputControl));
+		Obj("UI Root/Bg/Frame/OkButton", typeof(BoxCollider), typeof(NameInputOkButton));
+		Obj("UI Root/Navi/Face");
+	}
+
+	// A tap anywhere (UI Root) pages the text; Panel1..7 are the days of mstLogin, their parts shown by LoginBonusControl.
+	static void LoginBonusScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(LoginBonusControl));
+		for (int i = 1; 7 >= i; i++)
+			foreach (string part in new[] { "Item", "Base", "Circle", "Rare", "Stamp" }) Hidden("UI Root/Window/Panel/Panel" + i + "/" + part, typeof(UI2DSprite));
+		Hidden("UI Root/Window/Panel/EffectStamp", typeof(UI2DSprite), typeof(LoginBonusStumpEffect));
+		Obj("UI Root/TextWindow/Label", typeof(UILabel));
+		Obj("UI Root/Title/titleText", typeof(UILabel));
+		Obj("UI Root/Navi/Face");
+		Obj("UI Root/SkipButton", typeof(BoxCollider), typeof(LoginBonusSkipButton));
+	}
+
+	// A tap anywhere (UI Root) pages the text; the prefabs it instantiates are kept under the inactive root Prefabs.
+	static void BoxLoginBonusScene()
+	{
+		UiRoot();
+		Hidden("Prefabs");
+		GameObject panel = Obj("Prefabs/LineupPanel");
+		foreach (string part in new[] { "Base", "Circle", "Rare" }) Hidden("Prefabs/LineupPanel/" + part, typeof(UI2DSprite));
+		Hidden("Prefabs/LineupPanel/Size", typeof(UILabel));
+		panel.AddComponent<LineupPanel>();
+		Obj("Prefabs/SelectBox", typeof(BoxCollider));
+		Hidden("Prefabs/ResultDialog/Dialog/Window_Bingo");
+		BoxLoginBonusControl control = Obj("UI Root").AddComponent<BoxLoginBonusControl>();
+		LineupWindowControl lineup = Obj("UI Root/LineupWindow").AddComponent<LineupWindowControl>();
+		Link(lineup, "LineupPanelPref", panel);
+		Link(lineup, "LineupPanelParent", Obj("UI Root/LineupWindow/Grid"));
+		Link(lineup, "Amount", Obj("UI Root/LineupWindow/Amount", typeof(UILabel)).GetComponent<UILabel>());
+		Link(lineup, "AllAmount", Obj("UI Root/LineupWindow/AllAmount", typeof(UILabel)).GetComponent<UILabel>());
+		BoxSelectWindowControl select = Hidden("UI Root/BoxSelectWindow", typeof(BoxSelectWindowControl)).GetComponent<BoxSelectWindowControl>();
+		Link(select, "boxLoginBonusControl", control);
+		Link(select, "SelectBoxPref", Obj("Prefabs/SelectBox"));
+		Link(select, "SelectBoxPanelParent", Obj("UI Root/BoxSelectWindow/Grid"));
+		Link(control, "lineupWindow", lineup);
+		Link(control, "boxSelectWindow", select);
+		Link(control, "textEmotion", Obj("UI Root/TextWindow/Emotion"));
+		Link(control, "textWindow", Obj("UI Root/TextWindow/Label", typeof(UILabel)).GetComponent<UILabel>());
+		Link(control, "_dialog", Obj("Prefabs/ResultDialog"));
+		Obj("UI Root/Title/titleText", typeof(UILabel));
+		Obj("UI Root/Navi/Face");
+		Obj("UI Root/EffectCamera");
+	}
+
+	// A serialized reference, as the scene file sets it (a field left null gets a placeholder child, see EngineLoop).
+	static void Link(Component c, string field, UnityEngine.Object value)
+	{
+		c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(c, value);
 	}
 
 	static void HomeScene()
@@ -99,15 +180,12 @@ public static partial class Scenes
 	}
 
 	// Scenes whose jobs come later: the root with the scene's controller.
-	static void NameInputScene() { UiRoot(); Obj("UI Root", typeof(NameInputSceneControl)); }
 	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
 	static void LoadingScene() { UiRoot(); Obj("UI Root", typeof(LoadingSceneControl)); }
 	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
 	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
 	static void AreaMapScene() { UiRoot(); Obj("UI Root", typeof(QuestSelectControl)); }
-	static void LoginBonusScene() { UiRoot(); Obj("UI Root", typeof(LoginBonusControl)); }
-	static void BoxLoginBonusScene() { UiRoot(); Obj("UI Root", typeof(BoxLoginBonusControl)); }
 	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
 	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }

@@ -2,6 +2,7 @@ using UnityEngine;
 using WWWKit;
 using Xunit;
 
+[Collection("Player")]
 public class ConnectionTests
 {
 	[Fact]
