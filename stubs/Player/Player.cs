@@ -1,5 +1,6 @@
-// The start (stands in for the Unity player, which is not rebuilt): names the server (ConnectData.urlApp) and the data folder
-// (Application.persistentDataPath), registers the scene list (Scenes), loads LogoScene and plays typed commands, one a line:
+// The start (stands in for the Unity player, which is not rebuilt): names the server (ConnectData.urlApp; the server stand-in
+// runs in-process unless --server URL is given) and the data folder (Application.persistentDataPath), registers the scene
+// list (Scenes), loads LogoScene and plays typed commands, one a line:
 // tap PATH, type PATH TEXT, wait SECONDS, show, back, quit. After each it runs frames until nothing waits (EngineLoop, a
 // request of WWWClientObject, a tween, iTween or Spine animation) or 30 game seconds pass, and prints each new scene name.
 using System;
@@ -14,11 +15,12 @@ using UnityEngine;
 public class Player
 {
 	const float MAX_SECONDS = 30f;
+	const int IDLE_FRAMES = 3;
 	string _scene = string.Empty;
 
 	public static void Main(string[] args)
 	{
-		string server = Arg(args, "--server");
+		string server = Arg(args, "--server") ?? new GameServer.Server().Start();
 		string data = Arg(args, "--data") ?? Path.Combine(Path.GetTempPath(), "kemono-player");
 		Player player = new Player();
 		Console.Write(player.Start(server, data));
@@ -81,17 +83,19 @@ public class Player
 		return "unknown command " + words[0] + "\n";
 	}
 
-	// Frames for `seconds` of game time, or until nothing waits; a request in flight takes real time, as on the device.
+	// Frames for `seconds` of game time, or until nothing waits for IDLE_FRAMES frames (code polling in Update or with
+	// `yield return null` goes on a frame after what it polls ends); a request in flight takes real time, as on the device.
 	string Run(float seconds, bool untilIdle)
 	{
 		StringBuilder printed = new StringBuilder();
-		for (float end = Time.time + seconds; Time.time < end;)
+		for (float end = Time.time + seconds, idle = 0; Time.time < end;)
 		{
 			EngineLoop.Frame();
 			if (Application.loadedLevelName != _scene) printed.AppendLine(_scene = Application.loadedLevelName);
 			bool connecting = Live<WWWClientObject>().Any();
 			if (connecting) Thread.Sleep((int)(EngineLoop.FrameTime * 1000));
-			if (untilIdle && !connecting && !EngineLoop.IsWaiting && !Moving()) break;
+			idle = connecting || EngineLoop.IsWaiting || Moving() ? 0 : idle + 1;
+			if (untilIdle && IDLE_FRAMES <= idle) break;
 		}
 		return printed.ToString();
 	}
