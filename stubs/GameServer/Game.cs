@@ -629,8 +629,14 @@ namespace GameServer
 						foreach (KeyValuePair<string, JsonNode> quest in area.Value.AsObject()) {
 							JsonObject story = Master["story"][quest.Key]?.DeepClone().AsObject();
 							if (story == null) continue;
+							JsonNode mst = Master["myPage"]["mstQuest"][map.Key][area.Key][quest.Key], data = Master["quest"][quest.Key];
 							int clears = ((string)quest.Value["difficultyList"]).Split(',').Length;
-							With(story, ("id", int.Parse(quest.Key)), ("normalEntryCount", clears), ("normalClearCount", clears));
+							With(story, ("id", int.Parse(quest.Key)), ("type", mst["type"].DeepClone()), ("name", mst["name"].DeepClone()), ("eventId", mst["storyEventId"].DeepClone()),
+								("startAdvId", data["startAdvId"].DeepClone()), ("endAdvId", data["endAdvId"].DeepClone()));
+							foreach (string difficulty in new[] { "easy", "normal", "hard", "veryhard", "nightmare" }) {
+								story[difficulty + "EntryCount"] = difficulty == "normal" ? clears : 0;
+								story[difficulty + "ClearCount"] = difficulty == "normal" ? clears : 0;
+							}
 							Obj(Obj(progress, map.Key), area.Key)[quest.Key] = story;
 						}
 					}
