@@ -15,12 +15,13 @@ namespace GameServer
 		static readonly string[] UserField = { "", "gold", "freeMoney", "payMoney", "stockExp", "parkCoin", "ticket" };
 		static readonly Random Dice = new Random();
 
-		JsonObject User { get { return Player["user"].AsObject(); } }
-
-		static int Int(JsonNode node)
-		{
-			return node.GetValue<int>();
-		}
+		JsonObject User => Player["user"].AsObject();
+		static int Int(JsonNode node) => node.GetValue<int>();
+		static int Now() => (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		static string[] Ids(string list) => list.Split(',', StringSplitOptions.RemoveEmptyEntries);
+		JsonNode Mst(string table, object id) => (Master["start"][table] ?? Master["myPage"][table])[id.ToString()];
+		JsonNode Copy(string key) => Player[key].DeepClone();
+		void AddTo(string field, int amount) => User[field] = Int(User[field]) + amount;
 
 		static JsonObject Obj(JsonObject parent, string key)
 		{
@@ -34,31 +35,11 @@ namespace GameServer
 			return target;
 		}
 
-		static int Now()
-		{
-			return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-		}
-
-		JsonNode Mst(string table, object id)
-		{
-			return (Master["start"][table] ?? Master["myPage"][table])[id.ToString()];
-		}
-
-		JsonNode Copy(string key)
-		{
-			return Player[key].DeepClone();
-		}
-
 		int NextId()
 		{
 			int id = Int(Player["nextId"]);
 			Player["nextId"] = id + 1;
 			return id;
-		}
-
-		void AddTo(string field, int amount)
-		{
-			User[field] = Int(User[field]) + amount;
 		}
 
 		// The kirakira (free first, then paid); false when there is not enough.
@@ -157,14 +138,16 @@ namespace GameServer
 			}
 		}
 
-		// A character's level from its EXP (mstLevelCharacter by rarity) and its HP/attack between the master's base and max.
+		// A character's level from its EXP (mstLevelCharacter by rarity, up to its wild release's cap) and its HP/attack
+		// between the master's base and max.
 		void SetCharacterExp(JsonObject chara, int exp)
 		{
 			JsonNode mst = Mst("mstCharacter", chara["mstId"]);
 			JsonArray levels = Mst("mstLevelCharacter", mst["rarity"])["characterLevelList"].AsArray();
-			int maxLevel = Int(mst["maxLevel"]);
+			int maxLevel = Int(mst["maxLevel"]), limitBreak = Int(chara["limitBreakCount"]);
+			int cap = limitBreak == 0 ? maxLevel : Int(mst["limitBreakStatus"][limitBreak - 1]["limitBreakMaxLevel"]);
 			int lv = 1;
-			while (lv < maxLevel && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			while (lv < cap && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
 			chara["exp"] = exp;
 			chara["lv"] = lv;
 			chara["hp"] = Int(mst["hp"]) + (Int(mst["maxHp"]) - Int(mst["hp"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
@@ -172,21 +155,14 @@ namespace GameServer
 		}
 
 		// Lists of ids in the state: book (characters ever owned), missionGot, friendList, friendRequest, friendNotice
-		bool Has(string list, object id)
-		{
-			return Player[list].AsArray().Any(n => n.ToString() == id.ToString());
-		}
+		bool Has(string list, object id) => Player[list].AsArray().Any(n => n.ToString() == id.ToString());
 
 		void Put(string list, string id)
 		{
 			if (!Has(list, id)) Player[list].AsArray().Add(int.Parse(id));
 		}
 
-		void Drop(string list, string id)
-		{
-			JsonArray ids = Player[list].AsArray();
-			foreach (JsonNode n in ids.Where(n => n.ToString() == id).ToList()) ids.Remove(n);
-		}
+		void Drop(string list, string id) => Player[list].AsArray().Remove(Player[list].AsArray().FirstOrDefault(n => n.ToString() == id));
 
 		// Other players as the friend lists carry them, keyed by userId
 		JsonObject Friends(string list)
@@ -292,15 +268,14 @@ namespace GameServer
 				if (Stamina() < ap) return NormalError(3001, "AP(スタミナ)が足りません");
 				SetStamina(Stamina() - ap);
 				JsonArray deck = new JsonArray();
-				foreach (string id in ((string)Player["userDeck"][q["pt_no"]]["CharacterIdList"]).Split(',', StringSplitOptions.RemoveEmptyEntries)) {
-					JsonNode chara = Player["userCharacter"][id];
-					JsonNode c = Mst("mstCharacter", chara["mstId"]);
-					deck.Add(new JsonObject {
-						["id"] = int.Parse(id), ["mstId"] = chara["mstId"].DeepClone(), ["attribute"] = c["attribute"].DeepClone(), ["cost"] = c["cost"].DeepClone(),
-						["sameAttackCount"] = c["sameAttackCount"].DeepClone(), ["hp"] = chara["hp"].DeepClone(), ["attack"] = chara["attack"].DeepClone(),
-						["knockBack"] = c["knockBack"].DeepClone(), ["weight"] = c["weight"].DeepClone(), ["attackSpeed"] = c["attackSpeed"].DeepClone(),
-						["moveSpeed"] = c["moveSpeed"].DeepClone(), ["reach"] = c["reach"].DeepClone(), ["attackRange"] = c["attackRange"].DeepClone(),
-						["skillChargeSpeed"] = c["skillChargeSpeed"].DeepClone(), ["skillId"] = c["mstSkillId"].DeepClone() });
+				foreach (string id in Ids((string)Player["userDeck"][q["pt_no"]]["CharacterIdList"])) {
+					JsonNode chara = Player["userCharacter"][id], mst = Mst("mstCharacter", chara["mstId"]);
+					JsonObject member = new JsonObject { ["id"] = int.Parse(id), ["mstId"] = chara["mstId"].DeepClone(), ["hp"] = chara["hp"].DeepClone(),
+						["attack"] = chara["attack"].DeepClone(), ["skillId"] = mst["mstSkillId"].DeepClone() };
+					foreach (string key in new[] { "attribute", "cost", "sameAttackCount", "knockBack", "weight", "attackSpeed", "moveSpeed", "reach", "attackRange", "skillChargeSpeed" }) {
+						member[key] = mst[key].DeepClone();
+					}
+					deck.Add(member);
 				}
 				JsonArray supporters = new JsonArray();
 				if (q.TryGetValue("supporter_id", out string supporter) && Others[supporter] is JsonNode other) {
@@ -345,7 +320,7 @@ namespace GameServer
 					clear[map[2]] = new JsonObject { ["difficultyList"] = string.IsNullOrEmpty(list) ? q["difficulty"] : list + "," + q["difficulty"] };
 					result["userClearQuestDifficulty"] = new JsonObject { [map[0]] = new JsonObject { [map[1]] = new JsonObject { [map[2]] = new JsonObject { ["difficulty"] = int.Parse(q["difficulty"]) } } } };
 					string nextIds = (string)Master["myPage"]["mstQuest"][map[0]][map[1]][map[2]]["nextIds"];
-					foreach (string next in nextIds.Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+					foreach (string next in Ids(nextIds)) {
 						string[] n = next.Split('-');
 						JsonObject userMap = Obj(Obj(Player, "userMap"), n[0]);
 						userMap["id"] = int.Parse(n[0]);
@@ -402,7 +377,7 @@ namespace GameServer
 			},
 			["character/sale"] = q => {
 				JsonArray released = new JsonArray();
-				foreach (string id in q["character_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+				foreach (string id in Ids(q["character_ids"])) {
 					JsonNode chara = Player["userCharacter"][id];
 					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["stockExp"]));
 					foreach (string kind in new[] { "userAccessory", "userCostume" }) {
@@ -420,51 +395,37 @@ namespace GameServer
 				return Ok("characterProtect", new JsonObject());
 			},
 			["character/limit_break"] = q => {
+				// as LimitBreakControl shows it: one crystal (item type 7, 13 for event friends) of the friend's rarity and 100 gold per level of the new cap
 				JsonObject chara = Player["userCharacter"][q["character_id"]].AsObject();
-				JsonNode rarity = Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"]);
-				JsonObject crystal = Player["userItem"]["7"]?.AsObject();
-				if (Int(chara["limitBreakCount"]) >= Int(rarity["maxLimitBreakCount"])) return NormalError(5002, "これ以上野生解放できません");
-				if (crystal == null || Int(crystal["count"]) < 1) return NormalError(5003, "野生解放に必要なアイテムが足りません");
-				if (Int(User["gold"]) < Int(rarity["maxLimitBreakReduceCoin"])) return NormalError(5004, "ゴールドが足りません");
+				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+				int count = Int(chara["limitBreakCount"]);
+				if (count >= Int(Mst("mstCharacterRarity", mst["rarity"])["maxLimitBreakCount"])) return NormalError(5002, "これ以上野生解放できません");
+				int gold = Int(mst["limitBreakStatus"][count]["limitBreakMaxLevel"]) * 100;
+				JsonNode crystal = Player["userItem"].AsObject().Select(i => i.Value).FirstOrDefault(i => Int(i["count"]) > 0
+					&& Int(Mst("mstItem", i["mstId"])["itemType"]) == (Int(mst["eventLimitBreakFlag"]) == 1 ? 13 : 7) && Int(Mst("mstItem", i["mstId"])["itemTypeValue"]) == Int(mst["rarity"]));
+				if (crystal == null || Int(User["gold"]) < gold) return NormalError(5003, "野生解放に必要なアイテムかゴールドが足りません");
 				crystal["count"] = Int(crystal["count"]) - 1;
-				AddTo("gold", -Int(rarity["maxLimitBreakReduceCoin"]));
-				chara["limitBreakCount"] = Int(chara["limitBreakCount"]) + 1;
+				AddTo("gold", -gold);
+				chara["limitBreakCount"] = count + 1;
 				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
 			},
 			["character/evolution"] = q => {
-				foreach (JsonNode chara in Player["userCharacter"].AsObject().Select(c => c.Value)) {
-					JsonNode mst = Mst("mstCharacter", chara["mstId"]);
-					if (Int(chara["mstId"]) == int.Parse(q["base_character_id"]) && Int(mst["evolutionCharacterId"]) != 0) {
-						foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
-							JsonNode item = Player["userItem"][need["id"].ToString()];
-							if (item == null || Int(item["count"]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
-							item["count"] = Int(item["count"]) - Int(need["count"]);
-						}
-						chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
-					}
+				// the first friend of that master id becomes its evolution, for the items of evolutionItemList
+				JsonNode chara = Player["userCharacter"].AsObject().Select(c => c.Value).First(c => c["mstId"].ToString() == q["base_character_id"]);
+				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+				JsonArray needs = mst["evolutionItemList"].AsArray();
+				if (needs.Any(n => Player["userItem"][n["id"].ToString()] is not JsonNode item || Int(item["count"]) < Int(n["count"]))) {
+					return NormalError(5005, "けもリューションに必要なアイテムが足りません");
 				}
+				foreach (JsonNode need in needs) Player["userItem"][need["id"].ToString()]["count"] = Int(Player["userItem"][need["id"].ToString()]["count"]) - Int(need["count"]);
+				chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
 				return none;
 			},
 			["character/equip_accessory"] = q => Equip(q["character_id"], q["accessory_id"], "userAccessory", "equipAccessoryId", "characterAccessory"),
 			["character/equip_costume"] = q => Equip(q["character_id"], q["costume_id"], "userCostume", "equipCostumeId", "characterCostume"),
-			["accessory/sale"] = q => {
-				foreach (string id in q["accessory_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
-					AddTo("gold", Int(Mst("mstAccessory", Player["userAccessory"][id]["mstId"])["salePrice"]));
-					JsonNode owner = Player["userCharacter"][Player["userAccessory"][id]["equipCharacterId"].ToString()];
-					if (owner != null) owner["equipAccessoryId"] = 0;
-					Player["userAccessory"].AsObject().Remove(id);
-				}
-				return Ok("accessorySale", new JsonObject { ["userData"] = User.DeepClone() });
-			},
-			["costume/sale"] = q => {
-				foreach (string id in q["costume_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
-					AddTo("gold", Int(Mst("mstCostume", Player["userCostume"][id]["mstId"])["salePrice"]));
-					JsonNode owner = Player["userCharacter"][Player["userCostume"][id]["equipCharacterId"].ToString()];
-					if (owner != null) owner["equipCostumeId"] = 0;
-					Player["userCostume"].AsObject().Remove(id);
-				}
-				return Ok("costumeSale", new JsonObject { ["userCostumeIdList"] = Copy("userCostume"), ["userData"] = User.DeepClone() });
-			},
+			["accessory/sale"] = q => Ok("accessorySale", new JsonObject { ["userData"] = Sell(Ids(q["accessory_ids"]), "userAccessory", "mstAccessory", "equipAccessoryId") }),
+			["costume/sale"] = q => Ok("costumeSale", new JsonObject {
+				["userData"] = Sell(Ids(q["costume_ids"]), "userCostume", "mstCostume", "equipCostumeId"), ["userCostumeIdList"] = Copy("userCostume") }),
 			["bus/buildup"] = q => {
 				int level = int.Parse(q["level"]);
 				JsonArray levels = Mst("mstBusLevel", q["parts_type"])["busLevelList"].AsArray();
@@ -518,11 +479,14 @@ namespace GameServer
 			},
 			["gacha/index"] = q => Ok("gachaInfo", new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() }),
 			["gacha/run"] = q => {
+				// type 1 once, 2 series; paid with the kirakira (point type 1), gold (2), tickets (3) or an item (4)
 				JsonNode gacha = Master["mstGacha"][q["gacha_id"]];
-				bool series = q["type"] == "2";
-				int price = Int(gacha[series ? "seriesPoint" : "oncePoint"]);
-				int count = series ? Int(gacha["seriesCount"]) : 1;
-				if (!PayMoney(price)) return NormalError(8001, "キラキラが不足しています");
+				string kind = q["type"] == "2" ? "series" : "once";
+				int count = kind == "series" ? Int(gacha["seriesCount"]) : 1;
+				if (Player["userCharacter"].AsObject().Count + count > Int(User["characterStorage"])) return NormalError(8001, "フレンズがいっぱいです");
+				if (!Pay(new[] { 0, 2, 1, 4, 5 }[Int(gacha[kind + "PointType"])], gacha[kind + "PointItemId"].ToString(), Int(gacha[kind + "Point"]))) {
+					return NormalError(8002, "スカウトに必要なものが不足しています");
+				}
 				JsonArray lineup = Master["gachaLineup"][q["gacha_id"]].AsArray();
 				JsonArray rewards = new JsonArray();
 				JsonObject got = new JsonObject();
@@ -578,9 +542,8 @@ namespace GameServer
 			["presentbox/present_list"] = q => Ok("getPresentList", new JsonObject { ["presentList"] = Copy("presentList"), ["overflow"] = 0 }),
 			["presentbox/get"] = q => {
 				JsonObject got = new JsonObject { ["deletePresentList"] = new JsonArray() };
-				foreach (string id in q["get_id_list"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+				foreach (string id in Ids(q["get_id_list"])) {
 					JsonNode present = Player["presentList"][id];
-					if (present == null) continue;
 					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray().Any(r => Int(r["type"]) == 1)) {
 						got["overflowMessage"] = "フレンズがいっぱいのため受け取れないプレゼントがあります";
 						continue;
@@ -610,7 +573,7 @@ namespace GameServer
 			},
 			["mission/get"] = q => {
 				JsonObject reward = new JsonObject { ["rewardItemName"] = "" };
-				foreach (string id in q["mission_id"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
+				foreach (string id in Ids(q["mission_id"])) {
 					JsonNode mission = q["type"] == "1" ? LevelMission(id)
 						: Master["eventMission"]["childrenMission"].AsObject().Select(c => c.Value).First(c => c["id"].ToString() == id);
 					if (Int(User["level"]) < Int(mission["level"]) || Has("missionGot", id)) continue;
@@ -672,6 +635,18 @@ namespace GameServer
 				return Ok("userMigration", new JsonObject { ["uuid"] = Player["uuid"].DeepClone() });
 			},
 			};
+		}
+
+		// Sells accessories or costumes for their salePrice in gold, taking them off their friends first.
+		JsonNode Sell(string[] ids, string kind, string table, string field)
+		{
+			foreach (string id in ids) {
+				JsonNode equip = Player[kind][id];
+				AddTo("gold", Int(Mst(table, equip["mstId"])["salePrice"]));
+				if (Player["userCharacter"][equip["equipCharacterId"].ToString()] is JsonNode owner) owner[field] = 0;
+				Player[kind].AsObject().Remove(id);
+			}
+			return User.DeepClone();
 		}
 
 		// Equips (or with id 0 takes off) an accessory or costume: character id 0 takes everything off.

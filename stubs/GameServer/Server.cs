@@ -22,7 +22,7 @@ namespace GameServer
 		static readonly string Dir = AppContext.BaseDirectory;
 		static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		// Paths answered without a session
-		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login" };
+		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login", "changedevice/change" };
 
 		HttpListener _listener;
 		HttpListenerResponse _response;
