@@ -202,8 +202,8 @@ namespace GameServer
 			["inspection/check"] = q => Ok("getUrl", new JsonObject {
 				["urlApp"] = Url, ["urlWebView"] = Url + "webview/", ["urlResource"] = Url + "pack", ["urlStore"] = Url + "webview/store",
 				["reviewFlg"] = 0, ["friendInviteActive"] = 0, ["serialInputActive"] = 0, ["zipFlg"] = 1 }),
+			// one pack per folder of resources/, unzipped by the client into the folder of that name
 			["resource/get_mst"] = q => Ok("getMstResource", new JsonObject {
-				["maintenance"] = new JsonObject { ["maintenanceFlg"] = Maintenance ? 1 : 0, ["url"] = Url + "webview/maintenance" },
 				["mstResource"] = new JsonArray(Directory.GetDirectories(Path.Combine(Dir, "resources")).Select(Path.GetFileName).Select(folder => (JsonNode)new JsonObject {
 					["type"] = folder == "adv" ? 11 : 23, ["file"] = folder + "/" + folder + ".zip", ["ver"] = Master["resourceVersion"].DeepClone(), ["deleteFlg"] = 0 }).ToArray()) }),
 			["regist/account"] = q => {

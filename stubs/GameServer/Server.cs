@@ -26,7 +26,7 @@ namespace GameServer
 
 		HttpListener _listener;
 		HttpListenerResponse _response;
-		string _session = "none";
+		string _session = Guid.NewGuid().ToString("N");
 		string _dataRevision;
 
 		/// <summary>Base URL (ends with '/'), what ConnectData.urlApp takes.</summary>
