@@ -13,9 +13,12 @@ public abstract class NewPlayerTestBase : IDisposable
 	protected readonly Player Player = new Player();
 	readonly string _data = Path.Combine(Path.GetTempPath(), "newplayer-" + Guid.NewGuid().ToString("N"));
 
+	// A fresh device: what earlier tests left in the engine (objects kept across loads) and the game's cached resource versions go.
 	protected NewPlayerTestBase()
 	{
+		foreach (GameObject root in EngineLoop.Roots()) UnityEngine.Object.DestroyImmediate(root);
 		Player.Start(Server.Start(), _data);
+		ResourceVersionManager.resetVersion();
 	}
 
 	protected string Do(params string[] commands)
@@ -56,7 +59,7 @@ public class NewPlayerTests : NewPlayerTestBase
 		Assert.Contains("StoryScene", Do("tap UI Root/AgreementButton"));
 
 		// the scenario player is another job: the prologue's next scene is loaded as its end would
-		UnityEngine.EngineLoop.LoadScene("NameInputScene");
+		EngineLoop.LoadScene("NameInputScene");
 		Do("type UI Root/Bg/Frame/NameInputWindow かばんちゃんですよね", "tap UI Root/Bg/Frame/OkButton");
 		Assert.Contains("Text \"この名前でよろしいですか？\\n\\nかばんちゃんです\"", Do("show"));
 		Assert.Contains("HomeScene", Do("tap " + Dialog + "RightButton"));
@@ -64,14 +67,14 @@ public class NewPlayerTests : NewPlayerTestBase
 		Assert.Equal("かばんちゃんです", (string)User["name"]);
 		Assert.Equal((string)Server.Player["uuid"], PlayerPrefs.GetString("uuid"));
 		Assert.Equal("1", PlayerPrefs.GetString("connectDeviceToken"));
-		UnityEngine.EngineLoop.LoadScene("TitleScene");
+		EngineLoop.LoadScene("TitleScene");
 		Assert.Contains("ID \"ID 100,000,001\"", Do("wait 1", "show"));
 	}
 
 	[Fact]
 	public void AnEmptyNameIsRefused()
 	{
-		UnityEngine.EngineLoop.LoadScene("NameInputScene");
+		EngineLoop.LoadScene("NameInputScene");
 		Do("tap UI Root/Bg/Frame/OkButton");
 		Assert.Contains("Text \"名前が入力されていません。\"", Do("show"));
 		Do("tap " + Dialog + "SingleButton");
@@ -82,7 +85,7 @@ public class NewPlayerTests : NewPlayerTestBase
 	[Fact]
 	public void AMachineDependentCharacterIsRefused()
 	{
-		UnityEngine.EngineLoop.LoadScene("NameInputScene");
+		EngineLoop.LoadScene("NameInputScene");
 		Do("type UI Root/Bg/Frame/NameInputWindow サーバル①", "tap UI Root/Bg/Frame/OkButton");
 		Assert.Contains("Text \"機種依存文字が使用されています。\\nもう一度名前を入力してください。\"", Do("show"));
 		Assert.Equal("ともえ", (string)User["name"]);
@@ -91,7 +94,7 @@ public class NewPlayerTests : NewPlayerTestBase
 	[Fact]
 	public void ANameTheServerRejectsGetsTheGamesMessage()
 	{
-		UnityEngine.EngineLoop.LoadScene("NameInputScene");
+		EngineLoop.LoadScene("NameInputScene");
 		Do("type UI Root/Bg/Frame/NameInputWindow ばかです", "tap UI Root/Bg/Frame/OkButton", "tap " + Dialog + "RightButton");
 		Assert.Contains("Text \"不適切な表現が含まれています\"", Do("show"));
 		Assert.Equal("NameInputScene", Scene);
@@ -118,7 +121,7 @@ public class NewPlayerTests : NewPlayerTestBase
 		Assert.Contains("HomeScene", Do("tap UI Root"));
 
 		// the same day again: no bonus
-		UnityEngine.EngineLoop.LoadScene("TitleScene");
+		EngineLoop.LoadScene("TitleScene");
 		Assert.Contains("HomeScene", Do("tap UI Root/TitleBg", "wait 5"));
 		Assert.Equal(3, Server.Player["presentList"].AsObject().Count);
 	}
