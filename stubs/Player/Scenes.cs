@@ -42,6 +42,7 @@ public static partial class Scenes
 		Obj("SoundManager", typeof(SoundManager));
 		Obj("BackKeyManager", typeof(BackKeyManager));
 		Obj("Analyzer", typeof(Analyzer));
+		Obj("TapAnimeManagerBefore", typeof(TapAnimeManager));
 		UiRoot();
 		Obj("UI Root/Logo", typeof(LogoControl));
 	}

@@ -12,6 +12,16 @@ public class TitleExtrasTests : NewPlayerTestBase
 
 	string Resources => Path.Combine(Application.persistentDataPath, "kemofure/resources");
 
+	// The same account logs in elsewhere, so this device's session is no longer known.
+	void LoseSession()
+	{
+		string uuid = ConnectCode.encode((string)Server.Player["uuid"]);
+		using (HttpClient http = new HttpClient()) {
+			http.DefaultRequestHeaders.Add("app_ver", GameSettings.APP_VER);
+			http.PostAsync(Server.Url + "home/login", new FormUrlEncodedContent(new Dictionary<string, string> { ["uuid"] = uuid, ["app_uuid"] = "" })).Wait();
+		}
+	}
+
 	[Fact]
 	public void DataTransferMovesThePlayerToThisDevice()
 	{
@@ -97,16 +107,27 @@ public class TitleExtrasTests : NewPlayerTestBase
 	{
 		LogInFromTitle();
 		Do("tap UI Root/SkipButton", "tap UI Root", "tap UI Root");
-		// the same account logs in elsewhere, so this device's session is no longer known
-		string uuid = ConnectCode.encode((string)Server.Player["uuid"]);
-		using (HttpClient http = new HttpClient()) {
-			http.DefaultRequestHeaders.Add("app_ver", GameSettings.APP_VER);
-			http.PostAsync(Server.Url + "home/login", new FormUrlEncodedContent(new Dictionary<string, string> { ["uuid"] = uuid, ["app_uuid"] = "" })).Wait();
-		}
+		LoseSession();
 		Do("tap UI Root/BoxSelectWindow/Grid/1");
 		Assert.Contains("Text \"ログインしていません\\nタイトル画面に戻ります。\"", Do("show"));
 		Assert.Empty(Server.Player["boxOpened"].AsObject());
 		Assert.Contains("TitleScene", Do("tap " + Dialog + "SingleButton"));
+	}
+
+	[Fact]
+	public void ALostSessionAtAQuestResultLogsInAgainAndResends()
+	{
+		LogInFromTitle();
+		LoseSession();
+		string refused = null;
+		WWWKit.WWWClient client = new WWWKit.WWWClient(GameObject.Find("UI Root").GetComponent<LoginBonusControl>());
+		client.OnNormalError += error => refused = error.ErrorMessage;
+		client.AddData("token", "stale");
+		client.postConnect(GameSettings.ApiType.QuestResult, false);
+		Do("wait 3");
+		// the resent result reached the server with the new session: its own refusal of the unknown quest comes back
+		Assert.Equal("クエスト情報が見つかりません", refused);
+		Assert.DoesNotContain("CommonDialog", Do("show"));
 	}
 
 	[Fact]
