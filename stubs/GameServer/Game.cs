@@ -70,7 +70,7 @@ namespace GameServer
 		{
 			switch (type) {
 			case 1:
-				for (int i = 0; i < Math.Max(1, amount); i++) {
+				for (int i = 0; i < amount; i++) {
 					JsonObject chara = NewCharacter(value);
 					Obj(answer, "addUserCharacter")[chara["id"].ToString()] = chara.DeepClone();
 				}
