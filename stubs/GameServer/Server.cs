@@ -48,7 +48,7 @@ namespace GameServer
 
 		static JsonObject Load(string name)
 		{
-			return JsonNode.Parse(File.ReadAllText(Path.Combine(Dir, "data", name))).AsObject();
+			return JsonNode.Parse(File.ReadAllText(Path.Combine(Dir, "data", name)), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
 		}
 
 		/// <summary>Starts listening at a free port of 127.0.0.1 and returns the base URL.</summary>
