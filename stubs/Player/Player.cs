@@ -39,6 +39,7 @@ public class Player
 	{
 		ConnectData.urlApp = serverUrl.TrimEnd('/') + "/";
 		Application.persistentDataPath = dataDir;
+		EngineLoop.Reset();
 		Scenes.Register();
 		EngineLoop.LoadScene("LogoScene");
 		return Run(MAX_SECONDS, true);
@@ -76,7 +77,8 @@ public class Player
 				foreach (GameObject root in EngineLoop.Roots()) Print(root.transform, 0, screen);
 				return screen.ToString();
 			case "back":
-				return "back: the Unity stand-in has no key input yet\n";
+				Input.heldKey = KeyCode.Escape;
+				return Run(MAX_SECONDS, true);
 			case "quit":
 				return string.Empty;
 		}

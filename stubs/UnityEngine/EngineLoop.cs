@@ -30,6 +30,12 @@ namespace UnityEngine
         internal static int frame;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+        // A new start in the same process (the tests): every object goes, kept ones too, and nothing stays pending.
+        public static void Reset()
+        {
+            foreach (GameObject go in roots.ToArray()) DestroyNow(go);
+            coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingLoad = null;
+        }
         public static IReadOnlyList<GameObject> Roots() => roots.ToArray();
 
         public static bool IsWaiting =>
@@ -70,6 +76,7 @@ namespace UnityEngine
             Resume(false);
             foreach (MonoBehaviour mb in behaviours) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
             Resume(true);
+            Input.heldKey = null;
             foreach (var d in destroys.ToArray())
                 if (Time.time >= d.time) { destroys.Remove(d); if (d.obj) DestroyNow(d.obj); }
             if (pendingLoad != null)

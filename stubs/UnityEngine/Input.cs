@@ -18,7 +18,8 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetKey(KeyCode key) => false;
+        public static KeyCode? heldKey; // a key the Player holds down for one frame (the device's back key)
+        public static bool GetKey(KeyCode key) => heldKey == key;
     }
 
     public class TouchScreenKeyboard

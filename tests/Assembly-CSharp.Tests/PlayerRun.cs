@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The Player tests share the engine's static state: one at a time.
+[CollectionDefinition("Player", DisableParallelization = true)]
+public class PlayerCollection { }
+
+// A start of the program as `dotnet run --project stubs/Player` makes it: the server stand-in in-process, a new data folder,
+// and, when a uuid is given, that player's uuid already kept in PlayerPrefs.
+public sealed class PlayerRun : IDisposable
+{
+	public readonly GameServer.Server Server = new GameServer.Server();
+	public readonly Player Player = new Player();
+	public readonly string Data = Path.Combine(Path.GetTempPath(), "kemono-test-" + Guid.NewGuid().ToString("N"));
+	public readonly string Output;
+
+	public PlayerRun(string uuid = null)
+	{
+		string url = Server.Start();
+		Application.persistentDataPath = Data;
+		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
+		Output = Player.Start(url, Data);
+	}
+
+	// The uuid of the player the server stand-in holds.
+	public static string KnownUuid => (string)new GameServer.Server().Player["uuid"];
+
+	// Plays the command lines and returns what the Player printed.
+	public string Do(params string[] lines) => string.Concat(lines.Select(Player.Command));
+
+	public void Dispose()
+	{
+		Server.Stop();
+		Directory.Delete(Data, true);
+	}
+}
