@@ -1,31 +1,25 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Plays the game through the Player against a fresh server stand-in and data folder, as a user types commands.
+// A PlayerRun on a fresh device: what earlier runs left in the engine (objects kept across loads) and the game's cached
+// resource versions go first.
 public abstract class NewPlayerTestBase : IDisposable
 {
 	protected const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
-	protected readonly GameServer.Server Server = new GameServer.Server();
-	protected readonly Player Player = new Player();
-	readonly string _data = Path.Combine(Path.GetTempPath(), "newplayer-" + Guid.NewGuid().ToString("N"));
+	readonly PlayerRun _run;
 
-	// A fresh device: what earlier tests left in the engine (objects kept across loads) and the game's cached resource versions go.
 	protected NewPlayerTestBase()
 	{
 		foreach (GameObject root in EngineLoop.Roots()) UnityEngine.Object.DestroyImmediate(root);
-		Player.Start(Server.Start(), _data);
+		_run = new PlayerRun();
 		ResourceVersionManager.resetVersion();
 	}
 
-	protected string Do(params string[] commands)
-	{
-		return string.Concat(commands.Select(Player.Command));
-	}
-
+	protected GameServer.Server Server => _run.Server;
+	protected string Do(params string[] commands) => _run.Do(commands);
 	protected static string Scene => Application.loadedLevelName;
 	protected JsonObject User => Server.Player["user"].AsObject();
 
@@ -37,11 +31,7 @@ public abstract class NewPlayerTestBase : IDisposable
 		Do("wait 3", "tap UI Root/TitleBg", "wait 5");
 	}
 
-	public void Dispose()
-	{
-		Server.Stop();
-		Directory.Delete(_data, true);
-	}
+	public void Dispose() => _run.Dispose();
 }
 
 [Collection("Player")]
