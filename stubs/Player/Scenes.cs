@@ -76,6 +76,19 @@ public static partial class Scenes
 		Hidden("UI Root/Debug/Profile");
 		Hidden("UI Root/Debug/UseMemory");
 		Obj("UI Root/Debug/DeviceToken", typeof(UILabel), typeof(DebugDeviceToken));
+		DebugAdvMenu();
+	}
+
+	// The debug scenario test: ADV ID and area ID typed in, the type chosen, Play plays it in StoryScene and comes back.
+	static void DebugAdvMenu()
+	{
+		Obj("UI Root/Debug/Adv/AdvID/Label", typeof(UILabel));
+		Obj("UI Root/Debug/Adv/AdvID", typeof(BoxCollider), typeof(UI2DSprite), typeof(DebugAdvAdvInput));
+		Obj("UI Root/Debug/Adv/AreaID/Label", typeof(UILabel));
+		Obj("UI Root/Debug/Adv/AreaID", typeof(BoxCollider), typeof(UI2DSprite), typeof(DebugAdvAreaInput));
+		foreach (string type in new[] { "MainStart", "MainEnd", "SubStart", "SubEnd", "prologue" })
+			Obj("UI Root/Debug/Adv/Types/" + type, typeof(BoxCollider), typeof(UI2DSprite), typeof(DebugAdvTypeSelect));
+		Obj("UI Root/Debug/Adv/Play", typeof(BoxCollider), typeof(DebugPrologueTapped));
 	}
 
 	static void UpdateScene()
@@ -181,7 +194,34 @@ public static partial class Scenes
 	}
 
 	// Scenes whose jobs come later: the root with the scene's controller.
-	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
+	// The scenario player: AdvPlayer finds the view, text window, touch area and console by name; its prefabs are kept under
+	// the inactive root Prefabs. A tap on AdvTouchArea shows the whole line, then the next; Skip ends the scenario.
+	static void StoryScene()
+	{
+		UiRoot();
+		Obj("Main Camera", typeof(Camera)).tag = "MainCamera";
+		Hidden("Prefabs");
+		Obj("Prefabs/AdvTitle/Caption", typeof(UILabel));
+		Obj("Prefabs/AdvTitle/Subtitle", typeof(UILabel));
+		Obj("Prefabs/LogWindow/Text", typeof(TextView));
+		AdvPlayer player = Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)).GetComponent<AdvPlayer>();
+		Link(player, "advConsole_pre", Obj("Prefabs/AdvConsole", typeof(AdvConsole)).GetComponent<AdvConsole>());
+		Link(player, "advChoice_pre", Obj("Prefabs/AdvChoice"));
+		Link(player, "advEffect_pre", Obj("Prefabs/AdvEffect", typeof(AdvEffect)).GetComponent<AdvEffect>());
+		Link(player, "advTextWindow_pre", Obj("Prefabs/AdvTextWindow", typeof(AdvTextWindow)).GetComponent<AdvTextWindow>());
+		AdvLogWindow log = Obj("Prefabs/LogWindow", typeof(AdvLogWindow)).GetComponent<AdvLogWindow>();
+		Link(log, "backButton_pre", Obj("Prefabs/BackButton", typeof(BoxCollider), typeof(ButtonController)).GetComponent<ButtonController>());
+		Link(player, "logWindow_pre", log);
+		Link(player, "title_pre", Obj("Prefabs/AdvTitle", typeof(AdvTitleAnim)));
+		Obj("AdvView");
+		Obj("Spine Root");
+		Obj("AdvTextWindow/Text", typeof(TextView));
+		Link(Obj("AdvTextWindow", typeof(AdvTextWindow)).GetComponent<AdvTextWindow>(), "_nameText", Obj("AdvTextWindow/NameText", typeof(UILabel)).GetComponent<UILabel>());
+		Camera camera = Obj("UI Root/Camera").GetComponent<Camera>();
+		Link(Obj("AdvTouchArea", typeof(BoxCollider), typeof(ButtonController), typeof(AdvTouchArea)).GetComponent<ButtonController>(), "targetCamera", camera);
+		Link(Obj("AdvConsole/Skip", typeof(BoxCollider), typeof(ButtonController)).GetComponent<ButtonController>(), "targetCamera", camera);
+		Obj("AdvConsole", typeof(AdvConsole));
+	}
 	static void LoadingScene() { UiRoot(); Obj("UI Root", typeof(LoadingSceneControl)); }
 	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }

@@ -169,6 +169,7 @@ public class AdvPlayer : MonoBehaviour
 		_charaParent = _imageParent.FindChild("Characters").gameObject;
 		advText = GameObject.Find("AdvTextWindow").GetComponent<AdvTextWindow>();
 		touchArea = GameObject.Find("AdvTouchArea");
+		console = GameObject.Find("AdvConsole").GetComponent<AdvConsole>();
 		ButtonController touchButton = touchArea.gameObject.GetComponent<ButtonController>();
 		touchButton.tappedButton = delegate(ButtonController button, int identifier) {
 			this_Tapped(button, identifier);

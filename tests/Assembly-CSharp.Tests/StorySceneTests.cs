@@ -1,0 +1,73 @@
+using UnityEngine;
+using Xunit;
+
+// The scenario player (StoryScene): scenarios from the server stand-in's resource pack, paged by taps, then the next scene.
+[Collection("Player")]
+public class StorySceneTests : NewPlayerTestBase
+{
+	const string Touch = "tap AdvTouchArea";
+
+	[Fact]
+	public void ThePrologueIsPagedByTapsAndLeadsToTheNameInput()
+	{
+		Do("wait 3", "tap UI Root/TitleBg", "wait 5");
+		Assert.Contains("StoryScene", Do("tap UI Root/AgreementButton"));
+		string first = Do("show");
+		Assert.Contains("NameText \"ラッキービースト\"", first);
+		Assert.DoesNotContain("Text \"ようこそジャパリパークへ。\"", first);
+
+		// a tap shows the whole line, the next tap the next line
+		Assert.Contains("Text \"ようこそジャパリパークへ。\"", Do(Touch, "show"));
+		Do(Touch, Touch);
+		Assert.Contains("Text \"ここはいろいろなフレンズがくらす、おおきな動物園だよ。\"", Do("show"));
+		Do(Touch, Touch);
+		Assert.Contains("Text \"まずはきみの名前をおしえてね。\"", Do("wait 3", "show"));
+		Assert.Equal("StoryScene", Scene);
+		Assert.Contains("NameInputScene", Do(Touch));
+	}
+
+	[Fact]
+	public void AReminiscenceSkippedReturnsToTheReminiscenceList()
+	{
+		LogInFromTitle();
+		// a chapter's button of the reminiscence list, named type-chapter-story as StoryReminiscenceControl names it
+		new GameObject("0-1-1", typeof(BoxCollider), typeof(PlayAdv));
+		Assert.Contains("StoryScene", Do("tap 0-1-1"));
+		string shown = Do("wait 3", "show");
+		Assert.Contains("NameText \"サーバル\"", shown);
+		Assert.Contains("Text \"さばんなちほーにはいろんなフレンズがいるんだよ。\"", shown);
+		Assert.Contains("StoryReminiscenceScene", Do("tap AdvConsole/Skip"));
+	}
+
+	[Fact]
+	public void AScenarioMissingFromThePackGoesStraightOn()
+	{
+		LogInFromTitle();
+		new GameObject("1-1-1", typeof(BoxCollider), typeof(PlayAdv));
+		string printed = Do("tap 1-1-1");
+		Assert.Contains("StoryScene\nStoryReminiscenceScene", printed.Replace("\r", ""));
+	}
+
+	[Fact]
+	public void TheDebugScenarioTestPlaysTheChosenScenario()
+	{
+		GameSettings.DEBUG_BUILD = true;
+		try
+		{
+			Do("wait 3", "tap UI Root/TitleBg", "wait 5");
+			EngineLoop.LoadScene("TitleScene");
+			const string Adv = "UI Root/Debug/Adv/";
+			Do("type " + Adv + "AdvID 1", "type " + Adv + "AreaID 10", "tap " + Adv + "Types/SubEnd");
+			Assert.Contains("タイプに SUB_BATTLE_END を設定しました", Do("show"));
+			Do("tap " + Dialog + "SingleButton");
+			Assert.Contains("StoryScene", Do("tap " + Adv + "Play"));
+			Do(Touch);
+			Assert.Contains("Text \"きいてくれてありがとう！ これからもよろしくね！\"", Do("show"));
+			Assert.Contains("TitleScene", Do(Touch));
+		}
+		finally
+		{
+			GameSettings.DEBUG_BUILD = false;
+		}
+	}
+}
