@@ -22,11 +22,11 @@ namespace GameServer
 		static readonly string Dir = AppContext.BaseDirectory;
 		static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 		// Paths answered without a session
-		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login" };
+		static readonly string[] Open = { "inspection/check", "resource/get_mst", "regist/account", "home/login", "changedevice/change" };
 
 		HttpListener _listener;
 		HttpListenerResponse _response;
-		string _session = "none";
+		string _session = Guid.NewGuid().ToString("N");
 		string _dataRevision;
 
 		/// <summary>Base URL (ends with '/'), what ConnectData.urlApp takes.</summary>
@@ -48,7 +48,7 @@ namespace GameServer
 
 		static JsonObject Load(string name)
 		{
-			return JsonNode.Parse(File.ReadAllText(Path.Combine(Dir, "data", name))).AsObject();
+			return JsonNode.Parse(File.ReadAllText(Path.Combine(Dir, "data", name)), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject();
 		}
 
 		/// <summary>Starts listening at a free port of 127.0.0.1 and returns the base URL.</summary>
