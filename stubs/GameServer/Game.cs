@@ -240,6 +240,7 @@ namespace GameServer
 					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() } };
 				page["friendInfo"] = new JsonObject { ["friendCount"] = Player["friendList"].AsArray().Count, ["friendRequestCount"] = Player["friendNotice"].AsArray().Count };
 				foreach (string key in new[] { "user", "userDeck", "userMap", "userClearQuestDifficulty", "userClearCharacterStoryQuest", "userBusLevel" }) page[key] = Copy(key);
+				page["userRaidList"] = RaidList();
 				return Ok("getMyPage", page);
 			},
 			["tutorial/update"] = q => {
@@ -261,6 +262,7 @@ namespace GameServer
 			},
 			["quest/start"] = q => {
 				JsonObject quest = Master["quest"][q["quest_id"]].DeepClone().AsObject();
+				RaidStart(q, quest);
 				// a character's story quest (character_id) costs its own AP, a map quest the AP of its difficulty
 				string[] staminas = q["character_id"] != "0" ? new[] { Master["start"]["mstCharacterStoryQuest"][q["character_id"]][q["quest_id"]]["stamina"].ToString() }
 					: ((string)Master["myPage"]["mstQuest"][q["map_id"]][q["area_id"]][q["quest_id"]]["stamina"]).Split(',');
@@ -291,6 +293,7 @@ namespace GameServer
 				if (q["token"] != (string)Player["questToken"]) return NormalError(3002, "クエスト情報が見つかりません");
 				Player["questToken"] = "";
 				JsonObject result = new JsonObject();
+				RaidResult(q, result);
 				if (q["quest_result"] == "1") {
 					JsonNode quest = Master["quest"][q["quest_id"]];
 					AddExp(Int(quest["playerExp"]));
@@ -346,10 +349,13 @@ namespace GameServer
 				Player["userClearQuestDifficulty"][q["map_id"]]?.AsObject().Remove(q["area_id"]);
 				return Ok("levelupReset", new JsonObject { ["userMap"] = Copy("userMap"), ["userClearQuestDifficulty"] = Copy("userClearQuestDifficulty") });
 			},
-			["quest/raid_list"] = q => Ok("raidList", new JsonObject { ["userRaidList"] = new JsonArray() }),
-			["quest/raid_info"] = q => Ok("raidInfo", new JsonObject { ["raidUserList"] = new JsonArray() }),
-			["quest/get_raid_reward"] = q => Ok("raidRewardGet", With(new JsonObject(), ("user", User.DeepClone()), ("rewardList", new JsonArray()), ("receivedRaidList", new JsonArray()))),
-			["quest/share"] = q => none,
+			["quest/raid_list"] = q => Ok("raidList", new JsonObject { ["userRaidList"] = RaidList() }),
+			["quest/raid_info"] = q => RaidInfo(),
+			["quest/get_raid_reward"] = q => RaidReward(),
+			["quest/share"] = q => {
+				UserRaid["requestFlg"] = 1;
+				return none;
+			},
 			// AP recovery: an item of type 12 gives its itemTypeValue, 10 the level's maximum; the kirakira (items 2 and 3) are paid for it
 			["item/item_use"] = q => {
 				JsonNode mst = Mst("mstItem", q["item_id"]);

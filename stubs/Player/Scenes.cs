@@ -101,11 +101,9 @@ public static partial class Scenes
 	// Scenes whose jobs come later: the root with the scene's controller.
 	static void NameInputScene() { UiRoot(); Obj("UI Root", typeof(NameInputSceneControl)); }
 	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
-	static void LoadingScene() { UiRoot(); Obj("UI Root", typeof(LoadingSceneControl)); }
 	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
 	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
-	static void AreaMapScene() { UiRoot(); Obj("UI Root", typeof(QuestSelectControl)); }
 	static void LoginBonusScene() { UiRoot(); Obj("UI Root", typeof(LoginBonusControl)); }
 	static void BoxLoginBonusScene() { UiRoot(); Obj("UI Root", typeof(BoxLoginBonusControl)); }
 	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }

@@ -1342,7 +1342,7 @@ public class QuestSelectControl : MonoBehaviour
 					// フレンド情報の描画
 					if (UserData.trnUserBasic.userId == UserData.trnRaidList[i].discoveryUserId) {
 						// 自分が見つけた場合
-						if ((int)_raidFriend != (int)RaidFriendSuper.DRAW_TYPE.DRAW_TYPE_NON) {
+						if ((int)_raidFriend == (int)RaidFriendSuper.DRAW_TYPE.DRAW_TYPE_NON) {
 							if (UserData.trnRaidList[i].requestFlg == 1) {
 								// 救援要請済み
 								_raidFriend = RaidFriendSuper.DRAW_TYPE.DRAW_TYPE_TO_FRIEND;
