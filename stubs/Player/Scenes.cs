@@ -222,11 +222,9 @@ public static partial class Scenes
 		Link(Obj("AdvConsole/Skip", typeof(BoxCollider), typeof(ButtonController)).GetComponent<ButtonController>(), "targetCamera", camera);
 		Obj("AdvConsole", typeof(AdvConsole));
 	}
-	static void LoadingScene() { UiRoot(); Obj("UI Root", typeof(LoadingSceneControl)); }
 	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
 	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
-	static void AreaMapScene() { UiRoot(); Obj("UI Root", typeof(QuestSelectControl)); }
 	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
 	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
