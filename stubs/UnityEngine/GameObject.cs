@@ -125,7 +125,7 @@ namespace UnityEngine
             if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
-        // "A/B/C": live active objects; under a placeholder root of the scene the missing rest of the path is created.
+        // "A/B/C": live active objects; under a placeholder root of the scene the missing rest of the path is created (an inactive one is not found).
         public static GameObject Find(string name)
         {
             string[] path = name.Trim('/').Split('/');
@@ -139,7 +139,7 @@ namespace UnityEngine
             }
             if (path.Length > 1)
                 foreach (GameObject root in EngineLoop.Roots())
-                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy) return root.transform.Find(rest).gameObject;
+                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy) { GameObject go = root.transform.Find(rest).gameObject; return go.activeInHierarchy ? go : null; }
             return null;
         }
         public static GameObject FindWithTag(string tag)

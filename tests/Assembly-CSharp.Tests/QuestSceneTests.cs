@@ -9,18 +9,29 @@ using Xunit;
 public class QuestSceneTests : IDisposable
 {
 	const string Popup = "UI Root/Popup/Main/";
+	const string Dialog = "CommonDialog(Clone)/UI Popup Root/";
 	readonly GameServer.Server _server = new GameServer.Server();
 	readonly Player _player = new Player();
 	readonly string _data = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
 
 	JsonNode User => _server.Player["user"];
+	JsonNode Raid => _server.Player["userRaid"];
 
-	// Logs in as the server's player (its uuid saved, the tutorial over) and opens the quest map, as the footer does.
+	public void Dispose()
+	{
+		_server.Stop();
+		Directory.Delete(_data, true);
+	}
+
+	// A fresh install that has the server's player (its uuid saved, the tutorial over) logs in and opens the quest map, as
+	// the footer does.
 	string OpenAreaMap()
 	{
 		User["tutorialProgress"] = TutorialData.TutorialEnd;
 		Directory.CreateDirectory(_data);
-		File.WriteAllText(Path.Combine(_data, "PlayerPrefs.json"), "{\"uuid\":\"" + _server.Player["uuid"] + "\"}");
+		Application.persistentDataPath = _data;
+		ResourceVersionManager.resetVersion();
+		PlayerPrefs.SetString("uuid", (string)_server.Player["uuid"]);
 		AreaMapPopupControl.selectSupporterId = 0;
 		_player.Start(_server.Start(), _data);
 		_player.Command("wait 3");
@@ -41,7 +52,9 @@ public class QuestSceneTests : IDisposable
 		return printed;
 	}
 
-	// The map's first symbol, its first quest and the normal difficulty: the popup's next step is shown.
+	string Show() => _player.Command("show");
+
+	// The map's first symbol, one of its quests and the normal difficulty: the popup's next step is shown.
 	void ChooseQuest(string quest = "10101")
 	{
 		Tap("UI Root/Map/Objects/1");
@@ -50,12 +63,34 @@ public class QuestSceneTests : IDisposable
 		Tap(Popup + "Difficulty/Buttons/SelectNormalButton");
 	}
 
-	string Show() => _player.Command("show");
-
-	public void Dispose()
+	// The raid's panel (from the raid mark on the map) and its popup's try button, with a friend, to the battle.
+	string GoToRaid()
 	{
-		_server.Stop();
-		Directory.Delete(_data, true);
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Tap(Popup + "RaidBase/TryButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		return Tap(Popup + "Party/SelectNormalButton");
+	}
+
+	// What the battle posts when it is won (BattleManager.Win): the quest's token, its ids and the raid boss's damage.
+	void PostWin(int damage)
+	{
+		StartQuestRequest quest = ConnectData.StartQuestRequest;
+		WWWKit.WWWClient client = new WWWKit.WWWClient(new GameObject("battle").AddComponent<MonoBehaviour>());
+		client.AddData("token", ConnectData.StartQuest.QuestInfo.Token);
+		client.AddData("pt_no", quest.PtNo.ToString());
+		client.AddData("map_id", quest.MapId.ToString());
+		client.AddData("area_id", quest.AreaId.ToString());
+		client.AddData("quest_id", quest.QuestId.ToString());
+		client.AddData("quest_result", "1");
+		client.AddData("difficulty", quest.Difficulty.ToString());
+		client.AddData("supporter_id", quest.SupporterIds);
+		client.AddData("character_id", "0");
+		client.AddData("raid_id", AreaMapPopupControl.selectRaidId.ToString());
+		client.AddData("damage", damage.ToString());
+		client.postConnect(GameSettings.ApiType.QuestResult, true);
+		_player.Command("wait 1");
 	}
 
 	[Fact]
@@ -78,5 +113,145 @@ public class QuestSceneTests : IDisposable
 		Assert.Contains("LoadingScene", printed);
 		Assert.Contains("BattleScene", printed);
 		Assert.Equal(14, (int)User["stamina"]);
+	}
+
+	[Fact]
+	public void TooLittleApShowsTheGamesMessageAndStartsNoQuest()
+	{
+		User["stamina"] = 2;
+		User["staminaUpdateTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		OpenAreaMap();
+		ChooseQuest();
+		string screen = Show();
+		Assert.Contains("APが不足しているようです。", screen);
+		Assert.DoesNotContain("Friend/ScrollView/2001", screen);
+		Assert.Equal(2, (int)User["stamina"]);
+		Assert.Equal("", (string)_server.Player["questToken"]);
+	}
+
+	[Fact]
+	public void KirakiraRecoverTheApTheQuestLacks()
+	{
+		User["stamina"] = 2;
+		User["staminaUpdateTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "ApHeal/ScrollView/Panel2/Button");
+		Assert.Contains("キラキラを1個使用しました。\\nAP 2/20 → 22/20", Show());
+		Assert.Equal(22, (int)User["stamina"]);
+		Assert.Equal(95, (int)User["freeMoney"]);
+		Tap(Dialog + "Window/SingleButton");
+		Assert.Contains("SelectNormalButton\n            Cost \"3\"", Show());
+	}
+
+	[Fact]
+	public void AFullFriendsBoxStopsTheQuestAndIsExtendedForKirakira()
+	{
+		User["characterStorage"] = 2;
+		OpenAreaMap();
+		ChooseQuest();
+		Assert.Contains("フレンズの所持数が、最大所持可能数を[fccc00]1[-]人越えているため", Show());
+		Tap(Dialog + "WindowL/RightButton");
+		Assert.Contains("拡張を行いました。", Show());
+		Assert.Equal(7, (int)User["characterStorage"]);
+		Assert.Equal(90, (int)User["freeMoney"]);
+	}
+
+	[Fact]
+	public void AnAccessoryBoxAtItsLimitSendsToTheSale()
+	{
+		_server.Master["commonData"]["accessoryStorageCapacity"] = 0;
+		User["accessoryStorage"] = 0;
+		OpenAreaMap();
+		ChooseQuest();
+		Assert.Contains("アクセサリの所持数が上限に達しているため", Show());
+		Assert.Contains("EquipSaleScene", Tap(Dialog + "Window/RightButton"));
+	}
+
+	[Fact]
+	public void ASupporterWhoIsNoFriendIsOfferedAFriendRequestAfterTheQuest()
+	{
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "Friend/ScrollView/2002");
+		Tap(Popup + "Party/SelectNormalButton");
+		Reopen();
+		Assert.Contains("FriendConnectWindow\n        YesButton\n        FriendTitle\n          Label \"ツチノコ\"", Show());
+		Tap(Popup + "FriendConnectWindow/YesButton");
+		Assert.Contains("フレンド申請を行いました！", Show());
+		Assert.Equal("[2002]", _server.Player["friendRequest"].ToJsonString());
+	}
+
+	[Fact]
+	public void AConditionalQuestRefusesAPartyOutsideItsCondition()
+	{
+		JsonObject quest = _server.Master["myPage"]["mstQuest"]["1"]["1"]["10102"].DeepClone().AsObject();
+		quest["id"] = 10103;
+		quest["linkSymbolId"] = 1;
+		quest["enterConditional"] = "2-5-5";
+		_server.Master["myPage"]["mstQuest"]["1"]["1"]["10103"] = quest;
+		_server.Master["quest"]["10103"] = _server.Master["quest"]["10102"].DeepClone();
+		_server.Player["userMap"]["1"]["areaInfo"]["1"]["releaseIds"] = "10101,10103";
+		OpenAreaMap();
+		ChooseQuest("10103");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Assert.Contains("SelectConditionalButton [disabled]", Show());
+		Tap(Popup + "Party/SelectConditionalButton");
+		Assert.Contains("★5のフレンズだけで\\n構成されたパーティ限定のクエストです。", Show());
+		Assert.Equal(20, (int)User["stamina"]);
+	}
+
+	[Fact]
+	public void AnotherAreaIsChosenFromTheAreaList()
+	{
+		_server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
+		OpenAreaMap();
+		Assert.Contains("titleText \"じゃんぐるちほー\"", Show());
+		Tap("UI Root/Panels/AreaSelectButton");
+		Assert.Contains("Name \"さばんなちほー\"", Show());
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("titleText \"さばんなちほー\"", Show());
+		Assert.Equal(1, QuestSelectControl.selectAreaId);
+	}
+
+	[Fact]
+	public void SharingTheRaidMarksItShared()
+	{
+		OpenAreaMap();
+		Tap("UI Root/Raid/RaidRelief(Clone)");
+		Assert.Equal(1, (int)Raid["requestFlg"]);
+	}
+
+	[Fact]
+	public void TheRaidBossLosesEachBattlesDamageAndPaysItsRewardOnce()
+	{
+		OpenAreaMap();
+		Assert.Contains("BattleScene", GoToRaid());
+		Assert.Equal(10, (int)User["stamina"]);
+		PostWin(1200);
+		Assert.Equal(1800, (int)Raid["currentHp"]);
+
+		Reopen();
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("BossHpNow \"1,800/\"", Show());
+		Tap(Popup + "RaidBase/TryButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Tap(Popup + "Party/SelectNormalButton");
+		PostWin(1800);
+		Assert.Equal(1, (int)Raid["finishedFlg"]);
+
+		Reopen();
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("強力セルリアン(10)の討伐報酬です。\\n野生解放の結晶", Show());
+		Assert.Equal(4, (int)_server.Player["userItem"]["7"]["count"]);
+		Assert.Equal(320, (int)User["parkCoin"]);
+
+		// a second claim gets nothing
+		new WWWKit.WWWClient(new GameObject("claim").AddComponent<MonoBehaviour>()).postConnect(GameSettings.ApiType.RaidReward, true);
+		_player.Command("wait 1");
+		Assert.Equal(4, (int)_server.Player["userItem"]["7"]["count"]);
+		Assert.Equal(2, (int)Raid["rewardStatus"]);
 	}
 }
