@@ -5,7 +5,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.Json.Nodes;
+using Soomla.Store;
 
 namespace GameServer
 {
@@ -477,7 +479,11 @@ namespace GameServer
 				if (found.Count == 0) return NormalError(7002, "ユーザーが見つかりませんでした");
 				return Ok("searchFriend", new JsonObject { ["searchFriendList"] = found });
 			},
-			["gacha/index"] = q => Ok("gachaInfo", new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() }),
+			["gacha/index"] = q => {
+				JsonObject gachas = Master["mstGacha"].DeepClone().AsObject();
+				foreach (KeyValuePair<string, JsonNode> gacha in gachas) if ((string)gacha.Value["url"] != "") gacha.Value["url"] = Url + (string)gacha.Value["url"];
+				return Ok("gachaInfo", new JsonObject { ["mstGacha"] = gachas });
+			},
 			["gacha/run"] = q => {
 				// type 1 once, 2 series; paid with the kirakira (point type 1), gold (2), tickets (3) or an item (4)
 				JsonNode gacha = Master["mstGacha"][q["gacha_id"]];
@@ -487,18 +493,43 @@ namespace GameServer
 				if (!Pay(new[] { 0, 2, 1, 4, 5 }[Int(gacha[kind + "PointType"])], gacha[kind + "PointItemId"].ToString(), Int(gacha[kind + "Point"]))) {
 					return NormalError(8002, "スカウトに必要なものが不足しています");
 				}
+				// a friend already owned is wild released instead (limitBreakIds); past the rarity's limit it turns into stock EXP and
+				// japari coins (limitBreakOverIds "mstId-times"); an event scout (type 4) sends what it draws to the present box
 				JsonArray lineup = Master["gachaLineup"][q["gacha_id"]].AsArray();
-				JsonArray rewards = new JsonArray();
-				JsonObject got = new JsonObject();
+				JsonArray rewards = new JsonArray(), stages = new JsonArray(), updated = new JsonArray();
+				JsonObject charas = new JsonObject();
+				List<int> breaks = new List<int>(), over = new List<int>();
 				for (int i = 0; i < count; i++) {
 					int mstId = Int(lineup[Dice.Next(lineup.Count)]);
-					bool isNew = !Has("book", mstId);
-					Give(got, 1, mstId, 1);
-					rewards.Add(new JsonObject { ["type"] = 1, ["typeValue"] = mstId, ["amount"] = 1, ["newFlg"] = isNew ? 1 : 0 });
+					rewards.Add(new JsonObject { ["type"] = 1, ["typeValue"] = mstId, ["amount"] = 1, ["newFlg"] = Has("book", mstId) ? 0 : 1 });
+					JsonNode owned = Player["userCharacter"].AsObject().Select(c => c.Value).FirstOrDefault(c => Int(c["mstId"]) == mstId);
+					JsonNode mst = Mst("mstCharacter", mstId), rarity = Mst("mstCharacterRarity", mst["rarity"]);
+					if (Int(gacha["type"]) == 4) {
+						AddPresent((string)gacha["name"], new JsonObject { ["type"] = 1, ["typeValue"] = mstId, ["amount"] = 1, ["color"] = 0, ["size"] = 0 });
+						stages.Add(0);
+						continue;
+					} else if (owned == null) {
+						owned = NewCharacter(mstId);
+					} else if (Int(owned["limitBreakCount"]) < Int(rarity["maxLimitBreakCount"])) {
+						owned["limitBreakCount"] = Int(owned["limitBreakCount"]) + 1;
+						if (!breaks.Contains(mstId)) breaks.Add(mstId);
+					} else {
+						over.Add(mstId);
+						AddTo("stockExp", Int(rarity["stockExp"]));
+						AddTo("parkCoin", (int)Math.Ceiling(mst["maxLimitBreakReducePercent"].GetValue<double>() * Int(rarity["maxLimitBreakReduceCoin"]) / 100));
+						stages.Add(owned["limitBreakCount"].DeepClone());
+						continue;
+					}
+					stages.Add(owned["limitBreakCount"].DeepClone());
+					if (!updated.Any(u => Int(u) == mstId)) updated.Add(mstId);
+					charas[owned["id"].ToString()] = owned.DeepClone();
 				}
+				JsonNode payItem = Player["userItem"][gacha[kind + "PointItemId"].ToString()];
 				return Ok("gachaExec", new JsonObject {
-					["rewardList"] = rewards, ["limitBreakList"] = new JsonArray(), ["limitBreakIds"] = "", ["limitBreakOverIds"] = "", ["updateMstIdList"] = new JsonArray(),
-					["bonusMessage"] = "", ["user"] = User.DeepClone(), ["userCharacter"] = got["addUserCharacter"].DeepClone(), ["userItem"] = new JsonObject() });
+					["rewardList"] = rewards, ["limitBreakList"] = stages, ["limitBreakIds"] = string.Join(",", breaks),
+					["limitBreakOverIds"] = string.Join(",", over.Distinct().Select(id => id + "-" + over.Count(o => o == id))), ["updateMstIdList"] = updated,
+					["bonusMessage"] = "", ["user"] = User.DeepClone(), ["userCharacter"] = charas,
+					["userItem"] = payItem == null ? new JsonObject() : new JsonObject { [gacha[kind + "PointItemId"].ToString()] = payItem.DeepClone() } });
 			},
 			["other/get_album"] = q => {
 				JsonObject book = new JsonObject();
@@ -513,7 +544,13 @@ namespace GameServer
 				}
 				return Ok("getGroupList", new JsonObject { ["albumList"] = albums });
 			},
-			["shop/lineup_list"] = q => Ok("getLineupList", Master["shopLineup"].DeepClone()),
+			["shop/lineup_list"] = q => {
+				JsonObject lineup = Master["shopLineup"].DeepClone().AsObject();
+				foreach (JsonNode goods in lineup["exchangeShopList"].AsArray()) {
+					if (Int(goods["itemType"]) == 1) goods["haveCount"] = Player["userItem"][goods["id"].ToString()]?["count"]?.DeepClone() ?? 0;
+				}
+				return Ok("getLineupList", lineup);
+			},
 			["shop/product_list"] = q => Ok("getProductList", Master["productList"].DeepClone()),
 			// item_type as ShopData.ItemType (1 item, 2 accessory, 3 costume, 6 character, 7 ticket), item_id the thing's master id
 			["shop/buy_item"] = q => {
@@ -536,9 +573,8 @@ namespace GameServer
 				return Ok("buyExtension", new JsonObject { ["user"] = With(User.DeepClone().AsObject(),
 					("characterLimit", User["characterStorage"].DeepClone()), ("accessoryLimit", User["accessoryStorage"].DeepClone()), ("costumeLimit", User["costumeStorage"].DeepClone())) });
 			},
-			// Billing answers unpaid: no receipt is ever confirmed.
-			["shop/buy_money"] = q => NormalError(9003, "購入を確認できませんでした"),
-			["shop/buy_money_gp"] = q => NormalError(9003, "購入を確認できませんでした"),
+			["shop/buy_money"] = BuyMoney,
+			["shop/buy_money_gp"] = BuyMoney,
 			["presentbox/present_list"] = q => Ok("getPresentList", new JsonObject { ["presentList"] = Copy("presentList"), ["overflow"] = 0 }),
 			["presentbox/get"] = q => {
 				JsonObject got = new JsonObject { ["deletePresentList"] = new JsonArray() };
@@ -635,6 +671,23 @@ namespace GameServer
 				return Ok("userMigration", new JsonObject { ["uuid"] = Player["uuid"].DeepClone() });
 			},
 			};
+		}
+
+		// Kirakira bought with money: the receipt (base64 of the market's purchase JSON, and its signature on Android) must be the
+		// purchase the market (the billing stand-in) holds as made and not yet consumed, and credited only once; the product's
+		// amount goes to the paid kirakira, its serviceMoney to the free ones.
+		readonly HashSet<string> _credited = new HashSet<string>();
+
+		JsonObject BuyMoney(Dictionary<string, string> q)
+		{
+			string receipt = Encoding.UTF8.GetString(Convert.FromBase64String(q["receipt"]));
+			bool made = SoomlaStore.GetPurchaseInfo() == receipt + "#SOOM#" + q.GetValueOrDefault("signature", "");
+			JsonNode product = made ? Master["productList"]["saleMoney"].AsObject().Select(p => p.Value)
+				.FirstOrDefault(p => (string)p["productId"] == (string)JsonNode.Parse(receipt)["productId"]) : null;
+			if (product == null || !_credited.Add(receipt)) return NormalError(9003, "購入を確認できませんでした");
+			AddTo("payMoney", Int(product["amount"]) - Int(product["serviceMoney"]));
+			AddTo("freeMoney", Int(product["serviceMoney"]));
+			return new JsonObject { ["buyMoney"] = new JsonObject { ["user"] = User.DeepClone() } };
 		}
 
 		// Sells accessories or costumes for their salePrice in gold, taking them off their friends first.

@@ -119,9 +119,95 @@ public static partial class Scenes
 	static void EquipAccessoryScene() { UiRoot(); Obj("UI Root", typeof(EquipAccessoryControl)); }
 	static void EquipCostumeScene() { UiRoot(); Obj("UI Root", typeof(EquipCostumeControl)); }
 	static void EquipSaleScene() { UiRoot(); Obj("UI Root", typeof(EquipSaleControl)); }
-	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
-	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
-	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
+	// Scout: a panel per gacha of the chosen tab (prefab GachaPanel: Button1 once, Button10 series, Banner), the draw's
+	// animation layers (scout: kirakira, scout2: gold, scout3: event box), each with the ScoutGet that steps the rewards.
+	static void ScoutScene()
+	{
+		UiRoot();
+		Obj("UI Root/CharacterNum/Num", typeof(UILabel));
+		Obj("UI Root/CharacterNum/Max", typeof(UILabel));
+		foreach (int tab in new[] { 1, 3, 4, 5 }) Obj("UI Root/Tabs/tab_" + tab, typeof(BoxCollider), typeof(ScoutTabControl));
+		Obj("UI Root/View/ScrollView", typeof(UIPanel));
+		Hidden("UI Root/View/ScrollBar");
+		Obj("UI Root/View/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/scout", typeof(SetKiraScout));
+		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
+		Obj("UI Root/scout2", typeof(SetGoldScout));
+		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
+		Obj("UI Root/scout3", typeof(SetEventScout)).GetComponent<SetEventScout>()._dialog = Resources.Load<GameObject>("ScoutScene/Prefabs/EventDialog");
+		GameObject panel = Resources.Load<GameObject>("ScoutScene/Prefabs/GachaPanel"), buttons = Resources.Load<GameObject>("ScoutScene/Prefabs/ButtonsPanel");
+		foreach (string button in new[] { "Button1", "Button10" }) panel.transform.Find(button).gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutButton>();
+		panel.transform.Find("Banner").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutBanner>();
+		buttons.transform.Find("Button1").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutGachaButton>();
+		buttons.transform.Find("Button2").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ChargingBtnTapped>();
+		GameObject help = buttons.transform.Find("Button3").gameObject;
+		help.AddComponent<BoxCollider>();
+		typeof(ScoutWebViewButton).GetField("_url", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(help.AddComponent<ScoutWebViewButton>(), ConnectData.urlWebView + "scout/help.htm");
+		ScoutSceneManager manager = Obj("ScoutManager", typeof(ScoutSceneManager)).GetComponent<ScoutSceneManager>();
+		manager._gachaPanel = panel;
+		manager._butonsPanel = buttons;
+		typeof(ScoutSceneManager).GetField("_tabParent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, Obj("UI Root/Tabs").transform);
+		ChargingRoot();
+	}
+	// The scout's result: a panel per friend that joined or was wild released (prefab CharacterPanel with its StatusButton),
+	// OK back to the scout, the panels' info switch, and scouting again (AgainButton, shown when a resource names its image).
+	static void ScoutResultScene()
+	{
+		UiRoot();
+		Obj("UI Root/ScrollBar/Bar", typeof(PartyScrollBar));
+		Obj("UI Root/ScrollView/Character");
+		Obj("UI Root/OkButton", typeof(BoxCollider), typeof(ScoutResultOkBtn));
+		Obj("UI Root/SwitchButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(ScoutResultSwitchiBtn));
+		Obj("UI Root/AgainButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(ScoutButton));
+		Obj("UI Root/scout", typeof(SetKiraScout));
+		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
+		Obj("UI Root/scout2", typeof(SetGoldScout));
+		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
+		GameObject panel = Resources.Load<GameObject>("ScoutResultScene/Prefabs/CharacterPanel");
+		panel.AddComponent<UIButton>();
+		panel.transform.Find("StatusButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutResultStatusBtn>();
+		Obj("ScoutResultManager", typeof(ScoutResultManager)).GetComponent<ScoutResultManager>()._characterPanel = panel;
+	}
+	// The shop: tabs 1-5 (exchange, accessory, extension, costume → EquipCostumeScene, friends), each tab's list (prefab
+	// panels with their BuyButton), the storage extensions, the costume fitting popup, the header and the charging windows.
+	static void ShopScene()
+	{
+		UiRoot();
+		for (int tab = 1; 5 >= tab; tab++) Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(ShopTabControl)).SetActive(1 != tab);
+		Obj("UI Root/AcceNumWindow");
+		Obj("UI Root/CostumeWindow");
+		Obj("UI Root/UserStatusPanel/Base", typeof(HeaderItems));
+		Obj("UI Root/UserStatusPanel/Base/ChargingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(ChargingButton));
+		Obj("UI Root/PurchaseButton", typeof(BoxCollider), typeof(PurchaseButton2D));
+		foreach (string list in new[] { "ExchangeRoot/ExchangeParent", "AccessoryRoot/AccessoryParent", "CostumeRoot/CostumeParent", "CharacterRoot/CharacterParent" })
+			Obj("UI Root/" + list + "/ScrollView/Grid", typeof(UIGrid));
+		Hidden("UI Root/CostumeRoot/CostumeParent/FitPopup", typeof(CostumePopupControl));
+		Obj("UI Root/ExtensionRoot/ExtensionParent/CharaExtension/CharaExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
+		Obj("UI Root/ExtensionRoot/ExtensionParent/AccessoryExtension/AccessoryExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
+		GameObject exchange = Resources.Load<GameObject>("ShopScene/Prefabs/ExchangePanel"), accessory = Resources.Load<GameObject>("ShopScene/Prefabs/AccessoryPanel");
+		exchange.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ExchangeTapped>();
+		accessory.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<AccessoryBuyTapped>();
+		ShopControl shop = Obj("UI Root/ShopControl", typeof(ShopControl)).GetComponent<ShopControl>();
+		shop._exchangePanel = exchange;
+		shop._accessoryPanel = accessory;
+		shop._costumePanel = Resources.Load<GameObject>("ShopScene/Prefabs/CostumePanel");
+		shop._chargingPanel = Resources.Load<GameObject>("ShopScene/Prefabs/ChargingPanel");
+		ChargingRoot();
+	}
+
+	// The kirakira purchase windows (ChargingRoot): ChargingWindow (list of ChargingPanel prefabs) while the store reviews
+	// the app (ConnectData.reviewFlg), else ChargingWindow_new with its fixed product slots and the switch to limited items.
+	static void ChargingRoot()
+	{
+		Hidden("UI Root/ChargingRoot/ChargingWindow", typeof(ChargingListControl));
+		Obj("UI Root/ChargingRoot/ChargingWindow/ScrollView/Grid", typeof(UIGrid));
+		GameObject panel = Resources.Load<GameObject>("ShopScene/Prefabs/ChargingPanel");
+		panel.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ChargingPurchase>();
+		Obj("UI Root/ChargingRoot/ChargingWindow").GetComponent<ChargingListControl>()._chargingPanel = panel;
+		Hidden("UI Root/ChargingRoot/ChargingWindow_new", typeof(ChargingWindowControl));
+		for (int slot = 1; 6 >= slot; slot++) Obj("UI Root/ChargingRoot/ChargingWindow_new/kirakiraList/" + slot + "/button", typeof(BoxCollider), typeof(ChargingPurchase));
+		Hidden("UI Root/ChargingRoot/ChargingWindow_new/Buttons/SwitchingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(SwitchingButton));
+	}
 	static void PresentBoxScene() { UiRoot(); Obj("PresentBoxManager", typeof(PresentBoxManager)); }
 	static void MissionScene() { UiRoot(); Obj("UI Root", typeof(MissionControl)); }
 	static void LevelMissionScene() { UiRoot(); Obj("UI Root", typeof(LevelMissionControl)); }

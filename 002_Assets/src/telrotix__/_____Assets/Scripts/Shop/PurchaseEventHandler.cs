@@ -1,3 +1,5 @@
+using Soomla.Store;
+
 /// <summary>
 /// ストアの課金イベントの受け口
 /// </summary>
@@ -17,4 +19,13 @@ public class PurchaseEventHandler {
 	/// ストアと通信中か
 	/// </summary>
 	public bool isConnecting;
+
+	/// <summary>
+	/// ストアのイベントを受ける(MCIAPHelperが一度だけ作る)。キャンセルは消費の必要なものなしの確認として返す
+	/// </summary>
+	public PurchaseEventHandler() {
+		StoreEvents.OnMarketPurchase += (item, payload, extra) => PurchaseSuccess();
+		StoreEvents.OnMarketPurchaseCancelled += (item) => RestoreConnect(true, false);
+		StoreEvents.OnRestoreTransactionsFinished += (success) => RestoreConnect(success, null != SoomlaStore.GetPurchaseInfo());
+	}
 }
