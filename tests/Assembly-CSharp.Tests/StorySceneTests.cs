@@ -27,6 +27,25 @@ public class StorySceneTests : NewPlayerTestBase
 	}
 
 	[Fact]
+	public void AMainQuestsStoryPlaysBeforeItsBattle()
+	{
+		const string Popup = "UI Root/Popup/Main/";
+		LogInFromTitle();
+		AreaMapPopupControl.selectSupporterId = 0;
+		SceneTransitionManager.LoadLevel("AreaMapScene", false, true, true);
+		Do("wait 1", "tap UI Root/Map/Objects/1", "wait 1", "tap UI Root/Panels/ScrollView/10101",
+			"tap " + Popup + "Difficulty/Buttons/SelectNormalButton", "tap " + Popup + "Friend/ScrollView/2001");
+		Assert.Contains("StoryScene", Do("tap " + Popup + "Party/SelectNormalButton"));
+		Do(Touch);
+		string shown = Do("show");
+		Assert.Contains("NameText \"サーバル\"", shown);
+		Assert.Contains("Text \"さばんなちほーにはいろんなフレンズがいるんだよ。\"", shown);
+		Do(Touch, Touch);
+		Assert.Contains("NameText \"ヒグマ\"", Do("wait 3", "show"));
+		Assert.Contains("LoadingScene", Do(Touch));
+	}
+
+	[Fact]
 	public void AReminiscenceSkippedReturnsToTheReminiscenceList()
 	{
 		LogInFromTitle();
