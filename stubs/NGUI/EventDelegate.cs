@@ -4,8 +4,10 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
+	[System.Serializable]
 	public class Parameter
 	{
 		public Object obj;

@@ -113,12 +113,6 @@ public static partial class Scenes
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
 	static void CharacterBuildupScene() { UiRoot(); Obj("UI Root", typeof(CharacterBuildupControl)); }
 	static void CharacterLimitBreakScene() { UiRoot(); Obj("UI Root", typeof(LimitBreakControl)); }
-	static void JapariBusScene() { UiRoot(); Obj("UI Root", typeof(JapariBusControl)); }
-	static void EquipListScene() { UiRoot(); Obj("UI Root", typeof(EquipListControl)); }
-	static void EquipScene() { UiRoot(); Obj("UI Root", typeof(EquipControl)); }
-	static void EquipAccessoryScene() { UiRoot(); Obj("UI Root", typeof(EquipAccessoryControl)); }
-	static void EquipCostumeScene() { UiRoot(); Obj("UI Root", typeof(EquipCostumeControl)); }
-	static void EquipSaleScene() { UiRoot(); Obj("UI Root", typeof(EquipSaleControl)); }
 	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
 	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
 	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
@@ -135,4 +129,203 @@ public static partial class Scenes
 	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
 	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
+
+	// An NGUI button (collider, UIButton tinting the object itself, as NGUI's default target) with `components`.
+	static GameObject Button(string path, params Type[] components)
+	{
+		GameObject go = Obj(path, new[] { typeof(BoxCollider), typeof(UIButton) }.Concat(components).ToArray());
+		go.GetComponent<UIButton>().tweenTarget = go;
+		return go;
+	}
+
+	// Japari Bus: the shown bus, the four parts with their build-up buttons, the part popup (its level buttons, slide bar and
+	// done button), the roots the build-up animation plays in, and the back button.
+	static void JapariBusScene()
+	{
+		UiRoot();
+		Obj("UI Root/JapariBusControl", typeof(JapariBusControl));
+		Obj("UI Root/BG", typeof(BoxCollider), typeof(JapariBusFrickManager));
+		Obj("UI Root/showBus", typeof(UI2DSprite));
+		foreach (string button in new[] { "RetrofitButton", "RightArrow", "LeftArrow" })
+			Obj("UI Root/" + button, typeof(BoxCollider), typeof(JapariBusExteriorChangeButton));
+		foreach (string part in new[] { "Interior", "Body", "Eco", "Speed" })
+			Obj("UI Root/Panels/" + part + "/BuildUpBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(JapariBusBuildUpBtn));
+		Obj("UI Root/StockEXP/logo");
+		Hidden("UI Root/BuildUpPopUp/PopUp", typeof(JapariBusBuildUpControl));
+		Button("UI Root/BuildUpPopUp/PopUp/LevelUpBtn", typeof(UI2DSprite), typeof(JapariBusLevelUpDoneBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/PlusBtn", typeof(BoxCollider), typeof(JapariBusLevelUpBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/MinusBtn", typeof(BoxCollider), typeof(JapariBusLevelDownBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/SlideBtnParent/SlideBtn", typeof(BoxCollider), typeof(JapariBusBuildUpSlideBar));
+		Obj("UI Root/BuildUpAnimRoot");
+		Obj("UI Root/TelopAnimRoot");
+		Obj("UI Root/CharacterAnimeControl", typeof(JapariBusCharaAnimeControl));
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(JapariBusBackButton));
+	}
+
+	// Sets a serialized field of a scene or prefab component, as Unity does from the scene or prefab file.
+	static T Ref<T>(T component, string field, object value) where T : Component
+	{
+		Type t = component.GetType();
+		while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null) t = t.BaseType;
+		t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).SetValue(component, value);
+		return component;
+	}
+
+	// A prefab (an asset outside the scene, as Resources.Load gives it) or an object below it, with the components it lacks.
+	static GameObject Prefab(string path, string child = "", params Type[] components)
+	{
+		GameObject go = Resources.Load<GameObject>(path);
+		if (child != "") go = go.transform.Find(child).gameObject;
+		foreach (Type t in components) if (!go.GetComponents<Component>().Any(c => c.GetType() == t)) go.AddComponent(t);
+		return go;
+	}
+
+	// The sort popups: an item per sort type, named by its number, labelled with its name.
+	static void SortPopUp(string path, Type sortType, Func<int, string> name)
+	{
+		foreach (int type in Enum.GetValues(sortType))
+			Prefab(path, type.ToString(), typeof(BoxCollider), typeof(UILabel), typeof(SortPopUpItemBtn)).GetComponent<UILabel>().text = name(type);
+	}
+
+	// Equipment: the characters to equip (all, by attribute or by party), sorted by the popup, or back to the party.
+	static void EquipListScene()
+	{
+		UiRoot();
+		GameObject scrollView = Obj("UI Root/ScrollView", typeof(UIPanel));
+		GameObject sort = Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipListSortBtn));
+		Ref(Ref(Obj("UI Root/EquipListControl", typeof(EquipListControl)).GetComponent<EquipListControl>(), "_scrollView", scrollView), "_sortButton", sort.GetComponent<BoxCollider>())
+			._characterIcon = Prefab("EquipListScene/CharacterIcon");
+		SortPopUp("PartyCommon/Prefabs/SortPopUpCharacter", typeof(SortUtil.UserCharacterSort.SortType), t => SortUtil.UserCharacterSort.getSortName((SortUtil.UserCharacterSort.SortType)t));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		foreach (EquipListControl.TabState tab in Enum.GetValues(typeof(EquipListControl.TabState)))
+			Obj("UI Root/UITabList/tab_" + (int)tab + "/mask", typeof(BoxCollider), typeof(EquipListTabControl)).SetActive(tab != EquipListControl.TabState.ALL);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipListBackBtn));
+	}
+
+	// Nine frame pieces (corners, edges, middle) below `parent`, as the equipment windows lay them out.
+	static Transform[] Frames(GameObject parent, string name) => Enumerable.Range(0, 9).Select(i => parent.transform.Find(name + "/" + i)).ToArray();
+
+	// A button whose NGUI onClick calls `method` of `target`, with the button as its argument where it takes one.
+	static GameObject OnClick(GameObject button, MonoBehaviour target, string method)
+	{
+		button.GetComponent<BoxCollider>();
+		UIButton click = button.GetComponent<UIButton>();
+		click.tweenTarget = button;
+		if (click.onClick.Count != 0) return button;
+		click.onClick.Add(new EventDelegate(target, method));
+		foreach (EventDelegate.Parameter parameter in click.onClick[0].parameters) parameter.obj = button;
+		return button;
+	}
+
+	// The window's dialogs go below an empty object of the scene; the code looks there for the ones it made before.
+	static GameObject DialogParent()
+	{
+		GameObject parent = Obj("UI Root/DialogParent");
+		parent.isPlaceholder = false;
+		return parent;
+	}
+
+	// The popup listing the characters that wear an accessory or costume, to take it off one of them.
+	static void RemoveDialogPrefab()
+	{
+		GameObject dialog = Prefab("EquipScene/EquipRemoveDialog", "", typeof(EquipRemoveDialog));
+		EquipRemoveDialog remove = Ref(dialog.GetComponent<EquipRemoveDialog>(), "_characterIcon", Prefab("EquipScene/CharacterIcon"));
+		OnClick(dialog.transform.Find("_closeButton").gameObject, remove, "closeOnClick");
+	}
+
+	// Accessories of one character: a tab per effect, an icon per accessory (its equip dialog), take off this or all.
+	static void EquipAccessoryScene()
+	{
+		UiRoot();
+		GameObject control = Obj("UI Root/EquipAccessoryControl", typeof(EquipAccessoryControl));
+		EquipAccessoryControl accessories = control.GetComponent<EquipAccessoryControl>();
+		Ref(accessories, "_scrollView", Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel)));
+		Ref(accessories, "_Frames", Frames(control, "Frames"));
+		Ref(accessories, "_tabParent", Obj("UI Root/Tabs").transform);
+		Ref(accessories, "_dialogParent", DialogParent());
+		Ref(accessories, "_equipAllRemoveButton", OnClick(Obj("UI Root/RemoveAllBtn", typeof(UI2DSprite)), accessories, "removeAllOnClick").GetComponent<UI2DSprite>());
+		Ref(accessories, "_removeCollider", OnClick(Obj("UI Root/RemoveBtn"), accessories, "removeOnClick").GetComponent<BoxCollider>());
+		GameObject icon = Prefab("EquipAccessoryScene/AccessoryIcon", "", typeof(BoxCollider), typeof(EquipAccessoryIcon));
+		GameObject dialog = Prefab("EquipAccessoryScene/EquipAccessoryDialog", "", typeof(EquipAccessoryDialog));
+		Ref(Ref(icon.GetComponent<EquipAccessoryIcon>(), "_collider", icon.GetComponent<BoxCollider>()), "_equipAccessoryDialog", dialog);
+		EquipAccessoryDialog equip = Ref(Ref(dialog.GetComponent<EquipAccessoryDialog>(), "_accessoryFrames", Frames(dialog, "AccessoryFrames")), "_characterFrames", Frames(dialog, "CharacterFrames"));
+		OnClick(dialog.transform.Find("_doneButton").gameObject, equip, "doneOnClick");
+		OnClick(dialog.transform.Find("_backButton").gameObject, equip, "closeOnClick");
+		OnClick(dialog.transform.Find("_closeButton").gameObject, equip, "closeOnClick");
+		Ref(accessories, "_accessoryIcon", icon);
+		RemoveDialogPrefab();
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
+
+	// Costumes of one character: the exchange lineup, a panel per costume and colour (equip or take off, exchange for a
+	// size in the size popup), take off all.
+	static void EquipCostumeScene()
+	{
+		UiRoot();
+		GameObject control = Obj("UI Root/EquipControl", typeof(EquipCostumeControl), typeof(CostumeBuyControl));
+		EquipCostumeControl costumes = control.GetComponent<EquipCostumeControl>();
+		Ref(costumes, "_scrollView", Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel)));
+		Ref(costumes, "_Frames", Frames(control, "Frames"));
+		Ref(costumes, "_tabParent", Obj("UI Root/Tabs").transform);
+		Ref(costumes, "_dialogParent", DialogParent());
+		Ref(costumes, "_equipAllRemoveButton", OnClick(Obj("UI Root/RemoveAllBtn", typeof(UI2DSprite)), costumes, "removeAllOnClick").GetComponent<UI2DSprite>());
+		Ref(costumes, "_balloon", Obj("UI Root/Balloon", typeof(CostumeInfoBalloon)).GetComponent<CostumeInfoBalloon>());
+		GameObject panel = Prefab("EquipCostumeScene/CostumePanel", "", typeof(BoxCollider), typeof(EquipCostumePanel));
+		GameObject dialog = Prefab("EquipCostumeScene/EquipCostumeDialog", "", typeof(EquipCostumeDialog));
+		EquipCostumePanel costume = Ref(Ref(panel.GetComponent<EquipCostumePanel>(), "_baseFrames", Frames(panel, "Frames")), "_equipCostumeDialog", dialog);
+		OnClick(panel.transform.Find("_button").gameObject, costume, "callDialog");
+		OnClick(panel.transform.Find("_exchangeButton").gameObject, costume, "callShop");
+		EquipCostumeDialog equip = dialog.GetComponent<EquipCostumeDialog>();
+		dialog.transform.Find("_animRoot").gameObject.isPlaceholder = false;	// the try-on unit goes there; the code looks for the last one
+		OnClick(dialog.transform.Find("_doneButton").gameObject, equip, "doneOnClick");
+		OnClick(dialog.transform.Find("_closeButton").gameObject, equip, "closeOnClick");
+		OnClick(dialog.transform.Find("_exchangeButton").gameObject, equip, "exchangeOnClick");
+		Ref(costumes, "_costumePanel", panel);
+		foreach (string size in new[] { "0", "1", "2", "Cancel" })
+			Prefab("ShopScene/Prefabs/SizeSelectPopup", "Dialog/Buttons/" + size, typeof(BoxCollider), typeof(SizeSelect));
+		RemoveDialogPrefab();
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
+
+	// The accessory and costume sort popup (the equipment list and the sale list).
+	static void SortPopUpItem()
+	{
+		SortPopUp("PartyCommon/Prefabs/SortPopUpItem", typeof(SortUtil.UserAccessorySort.SortType), t => SortUtil.UserAccessorySort.getSortName((SortUtil.UserAccessorySort.SortType)t));
+	}
+
+	// Sale: a panel per accessory or costume (tap to select up to 10), sell, unselect, sort, tabs, back to the party.
+	static void EquipSaleScene()
+	{
+		UiRoot();
+		Obj("UI Root/EquipSaleControl", typeof(EquipSaleControl)).GetComponent<EquipSaleControl>()._panelPrefab =
+			Prefab("EquipSaleScene/SalePanel", "", typeof(BoxCollider), typeof(EquipSalePanel));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid");
+		Obj("UI Root/ScrollPanel/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Button("UI Root/SaleBtn", typeof(UI2DSprite), typeof(EquipSaleSaleBtn));
+		Button("UI Root/UnselectBtn", typeof(EquipSaleUnselectedBtn));
+		Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipSaleSortBtn));
+		SortPopUpItem();
+		foreach (int tab in new[] { 1, 2 }) Obj("UI Root/Tab/tab_" + tab + "/mask", typeof(BoxCollider), typeof(EquipSaleTabControl)).SetActive(tab != 1);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipSaleBackBtn));
+	}
+
+	// Equipment of one character in one list (the version without the accessory and costume windows): a panel per
+	// accessory or costume with its equip button and wearer, tabs, sort, take off all.
+	static void EquipScene()
+	{
+		UiRoot();
+		Obj("UI Root/EquipControl", typeof(EquipControl)).GetComponent<EquipControl>()._panelPrefab =
+			Prefab("EquipScene/EquipPanel", "", typeof(EquipPanelManager));
+		Prefab("EquipScene/EquipPanel", "Button", typeof(BoxCollider), typeof(EquipPanelButton));
+		Prefab("EquipScene/EquipPanel", "CharacterImageBase/2D Sprite", typeof(BoxCollider), typeof(EquipPanelCharaBtn));
+		Obj("UI Root/EquipListRoot/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel));
+		Obj("UI Root/EquipListRoot/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/RemoveAllBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipRemoveAllBtn));
+		Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipSortBtn));
+		SortPopUpItem();
+		foreach (int tab in new[] { 1, 2 }) Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(EquipTabControl)).SetActive(tab != 1);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.Object (engine not rebuilt): a destroyed object compares equal to null and converts to false;
 // Destroy takes effect at the end of the frame; Instantiate copies a GameObject hierarchy with its components.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
@@ -94,12 +95,37 @@ namespace UnityEngine
             return go;
         }
 
-        static void Remap(Component c, Dictionary<Object, Object> map)
+        // As Unity's serializer: references into the copied hierarchy are re-pointed, also in arrays and lists, and the game's or
+        // NGUI's [Serializable] classes (such as a button's EventDelegates) are copied by value.
+        static void Remap(object c, Dictionary<Object, Object> map)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+            for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(c) is Object v && map.TryGetValue(v, out Object nv))
-                        f.SetValue(c, nv);
+                    if (Copied(f.FieldType) || f.FieldType.IsArray || f.FieldType.IsGenericType) f.SetValue(c, Copy(f.GetValue(c), map));
+        }
+
+        static bool Copied(Type t) => typeof(Object).IsAssignableFrom(t) || Plain(t);
+        static bool Plain(Type t) => t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly != typeof(object).Assembly;
+
+        static object Copy(object v, Dictionary<Object, Object> map)
+        {
+            if (v is Object o) return map.TryGetValue(o, out Object n) ? n : o;
+            if (v is Array a && Copied(a.GetType().GetElementType()))
+            {
+                a = (Array)a.Clone();
+                for (int i = 0; i < a.Length; i++) a.SetValue(Copy(a.GetValue(i), map), i);
+                return a;
+            }
+            if (v is IList l && v.GetType().IsGenericType && Copied(v.GetType().GetGenericArguments()[0]))
+            {
+                IList copy = (IList)Activator.CreateInstance(v.GetType());
+                foreach (object x in l) copy.Add(Copy(x, map));
+                return copy;
+            }
+            if (v == null || !Plain(v.GetType())) return v;
+            object plain = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+            Remap(plain, map);
+            return plain;
         }
     }
 }

@@ -452,7 +452,7 @@ public class EquipCostumeControl : MonoBehaviour
 			for (int i = 0; i < ConnectData.shopLineupList.exchangeShopList.Count; i++)
 			{
 				ExchangeShopList ecItem = ConnectData.shopLineupList.exchangeShopList[i];
-				if (ecItem.itemType == (int)EquipButton.equipType.Costume && ecItem.id == mstCostumeId) 
+				if (ecItem.itemType == (int)ShopData.ItemType.Costume && ecItem.id == mstCostumeId) 
 				{
 					payType = ecItem.payType;
 					payId = ecItem.payId;

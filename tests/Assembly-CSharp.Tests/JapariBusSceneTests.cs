@@ -1,0 +1,6 @@
+using Xunit;
+
+[Collection("Player")]
+public class JapariBusSceneTests
+{
+}
