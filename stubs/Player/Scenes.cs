@@ -165,9 +165,7 @@ public static partial class Scenes
 	// Sets a serialized field of a scene or prefab component, as Unity does from the scene or prefab file.
 	static T Ref<T>(T component, string field, object value) where T : Component
 	{
-		Type t = component.GetType();
-		while (t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) == null) t = t.BaseType;
-		t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).SetValue(component, value);
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
 		return component;
 	}
 
@@ -191,10 +189,10 @@ public static partial class Scenes
 	static void EquipListScene()
 	{
 		UiRoot();
-		GameObject scrollView = Obj("UI Root/ScrollView", typeof(UIPanel));
-		GameObject sort = Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipListSortBtn));
-		Ref(Ref(Obj("UI Root/EquipListControl", typeof(EquipListControl)).GetComponent<EquipListControl>(), "_scrollView", scrollView), "_sortButton", sort.GetComponent<BoxCollider>())
-			._characterIcon = Prefab("EquipListScene/CharacterIcon");
+		EquipListControl list = Obj("UI Root/EquipListControl", typeof(EquipListControl)).GetComponent<EquipListControl>();
+		list._characterIcon = Prefab("EquipListScene/CharacterIcon");
+		Ref(list, "_scrollView", Obj("UI Root/ScrollView", typeof(UIPanel)));
+		Ref(list, "_sortButton", Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipListSortBtn)).GetComponent<BoxCollider>());
 		SortPopUp("PartyCommon/Prefabs/SortPopUpCharacter", typeof(SortUtil.UserCharacterSort.SortType), t => SortUtil.UserCharacterSort.getSortName((SortUtil.UserCharacterSort.SortType)t));
 		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
 		foreach (EquipListControl.TabState tab in Enum.GetValues(typeof(EquipListControl.TabState)))

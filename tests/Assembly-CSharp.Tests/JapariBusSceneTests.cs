@@ -20,6 +20,7 @@ public class JapariBusSceneTests
 		using PlayerRun run = AtBus();
 		string popup = run.Do("tap UI Root/Panels/Body/BuildUpBtn", PopUp + "LevelUpControl/PlusBtn", "show");
 		Assert.Contains("Label \"ボディ強化\"", popup);
+		Assert.DoesNotContain("RightArrow", popup);	// this version shows only the bus in use (GameSettings.UPDATES_FUNCTIAON3)
 		Assert.Contains("LevelUpBtn [enabled]", popup);
 		Assert.Contains("Need\n        Value\n          Label \"300\"", popup.Replace("\r", ""));
 		string built = run.Do(PopUp + "LevelUpBtn", "wait 5", "show");
