@@ -23,7 +23,8 @@ public class JapariBusSceneTests
 		Assert.DoesNotContain("RightArrow", popup);	// this version shows only the bus in use (GameSettings.UPDATES_FUNCTIAON3)
 		Assert.Contains("LevelUpBtn [enabled]", popup);
 		Assert.Contains("Need\n        Value\n          Label \"300\"", popup.Replace("\r", ""));
-		string built = run.Do(PopUp + "LevelUpBtn", "wait 5", "show");
+		Assert.Contains("LevelUpBtn [disabled]", run.Do(PopUp + "LevelUpControl/MinusBtn", "show"));
+		string built = run.Do(PopUp + "LevelUpControl/PlusBtn", PopUp + "LevelUpBtn", "wait 5", "show");
 		Assert.Equal(1, (int)run.Server.Player["userBusLevel"]["2"]["level"]);
 		Assert.Equal(2700, (int)run.Server.Player["user"]["gold"]);
 		Assert.Contains("Label \"LV1\"", built);
