@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -10,8 +9,6 @@ static class AtHome
 {
 	public static PlayerRun Start(Action<JsonNode> setUp = null)
 	{
-		// The game keeps the resource versions it read in a static singleton: a new data folder in the same process reads them again.
-		typeof(ResourceVersionManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
 		setUp?.Invoke(run.Server.Player);
 		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));

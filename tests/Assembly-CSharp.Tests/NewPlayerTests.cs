@@ -4,8 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// A PlayerRun on a fresh device: what earlier runs left in the engine (objects kept across loads) and the game's cached
-// resource versions go first.
+// A PlayerRun on a fresh device.
 public abstract class NewPlayerTestBase : IDisposable
 {
 	protected const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
@@ -13,9 +12,7 @@ public abstract class NewPlayerTestBase : IDisposable
 
 	protected NewPlayerTestBase()
 	{
-		foreach (GameObject root in EngineLoop.Roots()) UnityEngine.Object.DestroyImmediate(root);
 		_run = new PlayerRun();
-		ResourceVersionManager.resetVersion();
 	}
 
 	protected GameServer.Server Server => _run.Server;

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -20,6 +21,8 @@ public sealed class PlayerRun : IDisposable
 	public PlayerRun(string uuid = null)
 	{
 		string url = Server.Start();
+		// a new device: the resource versions the game keeps in a static singleton are read again from the new data folder
+		typeof(ResourceVersionManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Application.persistentDataPath = Data;
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);
