@@ -124,11 +124,15 @@ namespace GameServer
 			answer["user"] = User.DeepClone();
 		}
 
+		// A reward (type as GameSettings.ItemRewardType) put in the present box, which keeps it by its own kinds
+		// (PresentBoxManager.PresentItemType: 1 character, 5 japari coin, 6 item, 7 accessory, 9 costume).
 		void AddPresent(string text, JsonNode reward)
 		{
 			int id = NextId();
+			JsonNode present = reward.DeepClone();
+			present["type"] = new[] { 0, 1, 5, 6, 7, 0, 9 }[Int(reward["type"])];
 			Player["presentList"][id.ToString()] = new JsonObject {
-				["id"] = id, ["text"] = text, ["receiveLimitData"] = "", ["rewardList"] = new JsonArray(reward.DeepClone())
+				["id"] = id, ["text"] = text, ["receiveLimitData"] = "", ["rewardList"] = new JsonArray(present)
 			};
 		}
 
@@ -207,11 +211,33 @@ namespace GameServer
 			return true;
 		}
 
+		// A mission's status: 2 reward taken, 1 cleared (the player's level reached), 0 not yet
+		int MissionStatus(JsonNode id, JsonNode level)
+		{
+			return Has("missionGot", id) ? 2 : Int(User["level"]) >= Int(level) ? 1 : 0;
+		}
+
 		JsonObject LevelMission(string id)
 		{
 			JsonObject mission = Master["levelMission"][id].DeepClone().AsObject();
 			mission["id"] = int.Parse(id);
-			mission["status"] = Has("missionGot", id) ? 2 : Int(User["level"]) >= Int(mission["level"]) ? 1 : 0;
+			mission["status"] = MissionStatus(id, mission["level"]);
+			return mission;
+		}
+
+		// The level missions on show: not taken yet, each the first of its line or following one taken.
+		IEnumerable<JsonObject> LevelMissions()
+		{
+			return Master["levelMission"].AsObject().Select(m => m.Key).Where(id => !Has("missionGot", id) && Master["start"]["mstLevelMission"].AsObject()
+				.All(before => before.Value["nextMissionId"].ToString() != id || Has("missionGot", before.Key))).Select(LevelMission);
+		}
+
+		// The event mission: cleared (1) once all its children are taken, when its own reward waits.
+		JsonObject EventMission()
+		{
+			JsonObject mission = Master["eventMission"].DeepClone().AsObject();
+			foreach (KeyValuePair<string, JsonNode> child in mission["childrenMission"].AsObject()) child.Value["status"] = MissionStatus(child.Value["id"], child.Value["level"]);
+			mission["status"] = Has("missionGot", mission["id"]) ? 2 : mission["childrenMission"].AsObject().All(c => Int(c.Value["status"]) == 2) ? 1 : 0;
 			return mission;
 		}
 
@@ -259,9 +285,15 @@ namespace GameServer
 						["limitDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd"), ["displayCharacterId"] = 10, ["serif"] = "きょうも来てくれたんだね！" };
 				}
 				page["marquee"] = new JsonObject { ["text"] = Master["marquee"].DeepClone() };
+				if (Int(User["tutorialProgress"]) == 9999 && (string)Player["specialDay"] != today) {
+					Player["specialDay"] = today;
+					page["specialBonus"] = Master["specialBonus"].DeepClone();
+				}
 				page["noticeInfo"] = new JsonObject {
-					["newNoticeNum"] = 0, ["presentCount"] = Player["presentList"].AsObject().Count, ["missionClearCount"] = 0, ["eventMissionClearCount"] = 0,
-					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() } };
+					["newNoticeNum"] = 0, ["presentCount"] = Player["presentList"].AsObject().Count, ["missionClearCount"] = LevelMissions().Count(m => Int(m["status"]) == 1),
+					["eventMissionClearCount"] = EventMission()["childrenMission"].AsObject().Count(c => Int(c.Value["status"]) == 1),
+					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() },
+					["shopInfo"] = new JsonObject(), ["tabInfo"] = Master["noticeTab"].DeepClone() };	// the client reads tabInfo (notice versions) along with shopInfo
 				page["friendInfo"] = new JsonObject { ["friendCount"] = Player["friendList"].AsArray().Count, ["friendRequestCount"] = Player["friendNotice"].AsArray().Count };
 				foreach (string key in new[] { "user", "userDeck", "userMap", "userClearQuestDifficulty", "userClearCharacterStoryQuest", "userBusLevel" }) page[key] = Copy(key);
 				return Ok("getMyPage", page);
@@ -585,8 +617,11 @@ namespace GameServer
 						got["overflowMessage"] = "フレンズがいっぱいのため受け取れないプレゼントがあります";
 						continue;
 					}
+					// the present box's kinds as Give takes them: gold, kirakira and stock EXP are the items 1, 2 and 4
 					foreach (JsonNode reward in present["rewardList"].AsArray()) {
-						Give(got, Int(reward["type"]), Int(reward["typeValue"]), Int(reward["amount"]), Int(reward["color"]), Int(reward["size"]));
+						int type = Int(reward["type"]);
+						Give(got, new[] { 0, 1, 3, 3, 3, 2, 3, 4, 0, 6 }[type], 2 <= type && type <= 4 ? new[] { 0, 0, 1, 2, 4 }[type] : Int(reward["typeValue"]),
+							Int(reward["amount"]), Int(reward["color"]), Int(reward["size"]));
 					}
 					got["deletePresentList"].AsArray().Add(new JsonObject { ["id"] = int.Parse(id) });
 					Player["presentList"].AsObject().Remove(id);
@@ -594,32 +629,27 @@ namespace GameServer
 				got["user"] = User.DeepClone();
 				return Ok("getPresent", got);
 			},
-			["mission/show_event_progress"] = q => {
-				JsonObject mission = Master["eventMission"].DeepClone().AsObject();
-				foreach (KeyValuePair<string, JsonNode> child in mission["childrenMission"].AsObject()) {
-					child.Value["status"] = Has("missionGot", child.Value["id"]) ? 2
-						: Int(User["level"]) >= Int(child.Value["level"]) ? 1 : 0;
-				}
-				return Ok("showProgress", mission);
-			},
+			["mission/show_event_progress"] = q => Ok("showProgress", EventMission()),
 			["mission/show_level_progress"] = q => {
-				JsonArray list = new JsonArray();
-				foreach (KeyValuePair<string, JsonNode> mission in Master["levelMission"].AsObject()) list.Add(LevelMission(mission.Key));
-				int done = list.Count(m => Int(m["status"]) == 2);
-				return Ok("showProgress", new JsonObject { ["missionList"] = list, ["completionRate"] = done * 100 / list.Count });
+				JsonArray list = new JsonArray(LevelMissions().ToArray());
+				int done = Master["levelMission"].AsObject().Count(m => Has("missionGot", m.Key));
+				return Ok("showProgress", new JsonObject { ["missionList"] = list, ["completionRate"] = done * 100 / Master["levelMission"].AsObject().Count });
 			},
+			// type 1 a level mission, 2 a child of the event mission or the event mission itself; each reward is paid once, when cleared
 			["mission/get"] = q => {
-				JsonObject reward = new JsonObject { ["rewardItemName"] = "" };
+				JsonObject reward = new JsonObject { ["rewardItemName"] = "" }, ev = EventMission();
 				foreach (string id in q["mission_id"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
-					JsonNode mission = q["type"] == "1" ? LevelMission(id)
-						: Master["eventMission"]["childrenMission"].AsObject().Select(c => c.Value).First(c => c["id"].ToString() == id);
-					if (Int(User["level"]) < Int(mission["level"]) || Has("missionGot", id)) continue;
+					JsonNode mission = q["type"] == "1" ? LevelMission(id) : id == ev["id"].ToString() ? ev
+						: ev["childrenMission"].AsObject().Select(c => c.Value).FirstOrDefault(c => c["id"].ToString() == id);
+					if (mission == null || Int(mission["status"]) != 1) continue;
 					Put("missionGot", id);
-					AddPresent((string)mission["reward"], mission["present"]);
-					reward["rewardItemName"] = mission["reward"].DeepClone();
+					JsonNode name = mission["reward"] ?? mission["rewardItemName"];
+					AddPresent((string)name, mission["present"]);
+					reward["rewardItemName"] = name.DeepClone();
 					string next = q["type"] == "1" ? Mst("mstLevelMission", id)["nextMissionId"].ToString() : "0";
 					if (next != "0") reward["nextMission"] = LevelMission(next);
 				}
+				if ((string)reward["rewardItemName"] == "") return NormalError(11001, "受け取れる報酬がありません");
 				return Ok("getMissionReward", reward);
 			},
 			["story/show_progress"] = q => {

@@ -1,5 +1,6 @@
 // Stand-in for NGUI 3.x UICamera (library not served by a registry): there is no screen to raycast, so a tap is delivered to a named
-// object with Tap, as NGUI delivers a touch to the collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it).
+// object with Tap, as NGUI delivers a touch to the collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it);
+// Unity's OnMouseDown and OnMouseUpAsButton come with the press and the release.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -12,7 +13,9 @@ public class UICamera : MonoBehaviour
 		Collider col = go.GetComponent<Collider>();
 		if (!go.activeInHierarchy || (col != null && !col.enabled)) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);	// Unity's own mouse events for the touch on the collider
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
 	}

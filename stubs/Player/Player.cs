@@ -76,7 +76,11 @@ public class Player
 				foreach (GameObject root in EngineLoop.Roots()) Print(root.transform, 0, screen);
 				return screen.ToString();
 			case "back":
-				return "back: the Unity stand-in has no key input yet\n";
+				// the device's back key: Escape held for one frame
+				Input.held.Add(KeyCode.Escape);
+				EngineLoop.Frame();
+				Input.held.Remove(KeyCode.Escape);
+				return Run(MAX_SECONDS, true);
 			case "quit":
 				return string.Empty;
 		}

@@ -85,17 +85,99 @@ public static partial class Scenes
 		Obj("UI Root/UserDataWindow/Kirakira");
 		Obj("UI Root/UserDataWindow", typeof(BoxCollider), typeof(UserDataWindow));
 		Obj("UI Root/Leader");
+		Obj("UI Root/WebviewPanel");
+		// the notice window (InfoButtonControl, HomeBannerButton): tabs 1-4 (InfoTabControl) and its close button
+		GameObject window = Prefab("WebView/Prefab/WebViewWindow", "", typeof(WebViewNewDrawManager));
+		for (int i = 1; 4 >= i; i++) Set(Prefab("WebView/Prefab/WebViewWindow", "Tabs/Tab" + i, typeof(BoxCollider), typeof(InfoTabControl)).GetComponent<InfoTabControl>(), "manager", window.GetComponent<WebViewNewDrawManager>());
+		Prefab("WebView/Prefab/WebViewWindow", "CloseButton", typeof(BoxCollider), typeof(CloseButton));
+		// the buttons that hide the UI (uiChange) and bring it back (uiIn)
+		Obj("UI Root/HomeBg/_uiChangeButton", typeof(BoxCollider), typeof(UIButton));
+		Obj("UI Root/HomeBg/_uiOpenButton", typeof(BoxCollider), typeof(UIButton));
 		Obj("UI Root/HomeBg", typeof(HomeControl));
+		HomeControl home = Obj("UI Root/HomeBg").GetComponent<HomeControl>();
+		Obj("UI Root/HomeBg/_uiChangeButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "uiChange"));
+		Obj("UI Root/HomeBg/_uiOpenButton").GetComponent<UIButton>().onClick.Add(new EventDelegate(home, "uiIn"));
 		Obj("UI Root/HomeParty", typeof(HomePartyControl));
 		Obj("UI Root/HomeButtons", typeof(ButtonControl));
 		Obj("UI Root/HomeButtons/HomeButton1", typeof(BoxCollider), typeof(InfoButtonControl));
 		Obj("UI Root/HomeButtons/HomeButton2", typeof(BoxCollider), typeof(HomePresentButton));
 		Obj("UI Root/HomeButtons/HomeButton3", typeof(BoxCollider), typeof(HomeMissionButton));
 		Obj("UI Root/HomeButtons/HomeButton4", typeof(BoxCollider), typeof(HomeEventMissionButton));
-		Obj("UI Root/Banner/BannerScrollView", typeof(HomeBannerScrollControl));
+		Prefab("HomeScene/Prefabs/HomeBanner", "", typeof(BoxCollider), typeof(HomeBannerButton));
+		Obj("UI Root/Banner/BannerScrollView", typeof(UIPanel), typeof(HomeBannerScrollControl));
 		Obj("UI Root/Banner/LeftArrow", typeof(BoxCollider), typeof(HomeBannerArrowButton));
 		Obj("UI Root/Banner/RightArrow", typeof(BoxCollider), typeof(HomeBannerArrowButton))
 			.GetComponent<HomeBannerArrowButton>().angle = HomeBannerArrowButton.BannerArrowAngle.Right;
+		Footer();
+		Set(home, "_moveUi", new[] { Obj("UI Root/UserDataWindow"), Obj("UI Root/HomeButtons"), Obj("UI Root/Banner"), Obj("FooterRoot/UIFooter") });
+	}
+
+	// The footer of the main scenes: a button per scene, named after it (PartyFooterBtn loads it).
+	static void Footer()
+	{
+		foreach (string scene in new[] { "HomeScene", "PartyScene", "AreaMapScene", "ScoutScene", "ShopScene", "FriendScene", "MenuScene" })
+			Obj("FooterRoot/UIFooter/" + scene, typeof(BoxCollider), typeof(SpriteRenderer), typeof(TweenScale), typeof(PartyFooterBtn), typeof(FooterButtonMotion));
+	}
+
+	static void PresentBoxScene()
+	{
+		UiRoot();
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/NumBase/Num", typeof(UILabel));
+		Hidden("UI Root/NoItem", typeof(UILabel));
+		Obj("UI Root/AllButton", typeof(BoxCollider), typeof(PresentAllGetButton));
+		Hidden("UI Root/AllButton/mask");
+		// a tab's mask covers it while another is chosen, and takes the tap that chooses it
+		for (int i = 1; 3 >= i; i++) Obj("UI Root/Tabs/tab_" + i + "/mask", typeof(BoxCollider), typeof(PresentBoxTabControl)).SetActive(1 != i);
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(PresentBoxBackButton));
+		Obj("PresentBoxManager", typeof(PresentBoxManager)).GetComponent<PresentBoxManager>()._presentPanel =
+			Prefab("PresentBoxScene/Prefabs/PresentPanel", "GetButton", typeof(BoxCollider), typeof(PresentGetButton)).transform.parent.gameObject;
+	}
+
+	static void MissionScene()
+	{
+		UiRoot();
+		Obj("TransitionManager", typeof(MissionTransitionControl));
+		Obj("UI Root/Bg/Panels", typeof(MissionPanelControl));
+		for (int i = 1; MissionSettings.MISSION_NUM >= i; i++)
+		{
+			Obj("UI Root/Bg/Panels/" + i, typeof(SkeletonAnimation), typeof(MissionPanel));
+			Obj("UI Root/Bg/Panels/" + i + "/PanelButton", typeof(BoxCollider), typeof(UIButton), typeof(MissionPanelButton));
+		}
+		Obj("UI Root/Bg/Panels/CompleteAnimation", typeof(SkeletonAnimation));
+		Hidden("UI Root/Bg/Info");
+		Obj("UI Root/Bg", typeof(MissionControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MissionBackButton));
+	}
+
+	static void LevelMissionScene()
+	{
+		UiRoot();
+		Obj("LevelMissionRoot/LevelMissionParent/ScrollView", typeof(UIPanel));
+		Obj("LevelMissionRoot/LevelMissionParent/ScrollView/Grid", typeof(UIGrid));
+		Obj("LevelMissionRoot/LevelMissionParent/ScrollBar/Bar", typeof(CommonScrollBar));
+		Prefab("MissionScene/Prefabs/LevelMissionPanel", "", typeof(BoxCollider), typeof(LevelMissionPanelInit));
+		Prefab("MissionScene/Prefabs/LevelMissionPanel", "GetButton", typeof(BoxCollider), typeof(RewardButton));
+		Hidden("UI Root/NotMission");
+		Obj("UI Root/Bg/_allGetButton", typeof(BoxCollider), typeof(MissionAllGetButton));
+		Obj("UI Root/Bg", typeof(LevelMissionControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MissionBackButton));
+	}
+
+	// A prefab of Resources (a placeholder: art is not shipped) with the components the game's code expects on the object at `path` in it.
+	static GameObject Prefab(string asset, string path, params Type[] components)
+	{
+		Transform t = Resources.Load<GameObject>(asset).transform;
+		GameObject go = path.Length == 0 ? t.gameObject : t.Find(path).gameObject;
+		foreach (Type c in components) if (!go.GetComponents<Component>().Any(has => has.GetType() == c)) go.AddComponent(c);
+		return go;
+	}
+
+	// A serialized private field, as the scene file sets it.
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	// Scenes whose jobs come later: the root with the scene's controller.
@@ -122,9 +204,6 @@ public static partial class Scenes
 	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
 	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
 	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
-	static void PresentBoxScene() { UiRoot(); Obj("PresentBoxManager", typeof(PresentBoxManager)); }
-	static void MissionScene() { UiRoot(); Obj("UI Root", typeof(MissionControl)); }
-	static void LevelMissionScene() { UiRoot(); Obj("UI Root", typeof(LevelMissionControl)); }
 	static void FriendScene() { UiRoot(); Obj("FriendManager", typeof(FriendSceneManager)); }
 	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
 	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }

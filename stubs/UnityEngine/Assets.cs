@@ -112,7 +112,8 @@ namespace UnityEngine
     public class AssetBundle : Object
     {
         public Object mainAsset => Resources.Load(name);
-        public Object Load(string name) => Resources.Load(name);
+        // The game names a bundle's assets by kind: "x.png" a Material, "x.atlas"/"x.json" a TextAsset, a bare name an AudioClip.
+        public Object Load(string name) => Resources.Load(name, name.EndsWith(".png") ? typeof(Material) : name.Contains('.') ? typeof(TextAsset) : typeof(AudioClip));
         public Object Load(string name, Type type) => Resources.Load(name, type);
         public Object[] LoadAll() => new Object[0];
         public void Unload(bool unloadAllLoadedObjects) { }

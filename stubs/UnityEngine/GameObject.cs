@@ -139,7 +139,7 @@ namespace UnityEngine
             }
             if (path.Length > 1)
                 foreach (GameObject root in EngineLoop.Roots())
-                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy) return root.transform.Find(rest).gameObject;
+                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy && root.transform.FindExisting(rest) == null) return root.transform.Find(rest).gameObject;
             return null;
         }
         public static GameObject FindWithTag(string tag)

@@ -18,7 +18,9 @@ namespace UnityEngine
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
         public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetKey(KeyCode key) => false;
+        // The keys held this frame: the Player's `back` holds Escape (the device's back key) for one frame.
+        public static readonly System.Collections.Generic.HashSet<KeyCode> held = new System.Collections.Generic.HashSet<KeyCode>();
+        public static bool GetKey(KeyCode key) => held.Contains(key);
     }
 
     public class TouchScreenKeyboard

@@ -24,7 +24,12 @@ namespace UnityEngine
             o.name = name;
             return loaded[(path, type)] = o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        // The sprites a sheet is sliced into (art not shipped): named as the game looks them up; other paths hold nothing.
+        static readonly Dictionary<string, string[]> sheets = new Dictionary<string, string[]> {
+            ["Common/pagelink_obj"] = new[] { "pagelink_1", "pagelink_2" },
+        };
+        public static T[] LoadAll<T>(string path) where T : Object =>
+            sheets.TryGetValue(path, out string[] names) ? Array.ConvertAll(names, n => Load<T>(path + "/" + n)) : new T[0];
         public static Object GetBuiltinResource(Type type, string path) => Load(path, type);
     }
 }
