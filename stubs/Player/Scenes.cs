@@ -3,6 +3,7 @@
 // named after it; Register adds every such method. Objects made while a scene loads are placeholders (see EngineLoop), so
 // what the code looks up below them and the widgets it asks for are made on demand.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -12,14 +13,18 @@ public static partial class Scenes
 	public static void Register()
 	{
 		foreach (MethodInfo m in typeof(Scenes).GetMethods(BindingFlags.Static | BindingFlags.NonPublic).Where(m => m.Name.EndsWith("Scene")))
-			EngineLoop.RegisterScene(m.Name, () => m.Invoke(null, null));
+			EngineLoop.RegisterScene(m.Name, () => { made.Clear(); m.Invoke(null, null); });
 	}
+
+	// The roots this scene made (not those kept from a scene before, which may have the same names).
+	static readonly List<GameObject> made = new List<GameObject>();
 
 	// The object at `path` (root/child/...), made where missing, with `components` added in order.
 	static GameObject Obj(string path, params Type[] components)
 	{
 		string[] names = path.Split('/', 2);
-		GameObject root = EngineLoop.Roots().LastOrDefault(r => r.name == names[0]) ?? new GameObject(names[0]);
+		GameObject root = made.LastOrDefault(r => r.name == names[0]);
+		if (root == null) made.Add(root = new GameObject(names[0]));
 		GameObject go = 1 < names.Length ? root.transform.Find(names[1]).gameObject : root;
 		foreach (Type t in components) go.AddComponent(t);
 		return go;
