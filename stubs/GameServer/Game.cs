@@ -577,15 +577,27 @@ namespace GameServer
 				foreach (string id in Ids(q["get_id_list"])) {
 					JsonNode present = Player["presentList"][id];
 					if (present == null) continue;	// taken already
-					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray().Any(r => Int(r["type"]) == 1)) {
+					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray()
+						.Any(r => Int(r["type"]) == 1 && !Player["userCharacter"].AsObject().Any(c => Int(c.Value["mstId"]) == Int(r["typeValue"])))) {
 						got["overflowMessage"] = "フレンズがいっぱいのため受け取れないプレゼントがあります";
 						continue;
 					}
 					// the present box's kinds as Give takes them: gold, kirakira and stock EXP are the items 1, 2 and 4
 					foreach (JsonNode reward in present["rewardList"].AsArray()) {
-						int type = Int(reward["type"]);
-						Give(got, new[] { 0, 1, 3, 3, 3, 2, 3, 4, 0, 6 }[type], 2 <= type && type <= 4 ? new[] { 0, 0, 1, 2, 4 }[type] : Int(reward["typeValue"]),
-							Int(reward["amount"]), Int(reward["color"]), Int(reward["size"]));
+						int type = Int(reward["type"]), value = Int(reward["typeValue"]), amount = Int(reward["amount"]);
+						// a character already in the party is wild-released instead, up to its last stage; past it, stock EXP and japari coins come back
+						JsonNode owned = type == 1 ? Player["userCharacter"].AsObject().Select(c => c.Value).FirstOrDefault(c => Int(c["mstId"]) == value) : null;
+						if (owned != null) {
+							JsonNode mst = Mst("mstCharacter", value), rarity = Mst("mstCharacterRarity", mst["rarity"]);
+							int up = Math.Min(amount, mst["limitBreakStatus"].AsArray().Count - Int(owned["limitBreakCount"]));
+							owned["limitBreakCount"] = Int(owned["limitBreakCount"]) + up;
+							AddTo("stockExp", (amount - up) * Int(rarity["stockExp"]));
+							AddTo("parkCoin", (amount - up) * (int)Math.Ceiling(mst["maxLimitBreakReducePercent"].GetValue<double>() * Int(rarity["maxLimitBreakReduceCoin"]) / 100));
+							Obj(got, "changeUserCharacter")[owned["id"].ToString()] = owned.DeepClone();
+							continue;
+						}
+						Give(got, new[] { 0, 1, 3, 3, 3, 2, 3, 4, 0, 6 }[type], 2 <= type && type <= 4 ? new[] { 0, 0, 1, 2, 4 }[type] : value,
+							amount, Int(reward["color"]), Int(reward["size"]));
 					}
 					got["deletePresentList"].AsArray().Add(new JsonObject { ["id"] = int.Parse(id) });
 					Player["presentList"].AsObject().Remove(id);

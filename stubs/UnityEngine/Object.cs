@@ -87,11 +87,22 @@ namespace UnityEngine
                 if (c is Transform) continue;
                 Component cc = (Component)c.MemberwiseClone();
                 cc.ResetEngineState(go);
+                Unserialized(cc);
                 go.components.Add(cc);
                 map[c] = cc;
             }
             foreach (Transform child in st.children) CopyTree(child.gameObject, t, map);
             return go;
+        }
+
+        // As Unity copies only serialized fields (public or [SerializeField]), the other fields of the game's own classes start as in a new instance.
+        static void Unserialized(Component copy)
+        {
+            object fresh = null;
+            for (Type t = copy.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)))
+                        f.SetValue(copy, f.GetValue(fresh ??= Activator.CreateInstance(copy.GetType(), true)));
         }
 
         static void Remap(Component c, Dictionary<Object, Object> map)

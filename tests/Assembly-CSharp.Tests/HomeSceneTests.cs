@@ -130,8 +130,10 @@ static class HomeStart
 	{
 		string dir = Directory.CreateTempSubdirectory("home").FullName;
 		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.json"), "{\"uuid\":\"" + server.Player["uuid"] + "\"}");
+		// a fresh start of the game: what it keeps in memory (resource versions, the party screen's mode) is of another test
 		Application.persistentDataPath = dir;
-		ResourceVersionManager.resetVersion();	// a fresh install: the versions the game keeps in memory are of another test's folder
+		ResourceVersionManager.resetVersion();
+		PartyData.Scene = string.Empty;
 		Player player = new Player();
 		string scenes = player.Start(server.Start(), dir) + player.Command("wait 3") + player.Command("tap UI Root/TitleBg");
 		for (int i = 0; 20 > i && !scenes.Contains("HomeScene"); i++) scenes += player.Command("wait 1");
