@@ -39,6 +39,7 @@ public class Player
 	{
 		ConnectData.urlApp = serverUrl.TrimEnd('/') + "/";
 		Application.persistentDataPath = dataDir;
+		EngineLoop.Reset();
 		Scenes.Register();
 		EngineLoop.LoadScene("LogoScene");
 		return Run(MAX_SECONDS, true);
@@ -76,10 +77,7 @@ public class Player
 				foreach (GameObject root in EngineLoop.Roots()) Print(root.transform, 0, screen);
 				return screen.ToString();
 			case "back":
-				// the device's back key: Escape held for one frame
-				Input.held.Add(KeyCode.Escape);
-				EngineLoop.Frame();
-				Input.held.Remove(KeyCode.Escape);
+				Input.heldKey = KeyCode.Escape;
 				return Run(MAX_SECONDS, true);
 			case "quit":
 				return string.Empty;

@@ -8,23 +8,23 @@ using Xunit;
 [Collection("Player")]
 public class PresentBoxMissionTests : IDisposable
 {
-	readonly GameServer.Server _server = HomeStart.Server();
-	Player _player;
+	PlayerRun _run;
 
-	public void Dispose() { _server.Stop(); }
+	public void Dispose() { _run.Dispose(); }
 
-	string Do(params string[] commands) => string.Concat(commands.Select(_player.Command));
-	JsonNode State(string key) => _server.Player[key];
+	string Do(params string[] commands) => _run.Do(commands);
+	JsonNode State(string key) => _run.Server.Player[key];
 
-	void Home()
+	// HomeScene, with the server's state as `state` makes it
+	void Home(Action<JsonObject> state = null)
 	{
-		_player = HomeStart.Home(_server);
+		_run = HomeStart.Home(state);
 		Do("tap UI Root/SpecialLoginBonus(Clone)/Done");
 	}
 
-	void Present(int id, int type, int value, int amount)
+	static void Present(JsonObject state, int id, int type, int value, int amount)
 	{
-		State("presentList")[id.ToString()] = JsonNode.Parse("{\"id\":" + id + ",\"text\":\"\",\"receiveLimitData\":\"\",\"rewardList\":[{\"type\":" + type +
+		state["presentList"][id.ToString()] = JsonNode.Parse("{\"id\":" + id + ",\"text\":\"\",\"receiveLimitData\":\"\",\"rewardList\":[{\"type\":" + type +
 			",\"typeValue\":" + value + ",\"amount\":" + amount + ",\"color\":0,\"size\":0}]}");
 	}
 
@@ -44,10 +44,11 @@ public class PresentBoxMissionTests : IDisposable
 	[Fact]
 	public void PresentsTakenOneByOneOrAllOfATabLeaveTheBoxForTheInventory()
 	{
-		Present(7, 2, 0, 1000);	// gold
-		Present(8, 1, 11, 1);	// アライグマ, not in the party yet
-		Present(9, 6, 10, 3);	// ジャパリまん
-		Home();
+		Home(state => {
+			Present(state, 7, 2, 0, 1000);	// gold
+			Present(state, 8, 1, 11, 1);	// アライグマ, not in the party yet
+			Present(state, 9, 6, 10, 3);	// ジャパリまん
+		});
 		Assert.Contains("Num \"4\"", Do("tap UI Root/HomeButtons/HomeButton2", "show"));
 
 		Assert.Contains("Text \"キラキラを50個受け取りました！\"", Do("tap UI Root/ScrollView/Item6/GetButton", "show"));
@@ -75,11 +76,12 @@ public class PresentBoxMissionTests : IDisposable
 	[Fact]
 	public void WithTheFriendsFullANewCharacterWaitsInTheBoxAndOneAlreadyThereIsWildReleased()
 	{
-		State("user")["characterStorage"] = 3;
-		State("presentList").AsObject().Clear();
-		Present(7, 1, 10, 1);	// サーバル, in the party
-		Present(8, 1, 11, 1);	// アライグマ, new
-		Home();
+		Home(state => {
+			state["user"]["characterStorage"] = 3;
+			state["presentList"].AsObject().Clear();
+			Present(state, 7, 1, 10, 1);	// サーバル, in the party
+			Present(state, 8, 1, 11, 1);	// アライグマ, new
+		});
 		Do("tap UI Root/HomeButtons/HomeButton2");
 		Assert.Contains("サーバルはすでに仲間にいるため、野生解放しました。", Do("tap UI Root/ScrollView/Item7/GetButton", "show"));
 		Assert.Equal(1, (int)State("userCharacter")["1"]["limitBreakCount"]);
@@ -94,8 +96,7 @@ public class PresentBoxMissionTests : IDisposable
 	[Fact]
 	public void LevelMissionsArePaidOnceEachAndWithNoneLeftTheScreenGoesHome()
 	{
-		State("user")["level"] = 3;
-		Home();
+		Home(state => state["user"]["level"] = 3);
 		string first = Do("tap UI Root/HomeButtons/HomeButton3", "tap CommonDialog(Clone)/UI Popup Root/WindowL/SingleButton", "show");
 		Assert.True(HomeStart.Shows(first, "LevelMissionRoot/LevelMissionParent/ScrollView/Grid/100001"));
 		Assert.False(HomeStart.Shows(first, "LevelMissionRoot/LevelMissionParent/ScrollView/Grid/100002"));	// it follows the first
@@ -128,10 +129,10 @@ public class PresentBoxMissionTests : IDisposable
 	[Fact]
 	public void TheEventMissionPaysItsLastPanelThenTheWholeMission()
 	{
-		State("user")["level"] = 2;
-		State("missionGot").AsArray().Clear();
-		foreach (int id in Enumerable.Range(102, 8)) State("missionGot").AsArray().Add(id);
-		Home();
+		Home(state => {
+			state["user"]["level"] = 2;
+			foreach (int id in Enumerable.Range(102, 8)) state["missionGot"].AsArray().Add(id);	// all panels but the first taken
+		});
 		Assert.Contains("Text \"ミッションを達成しました！\\n報酬としてイベントの貝殻×3を\\nプレゼントボックスに送りました！\"",
 			Do("tap UI Root/HomeButtons/HomeButton4", "show"));
 		Assert.Contains("Text \"すべてのミッションを達成しました！\\n報酬としてイベントの貝殻×10を\\nプレゼントボックスに送りました！\"",
