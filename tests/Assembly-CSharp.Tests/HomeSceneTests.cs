@@ -121,9 +121,11 @@ static class HomeStart
 		run.Server.Player["user"]["tutorialProgress"] = 9999;
 		run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
 		state?.Invoke(run.Server.Player);
-		// a fresh start of the game: what it keeps in memory (resource versions, the party screen's mode) is of another test
+		// a fresh start of the game: what it keeps in memory (resource versions, the party screen's mode, special bonuses not
+		// shown yet) is of another test
 		ResourceVersionManager.resetVersion();
 		PartyData.Scene = string.Empty;
+		UserData.specialLoginBonus.Clear();
 		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));
 		return run;
 	}

@@ -105,7 +105,7 @@ public class NewPlayerTests : NewPlayerTestBase
 		JsonNode[] got = Server.Player["presentList"].AsObject().Select(p => p.Value["rewardList"][0]).ToArray();
 		Assert.Equal(3, got.Length);
 		JsonNode box = got[2];
-		string name = (string)Server.Master["start"][(int)box["type"] == 3 ? "mstItem" : "mstAccessory"][box["typeValue"].ToString()]["name"];
+		string name = (string)Server.Master["start"][(int)box["type"] == 6 ? "mstItem" : "mstAccessory"][box["typeValue"].ToString()]["name"];
 		Assert.Contains("Label \"" + name + "を", Do("show"));
 		Assert.Equal("3", string.Join(",", Server.Player["boxOpened"].AsObject().Select(b => b.Key)));
 		Assert.Contains("HomeScene", Do("tap UI Root"));
