@@ -139,7 +139,7 @@ namespace UnityEngine
             }
             if (path.Length > 1)
                 foreach (GameObject root in EngineLoop.Roots())
-                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy) { GameObject go = root.transform.Find(rest).gameObject; return go.activeInHierarchy ? go : null; }
+                    if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy && root.transform.FindExisting(rest) == null) { GameObject go = root.transform.Find(rest).gameObject; return go.activeInHierarchy ? go : null; }
             return null;
         }
         public static GameObject FindWithTag(string tag)
