@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -10,55 +9,43 @@ public class QuestSceneTests : IDisposable
 {
 	const string Popup = "UI Root/Popup/Main/";
 	const string Dialog = "CommonDialog(Clone)/UI Popup Root/";
-	readonly GameServer.Server _server = new GameServer.Server();
-	readonly Player _player = new Player();
-	readonly string _data = Path.Combine(Path.GetTempPath(), "quest-tests-" + Guid.NewGuid().ToString("N"));
+	readonly PlayerRun _run = new PlayerRun(PlayerRun.KnownUuid);
+	JsonNode User => _run.Server.Player["user"];
+	JsonNode Raid => _run.Server.Player["userRaid"];
 
-	JsonNode User => _server.Player["user"];
-	JsonNode Raid => _server.Player["userRaid"];
+	public void Dispose() => _run.Dispose();
 
-	public void Dispose()
-	{
-		_server.Stop();
-		Directory.Delete(_data, true);
-	}
-
-	// A fresh install that has the server's player (its uuid saved, the tutorial over) logs in and opens the quest map, as
-	// the footer does.
+	// The server's player, the tutorial over, logs in and opens the quest map, as the footer does. A fresh install downloads
+	// the resources (the game keeps the versions it once read in memory, so they are reset for this data folder).
 	string OpenAreaMap()
 	{
 		User["tutorialProgress"] = TutorialData.TutorialEnd;
-		Directory.CreateDirectory(_data);
-		Application.persistentDataPath = _data;
 		ResourceVersionManager.resetVersion();
-		PlayerPrefs.SetString("uuid", (string)_server.Player["uuid"]);
 		AreaMapPopupControl.selectSupporterId = 0;
-		_player.Start(_server.Start(), _data);
-		_player.Command("wait 3");
-		_player.Command("tap UI Root/TitleBg");
+		_run.Do("wait 3", "tap UI Root/TitleBg");
 		return Reopen();
 	}
 
 	string Reopen()
 	{
 		SceneTransitionManager.LoadLevel("AreaMapScene", false, true, true);
-		return _player.Command("wait 1");
+		return _run.Do("wait 1");
 	}
 
 	string Tap(string path)
 	{
-		string printed = _player.Command("tap " + path);
+		string printed = _run.Do("tap " + path);
 		Assert.DoesNotContain("cannot tap", printed);
 		return printed;
 	}
 
-	string Show() => _player.Command("show");
+	string Show() => _run.Do("show");
 
 	// The map's first symbol, one of its quests and the normal difficulty: the popup's next step is shown.
 	void ChooseQuest(string quest = "10101")
 	{
 		Tap("UI Root/Map/Objects/1");
-		_player.Command("wait 1");
+		_run.Do("wait 1");
 		Tap("UI Root/Panels/ScrollView/" + quest);
 		Tap(Popup + "Difficulty/Buttons/SelectNormalButton");
 	}
@@ -90,7 +77,7 @@ public class QuestSceneTests : IDisposable
 		client.AddData("raid_id", AreaMapPopupControl.selectRaidId.ToString());
 		client.AddData("damage", damage.ToString());
 		client.postConnect(GameSettings.ApiType.QuestResult, true);
-		_player.Command("wait 1");
+		_run.Do("wait 1");
 	}
 
 	[Fact]
@@ -126,7 +113,7 @@ public class QuestSceneTests : IDisposable
 		Assert.Contains("APが不足しているようです。", screen);
 		Assert.DoesNotContain("Friend/ScrollView/2001", screen);
 		Assert.Equal(2, (int)User["stamina"]);
-		Assert.Equal("", (string)_server.Player["questToken"]);
+		Assert.Equal("", (string)_run.Server.Player["questToken"]);
 	}
 
 	[Fact]
@@ -160,7 +147,7 @@ public class QuestSceneTests : IDisposable
 	[Fact]
 	public void AnAccessoryBoxAtItsLimitSendsToTheSale()
 	{
-		_server.Master["commonData"]["accessoryStorageCapacity"] = 0;
+		_run.Server.Master["commonData"]["accessoryStorageCapacity"] = 0;
 		User["accessoryStorage"] = 0;
 		OpenAreaMap();
 		ChooseQuest();
@@ -179,19 +166,19 @@ public class QuestSceneTests : IDisposable
 		Assert.Contains("FriendConnectWindow\n        YesButton\n        FriendTitle\n          Label \"ツチノコ\"", Show());
 		Tap(Popup + "FriendConnectWindow/YesButton");
 		Assert.Contains("フレンド申請を行いました！", Show());
-		Assert.Equal("[2002]", _server.Player["friendRequest"].ToJsonString());
+		Assert.Equal("[2002]", _run.Server.Player["friendRequest"].ToJsonString());
 	}
 
 	[Fact]
 	public void AConditionalQuestRefusesAPartyOutsideItsCondition()
 	{
-		JsonObject quest = _server.Master["myPage"]["mstQuest"]["1"]["1"]["10102"].DeepClone().AsObject();
+		JsonObject quest = _run.Server.Master["myPage"]["mstQuest"]["1"]["1"]["10102"].DeepClone().AsObject();
 		quest["id"] = 10103;
 		quest["linkSymbolId"] = 1;
 		quest["enterConditional"] = "2-5-5";
-		_server.Master["myPage"]["mstQuest"]["1"]["1"]["10103"] = quest;
-		_server.Master["quest"]["10103"] = _server.Master["quest"]["10102"].DeepClone();
-		_server.Player["userMap"]["1"]["areaInfo"]["1"]["releaseIds"] = "10101,10103";
+		_run.Server.Master["myPage"]["mstQuest"]["1"]["1"]["10103"] = quest;
+		_run.Server.Master["quest"]["10103"] = _run.Server.Master["quest"]["10102"].DeepClone();
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["1"]["releaseIds"] = "10101,10103";
 		OpenAreaMap();
 		ChooseQuest("10103");
 		Tap(Popup + "Friend/ScrollView/2001");
@@ -204,7 +191,7 @@ public class QuestSceneTests : IDisposable
 	[Fact]
 	public void AnotherAreaIsChosenFromTheAreaList()
 	{
-		_server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
 		OpenAreaMap();
 		Assert.Contains("titleText \"じゃんぐるちほー\"", Show());
 		Tap("UI Root/Panels/AreaSelectButton");
@@ -245,13 +232,13 @@ public class QuestSceneTests : IDisposable
 		Tap("UI Root/Raid/RaidQuestObject(Clone)");
 		Tap("UI Root/Panels/ScrollView/1");
 		Assert.Contains("強力セルリアン(10)の討伐報酬です。\\n野生解放の結晶", Show());
-		Assert.Equal(4, (int)_server.Player["userItem"]["7"]["count"]);
+		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
 		Assert.Equal(320, (int)User["parkCoin"]);
 
 		// a second claim gets nothing
 		new WWWKit.WWWClient(new GameObject("claim").AddComponent<MonoBehaviour>()).postConnect(GameSettings.ApiType.RaidReward, true);
-		_player.Command("wait 1");
-		Assert.Equal(4, (int)_server.Player["userItem"]["7"]["count"]);
+		_run.Do("wait 1");
+		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
 		Assert.Equal(2, (int)Raid["rewardStatus"]);
 	}
 }
