@@ -34,7 +34,7 @@ public static partial class Scenes
 		Obj("UI Root/Raid", typeof(RaidInEffect));
 		Prefab("QuestSelectScene/Raid/Prefabs/RaidQuestObject", null, button, sprite, typeof(RaidQuestObject));
 		Prefab("QuestSelectScene/Raid/Prefabs/RaidRelief", null, button, sprite, typeof(RaidRelief));
-		Hidden("UI Root/FormidableEnemyInEffect", button, typeof(FormidableEnemyInEffect));
+		Obj("UI Root/FormidableEnemyInEffect", button, typeof(FormidableEnemyInEffect));
 
 		// quest and area panels
 		QuestPanelControl panels = Obj("UI Root/Panels", typeof(QuestPanelControl)).GetComponent<QuestPanelControl>();
@@ -116,5 +116,6 @@ public static partial class Scenes
 		Obj("UI Root/ScrollBg", typeof(CommonBgControl));
 		// the tips window outlives the load (DontDestroyOnLoad of its root) and starts the battle when tapped
 		Obj("TipsLoading/Tips", typeof(BoxCollider), typeof(TipsLoading));
+		Hidden("TipsLoading/Tips/Line/Root/Ready");
 	}
 }
