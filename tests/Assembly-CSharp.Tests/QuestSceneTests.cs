@@ -15,12 +15,10 @@ public class QuestSceneTests : IDisposable
 
 	public void Dispose() => _run.Dispose();
 
-	// The server's player, the tutorial over, logs in and opens the quest map, as the footer does. A fresh install downloads
-	// the resources (the game keeps the versions it once read in memory, so they are reset for this data folder).
+	// The server's player, the tutorial over, logs in and opens the quest map, as the footer does.
 	string OpenAreaMap()
 	{
 		User["tutorialProgress"] = TutorialData.TutorialEnd;
-		ResourceVersionManager.resetVersion();
 		AreaMapPopupControl.selectSupporterId = 0;
 		_run.Do("wait 3", "tap UI Root/TitleBg");
 		return Reopen();
