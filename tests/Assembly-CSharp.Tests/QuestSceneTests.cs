@@ -58,9 +58,11 @@ public class QuestSceneTests : IDisposable
 		return Tap(Popup + "Party/SelectNormalButton");
 	}
 
-	// What the battle posts when it is won (BattleManager.Win): the quest's token, its ids and the raid boss's damage.
-	void PostWin(int damage)
+	// What the battle posts at its end (BattleManager Win / MissionFailed): the quest's token, its ids, won or lost, and the
+	// raid boss's damage; a won raid battle has beaten the boss and marks the raid for the map's clear popup.
+	void PostResult(bool won, int damage)
 	{
+		if (won) UserData.trnRaidList.Find(raid => raid.raidId == AreaMapPopupControl.selectRaidId).clearFlag = true;
 		StartQuestRequest quest = ConnectData.StartQuestRequest;
 		WWWKit.WWWClient client = new WWWKit.WWWClient(new GameObject("battle").AddComponent<MonoBehaviour>());
 		client.AddData("token", ConnectData.StartQuest.QuestInfo.Token);
@@ -68,7 +70,7 @@ public class QuestSceneTests : IDisposable
 		client.AddData("map_id", quest.MapId.ToString());
 		client.AddData("area_id", quest.AreaId.ToString());
 		client.AddData("quest_id", quest.QuestId.ToString());
-		client.AddData("quest_result", "1");
+		client.AddData("quest_result", won ? "1" : "0");
 		client.AddData("difficulty", quest.Difficulty.ToString());
 		client.AddData("supporter_id", quest.SupporterIds);
 		client.AddData("character_id", "0");
@@ -213,7 +215,7 @@ public class QuestSceneTests : IDisposable
 		OpenAreaMap();
 		Assert.Contains("BattleScene", GoToRaid());
 		Assert.Equal(10, (int)User["stamina"]);
-		PostWin(1200);
+		PostResult(false, 1200);
 		Assert.Equal(1800, (int)Raid["currentHp"]);
 
 		Reopen();
@@ -223,15 +225,19 @@ public class QuestSceneTests : IDisposable
 		Tap(Popup + "RaidBase/TryButton");
 		Tap(Popup + "Friend/ScrollView/2001");
 		Tap(Popup + "Party/SelectNormalButton");
-		PostWin(1800);
+		PostResult(true, 1800);
 		Assert.Equal(1, (int)Raid["finishedFlg"]);
 
+		// back on the map the beaten raid's popup shows, its try button off, and closes
 		Reopen();
+		Assert.Contains("TryButton [disabled]", Show());
+		Tap(Popup + "RaidBase/CloseButton");
+		Assert.DoesNotContain("RaidBase", Show());
 		Tap("UI Root/Raid/RaidQuestObject(Clone)");
 		Tap("UI Root/Panels/ScrollView/1");
 		Assert.Contains("強力セルリアン(10)の討伐報酬です。\\n野生解放の結晶", Show());
 		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
-		Assert.Equal(320, (int)User["parkCoin"]);
+		Assert.Equal(200 + 10 + 100, (int)User["parkCoin"]); // the won battle's coins and the finder's reward
 
 		// a second claim gets nothing
 		new WWWKit.WWWClient(new GameObject("claim").AddComponent<MonoBehaviour>()).postConnect(GameSettings.ApiType.RaidReward, true);
