@@ -105,11 +105,15 @@ namespace GameServer
 			answer["user"] = User.DeepClone();
 		}
 
+		// A reward (type as GameSettings.ItemRewardType) put in the present box, which keeps it by its own kinds
+		// (PresentBoxManager.PresentItemType: 1 character, 5 japari coin, 6 item, 7 accessory, 9 costume).
 		void AddPresent(string text, JsonNode reward)
 		{
 			int id = NextId();
+			JsonNode present = reward.DeepClone();
+			present["type"] = new[] { 0, 1, 5, 6, 7, 0, 9 }[Int(reward["type"])];
 			Player["presentList"][id.ToString()] = new JsonObject {
-				["id"] = id, ["text"] = text, ["receiveLimitData"] = "", ["rewardList"] = new JsonArray(reward.DeepClone())
+				["id"] = id, ["text"] = text, ["receiveLimitData"] = "", ["rewardList"] = new JsonArray(present)
 			};
 		}
 
@@ -183,12 +187,54 @@ namespace GameServer
 			return true;
 		}
 
+		// A mission's status: 2 reward taken, 1 cleared (the player's level reached), 0 not yet
+		int MissionStatus(JsonNode id, JsonNode level)
+		{
+			return Has("missionGot", id) ? 2 : Int(User["level"]) >= Int(level) ? 1 : 0;
+		}
+
 		JsonObject LevelMission(string id)
 		{
 			JsonObject mission = Master["levelMission"][id].DeepClone().AsObject();
 			mission["id"] = int.Parse(id);
-			mission["status"] = Has("missionGot", id) ? 2 : Int(User["level"]) >= Int(mission["level"]) ? 1 : 0;
+			mission["status"] = MissionStatus(id, mission["level"]);
 			return mission;
+		}
+
+		// The level missions on show: not taken yet, each the first of its line or following one taken.
+		IEnumerable<JsonObject> LevelMissions()
+		{
+			return Master["levelMission"].AsObject().Select(m => m.Key).Where(id => !Has("missionGot", id) && Master["start"]["mstLevelMission"].AsObject()
+				.All(before => before.Value["nextMissionId"].ToString() != id || Has("missionGot", before.Key))).Select(LevelMission);
+		}
+
+		// The event mission: cleared (1) once all its children are taken, when its own reward waits.
+		JsonObject EventMission()
+		{
+			JsonObject mission = Master["eventMission"].DeepClone().AsObject();
+			foreach (KeyValuePair<string, JsonNode> child in mission["childrenMission"].AsObject()) child.Value["status"] = MissionStatus(child.Value["id"], child.Value["level"]);
+			mission["status"] = Has("missionGot", mission["id"]) ? 2 : mission["childrenMission"].AsObject().All(c => Int(c.Value["status"]) == 2) ? 1 : 0;
+			return mission;
+		}
+
+		// The box login bonus: boxOpened maps each opened box to the lineup entry it held; each entry fills allAmount boxes.
+		int BoxesDrawn(int entry)
+		{
+			return Obj(Player, "boxOpened").Count(box => Int(box.Value) == entry);
+		}
+
+		List<int> BoxesLeft()
+		{
+			JsonArray lineup = Master["boxLogin"]["lineup"].AsArray();
+			return Enumerable.Range(0, lineup.Count).SelectMany(i => Enumerable.Repeat(i, Int(lineup[i]["allAmount"]) - BoxesDrawn(i))).ToList();
+		}
+
+		// The lineup as BoxLoginBonus reads it: amount is how many of the entry were drawn, allAmount how many the box holds.
+		JsonArray BoxLineup()
+		{
+			JsonArray lineup = Master["boxLogin"]["lineup"].DeepClone().AsArray();
+			for (int i = 0; i < lineup.Count; i++) lineup[i]["amount"] = BoxesDrawn(i);
+			return lineup;
 		}
 
 		Dictionary<string, Func<Dictionary<string, string>, JsonObject>> _api;
@@ -207,6 +253,7 @@ namespace GameServer
 				["mstResource"] = new JsonArray(Directory.GetDirectories(Path.Combine(Dir, "resources")).Select(Path.GetFileName).Select(folder => (JsonNode)new JsonObject {
 					["type"] = folder == "adv" ? 11 : 23, ["file"] = folder + "/" + folder + ".zip", ["ver"] = Master["resourceVersion"].DeepClone(), ["deleteFlg"] = 0 }).ToArray()) }),
 			["regist/account"] = q => {
+				if (Master["ngWords"].AsArray().Any(word => q["name"].Contains((string)word))) return NormalError(2002, "ng word");
 				Player = Load("player.json");
 				Player["uuid"] = Guid.NewGuid().ToString("N");
 				User["name"] = q["name"];
@@ -233,11 +280,21 @@ namespace GameServer
 					page["login"] = new JsonObject {
 						["firstFlg"] = count == 1 ? 1 : 0, ["count"] = count, ["month"] = DateTime.Now.Month, ["countMax"] = Master["start"]["mstLogin"].AsObject().Count,
 						["limitDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd"), ["displayCharacterId"] = 10, ["serif"] = "きょうも来てくれたんだね！" };
+					if (BoxesLeft().Count > 0) {
+						page["boxLogin"] = new JsonObject { ["rewardList"] = BoxLineup(), ["mstSerif"] = Master["boxLogin"]["serif"].DeepClone(),
+							["selectedIdList"] = string.Join(",", Obj(Player, "boxOpened").Select(box => box.Key)) };
+					}
 				}
 				page["marquee"] = new JsonObject { ["text"] = Master["marquee"].DeepClone() };
+				if (Int(User["tutorialProgress"]) == 9999 && (string)Player["specialDay"] != today) {
+					Player["specialDay"] = today;
+					page["specialBonus"] = Master["specialBonus"].DeepClone();
+				}
 				page["noticeInfo"] = new JsonObject {
-					["newNoticeNum"] = 0, ["presentCount"] = Player["presentList"].AsObject().Count, ["missionClearCount"] = 0, ["eventMissionClearCount"] = 0,
-					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() } };
+					["newNoticeNum"] = 0, ["presentCount"] = Player["presentList"].AsObject().Count, ["missionClearCount"] = LevelMissions().Count(m => Int(m["status"]) == 1),
+					["eventMissionClearCount"] = EventMission()["childrenMission"].AsObject().Count(c => Int(c.Value["status"]) == 1),
+					["gachaInfo"] = new JsonObject { ["mstGacha"] = Master["mstGacha"].DeepClone() },
+					["shopInfo"] = new JsonObject(), ["tabInfo"] = Master["noticeTab"].DeepClone() };	// the client reads tabInfo (notice versions) along with shopInfo
 				page["friendInfo"] = new JsonObject { ["friendCount"] = Player["friendList"].AsArray().Count, ["friendRequestCount"] = Player["friendNotice"].AsArray().Count };
 				foreach (string key in new[] { "user", "userDeck", "userMap", "userClearQuestDifficulty", "userClearCharacterStoryQuest", "userBusLevel" }) page[key] = Copy(key);
 				page["userRaidList"] = RaidList();
@@ -550,12 +607,28 @@ namespace GameServer
 				JsonObject got = new JsonObject { ["deletePresentList"] = new JsonArray() };
 				foreach (string id in Ids(q["get_id_list"])) {
 					JsonNode present = Player["presentList"][id];
-					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray().Any(r => Int(r["type"]) == 1)) {
+					if (present == null) continue;	// taken already
+					if (Player["userCharacter"].AsObject().Count >= Int(User["characterStorage"]) && present["rewardList"].AsArray()
+						.Any(r => Int(r["type"]) == 1 && !Player["userCharacter"].AsObject().Any(c => Int(c.Value["mstId"]) == Int(r["typeValue"])))) {
 						got["overflowMessage"] = "フレンズがいっぱいのため受け取れないプレゼントがあります";
 						continue;
 					}
+					// the present box's kinds as Give takes them: gold, kirakira and stock EXP are the items 1, 2 and 4
 					foreach (JsonNode reward in present["rewardList"].AsArray()) {
-						Give(got, Int(reward["type"]), Int(reward["typeValue"]), Int(reward["amount"]), Int(reward["color"]), Int(reward["size"]));
+						int type = Int(reward["type"]), value = Int(reward["typeValue"]), amount = Int(reward["amount"]);
+						// a character already in the party is wild-released instead, up to its last stage; past it, stock EXP and japari coins come back
+						JsonNode owned = type == 1 ? Player["userCharacter"].AsObject().Select(c => c.Value).FirstOrDefault(c => Int(c["mstId"]) == value) : null;
+						if (owned != null) {
+							JsonNode mst = Mst("mstCharacter", value), rarity = Mst("mstCharacterRarity", mst["rarity"]);
+							int up = Math.Min(amount, mst["limitBreakStatus"].AsArray().Count - Int(owned["limitBreakCount"]));
+							owned["limitBreakCount"] = Int(owned["limitBreakCount"]) + up;
+							AddTo("stockExp", (amount - up) * Int(rarity["stockExp"]));
+							AddTo("parkCoin", (amount - up) * (int)Math.Ceiling(mst["maxLimitBreakReducePercent"].GetValue<double>() * Int(rarity["maxLimitBreakReduceCoin"]) / 100));
+							Obj(got, "changeUserCharacter")[owned["id"].ToString()] = owned.DeepClone();
+							continue;
+						}
+						Give(got, new[] { 0, 1, 3, 3, 3, 2, 3, 4, 0, 6 }[type], 2 <= type && type <= 4 ? new[] { 0, 0, 1, 2, 4 }[type] : value,
+							amount, Int(reward["color"]), Int(reward["size"]));
 					}
 					got["deletePresentList"].AsArray().Add(new JsonObject { ["id"] = int.Parse(id) });
 					Player["presentList"].AsObject().Remove(id);
@@ -563,32 +636,27 @@ namespace GameServer
 				got["user"] = User.DeepClone();
 				return Ok("getPresent", got);
 			},
-			["mission/show_event_progress"] = q => {
-				JsonObject mission = Master["eventMission"].DeepClone().AsObject();
-				foreach (KeyValuePair<string, JsonNode> child in mission["childrenMission"].AsObject()) {
-					child.Value["status"] = Has("missionGot", child.Value["id"]) ? 2
-						: Int(User["level"]) >= Int(child.Value["level"]) ? 1 : 0;
-				}
-				return Ok("showProgress", mission);
-			},
+			["mission/show_event_progress"] = q => Ok("showProgress", EventMission()),
 			["mission/show_level_progress"] = q => {
-				JsonArray list = new JsonArray();
-				foreach (KeyValuePair<string, JsonNode> mission in Master["levelMission"].AsObject()) list.Add(LevelMission(mission.Key));
-				int done = list.Count(m => Int(m["status"]) == 2);
-				return Ok("showProgress", new JsonObject { ["missionList"] = list, ["completionRate"] = done * 100 / list.Count });
+				JsonArray list = new JsonArray(LevelMissions().ToArray());
+				int done = Master["levelMission"].AsObject().Count(m => Has("missionGot", m.Key));
+				return Ok("showProgress", new JsonObject { ["missionList"] = list, ["completionRate"] = done * 100 / Master["levelMission"].AsObject().Count });
 			},
+			// type 1 a level mission, 2 a child of the event mission or the event mission itself; each reward is paid once, when cleared
 			["mission/get"] = q => {
-				JsonObject reward = new JsonObject { ["rewardItemName"] = "" };
+				JsonObject reward = new JsonObject { ["rewardItemName"] = "" }, ev = EventMission();
 				foreach (string id in Ids(q["mission_id"])) {
-					JsonNode mission = q["type"] == "1" ? LevelMission(id)
-						: Master["eventMission"]["childrenMission"].AsObject().Select(c => c.Value).First(c => c["id"].ToString() == id);
-					if (Int(User["level"]) < Int(mission["level"]) || Has("missionGot", id)) continue;
+					JsonNode mission = q["type"] == "1" ? LevelMission(id) : id == ev["id"].ToString() ? ev
+						: ev["childrenMission"].AsObject().Select(c => c.Value).FirstOrDefault(c => c["id"].ToString() == id);
+					if (mission == null || Int(mission["status"]) != 1) continue;
 					Put("missionGot", id);
-					AddPresent((string)mission["reward"], mission["present"]);
-					reward["rewardItemName"] = mission["reward"].DeepClone();
+					JsonNode name = mission["reward"] ?? mission["rewardItemName"];
+					AddPresent((string)name, mission["present"]);
+					reward["rewardItemName"] = name.DeepClone();
 					string next = q["type"] == "1" ? Mst("mstLevelMission", id)["nextMissionId"].ToString() : "0";
 					if (next != "0") reward["nextMission"] = LevelMission(next);
 				}
+				if ((string)reward["rewardItemName"] == "") return NormalError(11001, "受け取れる報酬がありません");
 				return Ok("getMissionReward", reward);
 			},
 			["story/show_progress"] = q => {
@@ -621,10 +689,17 @@ namespace GameServer
 				}
 				return Ok("storyShowProgress", new JsonObject { ["questProgress"] = progress, ["characterQuestProgress"] = characters });
 			},
+			// the chosen box (select_id) holds one of the rewards still left, drawn at random
 			["mypage/select_box_login"] = q => {
-				JsonNode reward = Master["start"]["mstLogin"]["1"]["rewardList"][0];
+				List<int> left = BoxesLeft();
+				int drawn = left[Dice.Next(left.Count)];
+				Obj(Player, "boxOpened")[q["select_id"]] = drawn;
+				JsonNode box = Master["boxLogin"]["lineup"][drawn];
+				JsonObject reward = new JsonObject { ["type"] = box["type"].DeepClone(), ["typeValue"] = box["typeValue"].DeepClone(), ["amount"] = box["count"].DeepClone(),
+					["color"] = box["color"].DeepClone(), ["size"] = box["size"].DeepClone() };
 				AddPresent("ログインボーナス", reward);
-				return Ok("loginBonus", new JsonObject { ["specialBox"] = 0, ["reward"] = reward.DeepClone(), ["presentCount"] = Player["presentList"].AsObject().Count });
+				return Ok("loginBonus", new JsonObject { ["specialBox"] = 0, ["reward"] = reward, ["mstSerif"] = Master["boxLogin"]["selectSerif"].DeepClone(),
+					["presentCount"] = Player["presentList"].AsObject().Count });
 			},
 			["changedevice/get"] = q => {
 				Player["migrationId"] ??= Guid.NewGuid().ToString("N").Substring(0, 10);
