@@ -45,6 +45,19 @@ public static partial class Scenes
 		Obj("TapAnimeManagerBefore", typeof(TapAnimeManager));
 		UiRoot();
 		Obj("UI Root/Logo", typeof(LogoControl));
+		TutorialPanel();
+	}
+
+	// The tutorial's overlay (prefab Tutorial/TutorialPanel, made by TutorialManager.tutorialPanelGenerate): the guide with
+	// its balloon and the finger under TutorialMask, TutorialCollider (a tap goes on), SkipButton (DEBUG_BUILD only).
+	static void TutorialPanel()
+	{
+		const string Panel = "Tutorial/TutorialPanel";
+		Prefab(Panel, "", typeof(TutorialManager), typeof(TutorialImageManager));
+		Prefab(Panel, "TutorialMask/ParkGuide/Balloon/Label", typeof(UILabel));
+		Prefab(Panel, "TutorialMask/TutorialFinger", typeof(UI2DSprite));
+		Prefab(Panel, "TutorialCollider", typeof(BoxCollider), typeof(TutorialTapped));
+		Prefab(Panel, "SkipButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TutorialSkipButton));
 	}
 
 	static void TitleScene()
