@@ -317,9 +317,10 @@ public static partial class Scenes
 		UiRoot();
 		Obj("UI Root/CharacterNum/Num", typeof(UILabel));
 		Obj("UI Root/CharacterNum/Max", typeof(UILabel));
+		Obj("UI Root/UserStatusPanel/Base/kirakira");
+		Obj("UI Root/UserStatusPanel/Base", typeof(HeaderItems));
 		foreach (int tab in new[] { 1, 3, 4, 5 }) Obj("UI Root/Tabs/tab_" + tab, typeof(BoxCollider), typeof(ScoutTabControl));
 		Obj("UI Root/View/ScrollView", typeof(UIPanel));
-		Hidden("UI Root/View/ScrollBar");
 		Obj("UI Root/View/ScrollBar/Bar", typeof(CommonScrollBar));
 		Obj("UI Root/scout", typeof(SetKiraScout));
 		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
@@ -339,6 +340,7 @@ public static partial class Scenes
 		manager._butonsPanel = buttons;
 		typeof(ScoutSceneManager).GetField("_tabParent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, Obj("UI Root/Tabs").transform);
 		ChargingRoot();
+		Footer();
 	}
 	// The scout's result: a panel per friend that joined or was wild released (prefab CharacterPanel with its StatusButton),
 	// OK back to the scout, the panels' info switch, and scouting again (AgainButton, shown when a resource names its image).

@@ -39,6 +39,28 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
+	public void TheScoutStepGuidesToTheScoutAndItsFirstDrawThenALoginGoesOnWithTheParty()
+	{
+		NewPlayerAtHome();
+		Assert.Contains("ScoutScene", Do(Tap, "tap TutorialPanel/TutorialMask/ScoutScene"));
+		Assert.Contains("Label \"ここでは、新たな仲間をスカウトすることができます\"", Do("show"));
+		for (int i = 0; i < 10; i++) Do(Tap);
+		string shown = Do("show").Replace("\r", "");
+		Assert.Contains("Label \"では、キラキラを使用して、新しいフレンズを呼び出してみましょう\"", shown);
+		// the kirakira header was shown in the overlay, the scout button is now in it
+		Assert.Matches("TutorialMask\n(.*\n)*    Base .*\n(.*\n)*    Button1", shown);
+		Do("tap TutorialPanel/TutorialMask/Button1");
+		Assert.Contains("Text \"キラキラを5個消費して\\nキラキラスカウトを行いますか？\"", Do("show"));
+		Do("tap " + Dialog + "SingleButton", "wait 5");
+		Assert.Equal(300, (int)User["tutorialProgress"]);
+		Assert.Contains("ScoutResultScene", Do("tap UI Root/scout/ScoutGet"));
+
+		// the step is kept on the server: the next login guides to the party
+		Assert.Contains("HomeScene", LogInAgain());
+		Assert.Contains("Label \"続いて、パーティの編成をしましょう！\"", Do("show"));
+	}
+
+	[Fact]
 	public void TheSkipButtonEndsTheTutorialAndTheNextLoginGoesHomeWithoutIt()
 	{
 		GameSettings.DEBUG_BUILD = true;
