@@ -327,11 +327,14 @@ namespace GameServer
 				if (Stamina() < ap) return NormalError(3001, "AP(スタミナ)が足りません");
 				SetStamina(Stamina() - ap);
 				JsonArray deck = new JsonArray();
-				foreach (string id in Ids((string)Player["userDeck"][q["pt_no"]]["CharacterIdList"])) {
-					JsonNode chara = Player["userCharacter"][id], mst = Mst("mstCharacter", chara["mstId"]);
-					JsonObject member = new JsonObject { ["id"] = int.Parse(id), ["mstId"] = chara["mstId"].DeepClone(), ["hp"] = chara["hp"].DeepClone(),
+				string[] keys = { "attribute", "cost", "sameAttackCount", "knockBack", "weight", "attackSpeed", "moveSpeed", "reach", "attackRange", "skillChargeSpeed" };
+				// every slot of the deck; an empty one is master id 0 with values 0 (the battle hides its icon)
+				JsonObject empty = new JsonObject(keys.Append("mstId").Append("hp").Append("attack").Append("mstSkillId").Select(k => KeyValuePair.Create(k, (JsonNode)0)));
+				foreach (string id in ((string)Player["userDeck"][q["pt_no"]]["CharacterIdList"]).Split(',')) {
+					JsonNode chara = Player["userCharacter"][id] ?? empty, mst = Mst("mstCharacter", chara["mstId"]) ?? empty;
+					JsonObject member = new JsonObject { ["id"] = id.Length == 0 ? 0 : int.Parse(id), ["mstId"] = chara["mstId"].DeepClone(), ["hp"] = chara["hp"].DeepClone(),
 						["attack"] = chara["attack"].DeepClone(), ["skillId"] = mst["mstSkillId"].DeepClone() };
-					foreach (string key in new[] { "attribute", "cost", "sameAttackCount", "knockBack", "weight", "attackSpeed", "moveSpeed", "reach", "attackRange", "skillChargeSpeed" }) {
+					foreach (string key in keys) {
 						member[key] = mst[key].DeepClone();
 					}
 					deck.Add(member);
@@ -355,18 +358,16 @@ namespace GameServer
 					JsonNode quest = Master["quest"][q["quest_id"]];
 					AddExp(Int(quest["playerExp"]));
 					AddTo("parkCoin", Int(quest["parkCoin"]));
-					JsonArray drops = new JsonArray();
+					// the enemies' drops were fixed at the start (the client counts them); "drop" would add more
 					foreach (KeyValuePair<string, JsonNode> wave in quest["mstWave"].AsObject()) {
 						foreach (JsonNode enemy in wave.Value["enemyList"].AsArray()) {
 							AddTo("gold", Int(enemy["gold"]));
 							AddTo("stockExp", Int(enemy["exp"]));
 							foreach (JsonNode drop in enemy["drop"].AsArray()) {
 								Give(result, Int(drop["type"]), Int(drop["typeValue"]), Int(drop["amount"]), Int(drop["color"]), Int(drop["size"]));
-								drops.Add(drop.DeepClone());
 							}
 						}
 					}
-					result["drop"] = drops;
 					if (q["character_id"] != "0") {
 						JsonObject cleared = Obj(Obj(Player, "userClearCharacterStoryQuest"), q["character_id"]);
 						cleared[q["quest_id"]] = new JsonObject { ["clearCount"] = (cleared[q["quest_id"]] == null ? 0 : Int(cleared[q["quest_id"]]["clearCount"])) + 1 };

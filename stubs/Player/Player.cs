@@ -85,12 +85,13 @@ public class Player
 		return "unknown command " + words[0] + "\n";
 	}
 
-	// Frames for `seconds` of game time, or until nothing waits for IDLE_FRAMES frames (code polling in Update or with
-	// `yield return null` goes on a frame after what it polls ends); a request in flight takes real time, as on the device.
+	// Frames for `seconds` of unscaled time (a paused game, Time.timeScale 0, still runs frames), or until nothing waits for
+	// IDLE_FRAMES frames (code polling in Update or with `yield return null` goes on a frame after what it polls ends); a
+	// request in flight takes real time, as on the device.
 	string Run(float seconds, bool untilIdle)
 	{
 		StringBuilder printed = new StringBuilder();
-		for (float end = Time.time + seconds, idle = 0; Time.time < end;)
+		for (float end = Time.realtimeSinceStartup + seconds, idle = 0; Time.realtimeSinceStartup < end;)
 		{
 			EngineLoop.Frame();
 			if (Application.loadedLevelName != _scene) printed.AppendLine(_scene = Application.loadedLevelName);

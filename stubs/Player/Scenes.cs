@@ -264,9 +264,7 @@ public static partial class Scenes
 
 	// Scenes whose jobs come later: the root with the scene's controller.
 	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
-	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
-	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
 	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
 	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }

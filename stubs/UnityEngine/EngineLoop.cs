@@ -35,6 +35,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in roots.ToArray()) DestroyNow(go);
             coroutines.Clear(); invokes.Clear(); destroys.Clear(); pendingLoad = null;
+            Time.timeScale = 1f;
         }
         public static IReadOnlyList<GameObject> Roots() => roots.ToArray();
 

@@ -21,6 +21,7 @@ public sealed class PlayerRun : IDisposable
 	{
 		string url = Server.Start();
 		Application.persistentDataPath = Data;
+		ResourceVersionManager.resetVersion(); // the game keeps the downloaded versions in a static: a new device has none
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);
 	}

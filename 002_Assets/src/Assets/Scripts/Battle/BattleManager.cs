@@ -798,6 +798,7 @@ public partial class BattleManager : MonoBehaviour
 		//編成キャラ
 		for (int i = 0; i < sqd.DeckInfo.Count; i++) {
 			StartQuestData.DeckInfoData deckInfo = sqd.DeckInfo[i];
+			_skillMaxEffect[i].init();
 			if (0 >= deckInfo.MstId) {
 				NGUITools.SetActive(CharacterIcon[i], false);
 				continue;
@@ -806,6 +807,7 @@ public partial class BattleManager : MonoBehaviour
 			_characterEffect.Add(GameObject.Find("Effect Root/CharaEffect" + i));
 			CharacterStatusBaloon.Add(GameObject.Find("Effect Root/CharaBaloon" + i));
 			Character_Link_light.Add(GameObject.Find("Spine Root/Link_light" + i));
+			Character_Link_light[arrayIndex].SetActive(false);
 
 			GameObject motion = new GameObject("CharaMotion" + i);
 			motion.transform.parent = spineRoot.transform;
@@ -848,6 +850,11 @@ public partial class BattleManager : MonoBehaviour
 			_enemySkillBaloon.Add(GameObject.Find("Effect Root/EnemySkillBaloon" + i));
 			EnemyHPGauge.Add(GameObject.Find("UI Root/EnemyHPGauge" + i));
 			Big.Add(GameObject.Find("Effect Root/Big" + i));
+			NGUITools.SetActive(EnemyEffect[i], false);
+			NGUITools.SetActive(_enemyControlBaloon[i], false);
+			NGUITools.SetActive(_enemySkillBaloon[i], false);
+			NGUITools.SetActive(EnemyHPGauge[i], false);
+			NGUITools.SetActive(Big[i], false);
 		}
 
 		kl();
