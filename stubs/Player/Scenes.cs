@@ -302,9 +302,7 @@ public static partial class Scenes
 		Link(Obj("AdvConsole/Skip", typeof(BoxCollider), typeof(ButtonController)).GetComponent<ButtonController>(), "targetCamera", camera);
 		Obj("AdvConsole", typeof(AdvConsole));
 	}
-	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
-	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
 	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
 	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
