@@ -383,6 +383,7 @@ namespace GameServer
 					clear[map[2]] = new JsonObject { ["difficultyList"] = string.IsNullOrEmpty(list) ? q["difficulty"] : list + "," + q["difficulty"] };
 					result["userClearQuestDifficulty"] = new JsonObject { [map[0]] = new JsonObject { [map[1]] = new JsonObject { [map[2]] = new JsonObject { ["difficulty"] = int.Parse(q["difficulty"]) } } } };
 					string nextIds = (string)Master["myPage"]["mstQuest"][map[0]][map[1]][map[2]]["nextIds"];
+					bool opened = false;
 					foreach (string next in Ids(nextIds)) {
 						string[] n = next.Split('-');
 						JsonObject userMap = Obj(Obj(Player, "userMap"), n[0]);
@@ -390,9 +391,12 @@ namespace GameServer
 						JsonObject area = Obj(Obj(userMap, "areaInfo"), n[1]);
 						area["id"] = int.Parse(n[1]);
 						string released = (string)area["releaseIds"] ?? "";
-						if (!released.Split(',').Contains(n[2])) area["releaseIds"] = released.Length == 0 ? n[2] : released + "," + n[2];
+						if (released.Split(',').Contains(n[2])) continue;
+						area["releaseIds"] = released.Length == 0 ? n[2] : released + "," + n[2];
+						opened = true;
 					}
-					result["userMap"] = Copy("userMap");
+					// only a quest newly opened is sent (the client then reads the map of the quest it played)
+					if (opened) result["userMap"] = Copy("userMap");
 				}
 				result["userData"] = User.DeepClone();
 				result["userLevelUpInfo"] = User.DeepClone();

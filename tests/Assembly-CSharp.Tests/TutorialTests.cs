@@ -1,3 +1,4 @@
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,31 @@ public class TutorialTests : NewPlayerTestBase
 		// the step is kept on the server: the next login guides to the party
 		Assert.Contains("HomeScene", LogInAgain());
 		Assert.Contains("Label \"続いて、パーティの編成をしましょう！\"", Do("show"));
+	}
+
+	[Fact]
+	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattle()
+	{
+		User["tutorialProgress"] = 100;
+		Server.Player["userAccessory"] = new JsonObject();
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		Assert.Contains("StoryScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("Text \"あっ、はじめまして！ わたしはサーバルキャットのサーバル！\"", Do("wait 3", "show"));
+		Assert.Contains("LoadingScene\nBattleScene", Do("tap AdvConsole/Skip").Replace("\r", ""));
+		Do("wait 3", "tap TipsLoading/Tips", "wait 3", "tap Icon Root/CharacterIcon0", "wait 10");
+		Assert.Contains("Label \"モンスターを撃退します！\"", Do("show"));
+		Do(Tap, Tap, Tap);
+		string shown = Do("show");
+		Assert.Contains("Label \"タップされたフレンズが出撃します！\"", shown);
+		Assert.Contains("  TutorialBattleEvents", shown);
+		Do("tap TutorialPanel/TutorialBattleEvents");
+		Assert.Contains("Label \"その調子です！\"", Do("show"));
+		Do(Tap, Tap, Tap);
+		Assert.Contains("Label \"ヒグマさん、出番です！\"", Do("show"));
+		Assert.Contains("BattleResultScene", Do("tap TutorialPanel/TutorialBattleEvents"));
+		// the won battle's result is taken and its end marks the battle step done
+		Assert.Equal("", (string)Server.Player["questToken"]);
+		Assert.Equal(200, (int)User["tutorialProgress"]);
 	}
 
 	[Fact]
