@@ -87,7 +87,27 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void TheSkipButtonEndsTheTutorialAndTheNextLoginGoesHomeWithoutIt()
+	public void TheLastStepShowsThePresentBoxAndEndsTheTutorialForGood()
+	{
+		User["tutorialProgress"] = 600;
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("Label \"おつかれさまでした\"", Do("show"));
+		for (int i = 0; i < 10; i++) Do(Tap);
+		Assert.Matches("TutorialMask\n(.*\n)*    HomeButton2", Do("show").Replace("\r", ""));
+		Do(Tap, Tap, Tap);
+		Assert.Contains("Label \"では、引き続き探検を続けましょう！\"", Do("show"));
+
+		// the end is kept on the server; the home page then gives the day's first login bonus
+		Assert.Contains("LoginBonusScene", Do(Tap));
+		Assert.Equal(9999, (int)User["tutorialProgress"]);
+		Assert.DoesNotContain("TutorialPanel", Do("show"));
+		Assert.Contains("HomeScene", LogInAgain());
+		Assert.DoesNotContain("TutorialPanel", Do("show"));
+	}
+
+	[Fact]
+	public void TheSkipButtonEndsTheTutorial()
 	{
 		GameSettings.DEBUG_BUILD = true;
 		try
@@ -104,8 +124,5 @@ public class TutorialTests : NewPlayerTestBase
 		{
 			GameSettings.DEBUG_BUILD = false;
 		}
-		Assert.Contains("HomeScene", LogInAgain());
-		Assert.DoesNotContain("TutorialPanel", Do("show"));
-		Assert.Equal(9999, UserData.trnUserBasic.tutorialProgress);
 	}
 }
