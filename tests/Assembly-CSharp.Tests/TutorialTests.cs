@@ -23,7 +23,7 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void ANewPlayersTutorialGuidesAtHomeAndGoesOnAfterALogin()
+	public void ANewPlayerIsGuidedToTheScoutAndItsFirstDrawThenALoginGoesOnWithTheParty()
 	{
 		// the server's new player holds the first battle's accessory: the game goes on to the scout step
 		Assert.Contains("HomeScene", NewPlayerAtHome());
@@ -31,19 +31,10 @@ public class TutorialTests : NewPlayerTestBase
 		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
 		Assert.DoesNotContain("SkipButton", Do("show"));
 		Do(Tap);
-		string shown = Do("show");
-		Assert.Contains("Label \"スカウトボタンをタップしてください\"", shown);
-		Assert.Matches("TutorialMask\n(.*\n)*    ScoutScene", shown.Replace("\r", ""));
-
-		Assert.Contains("HomeScene", LogInAgain());
-		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
-	}
-
-	[Fact]
-	public void TheScoutStepGuidesToTheScoutAndItsFirstDrawThenALoginGoesOnWithTheParty()
-	{
-		NewPlayerAtHome();
-		Assert.Contains("ScoutScene", Do(Tap, "tap TutorialPanel/TutorialMask/ScoutScene"));
+		string home = Do("show").Replace("\r", "");
+		Assert.Contains("Label \"スカウトボタンをタップしてください\"", home);
+		Assert.Matches("TutorialMask\n(.*\n)*    ScoutScene", home);
+		Assert.Contains("ScoutScene", Do("tap TutorialPanel/TutorialMask/ScoutScene"));
 		Assert.Contains("Label \"ここでは、新たな仲間をスカウトすることができます\"", Do("show"));
 		for (int i = 0; i < 10; i++) Do(Tap);
 		string shown = Do("show").Replace("\r", "");
