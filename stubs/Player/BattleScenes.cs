@@ -64,7 +64,7 @@ public static partial class Scenes
 		foreach (string window in new[] { "ResultWindow", "MissionClearWindow", "PlayerLevelUpDialog", "TreasureBoxEffectBg" })
 			BattlePrefab(result + window, null, typeof(BoxCollider), typeof(ResultWindow));
 		BattlePrefab(result + "TreasureBoxDialog2", "Button", typeof(BoxCollider), typeof(ResultWindow));
-		BattlePrefab(result + "BattleCharaGet", null, typeof(BoxCollider), typeof(BattleCharaGet));
+		BattlePrefab(result + "BattleCharaGet", null, typeof(BattleCharaGet));
 		BattlePrefab(result + "Player_levelupBg", null, typeof(PlayerLevelUpRoteBg));
 	}
 }

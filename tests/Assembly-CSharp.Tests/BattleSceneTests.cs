@@ -11,19 +11,23 @@ public class BattleSceneTests : IDisposable
 	PlayerRun _run;
 	JsonNode User => _run.Server.Player["user"];
 
-	// Logs in as the server's player (tutorial over, today's bonus taken), starts quest 1-1-`quest` as QuestGoButton does
-	// (LoadingScene, then BattleScene behind the tips) and taps the tips: the bus brings the party and the first wave comes.
-	string IntoBattle(int quest, Action<JsonNode> user = null)
+	// Logs in as the server's player (tutorial over, today's bonus taken, `user` changed), starts quest 1-1-`quest` with the
+	// friend `supporter` as the quest popup and QuestGoButton do (LoadingScene, then BattleScene behind the tips; a start story
+	// in `storiesRead` is skipped) and taps the tips: the bus brings the party and the first wave comes.
+	string IntoBattle(int quest, Action<JsonNode> user = null, int supporter = 0, string storiesRead = "")
 	{
 		_run = new PlayerRun(PlayerRun.KnownUuid);
+		BattleResultControl._dropCharacterID.Clear(); // the game keeps it in a static: a new start has none
 		User["tutorialProgress"] = TutorialData.TutorialEnd;
 		_run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
 		user?.Invoke(User);
 		Assert.Contains("HomeScene", _run.Do("wait 3", "tap UI Root/TitleBg"));
+		PlayerPrefs.SetString("advFlg", storiesRead);
 		QuestSelectControl.selectMapId = 1;
 		QuestSelectControl.selectAreaId = 1;
 		AreaMapPopupControl.selectQuestId = quest;
-		AreaMapPopupControl.selectRaidId = AreaMapPopupControl.selectCharaId = AreaMapPopupControl.selectSupporterId = 0;
+		AreaMapPopupControl.selectRaidId = AreaMapPopupControl.selectCharaId = 0;
+		AreaMapPopupControl.selectSupporterId = supporter;
 		AreaMapPopupControl.limitTime = MasterData.mstQuest[1][1][quest].LimitTime;
 		AreaMapPopupControl.selectDifficulty = Difficulty.Normal;
 		AreaMapPopupControl.Continue = MasterData.mstQuest[1][1][quest].Continue;
@@ -79,5 +83,155 @@ public class BattleSceneTests : IDisposable
 		Tap("Window Root/TreasureBoxDialog/Button");
 		Assert.DoesNotContain("TreasureBoxDialog", Show());
 		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
+	}
+
+	[Fact]
+	public void ALostBattleWithoutContinuesPostsTheFailureAndGoesBackToTheMap()
+	{
+		IntoBattle(10000);
+		_run.Do("wait 40");
+		Assert.Contains("LoseWindow", Show());
+		Tap("Window Root/LoseWindow");
+		string failed = Show();
+		Assert.DoesNotContain("LoseDialog", failed);
+		Assert.Contains("MissionFailedWindow", failed);
+		Assert.Contains(BattleHint(failed), failed);
+		Assert.DoesNotContain("character3", failed);
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionFailedWindow"));
+		Assert.Equal("", (string)_run.Server.Player["questToken"]);
+		Assert.Equal(0, (int)User["exp"]);
+		Assert.Equal(3000, (int)User["gold"]);
+	}
+
+	// the hint the failure window shows, one of BattleManager.MissionFailedHints
+	static string BattleHint(string screen) => screen.Split('\n').First(l => l.Contains("hintText")).Split('"')[1];
+
+	[Fact]
+	public void ALostBattleContinuedForAKirakiraGoesOnAndCanStillBeWon()
+	{
+		IntoBattle(10102);
+		_run.Do("wait 40");
+		Tap("Window Root/LoseWindow");
+		Assert.Contains("kirakira \"(現在のキラキラ所持数:[6cffec]100[-]個)\"", Show());
+		Tap("Window Root/LoseDialog/ContinueBUtton");
+		Assert.Equal(99, (int)User["freeMoney"]);
+		string field = Show();
+		Assert.DoesNotContain("LoseDialog", field);
+		Assert.Contains("TotalKemonoPoint \"2,000\"", field);
+		Summon();
+		Assert.Contains("BattleResultScene", _run.Do("wait 30"));
+		Assert.Equal(60, (int)User["exp"]);
+	}
+
+	[Fact]
+	public void TheKemonoLevelNeedsItsKpAndAContinueGivesTwiceTheKpSpent()
+	{
+		IntoBattle(10102);
+		Tap("Icon Root/Kp_up");
+		Assert.Contains("KLvText \"1\"", Show());
+		_run.Do("wait 40");
+		Tap("Window Root/LoseWindow", "Window Root/LoseDialog/ContinueBUtton", "Icon Root/Kp_up");
+		string up = Show();
+		Assert.Contains("KLvText \"2\"", up);
+		Assert.Contains("KpNumber \"3,000\"", up);
+		Assert.DoesNotContain("TotalKemonoPoint \"2,", up);
+		_run.Do("wait 40");
+		Tap("Window Root/LoseWindow", "Window Root/LoseDialog/ContinueBUtton");
+		Assert.Contains("TotalKemonoPoint \"4,000\"", Show());
+		Assert.Equal(98, (int)User["freeMoney"]);
+	}
+
+	[Fact]
+	public void WithoutKirakiraTheContinueOffersToBuyAndGivingUpAsksFirst()
+	{
+		IntoBattle(10102, user => user["freeMoney"] = 0);
+		_run.Do("wait 40");
+		Tap("Window Root/LoseWindow", "Window Root/LoseDialog/ContinueBUtton");
+		string buy = Show();
+		Assert.DoesNotContain("LoseDialog", buy);
+		Assert.Contains("kirakira \"（現在のキラキラ所持数：[FF0000]0[-]個）\"", buy);
+		Tap("Window Root/PurchaseConfirmedDialog/PurchaseConfirmedNoButton", "Window Root/LoseDialog/GiveUpButton");
+		Assert.Contains("GiveUpConfirmedDialog", Show());
+		Tap("Window Root/GiveUpConfirmedDialog/GiveUpConfirmedNoButton");
+		Assert.Contains("LoseDialog", Show());
+		Tap("Window Root/LoseDialog/GiveUpButton", "Window Root/GiveUpConfirmedDialog/GiveUpConfirmedYesButton");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionFailedWindow"));
+		Assert.Equal(0, (int)User["freeMoney"]);
+		Assert.Equal("", (string)_run.Server.Player["questToken"]);
+	}
+
+	[Fact]
+	public void TheOptionWindowPausesAndItsRetireEndsTheQuestAfterAsking()
+	{
+		IntoBattle(10102);
+		Tap("UI Root/StopButton");
+		Assert.Contains("OptionWindow", Show());
+		Assert.Equal(0f, Time.timeScale);
+		Tap("Window Root/OptionWindow/RetireButton");
+		Assert.Contains("GiveUpConfirmedDialog", Show());
+		Tap("Window Root/GiveUpConfirmedDialog/GiveUpConfirmedNoButton", "Window Root/OptionWindow/ContinueButton");
+		Assert.DoesNotContain("OptionWindow", Show());
+		Assert.Equal(1.2f, Time.timeScale);
+		Tap("UI Root/StopButton", "Window Root/OptionWindow/RetireButton", "Window Root/GiveUpConfirmedDialog/GiveUpConfirmedYesButton");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionFailedWindow"));
+		Assert.Equal(0, (int)User["exp"]);
+	}
+
+	[Fact]
+	public void TwoWavesWonRaiseThePlayersLevelAndTheEndingStoryFollows()
+	{
+		IntoBattle(10101, user => user["exp"] = 90, storiesRead: (int)SceneStart.advType.MAIN_BATTLE_START + "-1-1,");
+		Summon();
+		_run.Do("wait 12");
+		Assert.Contains("Wave \"Wave 2/2\"", Show());
+		Assert.Contains("BattleResultScene", _run.Do("wait 30"));
+		Assert.Equal(2, (int)User["level"]);
+		Tap("Window Root/ResultWindow(Clone)", "Window Root/MissionClearWindow(Clone)");
+		string levelUp = Show();
+		Assert.Contains("Lv\n        BeforeParam \"1\"\n        AfterParam \"2\"", levelUp);
+		Assert.Contains("Ap\n        BeforeParam \"20\"\n        AfterParam \"22\"", levelUp);
+		Tap("Window Root/PlayerLevelUpDialog(Clone)", "Window Root/MissionClearWindow(Clone)", "Window Root/TreasureBoxEffectBg");
+		Assert.Contains("を1個獲得しました！", Show());
+		Tap("Window Root/TreasureBoxDialog/Button", "Window Root/TreasureBoxDialog/Button");
+		Assert.Contains("StoryScene", Tap("Window Root/MissionClearWindow(Clone)"));
+	}
+
+	[Fact]
+	public void AFriendJoinsOnTapAndACharacterWonIsShownAsNew()
+	{
+		IntoBattle(10001, supporter: 2001);
+		Tap("Icon Root/SupporterIcon");
+		_run.Do("wait 2");
+		Assert.Contains("Second \"27\"", Show());
+		Summon();
+		Assert.Contains("BattleResultScene", _run.Do("wait 30"));
+		Assert.Contains(_run.Server.Player["userCharacter"].AsObject(), c => (int)c.Value["mstId"] == 11);
+		Tap("Window Root/ResultWindow(Clone)", "Window Root/MissionClearWindow(Clone)");
+		string got = _run.Do("wait 6", "show");
+		Assert.Contains("Name \"アライグマ\"", got);
+		Assert.Contains("New <icon_status_new>", got);
+		_run.Do("wait 2");
+		Tap("Window Root/MissionClearWindow(Clone)");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
+	}
+
+	[Fact]
+	public void DashSpeedsTheBattleUpAndOnlyADebugBuildsNaviDefeatsEveryEnemy()
+	{
+		IntoBattle(10102);
+		Tap("UI Root/Dash");
+		Assert.Equal(BattleManager.DashTimeScale, Time.timeScale);
+		Tap("UI Root/Navi");
+		Assert.Contains("EnemyCounter \"1\"", Show());
+		GameSettings.DEBUG_BUILD = true;
+		try
+		{
+			Assert.Contains("BattleResultScene", Tap("UI Root/Navi"));
+		}
+		finally
+		{
+			GameSettings.DEBUG_BUILD = false;
+		}
+		Assert.Equal(3060, (int)User["gold"]);
 	}
 }
