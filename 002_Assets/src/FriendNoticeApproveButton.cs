@@ -117,7 +117,7 @@ public class FriendNoticeApproveButton : MonoBehaviour
 			
 			//リストの再読み込み
 			GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().resetComponent();
-			GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization();
+			GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization(null, true);
 			
 			//.. マイフレンド数をカウントアップするのだが、トランザクションが返ってくるのが遅い
 			GameObject	friendNumEl = GameObject.Find("UI Root/FriendNum/Num").gameObject;

@@ -74,7 +74,7 @@ public class FriendNoticeRejectButton : MonoBehaviour
 					{
 						//リストの再読み込み
 						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().resetComponent();
-						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization();
+						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization(null, true);
 					};
 					
 					client.OnNormalError += ( NormalError normalError ) => 

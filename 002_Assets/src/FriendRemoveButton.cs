@@ -85,7 +85,7 @@ public class FriendRemoveButton : MonoBehaviour
 
 						//リストの再読み込み
 						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().resetComponent();
-						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization();
+						GameObject.Find("FriendManager").GetComponent<FriendSceneManager>().initOrganization(null, true);
 
 						this.transform.parent.parent.gameObject.SetActive(false);
 

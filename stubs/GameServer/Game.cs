@@ -449,6 +449,7 @@ namespace GameServer
 			["friend/apply"] = q => {
 				if (Player["friendList"].AsArray().Count >= Int(Master["commonData"]["maxFriendCount"])) return NormalError(7001, "フレンドがいっぱいです");
 				if (!Has("friendList", q["user_id"])) Put("friendRequest", q["user_id"]);
+				Others[q["user_id"]]["timestamp"] = Now();
 				return none;
 			},
 			["friend/cancel"] = q => {

@@ -125,7 +125,55 @@ public static partial class Scenes
 	static void PresentBoxScene() { UiRoot(); Obj("PresentBoxManager", typeof(PresentBoxManager)); }
 	static void MissionScene() { UiRoot(); Obj("UI Root", typeof(MissionControl)); }
 	static void LevelMissionScene() { UiRoot(); Obj("UI Root", typeof(LevelMissionControl)); }
-	static void FriendScene() { UiRoot(); Obj("FriendManager", typeof(FriendSceneManager)); }
+	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
+	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
+	static void FriendScene()
+	{
+		UiRoot();
+		const string panel = "FriendScene/Prefabs/FriendPanel";
+		Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
+		Prefab(panel, "RequestButton", typeof(UI2DSprite), typeof(FriendRequestButton)).SetActive(false);
+		Prefab(panel, "RequestCancelButton", typeof(FriendRequestCancelButton)).SetActive(false);
+		Prefab(panel, "NoticaApproveButton", typeof(FriendNoticeApproveButton)).SetActive(false);
+		Prefab(panel, "NoticaRejectButton", typeof(FriendNoticeRejectButton)).SetActive(false);
+		Prefab(panel, "New").SetActive(false);
+		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Resources.Load<GameObject>(panel);
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/FriendTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(FriendTabControl));
+		Obj("UI Root/FriendTabList/tab_1/mask").SetActive(false);
+		foreach (string sort in new[] { "SortButton", "DegreeSortButton" })
+		{
+			Obj("UI Root/" + sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendSortPanelButton));
+			Obj("UI Root/" + sort + "/SortLabel", typeof(UI2DSprite));
+		}
+		Obj("UI Root/FriendNum/Num", typeof(UILabel));
+		Obj("UI Root/FriendNum/Max", typeof(UILabel));
+		Obj("UI Root/Ranktop");
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar), typeof(FriendScrollBar));
+		Hidden("UI Root/Mask");
+		Hidden("UI Root/SearchInputWindow");
+		Obj("UI Root/SearchInputWindow/UserID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/UserID/CopyButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(IDCopyButton));
+		Obj("UI Root/SearchInputWindow/FriendID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/FriendID/IDWindow", typeof(BoxCollider), typeof(FriendSearchInput));
+		GameObject search = Obj("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(FriendSearchButton));
+		search.GetComponent<UIButton>().tweenTarget = search;
+		Hidden("UI Root/FriendWindow");
+		Obj("UI Root/FriendWindow/Window/RemoveButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendRemoveButton));
+		Obj("UI Root/FriendWindow/Window/FriendKizuna", typeof(FriendKizunaControl));
+		Obj("UI Root/FriendWindow/Window/CloseButton", typeof(BoxCollider), typeof(FriendPopupCloseButton));
+		Obj("FooterRoot/UIFooter/FriendScene/New");
+		Obj("UI Root").isPlaceholder = false;
+	}
+
+	// A prefab (an asset outside the scene, as Resources.Load gives it) or an object below it, with the components it lacks.
+	static GameObject Prefab(string path, string child = "", params Type[] components)
+	{
+		GameObject go = Resources.Load<GameObject>(path);
+		if (child != "") go = go.transform.Find(child).gameObject;
+		foreach (Type t in components) if (!go.GetComponents<Component>().Any(c => c.GetType() == t)) go.AddComponent(t);
+		return go;
+	}
 	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
 	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }
 	static void DictionaryScene() { UiRoot(); Obj("UI Root", typeof(DictionaryControl)); }

@@ -1,6 +1,7 @@
 // Stand-in for Unity's UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJavaRunnable (engine not rebuilt): the native
-// Android classes are not there, calls answer default values; the one plugin doing real work, the GZIP plugin
-// (com.jaltavo.gziplib.GZIPLib, see GZIPutil.cs), is done with .NET.
+// Android classes are not there, calls answer default values; the real work the game asks of them is done with .NET: the GZIP
+// plugin (com.jaltavo.gziplib.GZIPLib, see GZIPutil.cs) and the clipboard (the activity's "clipboard" service keeps a ClipData's
+// text in Unity's copy buffer, GUIUtility.systemCopyBuffer; runOnUiThread runs at once).
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -12,10 +13,16 @@ namespace UnityEngine
     public class AndroidJavaObject
     {
         readonly string className;
+        object text;    // a ClipData's text
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
-        public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) => default;
+        public void Call(string methodName, params object[] args)
+        {
+            if (methodName == "runOnUiThread") ((AndroidJavaRunnable)args[0])();
+            if (methodName == "setPrimaryClip") GUIUtility.systemCopyBuffer = (string)((AndroidJavaObject)args[0]).text;
+        }
+        public T Call<T>(string methodName, params object[] args) =>
+            methodName == "getSystemService" ? (T)(object)new AndroidJavaObject((string)args[0]) : default;
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args)
         {
@@ -23,9 +30,10 @@ namespace UnityEngine
                 using (var gz = new GZipStream(new MemoryStream((byte[])args[0]), CompressionMode.Decompress))
                 using (var text = new StreamReader(gz, Encoding.UTF8))
                     return (T)(object)text.ReadToEnd();
+            if (className == "android.content.ClipData" && methodName == "newPlainText") return (T)(object)new AndroidJavaObject(className) { text = args[1] };
             return default;
         }
-        public T GetStatic<T>(string fieldName) => default;
+        public T GetStatic<T>(string fieldName) => fieldName == "currentActivity" ? (T)(object)new AndroidJavaObject(fieldName) : default;
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -12,7 +12,8 @@ namespace UnityEngine
         public static string TextField(Rect position, string text, int maxLength) => text;
     }
 
-    public class GUIUtility { }
+    // systemCopyBuffer: the clipboard, internal as in Unity (UniClipboardHelper reads it by reflection)
+    public class GUIUtility { internal static string systemCopyBuffer { get; set; } }
 
     public class RectOffset
     {
