@@ -247,7 +247,10 @@ namespace GameServer
 				return Ok("tutorial", new JsonObject { ["userCharacter"] = Copy("userCharacter") });
 			},
 			["other/post_devicetoken"] = q => none,
-			["other/set_option"] = q => none,
+			["other/set_option"] = q => {
+				foreach (string push in new[] { "raid_push", "event_push", "trigger_push" }) Obj(Player, "option")[push] = int.Parse(q[push]);
+				return none;
+			},
 			["mypage/set_profile"] = q => {
 				User["name"] = q["name"];
 				User["comment"] = q["comment"];
@@ -628,7 +631,7 @@ namespace GameServer
 			["changedevice/regist"] = q => {
 				if (q["pass"] != q["check_pass"]) return NormalError(10001, "パスワードが一致しません");
 				Player["migrationPass"] = q["pass"];
-				return Ok("setMigration", new JsonObject { ["expireDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd HH:mm") });
+				return Ok("setMigration", new JsonObject { ["expireDate"] = DateTime.Now.AddDays(14).ToString("yyyy-MM-dd HH:mm:ss") });
 			},
 			["changedevice/change"] = q => {
 				if (q["id"] != (string)Player["migrationId"] || q["pass"] != (string)Player["migrationPass"]) return NormalError(10002, "IDまたはパスワードが違います");

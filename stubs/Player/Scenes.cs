@@ -166,6 +166,172 @@ public static partial class Scenes
 		Obj("UI Root").isPlaceholder = false;
 	}
 
+	// The menu: the main tab (catalogs, profile, story reminiscence, ...) and the settings tab (options, pages, data takeover), each
+	// button named after its action; the options and the takeover open over the menu.
+	static void MenuScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(MenuButtonControl));
+		for (int i = 1; 2 >= i; i++) Obj("UI Root/UITabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(MenuTabControl));
+		Obj("UI Root/UITabList/tab_1/mask").SetActive(false);
+		Obj("UI Root/UIFrame");
+		foreach (string button in new[] { "Dictionary", "Profile", "Group", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
+			Obj("UI Root/Main_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		foreach (string button in new[] { "Option", "Acceptable", "Help", "PrivacyPolicy", "Information", "ActOnSettlement", "Takeover", "ActOnSpecified" })
+			Obj("UI Root/Setting_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		Obj("UI Root/Setting_Button_List").SetActive(false);
+		Obj("UI Root/WebviewPanel");
+		// options: volumes, sound on/off, push notice switches (each switch's buttons are a pair), back (SetOption)
+		foreach (string volume in new[] { "BGM", "SE", "Voice" }) Obj("OptionRoot/Option/" + volume + "/Button", typeof(BoxCollider), typeof(SoundControl));
+		foreach (string sound in new[] { "btn_on", "btn_off" })
+		{
+			GameObject button = Obj("OptionRoot/Option/Sound/" + sound, typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SoundControl));
+			button.GetComponent<UIButton>().tweenTarget = button;
+		}
+		foreach (var notice in new[] { (NoticeControl.NOTICE_TYPE.Ap, 2), (NoticeControl.NOTICE_TYPE.Raid, 3), (NoticeControl.NOTICE_TYPE.Trigger, 2) })
+		{
+			NoticeControl[] pair = new NoticeControl[notice.Item2];
+			for (int i = 0; notice.Item2 > i; i++)
+			{
+				pair[i] = Obj("OptionRoot/Option/Notice/" + notice.Item1 + "/" + (NoticeControl.NOTICE_SWITCH)i, typeof(BoxCollider), typeof(UI2DSprite), typeof(NoticeControl)).GetComponent<NoticeControl>();
+				Set(pair[i], "_buttonType", notice.Item1);
+				Set(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
+				Set(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
+				Set(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
+			}
+			foreach (NoticeControl button in pair) Set(button, "_pairButtons", pair.Where(other => other != button).ToArray());
+		}
+		Obj("OptionRoot/Option/BackButton", typeof(BoxCollider), typeof(OptionBackButton));
+		// takeover: the ID (GetDeviceId), the password twice and done (SetDevicePass), copy, back
+		Hidden("TakeOverRoot/TakeOver", typeof(TakeoverControl));
+		Obj("TakeOverRoot/TakeOver/ScrollView", typeof(UIPanel));
+		Obj("TakeOverRoot/TakeOver/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/ID", typeof(UILabel));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/CopyButton", typeof(BoxCollider), typeof(TakeoverIDCopyButton));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverPass/InputWindow/center", typeof(BoxCollider), typeof(InputPassword));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverMorePass/InputWindow/center", typeof(BoxCollider), typeof(InputPasswordMore));
+		Set(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
+			"_font", Prefab("MenuScene/Prefabs/Font", "", typeof(UILabel)));
+		Obj("TakeOverRoot/TakeOver/BackButton", typeof(BoxCollider), typeof(TakeoverBackBtn));
+	}
+
+	// The profile: leader, ID, name and comment (keyboard on tap), done (SetProfile), back to the menu.
+	static void ProfileScene()
+	{
+		UiRoot();
+		Obj("UI Root/ProfileControl", typeof(ProfileControl));
+		Obj("UI Root/Character", typeof(UI2DSprite));
+		foreach (string field in new[] { "Reader", "GameID", "PlayerName", "Comment" }) Obj("UI Root/" + field + "/EntryField/Label", typeof(UILabel));
+		Obj("UI Root/PlayerName/EntryField", typeof(BoxCollider), typeof(NameInput));
+		Obj("UI Root/Comment/EntryField", typeof(BoxCollider), typeof(CommentInput));
+		Obj("UI Root/Degree");
+		Obj("UI Root/DoneButton", typeof(BoxCollider), typeof(ProfileDoneBtn));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The character catalog (CharacterAlbum): a tab per good field, tie-up and rarity; an owned character's icon opens its status.
+	static void DictionaryScene()
+	{
+		UiRoot();
+		Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
+		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Resources.Load<GameObject>("DictionaryScene/Prefabs/CharacterIcon");
+		foreach (int tab in Enumerable.Range(0, DictionaryTabControl.TAB_MAX).Concat(Enumerable.Range(100, 5)).Append(DictionaryTabControl.TAB_TIE_UP))
+			Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(DictionaryTabControl));
+		Obj("UI Root/CharacterNum/NowNum", typeof(UILabel));
+		Obj("UI Root/CharacterNum/MaxNum", typeof(UILabel));
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/Container");
+		Obj("UI Root/ScrollBar", typeof(DictionaryScrollControl));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The group catalog (GroupList): a window per group; its member button opens the group's popup (icons or details).
+	static void GroupCatalogScene()
+	{
+		UiRoot();
+		Prefab("GroupCtalogScene/Prefabs/GroupWindow", "MemberDetailBtn", typeof(BoxCollider), typeof(GroupPopupViewButton));
+		Obj("UI Root/GroupSelectControl", typeof(GroupSelectControl));
+		Obj("UI Root/Scroll View/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Hidden("GroupPopupRoot/GroupPopup", typeof(GroupPopupControl));
+		Obj("GroupPopupRoot/GroupPopup/Scroll View", typeof(UIPanel));
+		Obj("GroupPopupRoot/GroupPopup/GroupNameSpace/Label", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Num", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Max", typeof(UILabel));
+		GameObject view = Obj("GroupPopupRoot/GroupPopup/IconButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(GroupViewChangeButton));
+		view.GetComponent<UIButton>().tweenTarget = view;
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The accessory catalog: the equip tab (take one or all off) and the sale tab (select, unselect, sell: AccessorySale), sorted by
+	// the sort window; a row per accessory.
+	static void AccessoryCatalogScene()
+	{
+		UiRoot();
+		const string panel = "AccessoryCatalogScene/Prefabs/AccessoryPanel";
+		Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
+		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
+		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
+		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
+		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Resources.Load<GameObject>(panel);
+		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
+		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
+		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
+		Obj("UI Root/AccessoryNum/Max", typeof(UILabel));
+		Obj("UI Root/EquipObjects/RemoveAll", typeof(BoxCollider), typeof(UIButton), typeof(AcceEquipAllRemoveBtn));
+		Obj("UI Root/SaleObjects/SelectSaleBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SelectRemoveBtn));
+		Obj("UI Root/SaleObjects/SaleBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SaleBtn));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/SortWindow", typeof(BoxCollider), typeof(AccessorySortBtn));
+		Obj("UI Root/SortWindow/SortLabel", typeof(UILabel));
+		Obj("SortPanel", typeof(SortManager));
+		foreach (SortManager.AccessorySortType sort in Enum.GetValues(typeof(SortManager.AccessorySortType)).Cast<SortManager.AccessorySortType>().Skip(1))
+			Obj("SortPanel/SortWindow/Buttons/" + (int)sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(AccessorySortPanelBtn));
+		Obj("SortPanel/SortWindow").SetActive(false);
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+		foreach (GameObject button in new[] { Obj("UI Root/EquipObjects/RemoveAll"), Obj("UI Root/SaleObjects/SelectSaleBtn"), Obj("UI Root/SaleObjects/SaleBtn") })
+			button.GetComponent<UIButton>().tweenTarget = button;
+	}
+
+	// The item catalog: a window per item the player holds (the kirakira's with its detail button).
+	static void ItemCatalogScene()
+	{
+		UiRoot();
+		Prefab("ItemCatalogScene/Prefabs/ItemWindow", "DetailButton", typeof(BoxCollider), typeof(DetailButton));
+		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Resources.Load<GameObject>("ItemCatalogScene/Prefabs/ItemWindow");
+		Obj("UI Root/ItemCatalog/ScrollView/Grid");
+		Obj("UI Root/ItemCatalog/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// Story reminiscence (StoryProgress): a tab per kind (story, character, group, event); a chapter opens its episodes, an episode
+	// plays its scenario (StoryScene).
+	static void StoryReminiscenceScene()
+	{
+		UiRoot();
+		Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
+		Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
+		StoryReminiscenceControl control = Obj("StoryReminiscenceControl", typeof(StoryReminiscenceControl)).GetComponent<StoryReminiscenceControl>();
+		control._storyChapterPanel = Resources.Load<GameObject>("StoryReminiscenceScene/Prefabs/ChapterPanel");
+		control._detailChapterPanel = Resources.Load<GameObject>("StoryReminiscenceScene/Prefabs/DetailPanel");
+		foreach (string list in new[] { "StoryChapter", "CharaChapter", "GroupChapter", "EventChapter", "DetailChapter" })
+		{
+			Obj(list + "Root/" + list + "Parent/ScrollView/Grid", typeof(UIGrid));
+			Obj(list + "Root/" + list + "Parent/ScrollView", typeof(UIPanel));
+			Obj(list + "Root/" + list + "Parent/ScrollBar/Bar", typeof(CommonScrollBar));
+		}
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/TabList/" + i + "/mask", typeof(BoxCollider), typeof(StoryReminiscenceTabControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(StoryReminiscenceSceneBackKey));
+	}
+
+	// A serialized private field, as the scene file sets it.
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+	}
+
 	// A prefab (an asset outside the scene, as Resources.Load gives it) or an object below it, with the components it lacks.
 	static GameObject Prefab(string path, string child = "", params Type[] components)
 	{
@@ -174,13 +340,6 @@ public static partial class Scenes
 		foreach (Type t in components) if (!go.GetComponents<Component>().Any(c => c.GetType() == t)) go.AddComponent(t);
 		return go;
 	}
-	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
-	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }
-	static void DictionaryScene() { UiRoot(); Obj("UI Root", typeof(DictionaryControl)); }
-	static void GroupCatalogScene() { UiRoot(); Obj("UI Root", typeof(GroupSelectControl)); }
-	static void AccessoryCatalogScene() { UiRoot(); Obj("UI Root", typeof(AccessoryCatalogControl)); }
-	static void ItemCatalogScene() { UiRoot(); Obj("UI Root", typeof(ItemCtalogManager)); }
-	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
 	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
 }

@@ -1,7 +1,9 @@
 // Stand-in for Unity's UnityEngine.AndroidJavaObject, AndroidJavaClass and AndroidJavaRunnable (engine not rebuilt): the native
 // Android classes are not there, calls answer default values; the real work the game asks of them is done with .NET: the GZIP
 // plugin (com.jaltavo.gziplib.GZIPLib, see GZIPutil.cs) and the clipboard (the activity's "clipboard" service keeps a ClipData's
-// text in Unity's copy buffer, GUIUtility.systemCopyBuffer; runOnUiThread runs at once).
+// text in Unity's copy buffer, GUIUtility.systemCopyBuffer; runOnUiThread runs at once) and the local notifications of the
+// LocalPush plugin (com.jaltavo.lib.localpush.LocalPushLib, see LocalPush.cs), kept as the device would schedule them.
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Text;
@@ -23,7 +25,14 @@ namespace UnityEngine
         }
         public T Call<T>(string methodName, params object[] args) =>
             methodName == "getSystemService" ? (T)(object)new AndroidJavaObject((string)args[0]) : default;
-        public void CallStatic(string methodName, params object[] args) { }
+        // LocalPushLib's scheduled notifications: setAlarm's arguments, joined by ','
+        public static readonly List<string> localPushAlarms = new List<string>();
+        public void CallStatic(string methodName, params object[] args)
+        {
+            if (className != "com.jaltavo.lib.localpush.LocalPushLib") return;
+            if (methodName == "setAlarm") localPushAlarms.Add(string.Join(",", args));
+            if (methodName == "cancelAlarm") localPushAlarms.Clear();
+        }
         public T CallStatic<T>(string methodName, params object[] args)
         {
             if (className == "com.jaltavo.gziplib.GZIPLib" && methodName == "decompress")
