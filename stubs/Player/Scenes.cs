@@ -229,8 +229,7 @@ public static partial class Scenes
 		Obj("UI Root/SearchInputWindow/UserID/CopyButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(IDCopyButton));
 		Obj("UI Root/SearchInputWindow/FriendID/ID", typeof(UILabel));
 		Obj("UI Root/SearchInputWindow/FriendID/IDWindow", typeof(BoxCollider), typeof(FriendSearchInput));
-		GameObject search = Obj("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(FriendSearchButton));
-		search.GetComponent<UIButton>().tweenTarget = search;
+		Button("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(UI2DSprite), typeof(FriendSearchButton));
 		Hidden("UI Root/FriendWindow");
 		Obj("UI Root/FriendWindow/Window/RemoveButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendRemoveButton));
 		Obj("UI Root/FriendWindow/Window/FriendKizuna", typeof(FriendKizunaControl));
@@ -256,23 +255,19 @@ public static partial class Scenes
 		Obj("UI Root/WebviewPanel");
 		// options: volumes, sound on/off, push notice switches (each switch's buttons are a pair), back (SetOption)
 		foreach (string volume in new[] { "BGM", "SE", "Voice" }) Obj("OptionRoot/Option/" + volume + "/Button", typeof(BoxCollider), typeof(SoundControl));
-		foreach (string sound in new[] { "btn_on", "btn_off" })
-		{
-			GameObject button = Obj("OptionRoot/Option/Sound/" + sound, typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SoundControl));
-			button.GetComponent<UIButton>().tweenTarget = button;
-		}
+		foreach (string sound in new[] { "btn_on", "btn_off" }) Button("OptionRoot/Option/Sound/" + sound, typeof(UI2DSprite), typeof(SoundControl));
 		foreach (var notice in new[] { (NoticeControl.NOTICE_TYPE.Ap, 2), (NoticeControl.NOTICE_TYPE.Raid, 3), (NoticeControl.NOTICE_TYPE.Trigger, 2) })
 		{
 			NoticeControl[] pair = new NoticeControl[notice.Item2];
 			for (int i = 0; notice.Item2 > i; i++)
 			{
 				pair[i] = Obj("OptionRoot/Option/Notice/" + notice.Item1 + "/" + (NoticeControl.NOTICE_SWITCH)i, typeof(BoxCollider), typeof(UI2DSprite), typeof(NoticeControl)).GetComponent<NoticeControl>();
-				Set(pair[i], "_buttonType", notice.Item1);
-				Set(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
-				Set(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
-				Set(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
+				Ref(pair[i], "_buttonType", notice.Item1);
+				Ref(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
+				Ref(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
+				Ref(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
 			}
-			foreach (NoticeControl button in pair) Set(button, "_pairButtons", pair.Where(other => other != button).ToArray());
+			foreach (NoticeControl button in pair) Ref(button, "_pairButtons", pair.Where(other => other != button).ToArray());
 		}
 		Obj("OptionRoot/Option/BackButton", typeof(BoxCollider), typeof(OptionBackButton));
 		// takeover: the ID (GetDeviceId), the password twice and done (SetDevicePass), copy, back
@@ -283,7 +278,7 @@ public static partial class Scenes
 		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/CopyButton", typeof(BoxCollider), typeof(TakeoverIDCopyButton));
 		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverPass/InputWindow/center", typeof(BoxCollider), typeof(InputPassword));
 		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverMorePass/InputWindow/center", typeof(BoxCollider), typeof(InputPasswordMore));
-		Set(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
+		Ref(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
 			"_font", Prefab("MenuScene/Prefabs/Font", "", typeof(UILabel)));
 		Obj("TakeOverRoot/TakeOver/BackButton", typeof(BoxCollider), typeof(TakeoverBackBtn));
 	}
@@ -332,8 +327,7 @@ public static partial class Scenes
 		Obj("GroupPopupRoot/GroupPopup/GroupNameSpace/Label", typeof(UILabel));
 		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Num", typeof(UILabel));
 		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Max", typeof(UILabel));
-		GameObject view = Obj("GroupPopupRoot/GroupPopup/IconButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(GroupViewChangeButton));
-		view.GetComponent<UIButton>().tweenTarget = view;
+		Button("GroupPopupRoot/GroupPopup/IconButton", typeof(UI2DSprite), typeof(GroupViewChangeButton));
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
 	}
 
@@ -352,9 +346,9 @@ public static partial class Scenes
 		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
 		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
 		Obj("UI Root/AccessoryNum/Max", typeof(UILabel));
-		Obj("UI Root/EquipObjects/RemoveAll", typeof(BoxCollider), typeof(UIButton), typeof(AcceEquipAllRemoveBtn));
-		Obj("UI Root/SaleObjects/SelectSaleBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SelectRemoveBtn));
-		Obj("UI Root/SaleObjects/SaleBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(SaleBtn));
+		Button("UI Root/EquipObjects/RemoveAll", typeof(AcceEquipAllRemoveBtn));
+		Button("UI Root/SaleObjects/SelectSaleBtn", typeof(UI2DSprite), typeof(SelectRemoveBtn));
+		Button("UI Root/SaleObjects/SaleBtn", typeof(UI2DSprite), typeof(SaleBtn));
 		Obj("UI Root/ScrollPanel/ScrollView/Grid", typeof(UIGrid));
 		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
 		Obj("UI Root/SortWindow", typeof(BoxCollider), typeof(AccessorySortBtn));
@@ -364,8 +358,6 @@ public static partial class Scenes
 			Obj("SortPanel/SortWindow/Buttons/" + (int)sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(AccessorySortPanelBtn));
 		Obj("SortPanel/SortWindow").SetActive(false);
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
-		foreach (GameObject button in new[] { Obj("UI Root/EquipObjects/RemoveAll"), Obj("UI Root/SaleObjects/SelectSaleBtn"), Obj("UI Root/SaleObjects/SaleBtn") })
-			button.GetComponent<UIButton>().tweenTarget = button;
 	}
 
 	// The item catalog: a window per item the player holds (the kirakira's with its detail button).
@@ -399,20 +391,6 @@ public static partial class Scenes
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(StoryReminiscenceSceneBackKey));
 	}
 
-	// A serialized private field, as the scene file sets it.
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
-	// A prefab (an asset outside the scene, as Resources.Load gives it) or an object below it, with the components it lacks.
-	static GameObject Prefab(string path, string child = "", params Type[] components)
-	{
-		GameObject go = Resources.Load<GameObject>(path);
-		if (child != "") go = go.transform.Find(child).gameObject;
-		foreach (Type t in components) if (!go.GetComponents<Component>().Any(c => c.GetType() == t)) go.AddComponent(t);
-		return go;
-	}
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
 	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
 

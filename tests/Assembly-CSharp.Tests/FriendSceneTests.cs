@@ -80,7 +80,7 @@ public class FriendSceneTests
 	{
 		using PlayerRun run = Friends();
 		run.Do("tap UI Root/FriendTabList/tab_4/mask");
-		Assert.Contains("SearchButton <btn_large_2> [disabled]", run.Do("show"));
+		Assert.Contains("SearchButton [disabled]", run.Do("show"));
 		Assert.Equal("cannot tap UI Root/SearchInputWindow/FriendID/SearchButton\n", run.Do("tap UI Root/SearchInputWindow/FriendID/SearchButton"));
 		run.Do("type UI Root/SearchInputWindow/FriendID/IDWindow 999999999", "tap UI Root/SearchInputWindow/FriendID/SearchButton");
 		Assert.Contains("Text \"ユーザーが見つかりませんでした\"", run.Do("show"));
