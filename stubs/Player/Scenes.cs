@@ -204,13 +204,12 @@ public static partial class Scenes
 	{
 		UiRoot();
 		const string panel = "FriendScene/Prefabs/FriendPanel";
-		Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
+		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
 		Prefab(panel, "RequestButton", typeof(UI2DSprite), typeof(FriendRequestButton)).SetActive(false);
 		Prefab(panel, "RequestCancelButton", typeof(FriendRequestCancelButton)).SetActive(false);
 		Prefab(panel, "NoticaApproveButton", typeof(FriendNoticeApproveButton)).SetActive(false);
 		Prefab(panel, "NoticaRejectButton", typeof(FriendNoticeRejectButton)).SetActive(false);
 		Prefab(panel, "New").SetActive(false);
-		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Resources.Load<GameObject>(panel);
 		for (int i = 1; 4 >= i; i++) Obj("UI Root/FriendTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(FriendTabControl));
 		Obj("UI Root/FriendTabList/tab_1/mask").SetActive(false);
 		foreach (string sort in new[] { "SortButton", "DegreeSortButton" })
@@ -301,8 +300,7 @@ public static partial class Scenes
 	static void DictionaryScene()
 	{
 		UiRoot();
-		Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
-		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Resources.Load<GameObject>("DictionaryScene/Prefabs/CharacterIcon");
+		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
 		foreach (int tab in Enumerable.Range(0, DictionaryTabControl.TAB_MAX).Concat(Enumerable.Range(100, 5)).Append(DictionaryTabControl.TAB_TIE_UP))
 			Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(DictionaryTabControl));
 		Obj("UI Root/CharacterNum/NowNum", typeof(UILabel));
@@ -337,11 +335,10 @@ public static partial class Scenes
 	{
 		UiRoot();
 		const string panel = "AccessoryCatalogScene/Prefabs/AccessoryPanel";
-		Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
+		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
 		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
 		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
 		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
-		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Resources.Load<GameObject>(panel);
 		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
 		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
 		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
@@ -364,8 +361,8 @@ public static partial class Scenes
 	static void ItemCatalogScene()
 	{
 		UiRoot();
+		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Prefab("ItemCatalogScene/Prefabs/ItemWindow");
 		Prefab("ItemCatalogScene/Prefabs/ItemWindow", "DetailButton", typeof(BoxCollider), typeof(DetailButton));
-		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Resources.Load<GameObject>("ItemCatalogScene/Prefabs/ItemWindow");
 		Obj("UI Root/ItemCatalog/ScrollView/Grid");
 		Obj("UI Root/ItemCatalog/ScrollBar/Bar", typeof(CommonScrollBar));
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
@@ -376,11 +373,9 @@ public static partial class Scenes
 	static void StoryReminiscenceScene()
 	{
 		UiRoot();
-		Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
-		Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
 		StoryReminiscenceControl control = Obj("StoryReminiscenceControl", typeof(StoryReminiscenceControl)).GetComponent<StoryReminiscenceControl>();
-		control._storyChapterPanel = Resources.Load<GameObject>("StoryReminiscenceScene/Prefabs/ChapterPanel");
-		control._detailChapterPanel = Resources.Load<GameObject>("StoryReminiscenceScene/Prefabs/DetailPanel");
+		control._storyChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
+		control._detailChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
 		foreach (string list in new[] { "StoryChapter", "CharaChapter", "GroupChapter", "EventChapter", "DetailChapter" })
 		{
 			Obj(list + "Root/" + list + "Parent/ScrollView/Grid", typeof(UIGrid));
