@@ -14,8 +14,7 @@ public class FriendSceneTests
 	static PlayerRun Friends()
 	{
 		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		run.Do("wait 3", "tap UI Root/TitleBg");
-		EngineLoop.LoadScene("FriendScene");
+		run.Do("wait 3", "tap UI Root/TitleBg", "tap FooterRoot/UIFooter/FriendScene");
 		run.Do("wait 1", "tap CommonDialog(Clone)/UI Popup Root/WindowL/SingleButton");
 		return run;
 	}

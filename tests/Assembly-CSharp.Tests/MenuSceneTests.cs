@@ -15,8 +15,7 @@ public class MenuSceneTests
 	{
 		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
 		state?.Invoke(run.Server.Player);
-		run.Do("wait 3", "tap UI Root/TitleBg");
-		EngineLoop.LoadScene("MenuScene");
+		run.Do("wait 3", "tap UI Root/TitleBg", "tap FooterRoot/UIFooter/MenuScene");
 		run.Do("wait 1");
 		return run;
 	}
@@ -113,10 +112,9 @@ public class MenuSceneTests
 		Assert.Equal("サーバルちゃんで", (string)run.Server.Player["user"]["name"]);	// 8 characters at most
 		Assert.Equal("たべないよ", (string)run.Server.Player["user"]["comment"]);
 
-		EngineLoop.LoadScene("HomeScene");
-		Assert.Contains("UserName \"サーバルちゃんで\"", run.Do("wait 1", "show"));
-		EngineLoop.LoadScene("FriendScene");
-		Assert.Contains("Label \"サーバルちゃんで\"", run.Do("wait 1", "show"));
+		// home reads the user from the server again (Home); the friend list shows the player among the friends
+		Assert.Contains("UserName \"サーバルちゃんで\"", run.Do("tap UI Root/BackButton", "tap FooterRoot/UIFooter/HomeScene", "show"));
+		Assert.Contains("Label \"サーバルちゃんで\"", run.Do("tap FooterRoot/UIFooter/FriendScene", "show"));
 	}
 
 	[Fact]
