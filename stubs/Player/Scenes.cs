@@ -260,14 +260,195 @@ public static partial class Scenes
 	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
 	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
 	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
-	static void FriendScene() { UiRoot(); Obj("FriendManager", typeof(FriendSceneManager)); }
-	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
-	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }
-	static void DictionaryScene() { UiRoot(); Obj("UI Root", typeof(DictionaryControl)); }
-	static void GroupCatalogScene() { UiRoot(); Obj("UI Root", typeof(GroupSelectControl)); }
-	static void AccessoryCatalogScene() { UiRoot(); Obj("UI Root", typeof(AccessoryCatalogControl)); }
-	static void ItemCatalogScene() { UiRoot(); Obj("UI Root", typeof(ItemCtalogManager)); }
-	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
+	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
+	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
+	static void FriendScene()
+	{
+		UiRoot();
+		const string panel = "FriendScene/Prefabs/FriendPanel";
+		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
+		Prefab(panel, "RequestButton", typeof(UI2DSprite), typeof(FriendRequestButton)).SetActive(false);
+		Prefab(panel, "RequestCancelButton", typeof(FriendRequestCancelButton)).SetActive(false);
+		Prefab(panel, "NoticaApproveButton", typeof(FriendNoticeApproveButton)).SetActive(false);
+		Prefab(panel, "NoticaRejectButton", typeof(FriendNoticeRejectButton)).SetActive(false);
+		Prefab(panel, "New").SetActive(false);
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/FriendTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(FriendTabControl));
+		Obj("UI Root/FriendTabList/tab_1/mask").SetActive(false);
+		foreach (string sort in new[] { "SortButton", "DegreeSortButton" })
+		{
+			Obj("UI Root/" + sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendSortPanelButton));
+			Obj("UI Root/" + sort + "/SortLabel", typeof(UI2DSprite));
+		}
+		Obj("UI Root/FriendNum/Num", typeof(UILabel));
+		Obj("UI Root/FriendNum/Max", typeof(UILabel));
+		Obj("UI Root/Ranktop");
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar), typeof(FriendScrollBar));
+		Hidden("UI Root/Mask");
+		Hidden("UI Root/SearchInputWindow");
+		Obj("UI Root/SearchInputWindow/UserID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/UserID/CopyButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(IDCopyButton));
+		Obj("UI Root/SearchInputWindow/FriendID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/FriendID/IDWindow", typeof(BoxCollider), typeof(FriendSearchInput));
+		Button("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(UI2DSprite), typeof(FriendSearchButton));
+		Hidden("UI Root/FriendWindow");
+		Obj("UI Root/FriendWindow/Window/RemoveButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendRemoveButton));
+		Obj("UI Root/FriendWindow/Window/FriendKizuna", typeof(FriendKizunaControl));
+		Obj("UI Root/FriendWindow/Window/CloseButton", typeof(BoxCollider), typeof(FriendPopupCloseButton));
+		Footer();
+		Obj("UI Root").isPlaceholder = false;
+	}
+
+	// The menu: the main tab (catalogs, profile, story reminiscence, ...) and the settings tab (options, pages, data takeover), each
+	// button named after its action; the options and the takeover open over the menu.
+	static void MenuScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(MenuButtonControl));
+		for (int i = 1; 2 >= i; i++) Obj("UI Root/UITabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(MenuTabControl));
+		Obj("UI Root/UITabList/tab_1/mask").SetActive(false);
+		Obj("UI Root/UIFrame");
+		foreach (string button in new[] { "Dictionary", "Profile", "Group", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
+			Obj("UI Root/Main_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		foreach (string button in new[] { "Option", "Acceptable", "Help", "PrivacyPolicy", "Information", "ActOnSettlement", "Takeover", "ActOnSpecified" })
+			Obj("UI Root/Setting_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		Obj("UI Root/Setting_Button_List").SetActive(false);
+		Obj("UI Root/WebviewPanel");
+		// options: volumes, sound on/off, push notice switches (each switch's buttons are a pair), back (SetOption)
+		foreach (string volume in new[] { "BGM", "SE", "Voice" }) Obj("OptionRoot/Option/" + volume + "/Button", typeof(BoxCollider), typeof(SoundControl));
+		foreach (string sound in new[] { "btn_on", "btn_off" }) Button("OptionRoot/Option/Sound/" + sound, typeof(UI2DSprite), typeof(SoundControl));
+		foreach (var notice in new[] { (NoticeControl.NOTICE_TYPE.Ap, 2), (NoticeControl.NOTICE_TYPE.Raid, 3), (NoticeControl.NOTICE_TYPE.Trigger, 2) })
+		{
+			NoticeControl[] pair = new NoticeControl[notice.Item2];
+			for (int i = 0; notice.Item2 > i; i++)
+			{
+				pair[i] = Obj("OptionRoot/Option/Notice/" + notice.Item1 + "/" + (NoticeControl.NOTICE_SWITCH)i, typeof(BoxCollider), typeof(UI2DSprite), typeof(NoticeControl)).GetComponent<NoticeControl>();
+				Ref(pair[i], "_buttonType", notice.Item1);
+				Ref(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
+				Ref(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
+				Ref(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
+			}
+			foreach (NoticeControl button in pair) Ref(button, "_pairButtons", pair.Where(other => other != button).ToArray());
+		}
+		Obj("OptionRoot/Option/BackButton", typeof(BoxCollider), typeof(OptionBackButton));
+		// takeover: the ID (GetDeviceId), the password twice and done (SetDevicePass), copy, back
+		Hidden("TakeOverRoot/TakeOver", typeof(TakeoverControl));
+		Obj("TakeOverRoot/TakeOver/ScrollView", typeof(UIPanel));
+		Obj("TakeOverRoot/TakeOver/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/ID", typeof(UILabel));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/CopyButton", typeof(BoxCollider), typeof(TakeoverIDCopyButton));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverPass/InputWindow/center", typeof(BoxCollider), typeof(InputPassword));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverMorePass/InputWindow/center", typeof(BoxCollider), typeof(InputPasswordMore));
+		Ref(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
+			"_font", Prefab("MenuScene/Prefabs/Font", "", typeof(UILabel)));
+		Obj("TakeOverRoot/TakeOver/BackButton", typeof(BoxCollider), typeof(TakeoverBackBtn));
+		Footer();
+	}
+
+	// The profile: leader, ID, name and comment (keyboard on tap), done (SetProfile), back to the menu.
+	static void ProfileScene()
+	{
+		UiRoot();
+		Obj("UI Root/ProfileControl", typeof(ProfileControl));
+		Obj("UI Root/Character", typeof(UI2DSprite));
+		foreach (string field in new[] { "Reader", "GameID", "PlayerName", "Comment" }) Obj("UI Root/" + field + "/EntryField/Label", typeof(UILabel));
+		Obj("UI Root/PlayerName/EntryField", typeof(BoxCollider), typeof(NameInput));
+		Obj("UI Root/Comment/EntryField", typeof(BoxCollider), typeof(CommentInput));
+		Obj("UI Root/Degree");
+		Obj("UI Root/DoneButton", typeof(BoxCollider), typeof(ProfileDoneBtn));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The character catalog (CharacterAlbum): a tab per good field, tie-up and rarity; an owned character's icon opens its status.
+	static void DictionaryScene()
+	{
+		UiRoot();
+		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
+		foreach (int tab in Enumerable.Range(0, DictionaryTabControl.TAB_MAX).Concat(Enumerable.Range(100, 5)).Append(DictionaryTabControl.TAB_TIE_UP))
+			Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(DictionaryTabControl));
+		Obj("UI Root/CharacterNum/NowNum", typeof(UILabel));
+		Obj("UI Root/CharacterNum/MaxNum", typeof(UILabel));
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/Container");
+		Obj("UI Root/ScrollBar", typeof(DictionaryScrollControl));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The group catalog (GroupList): a window per group; its member button opens the group's popup (icons or details).
+	static void GroupCatalogScene()
+	{
+		UiRoot();
+		Prefab("GroupCtalogScene/Prefabs/GroupWindow", "MemberDetailBtn", typeof(BoxCollider), typeof(GroupPopupViewButton));
+		Obj("UI Root/GroupSelectControl", typeof(GroupSelectControl));
+		Obj("UI Root/Scroll View/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Hidden("GroupPopupRoot/GroupPopup", typeof(GroupPopupControl));
+		Obj("GroupPopupRoot/GroupPopup/Scroll View", typeof(UIPanel));
+		Obj("GroupPopupRoot/GroupPopup/GroupNameSpace/Label", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Num", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Max", typeof(UILabel));
+		Button("GroupPopupRoot/GroupPopup/IconButton", typeof(UI2DSprite), typeof(GroupViewChangeButton));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The accessory catalog: the equip tab (take one or all off) and the sale tab (select, unselect, sell: AccessorySale), sorted by
+	// the sort window; a row per accessory.
+	static void AccessoryCatalogScene()
+	{
+		UiRoot();
+		const string panel = "AccessoryCatalogScene/Prefabs/AccessoryPanel";
+		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
+		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
+		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
+		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
+		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
+		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
+		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
+		Obj("UI Root/AccessoryNum/Max", typeof(UILabel));
+		Button("UI Root/EquipObjects/RemoveAll", typeof(AcceEquipAllRemoveBtn));
+		Button("UI Root/SaleObjects/SelectSaleBtn", typeof(UI2DSprite), typeof(SelectRemoveBtn));
+		Button("UI Root/SaleObjects/SaleBtn", typeof(UI2DSprite), typeof(SaleBtn));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/SortWindow", typeof(BoxCollider), typeof(AccessorySortBtn));
+		Obj("UI Root/SortWindow/SortLabel", typeof(UILabel));
+		Obj("SortPanel", typeof(SortManager));
+		foreach (SortManager.AccessorySortType sort in Enum.GetValues(typeof(SortManager.AccessorySortType)).Cast<SortManager.AccessorySortType>().Skip(1))
+			Obj("SortPanel/SortWindow/Buttons/" + (int)sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(AccessorySortPanelBtn));
+		Obj("SortPanel/SortWindow").SetActive(false);
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The item catalog: a window per item the player holds (the kirakira's with its detail button).
+	static void ItemCatalogScene()
+	{
+		UiRoot();
+		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Prefab("ItemCatalogScene/Prefabs/ItemWindow");
+		Prefab("ItemCatalogScene/Prefabs/ItemWindow", "DetailButton", typeof(BoxCollider), typeof(DetailButton));
+		Obj("UI Root/ItemCatalog/ScrollView/Grid");
+		Obj("UI Root/ItemCatalog/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// Story reminiscence (StoryProgress): a tab per kind (story, character, group, event); a chapter opens its episodes, an episode
+	// plays its scenario (StoryScene).
+	static void StoryReminiscenceScene()
+	{
+		UiRoot();
+		StoryReminiscenceControl control = Obj("StoryReminiscenceControl", typeof(StoryReminiscenceControl)).GetComponent<StoryReminiscenceControl>();
+		control._storyChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
+		control._detailChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
+		foreach (string list in new[] { "StoryChapter", "CharaChapter", "GroupChapter", "EventChapter", "DetailChapter" })
+		{
+			Obj(list + "Root/" + list + "Parent/ScrollView/Grid", typeof(UIGrid));
+			Obj(list + "Root/" + list + "Parent/ScrollView", typeof(UIPanel));
+			Obj(list + "Root/" + list + "Parent/ScrollBar/Bar", typeof(CommonScrollBar));
+		}
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/TabList/" + i + "/mask", typeof(BoxCollider), typeof(StoryReminiscenceTabControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(StoryReminiscenceSceneBackKey));
+	}
+
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
 	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
 
