@@ -28,7 +28,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
         public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
     }
 
@@ -54,12 +53,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { EngineLoop.Stop(this, routine); }
         public void StopCoroutine(Coroutine routine) { EngineLoop.Stop(this, routine); }
         public void StopCoroutine(string methodName) { EngineLoop.Stop(this, methodName); }
-        public void StopAllCoroutines() { EngineLoop.Stop(this, null); }
 
         public void Invoke(string methodName, float time) { EngineLoop.Invoke(this, methodName, time, -1f); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.Invoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
     }
 }

@@ -2,9 +2,8 @@
 //   EngineLoop.RegisterScene(name, build)  - a scene: `build` makes its root objects and components (they are placeholders);
 //   Application.persistentDataPath = dir   - the data folder (PlayerPrefs file lives there);
 //   EngineLoop.LoadScene(name)             - loads a scene now (Application.LoadLevel loads at the end of the frame);
-//   EngineLoop.Frame()                     - one frame of FrameTime game seconds; Run(seconds) runs frames for that game time;
+//   EngineLoop.Frame()                     - one frame of FrameTime game seconds;
 //   EngineLoop.IsWaiting                   - a Start, an Invoke, a Destroy, a load or WWW is pending, or a coroutine waits on time/WWW/AsyncOperation;
-//   EngineLoop.RunUntilIdle(maxSeconds)    - frames until nothing waits (true) or maxSeconds of game time passed (false);
 //   EngineLoop.Roots()                     - the root objects of the scene, for `show`.
 // A frame: Start (first time), Update, due Invokes, coroutines, LateUpdate, WaitForEndOfFrame coroutines, due Destroys, a level load.
 using System;
@@ -41,16 +40,6 @@ namespace UnityEngine
         public static bool IsWaiting =>
             pendingLoad != null || Behaviours().Any(mb => !mb.started && mb.enabled) || destroys.Count > 0 || invokes.Any(i => i.rate < 0) || WWW.InFlight > 0 ||
             coroutines.Any(c => !c.done && (c.wait is WaitForSeconds || c.wait is CustomYieldInstruction || c.wait is AsyncOperation));
-
-        public static void Run(float seconds)
-        {
-            for (float end = Time.time + seconds; Time.time < end;) Frame();
-        }
-        public static bool RunUntilIdle(float maxSeconds)
-        {
-            for (float end = Time.time + maxSeconds; Time.time < end;) { Frame(); if (!IsWaiting) return true; }
-            return false;
-        }
 
         public static void Frame()
         {
@@ -218,8 +207,6 @@ namespace UnityEngine
 
         // Invoke
         internal static void Invoke(MonoBehaviour mb, string name, float time, float rate) { invokes.Add((mb, name, Time.time + time, rate)); }
-        internal static void CancelInvoke(MonoBehaviour mb, string name) { invokes.RemoveAll(i => i.mb == mb && (name == null || i.name == name)); }
-        internal static bool IsInvoking(MonoBehaviour mb, string name) => invokes.Any(i => i.mb == mb && i.name == name);
 
         // Coroutines: the first step runs at once; then each waits on what it yielded.
         internal static Coroutine Start(MonoBehaviour mb, IEnumerator routine)
