@@ -2,6 +2,7 @@ using LitJson;
 
 /// <summary>
 /// フレンド申請を受けている相手(getFriendList.friendNotice・フレンド以外の助っ人 getSelectFriendList.SelectFriendListNora)
+/// フレンド一覧・申請中・検索結果の共通項目
 /// </summary>
 public class TrnFriendNotice {
 	public int userId;

@@ -3,32 +3,13 @@ using LitJson;
 /// <summary>
 /// フレンド申請中の相手(getFriendList.friendRequest)
 /// </summary>
-public class TrnFriendRequest {
-	public int userId;
-	public string name;
-	public string comment;
-	public int level;
-	/// <summary>
-	/// 編成キャラクターのマスタID(カンマ区切り)
-	/// </summary>
-	public string characterMstId;
-	public int hpAll;
-	public int attackAll;
-	public int lastLoginTimestamp;
+public class TrnFriendRequest : TrnFriendNotice {
 	/// <summary>
 	/// 申請した時刻
 	/// </summary>
 	public int timestamp;
 
-	public TrnFriendRequest(JsonData jsonData) {
-		userId = int.Parse(jsonData["userId"].ToString());
-		name = jsonData["name"].ToString();
-		comment = jsonData["comment"].ToString();
-		level = int.Parse(jsonData["level"].ToString());
-		characterMstId = jsonData["characterMstId"].ToString();
-		hpAll = int.Parse(jsonData["hpAll"].ToString());
-		attackAll = int.Parse(jsonData["attackAll"].ToString());
-		lastLoginTimestamp = int.Parse(jsonData["lastLoginTimestamp"].ToString());
+	public TrnFriendRequest(JsonData jsonData) : base(jsonData) {
 		timestamp = int.Parse(jsonData["timestamp"].ToString());
 	}
 }
