@@ -170,7 +170,7 @@ public static partial class Scenes
 		Obj("UI Root/WebviewPanel");
 		// the notice window (InfoButtonControl, HomeBannerButton): tabs 1-4 (InfoTabControl) and its close button
 		GameObject window = Prefab("WebView/Prefab/WebViewWindow", "", typeof(WebViewNewDrawManager));
-		for (int i = 1; 4 >= i; i++) Set(Prefab("WebView/Prefab/WebViewWindow", "Tabs/Tab" + i, typeof(BoxCollider), typeof(InfoTabControl)).GetComponent<InfoTabControl>(), "manager", window.GetComponent<WebViewNewDrawManager>());
+		for (int i = 1; 4 >= i; i++) Ref(Prefab("WebView/Prefab/WebViewWindow", "Tabs/Tab" + i, typeof(BoxCollider), typeof(InfoTabControl)).GetComponent<InfoTabControl>(), "manager", window.GetComponent<WebViewNewDrawManager>());
 		Prefab("WebView/Prefab/WebViewWindow", "CloseButton", typeof(BoxCollider), typeof(CloseButton));
 		// the buttons that hide the UI (uiChange) and bring it back (uiIn)
 		Obj("UI Root/HomeBg/_uiChangeButton", typeof(BoxCollider), typeof(UIButton));
@@ -191,7 +191,7 @@ public static partial class Scenes
 		Obj("UI Root/Banner/RightArrow", typeof(BoxCollider), typeof(HomeBannerArrowButton))
 			.GetComponent<HomeBannerArrowButton>().angle = HomeBannerArrowButton.BannerArrowAngle.Right;
 		Footer();
-		Set(home, "_moveUi", new[] { Obj("UI Root/UserDataWindow"), Obj("UI Root/HomeButtons"), Obj("UI Root/Banner"), Obj("FooterRoot/UIFooter") });
+		Ref(home, "_moveUi", new[] { Obj("UI Root/UserDataWindow"), Obj("UI Root/HomeButtons"), Obj("UI Root/Banner"), Obj("FooterRoot/UIFooter") });
 	}
 
 	// The footer of the main scenes: a button per scene, named after it (PartyFooterBtn loads it).
@@ -247,21 +247,6 @@ public static partial class Scenes
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MissionBackButton));
 	}
 
-	// A prefab of Resources (a placeholder: art is not shipped) with the components the game's code expects on the object at `path` in it.
-	static GameObject Prefab(string asset, string path, params Type[] components)
-	{
-		Transform t = Resources.Load<GameObject>(asset).transform;
-		GameObject go = path.Length == 0 ? t.gameObject : t.Find(path).gameObject;
-		foreach (Type c in components) if (!go.GetComponents<Component>().Any(has => has.GetType() == c)) go.AddComponent(c);
-		return go;
-	}
-
-	// A serialized private field, as the scene file sets it.
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-	}
-
 	// Scenes whose jobs come later: the root with the scene's controller.
 	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
@@ -270,23 +255,395 @@ public static partial class Scenes
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
 	static void CharacterBuildupScene() { UiRoot(); Obj("UI Root", typeof(CharacterBuildupControl)); }
 	static void CharacterLimitBreakScene() { UiRoot(); Obj("UI Root", typeof(LimitBreakControl)); }
-	static void JapariBusScene() { UiRoot(); Obj("UI Root", typeof(JapariBusControl)); }
-	static void EquipListScene() { UiRoot(); Obj("UI Root", typeof(EquipListControl)); }
-	static void EquipScene() { UiRoot(); Obj("UI Root", typeof(EquipControl)); }
-	static void EquipAccessoryScene() { UiRoot(); Obj("UI Root", typeof(EquipAccessoryControl)); }
-	static void EquipCostumeScene() { UiRoot(); Obj("UI Root", typeof(EquipCostumeControl)); }
-	static void EquipSaleScene() { UiRoot(); Obj("UI Root", typeof(EquipSaleControl)); }
 	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
 	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
 	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
-	static void FriendScene() { UiRoot(); Obj("FriendManager", typeof(FriendSceneManager)); }
-	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
-	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }
-	static void DictionaryScene() { UiRoot(); Obj("UI Root", typeof(DictionaryControl)); }
-	static void GroupCatalogScene() { UiRoot(); Obj("UI Root", typeof(GroupSelectControl)); }
-	static void AccessoryCatalogScene() { UiRoot(); Obj("UI Root", typeof(AccessoryCatalogControl)); }
-	static void ItemCatalogScene() { UiRoot(); Obj("UI Root", typeof(ItemCtalogManager)); }
-	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
+	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
+	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
+	static void FriendScene()
+	{
+		UiRoot();
+		const string panel = "FriendScene/Prefabs/FriendPanel";
+		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
+		Prefab(panel, "RequestButton", typeof(UI2DSprite), typeof(FriendRequestButton)).SetActive(false);
+		Prefab(panel, "RequestCancelButton", typeof(FriendRequestCancelButton)).SetActive(false);
+		Prefab(panel, "NoticaApproveButton", typeof(FriendNoticeApproveButton)).SetActive(false);
+		Prefab(panel, "NoticaRejectButton", typeof(FriendNoticeRejectButton)).SetActive(false);
+		Prefab(panel, "New").SetActive(false);
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/FriendTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(FriendTabControl));
+		Obj("UI Root/FriendTabList/tab_1/mask").SetActive(false);
+		foreach (string sort in new[] { "SortButton", "DegreeSortButton" })
+		{
+			Obj("UI Root/" + sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendSortPanelButton));
+			Obj("UI Root/" + sort + "/SortLabel", typeof(UI2DSprite));
+		}
+		Obj("UI Root/FriendNum/Num", typeof(UILabel));
+		Obj("UI Root/FriendNum/Max", typeof(UILabel));
+		Obj("UI Root/Ranktop");
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar), typeof(FriendScrollBar));
+		Hidden("UI Root/Mask");
+		Hidden("UI Root/SearchInputWindow");
+		Obj("UI Root/SearchInputWindow/UserID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/UserID/CopyButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(IDCopyButton));
+		Obj("UI Root/SearchInputWindow/FriendID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/FriendID/IDWindow", typeof(BoxCollider), typeof(FriendSearchInput));
+		Button("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(UI2DSprite), typeof(FriendSearchButton));
+		Hidden("UI Root/FriendWindow");
+		Obj("UI Root/FriendWindow/Window/RemoveButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendRemoveButton));
+		Obj("UI Root/FriendWindow/Window/FriendKizuna", typeof(FriendKizunaControl));
+		Obj("UI Root/FriendWindow/Window/CloseButton", typeof(BoxCollider), typeof(FriendPopupCloseButton));
+		Footer();
+		Obj("UI Root").isPlaceholder = false;
+	}
+
+	// The menu: the main tab (catalogs, profile, story reminiscence, ...) and the settings tab (options, pages, data takeover), each
+	// button named after its action; the options and the takeover open over the menu.
+	static void MenuScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(MenuButtonControl));
+		for (int i = 1; 2 >= i; i++) Obj("UI Root/UITabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(MenuTabControl));
+		Obj("UI Root/UITabList/tab_1/mask").SetActive(false);
+		Obj("UI Root/UIFrame");
+		foreach (string button in new[] { "Dictionary", "Profile", "Group", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
+			Obj("UI Root/Main_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		foreach (string button in new[] { "Option", "Acceptable", "Help", "PrivacyPolicy", "Information", "ActOnSettlement", "Takeover", "ActOnSpecified" })
+			Obj("UI Root/Setting_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		Obj("UI Root/Setting_Button_List").SetActive(false);
+		Obj("UI Root/WebviewPanel");
+		// options: volumes, sound on/off, push notice switches (each switch's buttons are a pair), back (SetOption)
+		foreach (string volume in new[] { "BGM", "SE", "Voice" }) Obj("OptionRoot/Option/" + volume + "/Button", typeof(BoxCollider), typeof(SoundControl));
+		foreach (string sound in new[] { "btn_on", "btn_off" }) Button("OptionRoot/Option/Sound/" + sound, typeof(UI2DSprite), typeof(SoundControl));
+		foreach (var notice in new[] { (NoticeControl.NOTICE_TYPE.Ap, 2), (NoticeControl.NOTICE_TYPE.Raid, 3), (NoticeControl.NOTICE_TYPE.Trigger, 2) })
+		{
+			NoticeControl[] pair = new NoticeControl[notice.Item2];
+			for (int i = 0; notice.Item2 > i; i++)
+			{
+				pair[i] = Obj("OptionRoot/Option/Notice/" + notice.Item1 + "/" + (NoticeControl.NOTICE_SWITCH)i, typeof(BoxCollider), typeof(UI2DSprite), typeof(NoticeControl)).GetComponent<NoticeControl>();
+				Ref(pair[i], "_buttonType", notice.Item1);
+				Ref(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
+				Ref(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
+				Ref(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
+			}
+			foreach (NoticeControl button in pair) Ref(button, "_pairButtons", pair.Where(other => other != button).ToArray());
+		}
+		Obj("OptionRoot/Option/BackButton", typeof(BoxCollider), typeof(OptionBackButton));
+		// takeover: the ID (GetDeviceId), the password twice and done (SetDevicePass), copy, back
+		Hidden("TakeOverRoot/TakeOver", typeof(TakeoverControl));
+		Obj("TakeOverRoot/TakeOver/ScrollView", typeof(UIPanel));
+		Obj("TakeOverRoot/TakeOver/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/ID", typeof(UILabel));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/CopyButton", typeof(BoxCollider), typeof(TakeoverIDCopyButton));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverPass/InputWindow/center", typeof(BoxCollider), typeof(InputPassword));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverMorePass/InputWindow/center", typeof(BoxCollider), typeof(InputPasswordMore));
+		Ref(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
+			"_font", Prefab("MenuScene/Prefabs/Font", "", typeof(UILabel)));
+		Obj("TakeOverRoot/TakeOver/BackButton", typeof(BoxCollider), typeof(TakeoverBackBtn));
+		Footer();
+	}
+
+	// The profile: leader, ID, name and comment (keyboard on tap), done (SetProfile), back to the menu.
+	static void ProfileScene()
+	{
+		UiRoot();
+		Obj("UI Root/ProfileControl", typeof(ProfileControl));
+		Obj("UI Root/Character", typeof(UI2DSprite));
+		foreach (string field in new[] { "Reader", "GameID", "PlayerName", "Comment" }) Obj("UI Root/" + field + "/EntryField/Label", typeof(UILabel));
+		Obj("UI Root/PlayerName/EntryField", typeof(BoxCollider), typeof(NameInput));
+		Obj("UI Root/Comment/EntryField", typeof(BoxCollider), typeof(CommentInput));
+		Obj("UI Root/Degree");
+		Obj("UI Root/DoneButton", typeof(BoxCollider), typeof(ProfileDoneBtn));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The character catalog (CharacterAlbum): a tab per good field, tie-up and rarity; an owned character's icon opens its status.
+	static void DictionaryScene()
+	{
+		UiRoot();
+		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
+		foreach (int tab in Enumerable.Range(0, DictionaryTabControl.TAB_MAX).Concat(Enumerable.Range(100, 5)).Append(DictionaryTabControl.TAB_TIE_UP))
+			Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(DictionaryTabControl));
+		Obj("UI Root/CharacterNum/NowNum", typeof(UILabel));
+		Obj("UI Root/CharacterNum/MaxNum", typeof(UILabel));
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/Container");
+		Obj("UI Root/ScrollBar", typeof(DictionaryScrollControl));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The group catalog (GroupList): a window per group; its member button opens the group's popup (icons or details).
+	static void GroupCatalogScene()
+	{
+		UiRoot();
+		Prefab("GroupCtalogScene/Prefabs/GroupWindow", "MemberDetailBtn", typeof(BoxCollider), typeof(GroupPopupViewButton));
+		Obj("UI Root/GroupSelectControl", typeof(GroupSelectControl));
+		Obj("UI Root/Scroll View/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Hidden("GroupPopupRoot/GroupPopup", typeof(GroupPopupControl));
+		Obj("GroupPopupRoot/GroupPopup/Scroll View", typeof(UIPanel));
+		Obj("GroupPopupRoot/GroupPopup/GroupNameSpace/Label", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Num", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Max", typeof(UILabel));
+		Button("GroupPopupRoot/GroupPopup/IconButton", typeof(UI2DSprite), typeof(GroupViewChangeButton));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The accessory catalog: the equip tab (take one or all off) and the sale tab (select, unselect, sell: AccessorySale), sorted by
+	// the sort window; a row per accessory.
+	static void AccessoryCatalogScene()
+	{
+		UiRoot();
+		const string panel = "AccessoryCatalogScene/Prefabs/AccessoryPanel";
+		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
+		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
+		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
+		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
+		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
+		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
+		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
+		Obj("UI Root/AccessoryNum/Max", typeof(UILabel));
+		Button("UI Root/EquipObjects/RemoveAll", typeof(AcceEquipAllRemoveBtn));
+		Button("UI Root/SaleObjects/SelectSaleBtn", typeof(UI2DSprite), typeof(SelectRemoveBtn));
+		Button("UI Root/SaleObjects/SaleBtn", typeof(UI2DSprite), typeof(SaleBtn));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/SortWindow", typeof(BoxCollider), typeof(AccessorySortBtn));
+		Obj("UI Root/SortWindow/SortLabel", typeof(UILabel));
+		Obj("SortPanel", typeof(SortManager));
+		foreach (SortManager.AccessorySortType sort in Enum.GetValues(typeof(SortManager.AccessorySortType)).Cast<SortManager.AccessorySortType>().Skip(1))
+			Obj("SortPanel/SortWindow/Buttons/" + (int)sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(AccessorySortPanelBtn));
+		Obj("SortPanel/SortWindow").SetActive(false);
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The item catalog: a window per item the player holds (the kirakira's with its detail button).
+	static void ItemCatalogScene()
+	{
+		UiRoot();
+		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Prefab("ItemCatalogScene/Prefabs/ItemWindow");
+		Prefab("ItemCatalogScene/Prefabs/ItemWindow", "DetailButton", typeof(BoxCollider), typeof(DetailButton));
+		Obj("UI Root/ItemCatalog/ScrollView/Grid");
+		Obj("UI Root/ItemCatalog/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// Story reminiscence (StoryProgress): a tab per kind (story, character, group, event); a chapter opens its episodes, an episode
+	// plays its scenario (StoryScene).
+	static void StoryReminiscenceScene()
+	{
+		UiRoot();
+		StoryReminiscenceControl control = Obj("StoryReminiscenceControl", typeof(StoryReminiscenceControl)).GetComponent<StoryReminiscenceControl>();
+		control._storyChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
+		control._detailChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
+		foreach (string list in new[] { "StoryChapter", "CharaChapter", "GroupChapter", "EventChapter", "DetailChapter" })
+		{
+			Obj(list + "Root/" + list + "Parent/ScrollView/Grid", typeof(UIGrid));
+			Obj(list + "Root/" + list + "Parent/ScrollView", typeof(UIPanel));
+			Obj(list + "Root/" + list + "Parent/ScrollBar/Bar", typeof(CommonScrollBar));
+		}
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/TabList/" + i + "/mask", typeof(BoxCollider), typeof(StoryReminiscenceTabControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(StoryReminiscenceSceneBackKey));
+	}
+
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
 	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
+
+	// An NGUI button (collider, UIButton tinting the object itself, as NGUI's default target) with `components`.
+	static GameObject Button(string path, params Type[] components)
+	{
+		GameObject go = Obj(path, new[] { typeof(BoxCollider), typeof(UIButton) }.Concat(components).ToArray());
+		go.GetComponent<UIButton>().tweenTarget = go;
+		return go;
+	}
+
+	// Japari Bus: the shown bus, the four parts with their build-up buttons, the part popup (its level buttons, slide bar and
+	// done button), the roots the build-up animation plays in, and the back button.
+	static void JapariBusScene()
+	{
+		UiRoot();
+		Obj("UI Root/JapariBusControl", typeof(JapariBusControl));
+		Obj("UI Root/BG", typeof(BoxCollider), typeof(JapariBusFrickManager));
+		Obj("UI Root/showBus", typeof(UI2DSprite));
+		foreach (string button in new[] { "RetrofitButton", "RightArrow", "LeftArrow" })
+			Obj("UI Root/" + button, typeof(BoxCollider), typeof(JapariBusExteriorChangeButton));
+		foreach (string part in new[] { "Interior", "Body", "Eco", "Speed" })
+			Obj("UI Root/Panels/" + part + "/BuildUpBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(JapariBusBuildUpBtn));
+		Obj("UI Root/StockEXP/logo");
+		Hidden("UI Root/BuildUpPopUp/PopUp", typeof(JapariBusBuildUpControl));
+		Button("UI Root/BuildUpPopUp/PopUp/LevelUpBtn", typeof(UI2DSprite), typeof(JapariBusLevelUpDoneBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/PlusBtn", typeof(BoxCollider), typeof(JapariBusLevelUpBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/MinusBtn", typeof(BoxCollider), typeof(JapariBusLevelDownBtn));
+		Obj("UI Root/BuildUpPopUp/PopUp/LevelUpControl/SlideBtnParent/SlideBtn", typeof(BoxCollider), typeof(JapariBusBuildUpSlideBar));
+		Obj("UI Root/BuildUpAnimRoot");
+		Obj("UI Root/TelopAnimRoot");
+		Obj("UI Root/CharacterAnimeControl", typeof(JapariBusCharaAnimeControl));
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(JapariBusBackButton));
+	}
+
+	// Sets a serialized field of a scene or prefab component, as Unity does from the scene or prefab file.
+	static T Ref<T>(T component, string field, object value) where T : Component
+	{
+		component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+		return component;
+	}
+
+	// A prefab (an asset outside the scene, as Resources.Load gives it) or an object below it, with the components it lacks.
+	static GameObject Prefab(string path, string child = "", params Type[] components)
+	{
+		GameObject go = Resources.Load<GameObject>(path);
+		if (child != "") go = go.transform.Find(child).gameObject;
+		foreach (Type t in components) if (!go.GetComponents<Component>().Any(c => c.GetType() == t)) go.AddComponent(t);
+		return go;
+	}
+
+	// The sort popups: an item per sort type, named by its number, labelled with its name.
+	static void SortPopUp(string path, Type sortType, Func<int, string> name)
+	{
+		foreach (int type in Enum.GetValues(sortType))
+			Prefab(path, type.ToString(), typeof(BoxCollider), typeof(UILabel), typeof(SortPopUpItemBtn)).GetComponent<UILabel>().text = name(type);
+	}
+
+	// Equipment: the characters to equip (all, by attribute or by party), sorted by the popup, or back to the party.
+	static void EquipListScene()
+	{
+		UiRoot();
+		EquipListControl list = Obj("UI Root/EquipListControl", typeof(EquipListControl)).GetComponent<EquipListControl>();
+		list._characterIcon = Prefab("EquipListScene/CharacterIcon");
+		Ref(list, "_scrollView", Obj("UI Root/ScrollView", typeof(UIPanel)));
+		Ref(list, "_sortButton", Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipListSortBtn)).GetComponent<BoxCollider>());
+		SortPopUp("PartyCommon/Prefabs/SortPopUpCharacter", typeof(SortUtil.UserCharacterSort.SortType), t => SortUtil.UserCharacterSort.getSortName((SortUtil.UserCharacterSort.SortType)t));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		foreach (EquipListControl.TabState tab in Enum.GetValues(typeof(EquipListControl.TabState)))
+			Obj("UI Root/UITabList/tab_" + (int)tab + "/mask", typeof(BoxCollider), typeof(EquipListTabControl)).SetActive(tab != EquipListControl.TabState.ALL);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipListBackBtn));
+	}
+
+	// Nine frame pieces (corners, edges, middle) below `parent`, as the equipment windows lay them out.
+	static Transform[] Frames(GameObject parent, string name) => Enumerable.Range(0, 9).Select(i => parent.transform.Find(name + "/" + i)).ToArray();
+
+	// A button whose NGUI onClick calls `method` of `target`, with the button as its argument where it takes one.
+	static GameObject OnClick(GameObject button, MonoBehaviour target, string method)
+	{
+		button.GetComponent<BoxCollider>();
+		UIButton click = button.GetComponent<UIButton>();
+		click.tweenTarget = button;
+		if (click.onClick.Count != 0) return button;
+		click.onClick.Add(new EventDelegate(target, method));
+		foreach (EventDelegate.Parameter parameter in click.onClick[0].parameters) parameter.obj = button;
+		return button;
+	}
+
+	// The window's dialogs go below an empty object of the scene; the code looks there for the ones it made before.
+	static GameObject DialogParent()
+	{
+		GameObject parent = Obj("UI Root/DialogParent");
+		parent.isPlaceholder = false;
+		return parent;
+	}
+
+	// The popup listing the characters that wear an accessory or costume, to take it off one of them.
+	static void RemoveDialogPrefab()
+	{
+		GameObject dialog = Prefab("EquipScene/EquipRemoveDialog", "", typeof(EquipRemoveDialog));
+		EquipRemoveDialog remove = Ref(dialog.GetComponent<EquipRemoveDialog>(), "_characterIcon", Prefab("EquipScene/CharacterIcon"));
+		OnClick(dialog.transform.Find("_closeButton").gameObject, remove, "closeOnClick");
+	}
+
+	// Accessories of one character: a tab per effect, an icon per accessory (its equip dialog), take off this or all.
+	static void EquipAccessoryScene()
+	{
+		UiRoot();
+		GameObject control = Obj("UI Root/EquipAccessoryControl", typeof(EquipAccessoryControl));
+		EquipAccessoryControl accessories = control.GetComponent<EquipAccessoryControl>();
+		Ref(accessories, "_scrollView", Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel)));
+		Ref(accessories, "_Frames", Frames(control, "Frames"));
+		Ref(accessories, "_tabParent", Obj("UI Root/Tabs").transform);
+		Ref(accessories, "_dialogParent", DialogParent());
+		Ref(accessories, "_equipAllRemoveButton", OnClick(Obj("UI Root/RemoveAllBtn", typeof(UI2DSprite)), accessories, "removeAllOnClick").GetComponent<UI2DSprite>());
+		Ref(accessories, "_removeCollider", OnClick(Obj("UI Root/RemoveBtn"), accessories, "removeOnClick").GetComponent<BoxCollider>());
+		GameObject icon = Prefab("EquipAccessoryScene/AccessoryIcon", "", typeof(BoxCollider), typeof(EquipAccessoryIcon));
+		GameObject dialog = Prefab("EquipAccessoryScene/EquipAccessoryDialog", "", typeof(EquipAccessoryDialog));
+		Ref(Ref(icon.GetComponent<EquipAccessoryIcon>(), "_collider", icon.GetComponent<BoxCollider>()), "_equipAccessoryDialog", dialog);
+		EquipAccessoryDialog equip = Ref(Ref(dialog.GetComponent<EquipAccessoryDialog>(), "_accessoryFrames", Frames(dialog, "AccessoryFrames")), "_characterFrames", Frames(dialog, "CharacterFrames"));
+		OnClick(dialog.transform.Find("_doneButton").gameObject, equip, "doneOnClick");
+		OnClick(dialog.transform.Find("_backButton").gameObject, equip, "closeOnClick");
+		OnClick(dialog.transform.Find("_closeButton").gameObject, equip, "closeOnClick");
+		Ref(accessories, "_accessoryIcon", icon);
+		RemoveDialogPrefab();
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
+
+	// Costumes of one character: the exchange lineup, a panel per costume and colour (equip or take off, exchange for a
+	// size in the size popup), take off all.
+	static void EquipCostumeScene()
+	{
+		UiRoot();
+		GameObject control = Obj("UI Root/EquipControl", typeof(EquipCostumeControl), typeof(CostumeBuyControl));
+		EquipCostumeControl costumes = control.GetComponent<EquipCostumeControl>();
+		Ref(costumes, "_scrollView", Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel)));
+		Ref(costumes, "_Frames", Frames(control, "Frames"));
+		Ref(costumes, "_tabParent", Obj("UI Root/Tabs").transform);
+		Ref(costumes, "_dialogParent", DialogParent());
+		Ref(costumes, "_equipAllRemoveButton", OnClick(Obj("UI Root/RemoveAllBtn", typeof(UI2DSprite)), costumes, "removeAllOnClick").GetComponent<UI2DSprite>());
+		Ref(costumes, "_balloon", Obj("UI Root/Balloon", typeof(CostumeInfoBalloon)).GetComponent<CostumeInfoBalloon>());
+		GameObject panel = Prefab("EquipCostumeScene/CostumePanel", "", typeof(BoxCollider), typeof(EquipCostumePanel));
+		GameObject dialog = Prefab("EquipCostumeScene/EquipCostumeDialog", "", typeof(EquipCostumeDialog));
+		EquipCostumePanel costume = Ref(Ref(panel.GetComponent<EquipCostumePanel>(), "_baseFrames", Frames(panel, "Frames")), "_equipCostumeDialog", dialog);
+		OnClick(panel.transform.Find("_button").gameObject, costume, "callDialog");
+		OnClick(panel.transform.Find("_exchangeButton").gameObject, costume, "callShop");
+		EquipCostumeDialog equip = dialog.GetComponent<EquipCostumeDialog>();
+		dialog.transform.Find("_animRoot").gameObject.isPlaceholder = false;	// the try-on unit goes there; the code looks for the last one
+		OnClick(dialog.transform.Find("_doneButton").gameObject, equip, "doneOnClick");
+		OnClick(dialog.transform.Find("_closeButton").gameObject, equip, "closeOnClick");
+		OnClick(dialog.transform.Find("_exchangeButton").gameObject, equip, "exchangeOnClick");
+		Ref(costumes, "_costumePanel", panel);
+		foreach (string size in new[] { "0", "1", "2", "Cancel" })
+			Prefab("ShopScene/Prefabs/SizeSelectPopup", "Dialog/Buttons/" + size, typeof(BoxCollider), typeof(SizeSelect));
+		RemoveDialogPrefab();
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
+
+	// The accessory and costume sort popup (the equipment list and the sale list).
+	static void SortPopUpItem()
+	{
+		SortPopUp("PartyCommon/Prefabs/SortPopUpItem", typeof(SortUtil.UserAccessorySort.SortType), t => SortUtil.UserAccessorySort.getSortName((SortUtil.UserAccessorySort.SortType)t));
+	}
+
+	// Sale: a panel per accessory or costume (tap to select up to 10), sell, unselect, sort, tabs, back to the party.
+	static void EquipSaleScene()
+	{
+		UiRoot();
+		Obj("UI Root/EquipSaleControl", typeof(EquipSaleControl)).GetComponent<EquipSaleControl>()._panelPrefab =
+			Prefab("EquipSaleScene/SalePanel", "", typeof(BoxCollider), typeof(EquipSalePanel));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid");
+		Obj("UI Root/ScrollPanel/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Button("UI Root/SaleBtn", typeof(UI2DSprite), typeof(EquipSaleSaleBtn));
+		Button("UI Root/UnselectBtn", typeof(EquipSaleUnselectedBtn));
+		Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipSaleSortBtn));
+		SortPopUpItem();
+		foreach (int tab in new[] { 1, 2 }) Obj("UI Root/Tab/tab_" + tab + "/mask", typeof(BoxCollider), typeof(EquipSaleTabControl)).SetActive(tab != 1);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipSaleBackBtn));
+	}
+
+	// Equipment of one character in one list (the version without the accessory and costume windows): a panel per
+	// accessory or costume with its equip button and wearer, tabs, sort, take off all.
+	static void EquipScene()
+	{
+		UiRoot();
+		Obj("UI Root/EquipControl", typeof(EquipControl)).GetComponent<EquipControl>()._panelPrefab =
+			Prefab("EquipScene/EquipPanel", "", typeof(EquipPanelManager));
+		Prefab("EquipScene/EquipPanel", "Button", typeof(BoxCollider), typeof(EquipPanelButton));
+		Prefab("EquipScene/EquipPanel", "CharacterImageBase/2D Sprite", typeof(BoxCollider), typeof(EquipPanelCharaBtn));
+		Obj("UI Root/EquipListRoot/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel));
+		Obj("UI Root/EquipListRoot/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/RemoveAllBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipRemoveAllBtn));
+		Obj("UI Root/SortBtn", typeof(BoxCollider), typeof(UI2DSprite), typeof(EquipSortBtn));
+		SortPopUpItem();
+		foreach (int tab in new[] { 1, 2 }) Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(EquipTabControl)).SetActive(tab != 1);
+		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+	}
 }

@@ -4,8 +4,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// A PlayerRun on a fresh device: what earlier runs left in the engine (objects kept across loads) and the game's cached
-// resource versions go first.
+// A PlayerRun on a fresh device.
 public abstract class NewPlayerTestBase : IDisposable
 {
 	protected const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
@@ -13,9 +12,7 @@ public abstract class NewPlayerTestBase : IDisposable
 
 	protected NewPlayerTestBase()
 	{
-		foreach (GameObject root in EngineLoop.Roots()) UnityEngine.Object.DestroyImmediate(root);
 		_run = new PlayerRun();
-		ResourceVersionManager.resetVersion();
 	}
 
 	protected GameServer.Server Server => _run.Server;
@@ -105,7 +102,7 @@ public class NewPlayerTests : NewPlayerTestBase
 		JsonNode[] got = Server.Player["presentList"].AsObject().Select(p => p.Value["rewardList"][0]).ToArray();
 		Assert.Equal(3, got.Length);
 		JsonNode box = got[2];
-		string name = (string)Server.Master["start"][(int)box["type"] == 3 ? "mstItem" : "mstAccessory"][box["typeValue"].ToString()]["name"];
+		string name = (string)Server.Master["start"][(int)box["type"] == 6 ? "mstItem" : "mstAccessory"][box["typeValue"].ToString()]["name"];
 		Assert.Contains("Label \"" + name + "を", Do("show"));
 		Assert.Equal("3", string.Join(",", Server.Player["boxOpened"].AsObject().Select(b => b.Key)));
 		Assert.Contains("HomeScene", Do("tap UI Root"));
