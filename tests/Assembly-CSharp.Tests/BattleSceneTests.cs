@@ -71,6 +71,7 @@ public class BattleSceneTests : IDisposable
 		Assert.Equal(205, (int)User["parkCoin"]);
 		Assert.Contains(_run.Server.Player["userCostume"].AsObject(), c => (int)c.Value["mstId"] == 1);
 		Assert.Equal("", (string)_run.Server.Player["questToken"]);
+		Assert.NotEqual(BattleTimeSaveManager.DEFAULT_TIME, PlayerPrefs.GetInt("ClearTime1-1-10102-1", BattleTimeSaveManager.DEFAULT_TIME));
 
 		Tap("Window Root/ResultWindow(Clone)", "Window Root/MissionClearWindow(Clone)");
 		string clear = Show();
@@ -233,5 +234,21 @@ public class BattleSceneTests : IDisposable
 			GameSettings.DEBUG_BUILD = false;
 		}
 		Assert.Equal(3060, (int)User["gold"]);
+	}
+
+	[Fact]
+	public void AResultTheServerRefusesIsOfferedAgainAndSentOnRetry()
+	{
+		IntoBattle(10102);
+		string token = (string)_run.Server.Player["questToken"];
+		_run.Server.Player["questToken"] = "lost";
+		Summon();
+		string refused = _run.Do("wait 30");
+		Assert.DoesNotContain("BattleResultScene", refused);
+		Assert.Contains(WWWKit.WWWClient.ERROR_TEMP_TEXT.Replace("\n", "\\n"), Show());
+		Assert.Equal(0, (int)User["exp"]);
+		_run.Server.Player["questToken"] = token;
+		Assert.Contains("BattleResultScene", Tap("CommonDialog(Clone)/UI Popup Root/Window/SingleButton"));
+		Assert.Equal(60, (int)User["exp"]);
 	}
 }
