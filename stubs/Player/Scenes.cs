@@ -32,6 +32,36 @@ public static partial class Scenes
 		return go;
 	}
 
+	// A prefab of a scene (not in the repo): the asset Resources holds for `path`, filled once by the caller as a plain object (not a
+	// placeholder), so the code's checks for a child that is not there (transform.FindChild) keep their meaning.
+	static bool NewPrefab(string path, out GameObject prefab)
+	{
+		prefab = Resources.Load<GameObject>(path);
+		if (!prefab.isPlaceholder) return false;
+		prefab.isPlaceholder = false;
+		return true;
+	}
+
+	// The object at `path` below a prefab, made where missing, with `components` added.
+	static GameObject Part(GameObject prefab, string path, params Type[] components)
+	{
+		Transform t = prefab.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Cast<Transform>().FirstOrDefault(c => c.name == name);
+			if (next == null) (next = new GameObject(name) { isPlaceholder = false }.transform).SetParent(t, false);
+			t = next;
+		}
+		foreach (Type c in components) t.gameObject.AddComponent(c);
+		return t.gameObject;
+	}
+
+	// A serialized field of a scene component that the scene file sets.
+	static void Field(Component c, string name, object value)
+	{
+		c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(c, value);
+	}
+
 	// NGUI's root with its camera, as every scene has.
 	static void UiRoot() { Obj("UI Root/Camera", typeof(Camera), typeof(UICamera), typeof(CameraManager)); }
 
@@ -108,8 +138,78 @@ public static partial class Scenes
 	static void AreaMapScene() { UiRoot(); Obj("UI Root", typeof(QuestSelectControl)); }
 	static void LoginBonusScene() { UiRoot(); Obj("UI Root", typeof(LoginBonusControl)); }
 	static void BoxLoginBonusScene() { UiRoot(); Obj("UI Root", typeof(BoxLoginBonusControl)); }
-	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
-	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
+	// Party menu: each button opens the party screen (PartyOrganizaationScene) in its mode, or the bus and equipment scenes.
+	static void PartyScene()
+	{
+		UiRoot();
+		Obj("UI Root/Bg", typeof(UI2DSprite), typeof(PMBGControl));
+		Obj("UI Root/Chara", typeof(UI2DSprite), typeof(PMCharaControl));
+		Obj("UI Root/MenuButton");
+		Obj("UI Root/organization", typeof(BoxCollider), typeof(OrganizationButton));
+		Obj("UI Root/strengthen", typeof(BoxCollider), typeof(StrengthenButton));
+		Obj("UI Root/limitBreak", typeof(BoxCollider), typeof(LimitBreakButton));
+		Obj("UI Root/farewell", typeof(BoxCollider), typeof(FarewellButton));
+		Obj("UI Root/japariBus", typeof(BoxCollider), typeof(JapariBusButton));
+		Obj("UI Root/equipSale", typeof(BoxCollider), typeof(EquipSaleButton));
+		EquipButton equip = Obj("UI Root/equip", typeof(BoxCollider), typeof(EquipButton)).GetComponent<EquipButton>();
+		Field(equip, "_equipAccessoryButton", Hidden("UI Root/equipAccessory", typeof(BoxCollider), typeof(EquipButton)));
+		Field(Obj("UI Root/equipAccessory").GetComponent<EquipButton>(), "_buttonType", EquipButton.equipType.Accessory);
+		Field(equip, "_equipCostumeButton", Hidden("UI Root/equipCostume", typeof(BoxCollider), typeof(EquipButton)));
+		Field(Obj("UI Root/equipCostume").GetComponent<EquipButton>(), "_buttonType", EquipButton.equipType.Costume);
+		Field(equip, "_saleButton", Obj("UI Root/equipSale"));
+		Field(equip, "_busButton", Obj("UI Root/japariBus"));
+	}
+
+	// The party screen in the mode PartyData.Scene names: the deck (Organization, Change) or the box list (BuildUp, Farewell,
+	// LimitBreak) with its sort and filter popups. Panels are made from the CharacterPanel prefab under UI Root or ScrollView/Character.
+	static void PartyOrganizaationScene()
+	{
+		UiRoot();
+		PartySceneManager manager = Obj("CharacterManager", typeof(PartySceneManager)).GetComponent<PartySceneManager>();
+		if (NewPrefab("PartyCommon/Prefabs/CharacterPanel", out manager._characterPanel))
+		{
+			GameObject panel = manager._characterPanel;
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(StatusPanelInit) }) panel.AddComponent(t);
+			foreach (string part in new[] { "Frame", "Character", "ElementIcon", "Specific", "StatusIcon", "StatusBtn/Label" }) Part(panel, part, typeof(UI2DSprite));
+			Part(panel, "StatusBtn", typeof(UI2DSprite), typeof(BoxCollider), typeof(StatusBtn));
+			Part(panel, "Mask", typeof(UI2DSprite)).SetActive(false);
+			foreach (string part in new[] { "Mask/Label", "NameLabel", "LimitBreakNum", "SkillLabel/SkillName", "SkillLabel/SkillEffect",
+				"EquipLabel/AccessoryName", "EquipLabel/AccessoryEffect" }) Part(panel, part, typeof(UILabel));
+			foreach (string stat in new[] { "Level", "Hp", "Atk" })
+			{
+				Part(panel, "StatusLabel/" + stat, typeof(UILabel));
+				Part(panel, "StatusLabel/" + stat + "/" + stat + "Text", typeof(UILabel));
+			}
+			for (int i = 0; 5 > i; i++) Part(panel, "Rarity/rarity_" + i, typeof(UI2DSprite)).SetActive(false);
+		}
+		if (NewPrefab("PartyCommon/Prefabs/BlankPanel", out manager._blankPanel))
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(CharacterPanelBtn) }) manager._blankPanel.AddComponent(t);
+		Obj("UI Root/Title/titleText", typeof(UILabel));
+		Obj("UI Root/TitleInfoText", typeof(UILabel));
+		foreach (string frame in new[] { "UIFrame", "UIFrameL", "CharacterNum", "CharacterNumL" }) Obj("UI Root/" + frame);
+		Obj("UI Root/ScrollView/Character");
+		Obj("UI Root/ScrollBar/Bar", typeof(BoxCollider), typeof(PartyScrollBar));
+		Obj("UI Root/PartyTabList/changeTab", typeof(BoxCollider), typeof(PartyTabChange));
+		for (int i = 1; 6 >= i; i++) Obj("UI Root/PartyTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(PartyTabControl));
+		Obj("UI Root/ReleaseBtn", typeof(BoxCollider), typeof(ReleaseBtn));
+		Obj("UI Root/FarewellBtn", typeof(BoxCollider), typeof(FarewellBtn));
+		Obj("UI Root/SwitchiBtn", typeof(BoxCollider), typeof(SwitchiBtn));
+		Obj("UI Root/PartyBackBtn", typeof(BoxCollider), typeof(PartyBackBtn));
+		Obj("UI Root/SortManager", typeof(SortManager));
+		Obj("UI Root/SortBase", typeof(BoxCollider), typeof(SortBtn));
+		Obj("UI Root/SortBase/ReverseBtn", typeof(BoxCollider), typeof(SortReversedButton));
+		Obj("UI Root/FilterManager/FilterBtn", typeof(BoxCollider), typeof(FilterBtn));
+		Obj("UI Root/FilterManager/FilterClearBtn", typeof(BoxCollider), typeof(FilterClearBtn));
+		Obj("UI Root/OptimalSelect", typeof(OptimalSelect));
+		OptimalPopupGenerateBtn optimal = Obj("UI Root/OptimalBtn", typeof(BoxCollider), typeof(OptimalPopupGenerateBtn)).GetComponent<OptimalPopupGenerateBtn>();
+		if (NewPrefab("PartyCommon/Prefabs/OptimalPopup", out optimal.popup))
+			foreach (string button in new[] { "btn_all", "btn_pure", "btn_passion", "btn_cool" }) Part(optimal.popup, button, typeof(BoxCollider), typeof(OptimalBtn));
+		if (NewPrefab("PartyCommon/Prefabs/SortPopUp", out GameObject sort))
+		{
+			foreach (PartyData.SortType type in Enum.GetValues(typeof(PartyData.SortType))) Part(sort, ((int)type).ToString(), typeof(BoxCollider), typeof(SortPanelBtn));
+			Part(sort, "BackBtn", typeof(BoxCollider), typeof(SortBackBtn));
+		}
+	}
 	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
 	static void CharacterBuildupScene() { UiRoot(); Obj("UI Root", typeof(CharacterBuildupControl)); }
 	static void CharacterLimitBreakScene() { UiRoot(); Obj("UI Root", typeof(LimitBreakControl)); }

@@ -113,8 +113,10 @@ namespace UnityEngine
         }
 
         // null serialized GameObject/Component fields of a scene component get a placeholder child named after the field
+        // (a component on a written object, not a placeholder, keeps them null)
         static void FillReferences(Component c)
         {
+            if (!c.gameObject.isPlaceholder) return;
             for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component) && t != null; t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
