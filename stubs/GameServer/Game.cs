@@ -157,18 +157,26 @@ namespace GameServer
 			}
 		}
 
-		// A character's level from its EXP (mstLevelCharacter by rarity) and its HP/attack between the master's base and max.
+		// A character's level from its EXP (mstLevelCharacter by rarity, up to the max level of its limit breaks) and its HP/attack
+		// as the buildup screen works them out (CharacterBuildupControl.updateAfterLevel): between the ends of the level's stage, rounded up.
 		void SetCharacterExp(JsonObject chara, int exp)
 		{
 			JsonNode mst = Mst("mstCharacter", chara["mstId"]);
 			JsonArray levels = Mst("mstLevelCharacter", mst["rarity"])["characterLevelList"].AsArray();
-			int maxLevel = Int(mst["maxLevel"]);
+			JsonArray stages = mst["limitBreakStatus"].AsArray();
+			int breaks = Int(chara["limitBreakCount"]);
+			int maxLevel = 0 < breaks ? Int(stages[breaks - 1]["limitBreakMaxLevel"]) : Int(mst["maxLevel"]);
 			int lv = 1;
 			while (lv < maxLevel && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			int[] from = { 1, Int(mst["hp"]), Int(mst["attack"]) }, to = { Int(mst["maxLevel"]), Int(mst["maxHp"]), Int(mst["maxAttack"]) };
+			for (int i = 0; lv > to[0] && i < stages.Count; i++) {
+				from = to;
+				to = new[] { Int(stages[i]["limitBreakMaxLevel"]), Int(stages[i]["limitBreakMaxHp"]), Int(stages[i]["limitBreakMaxAttack"]) };
+			}
 			chara["exp"] = exp;
 			chara["lv"] = lv;
-			chara["hp"] = Int(mst["hp"]) + (Int(mst["maxHp"]) - Int(mst["hp"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
-			chara["attack"] = Int(mst["attack"]) + (Int(mst["maxAttack"]) - Int(mst["attack"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
+			chara["hp"] = from[1] + (int)Math.Ceiling((double)(to[1] - from[1]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
+			chara["attack"] = from[2] + (int)Math.Ceiling((double)(to[2] - from[2]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
 		}
 
 		// Lists of ids in the state: book (characters ever owned), missionGot, friendList, friendRequest, friendNotice
@@ -404,7 +412,7 @@ namespace GameServer
 				JsonArray released = new JsonArray();
 				foreach (string id in q["character_ids"].Split(',', StringSplitOptions.RemoveEmptyEntries)) {
 					JsonNode chara = Player["userCharacter"][id];
-					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["stockExp"]));
+					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["salePrice"]));
 					foreach (string kind in new[] { "userAccessory", "userCostume" }) {
 						foreach (KeyValuePair<string, JsonNode> equip in Player[kind].AsObject()) {
 							if (Int(equip.Value["equipCharacterId"]) == int.Parse(id)) equip.Value["equipCharacterId"] = 0;
@@ -419,30 +427,40 @@ namespace GameServer
 				Player["userCharacter"][q["character_id"]]["protectFlg"] = int.Parse(q["protect"]);
 				return Ok("characterProtect", new JsonObject());
 			},
+			// The crystal of the character's rarity (itemType 7, 13 for an event character; itemTypeValue the rarity) and the gold the
+			// limit break screen shows (the new max level x 100, LimitBreakControl.getLimitBreakGold).
 			["character/limit_break"] = q => {
 				JsonObject chara = Player["userCharacter"][q["character_id"]].AsObject();
-				JsonNode rarity = Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"]);
-				JsonObject crystal = Player["userItem"]["7"]?.AsObject();
-				if (Int(chara["limitBreakCount"]) >= Int(rarity["maxLimitBreakCount"])) return NormalError(5002, "これ以上野生解放できません");
+				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+				int count = Int(chara["limitBreakCount"]);
+				if (count >= Int(Mst("mstCharacterRarity", mst["rarity"])["maxLimitBreakCount"])) return NormalError(5002, "これ以上野生解放できません");
+				int itemType = Int(mst["eventLimitBreakFlag"]) == 1 ? 13 : 7;
+				JsonObject crystal = Player["userItem"].AsObject().Select(i => i.Value.AsObject()).FirstOrDefault(i =>
+					Int(Mst("mstItem", i["mstId"])["itemType"]) == itemType && Int(Mst("mstItem", i["mstId"])["itemTypeValue"]) == Int(mst["rarity"]));
+				int gold = Int(mst["limitBreakStatus"][count]["limitBreakMaxLevel"]) * 100;
 				if (crystal == null || Int(crystal["count"]) < 1) return NormalError(5003, "野生解放に必要なアイテムが足りません");
-				if (Int(User["gold"]) < Int(rarity["maxLimitBreakReduceCoin"])) return NormalError(5004, "ゴールドが足りません");
+				if (Int(User["gold"]) < gold) return NormalError(5004, "ゴールドが足りません");
 				crystal["count"] = Int(crystal["count"]) - 1;
-				AddTo("gold", -Int(rarity["maxLimitBreakReduceCoin"]));
-				chara["limitBreakCount"] = Int(chara["limitBreakCount"]) + 1;
-				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
+				AddTo("gold", -gold);
+				chara["limitBreakCount"] = count + 1;
+				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = count + 1, ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
 			},
+			// base_character_id: the user's character (KemolutionManager.getCharacterId), at its max level; its evolutionItemList is paid
+			// from the user (gold and the like) or userItem.
 			["character/evolution"] = q => {
-				foreach (JsonNode chara in Player["userCharacter"].AsObject().Select(c => c.Value)) {
-					JsonNode mst = Mst("mstCharacter", chara["mstId"]);
-					if (Int(chara["mstId"]) == int.Parse(q["base_character_id"]) && Int(mst["evolutionCharacterId"]) != 0) {
-						foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
-							JsonNode item = Player["userItem"][need["id"].ToString()];
-							if (item == null || Int(item["count"]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
-							item["count"] = Int(item["count"]) - Int(need["count"]);
-						}
-						chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
-					}
+				JsonObject chara = Player["userCharacter"][q["base_character_id"]].AsObject();
+				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
+				if (Int(mst["evolutionCharacterId"]) == 0 || Int(chara["lv"]) < Int(mst["maxLevel"])) return NormalError(5006, "けもリューションできません");
+				List<(JsonNode holder, string field, int count)> pay = new List<(JsonNode, string, int)>();
+				foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
+					int type = Int(Mst("mstItem", need["id"])["itemType"]);
+					JsonNode holder = type < UserField.Length ? User : Player["userItem"][need["id"].ToString()];
+					string field = type < UserField.Length ? UserField[type] : "count";
+					if (holder == null || Int(holder[field]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+					pay.Add((holder, field, Int(need["count"])));
 				}
+				foreach ((JsonNode holder, string field, int count) in pay) holder[field] = Int(holder[field]) - count;
+				chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
 				return none;
 			},
 			["character/equip_accessory"] = q => Equip(q["character_id"], q["accessory_id"], "userAccessory", "equipAccessoryId", "characterAccessory"),

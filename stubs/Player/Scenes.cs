@@ -42,10 +42,10 @@ public static partial class Scenes
 		return true;
 	}
 
-	// The object at `path` below a prefab, made where missing, with `components` added.
-	static GameObject Part(GameObject prefab, string path, params Type[] components)
+	// The object at `path` below a prefab or a written object, made where missing (written too), with `components` added.
+	static GameObject Part(GameObject parent, string path, params Type[] components)
 	{
-		Transform t = prefab.transform;
+		Transform t = parent.transform;
 		foreach (string name in path.Split('/'))
 		{
 			Transform next = t.Cast<Transform>().FirstOrDefault(c => c.name == name);
@@ -210,9 +210,70 @@ public static partial class Scenes
 			Part(sort, "BackBtn", typeof(BoxCollider), typeof(SortBackBtn));
 		}
 	}
-	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
-	static void CharacterBuildupScene() { UiRoot(); Obj("UI Root", typeof(CharacterBuildupControl)); }
-	static void CharacterLimitBreakScene() { UiRoot(); Obj("UI Root", typeof(LimitBreakControl)); }
+	// A character's status (or a dictionary entry's, DictionaryDetailControl taking over): the status under UI Root/Root, the
+	// pictures under UI Root/Bg and UI Root/BgMove, the balloons, favourite, voice, equipment, buildup and back buttons.
+	static void CharacterStatusScene()
+	{
+		UiRoot();
+		Obj("MainCamera", typeof(Camera)).tag = "MainCamera";
+		Obj("UI Root/CharacterStatusControl", typeof(BoxCollider), typeof(CharacterStatusSlideControl), typeof(CharacterStatusControl));
+		foreach (string bg in new[] { "UI Root/Bg", "UI Root/BgMove" })
+		{
+			Obj(bg, typeof(SpriteRenderer));
+			Obj(bg + "/CharacterProfile/Redlist", typeof(BoxCollider), typeof(CharacterPrfBalloon));
+			Obj(bg + "/CharacterProfile/CharaVoice/Voice/VoiceButton", typeof(BoxCollider), typeof(CharacterVoiceButton));
+		}
+		// written, as the code counts the stars it made (star0, star1, ...) by looking them up
+		GameObject status = Obj("UI Root/Bg/CharacterStatus");
+		status.isPlaceholder = false;
+		foreach (string part in new[] { "AttackType/Icon", "prf_grp_lvcost/GaugeCenter", "prf_grp_lvcost/GaugeLeft", "prf_grp_lvcost/GaugeRight",
+			"Group/GroupIcon", "Character", "SpecificIcon" }) Part(status, part, typeof(UI2DSprite));
+		Part(status, "AttackType/LimitBreakNum", typeof(UILabel));
+		Part(status, "prf_grp_chart", typeof(CharacterStatusRadarChart));
+		Field(Obj("UI Root/Bg/CharacterProfile/MortionViewer", typeof(CharacterStatusAnimationControl)).GetComponent<CharacterStatusAnimationControl>(), "labelSprites", new Sprite[7]);
+		Obj("UI Root/Balloon", typeof(CharacterStatusBalloon));
+		foreach (string call in new[] { "Affinitys/Affinity1", "Affinitys/Affinity2", "Affinitys/Affinity3", "Nocturnal", "RadarChart" })
+			Obj("UI Root/Root/CharacterStatus/" + call, typeof(BoxCollider), typeof(CharacterStatusCallBalloon));
+		Obj("UI Root/Root/CharacterStatus/Friendship", typeof(CharacterStatusFriendship));
+		Obj("UI Root/Root/CharacterStatus/ButtonFavorites", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(CharacterProtectButton));
+		Obj("UI Root/Root/CharacterStatus/Equip/Accessory", typeof(BoxCollider), typeof(EquipOpenButton));
+		Field(Obj("UI Root/Root/CharacterStatus/Equip/Body", typeof(BoxCollider), typeof(EquipOpenButton)).GetComponent<EquipOpenButton>(), "equipType", EquipOpenButton.EquipType.Costume);
+		Hidden("UI Root/EquipWindow");
+		Obj("UI Root/BuildupButton", typeof(UIButton), typeof(BoxCollider), typeof(CharacterStatusBuildupButton));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(CharacterStatusBackButton));
+	}
+
+	// Levelling a character up with stock EXP: the level buttons and slide bar set the level after, the done button asks the server.
+	static void CharacterBuildupScene()
+	{
+		UiRoot();
+		Obj("UI Root/BuildUpControl", typeof(CharacterBuildupControl));
+		foreach (string label in new[] { "CharacterName", "Lv/Before", "Lv/After", "Exp/Hold", "Exp/Need", "Hp/Before", "Hp/After", "Atk/Before", "Atk/After" })
+			Obj("UI Root/" + label, typeof(UILabel));
+		Obj("UI Root/Element", typeof(UI2DSprite));
+		Obj("UI Root/BuildUpDoneBtn", typeof(BoxCollider), typeof(BuildUpDoneBtn));
+		Obj("UI Root/LevelUpControl/leftBtn", typeof(BoxCollider), typeof(LevelDownSlideBtn));
+		Obj("UI Root/LevelUpControl/rightBtn", typeof(BoxCollider), typeof(LevelUpSlideBtn));
+		Obj("UI Root/LevelUpControl/SlideBtnParent/bar_center", typeof(UI2DSprite));
+		Obj("UI Root/LevelUpControl/SlideBtnParent/SlideBtn", typeof(BoxCollider), typeof(LevelUpSlideBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(CharacterBuildupBackButton));
+		Obj("UI Message Root");
+		if (NewPrefab("CharacterStatusScene/buildup/TouchArea", out GameObject touch))
+			foreach (Type t in new[] { typeof(BoxCollider), typeof(BuildupTouchArea) }) touch.AddComponent(t);
+	}
+
+	// Limit break: the crystal and gold it takes, the confirm and cancel buttons; the animation plays under AnimationRoot.
+	static void CharacterLimitBreakScene()
+	{
+		UiRoot();
+		Obj("UI Root/LimitBreakControl", typeof(LimitBreakControl));
+		foreach (string label in new[] { "NeedItem/Have/Label", "NameSpace/NameLabel", "LimitBreakLevel/Before", "LimitBreakLevel/After",
+			"CharacterLevel/Before", "CharacterLevel/After1", "CharacterLevel/After2", "NeedGold/Label" }) Obj("UI Root/" + label, typeof(UILabel));
+		foreach (string image in new[] { "NeedItem/Item", "NameSpace/attribute" }) Obj("UI Root/" + image, typeof(UI2DSprite));
+		Obj("UI Root/ConfirmBtn", typeof(UIButton), typeof(BoxCollider), typeof(LimitBreakBtn));
+		Obj("UI Root/CancelBtn", typeof(BoxCollider), typeof(CancelBtn));
+		Hidden("AnimationRoot/Objects", typeof(BoxCollider), typeof(LimitBreakAnimation), typeof(LimitBreakTouchControl));
+	}
 	static void JapariBusScene() { UiRoot(); Obj("UI Root", typeof(JapariBusControl)); }
 	static void EquipListScene() { UiRoot(); Obj("UI Root", typeof(EquipListControl)); }
 	static void EquipScene() { UiRoot(); Obj("UI Root", typeof(EquipControl)); }
@@ -234,5 +295,15 @@ public static partial class Scenes
 	static void ItemCatalogScene() { UiRoot(); Obj("UI Root", typeof(ItemCtalogManager)); }
 	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
-	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
+	// Kemolution of the character KemolutionManager.SelectCharaMstId names (nothing in the game loads this scene).
+	static void KemolutionScene()
+	{
+		UiRoot();
+		Obj("KemolutionManager", typeof(KemolutionManager));
+		foreach (string label in new[] { "NeedLevel/Label", "NeedGold/Label" }) Obj("UI Root/" + label, typeof(UILabel));
+		foreach (string image in new[] { "Items/item1", "Items/item2", "Items/item3", "Character/BeforeCharacter", "Character/AfterCharacter" })
+			Obj("UI Root/" + image, typeof(UI2DSprite));
+		Obj("UI Root/KemolutionButton", typeof(UI2DSprite), typeof(BoxCollider));
+		Obj("UI Root/KemolutionBackButton", typeof(BoxCollider), typeof(KemolutionBackButton));
+	}
 }
