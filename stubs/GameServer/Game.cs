@@ -415,12 +415,11 @@ namespace GameServer
 				chara["limitBreakCount"] = count + 1;
 				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
 			},
-			// base_character_id: the user's character (KemolutionManager.getCharacterId), at its max level; its evolutionItemList is paid
-			// from the user (gold and the like) or userItem.
+			// base_character_id: the user's character (KemolutionManager.getCharacterId); its evolutionItemList is paid from the user
+			// (gold and the like) or userItem.
 			["character/evolution"] = q => {
 				JsonObject chara = Player["userCharacter"][q["base_character_id"]].AsObject();
 				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
-				if (Int(mst["evolutionCharacterId"]) == 0 || Int(chara["lv"]) < Int(mst["maxLevel"])) return NormalError(5006, "けもリューションできません");
 				List<(JsonNode holder, string field, int count)> pay = new List<(JsonNode, string, int)>();
 				foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
 					int type = Int(Mst("mstItem", need["id"])["itemType"]);

@@ -77,7 +77,7 @@ public class ServerTests
 			(ApiType.RaidUpdate, new string[0]),
 			(ApiType.RaidInfo, new[] { "raid_id", "1" }),
 			(ApiType.RaidReward, new[] { "raid_id", "1" }),
-			(ApiType.CharacterEvolution, new[] { "base_character_id", "11" }),
+			(ApiType.CharacterEvolution, new[] { "base_character_id", "90" }),
 		};
 		string results = string.Join("\n", requests.Select(r => r.api + ": " + Post(r.api, r.values)));
 		Assert.Equal(string.Join("\n", requests.Select(r => r.api + ": ok")), results);
