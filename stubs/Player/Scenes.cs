@@ -203,7 +203,40 @@ public static partial class Scenes
 		Obj("UI Root/OptimalSelect", typeof(OptimalSelect));
 		OptimalPopupGenerateBtn optimal = Obj("UI Root/OptimalBtn", typeof(BoxCollider), typeof(OptimalPopupGenerateBtn)).GetComponent<OptimalPopupGenerateBtn>();
 		if (NewPrefab("PartyCommon/Prefabs/OptimalPopup", out optimal.popup))
-			foreach (string button in new[] { "btn_all", "btn_pure", "btn_passion", "btn_cool" }) Part(optimal.popup, button, typeof(BoxCollider), typeof(OptimalBtn));
+		{
+			// an attribute's button gets its collider when the box holds a friend of that attribute (OptimalBtn.checkBtnState)
+			Part(optimal.popup, "btn_all", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(OptimalBtn));
+			foreach (string button in new[] { "btn_pure", "btn_passion", "btn_cool" }) Part(optimal.popup, button, typeof(UI2DSprite), typeof(UIButton), typeof(OptimalBtn));
+		}
+		// the filter popup: a button per flag (those with a text image show), the group, ground, bad ground and rarity pages
+		if (NewPrefab("PartyCommon/Prefabs/FilterPopup", out GameObject filter))
+		{
+			foreach (int flag in new[] { 0, 1, 3, 6, 7, 8, 9, 10, 11, 15, 29, 30 })
+			{
+				FilterPanelBtn button = Part(filter, "Buttons/" + flag, typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn)).GetComponent<FilterPanelBtn>();
+				button.filterType = 29 > flag ? FilterPanelBtn.FilterType.MAIN : FilterPanelBtn.FilterType.GROUND;
+				Part(filter, "Buttons/" + flag + "/Label", typeof(UI2DSprite));
+			}
+			foreach (string page in new[] { "Group", "Ground", "BadGround", "Rarity" })
+			{
+				Field(Part(filter, "Buttons/" + page, typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterButtonsOpenBtn)).GetComponent<FilterButtonsOpenBtn>(), "_buttons", Part(filter, page + "Buttons"));
+				Part(filter, "Buttons/" + page + "/Label", typeof(UI2DSprite));
+				Part(filter, page + "Buttons").SetActive(false);
+			}
+			Part(filter, "Buttons/BackBtn", typeof(BoxCollider), typeof(FilterBackBtn));
+			Part(filter, "GroupButtons/BackBtn", typeof(BoxCollider), typeof(FilterGroupBackBtn));
+			Part(filter, "GroundButtons/BackBtn", typeof(BoxCollider), typeof(FilterGroundBackBtn));
+			Part(filter, "BadGroundButtons/BackBtn", typeof(BoxCollider), typeof(FilterBadGroundBackBtn));
+			Part(filter, "RarityButtons/BackBtn", typeof(BoxCollider), typeof(FilterRarytyBackBtn));
+		}
+		if (NewPrefab("PartyCommon/Prefabs/GroupFilterButton", out GameObject groupButton))
+		{
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn) }) groupButton.AddComponent(t);
+			foreach (string part in new[] { "Icon", "Label" }) Part(groupButton, part, typeof(UI2DSprite));
+		}
+		if (NewPrefab("PartyCommon/Prefabs/RarityFilterButton", out GameObject rarityButton))
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn) }) rarityButton.AddComponent(t);
+		if (NewPrefab("PartyCommon/Prefabs/FilterRarity", out GameObject rarityImage)) rarityImage.AddComponent<UI2DSprite>();
 		if (NewPrefab("PartyCommon/Prefabs/SortPopUp", out GameObject sort))
 		{
 			foreach (PartyData.SortType type in Enum.GetValues(typeof(PartyData.SortType))) Part(sort, ((int)type).ToString(), typeof(BoxCollider), typeof(SortPanelBtn));
@@ -239,6 +272,10 @@ public static partial class Scenes
 		Obj("UI Root/Root/CharacterStatus/Equip/Accessory", typeof(BoxCollider), typeof(EquipOpenButton));
 		Field(Obj("UI Root/Root/CharacterStatus/Equip/Body", typeof(BoxCollider), typeof(EquipOpenButton)).GetComponent<EquipOpenButton>(), "equipType", EquipOpenButton.EquipType.Costume);
 		Hidden("UI Root/EquipWindow");
+		// the full-screen picture (nothing in the files opens it): its back and background buttons call it as the scene wires them
+		CharacterFullscreenControl fullscreen = Hidden("UI Root/Fullscreen", typeof(CharacterFullscreenControl)).GetComponent<CharacterFullscreenControl>();
+		Obj("UI Root/Fullscreen/_backButton", typeof(UI2DSprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>().onClick.Add(new EventDelegate(fullscreen, "onBack"));
+		Obj("UI Root/Fullscreen/_bg", typeof(UI2DSprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>().onClick.Add(new EventDelegate(fullscreen, "onBg"));
 		Obj("UI Root/BuildupButton", typeof(UIButton), typeof(BoxCollider), typeof(CharacterStatusBuildupButton));
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(CharacterStatusBackButton));
 	}

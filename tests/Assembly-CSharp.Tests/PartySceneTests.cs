@@ -1,0 +1,109 @@
+using System;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Issue 17: the party menu, the party screen in its modes (deck, change, farewell, box list with sort and filter) and farewell.
+[Collection("Player")]
+public class PartySceneTests
+{
+	internal const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
+	internal const string Box = "UI Root/ScrollView/Character/";
+
+	// The server's player (tutorial over, today's login bonus taken) logs in and opens the party menu, as the footer's button does.
+	internal static PlayerRun PartyMenu(Action<JsonObject> state = null)
+	{
+		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
+		ResourceVersionManager.resetVersion();	// the game's versions of the packs a run before this one fetched: fetched again here
+		run.Server.Player["user"]["tutorialProgress"] = TutorialData.TutorialEnd;
+		run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
+		state?.Invoke(run.Server.Player);
+		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));
+		SceneTransitionManager.LoadLevel("PartyScene", true, true);
+		Assert.Contains("PartyScene", run.Do("wait 1"));
+		return run;
+	}
+
+	internal static string Deck(PlayerRun run, int no) => (string)run.Server.Player["userDeck"][no.ToString()]["CharacterIdList"];
+
+	[Fact]
+	public void FarewellTakesTheChosenFriendAndGivesTheStockExpItShows()
+	{
+		using PlayerRun run = PartyMenu();
+		Assert.Contains("PartyOrganizaationScene", run.Do("tap UI Root/farewell", "wait 1"));
+		string box = run.Do("show");
+		Assert.Contains("titleText \"お別れ\"", box);
+		Assert.Contains("パーティに所属\\nしています", box);
+		Assert.Contains("お気に入り登録\\nされています", box);
+		// the favourite cannot be chosen: only アライグマ (★1, 100 EXP) is in the sale
+		run.Do("tap " + Box + "CharaPanel8", "tap " + Box + "CharaPanel7", "tap UI Root/FarewellBtn");
+		Assert.Contains("（ストックEXP 100取得）", run.Do("show"));
+		run.Do("tap " + Dialog + "RightButton", "wait 1");
+		Assert.Null(run.Server.Player["userCharacter"]["7"]);
+		Assert.NotNull(run.Server.Player["userCharacter"]["8"]);
+		Assert.Equal(600, (int)run.Server.Player["user"]["stockExp"]);
+		string after = run.Do("show");
+		Assert.Contains("Num \"4\"", after);
+		Assert.DoesNotContain("アライグマ", after);
+	}
+
+	[Fact]
+	public void DeckSlotsAreSetClearedAndSwappedAndBackSavesThemOnTheServer()
+	{
+		using PlayerRun run = PartyMenu();
+		run.Do("tap UI Root/organization", "wait 1", "tap UI Root/BlankPanel", "wait 1");
+		Assert.Contains("入替するフレンズを選択してください", run.Do("show"));
+		run.Do("tap " + Box + "CharaPanel7", "wait 1");
+		run.Do("tap UI Root/CharaPanel2", "wait 1", "tap UI Root/CharaPanel2/RemovePanel", "wait 1");
+		// a long press lifts サーバル, dropping it on フェネック swaps the two
+		GameObject lifted = GameObject.Find("UI Root/CharaPanel1"), target = GameObject.Find("UI Root/CharaPanel3");
+		lifted.SendMessage("OnPress", true);
+		EngineLoop.Run(0.5f);
+		target.SendMessage("OnDrop", lifted);
+		lifted.SendMessage("OnPress", false);
+		Assert.Contains("PartyScene", run.Do("tap UI Root/PartyBackBtn", "wait 1"));
+		Assert.Equal("3,,1,7,", Deck(run, 1));
+	}
+
+	[Fact]
+	public void AnotherDeckIsFilledWithTheStrongestOfAnAttributeAndBecomesActive()
+	{
+		using PlayerRun run = PartyMenu();
+		run.Do("tap UI Root/organization", "wait 1", "tap UI Root/PartyTabList/tab_2/mask", "wait 1");
+		run.Do("tap UI Root/OptimalBtn", "tap UI Root/OptimalPopup/btn_passion", "wait 1", "tap UI Root/PartyBackBtn", "wait 1");
+		Assert.Equal("2,3,,,", Deck(run, 2));
+		Assert.Equal(2, (int)run.Server.Player["user"]["activeDeckNo"]);
+		Assert.Equal("1,2,3,,", Deck(run, 1));
+	}
+
+	[Fact]
+	public void DisbandingTheFirstDeckKeepsItsLeader()
+	{
+		using PlayerRun run = PartyMenu();
+		run.Do("tap UI Root/organization", "wait 1", "tap UI Root/ReleaseBtn");
+		Assert.Contains("パーティを解散しても\\nよろしいですか", run.Do("show"));
+		run.Do("tap " + Dialog + "RightButton", "wait 1", "tap UI Root/PartyBackBtn", "wait 1");
+		Assert.Equal("1,,,,", Deck(run, 1));
+	}
+
+	[Fact]
+	public void TheBoxIsSortedByRarityAndFilteredByAttributeAndGroup()
+	{
+		using PlayerRun run = PartyMenu();
+		run.Do("tap UI Root/farewell", "wait 1", "tap UI Root/SortBase", "tap SortPopUp/2", "wait 1");
+		string sorted = run.Do("show");
+		int bear = sorted.IndexOf("ヒグマ"), serval = sorted.IndexOf("サーバル"), fennec = sorted.IndexOf("フェネック");
+		Assert.True(sorted.IndexOf("ハシビロコウ") < bear && bear < serval && serval < fennec);
+		// passion friends out, then only the desert group: アライグマ alone
+		run.Do("tap UI Root/FilterManager/FilterBtn", "tap FilterPopUp/Buttons/6", "tap FilterPopUp/Buttons/Group", "tap FilterPopUp/GroupButtons/2",
+			"tap FilterPopUp/GroupButtons/BackBtn", "tap FilterPopUp/Buttons/BackBtn", "wait 1");
+		string filtered = run.Do("show");
+		Assert.Contains("status \"ON\"", filtered);
+		Assert.Contains("アライグマ", filtered);
+		Assert.DoesNotContain("サーバル", filtered);
+		Assert.DoesNotContain("フェネック", filtered);
+		string cleared = run.Do("tap UI Root/FilterManager/FilterClearBtn", "wait 1", "show");
+		Assert.Contains("status \"OFF\"", cleared);
+		Assert.Contains("フェネック", cleared);
+	}
+}
