@@ -33,6 +33,7 @@ public class ServerTests
 		// a character that can evolve, and the item its evolution spends
 		run.Server.Player["userCharacter"]["90"] = System.Text.Json.Nodes.JsonNode.Parse("{\"id\":90,\"mstId\":11,\"lv\":1,\"exp\":0,\"hp\":600,\"attack\":90,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
 		run.Server.Player["userItem"]["8"] = System.Text.Json.Nodes.JsonNode.Parse("{\"mstId\":8,\"count\":1}");
+		run.Server.Player["user"]["level"] = 2;	// the event mission's first panel cleared: its reward can be taken
 		var requests = new (ApiType api, string[] values)[] {
 			(ApiType.PresentList, new string[0]),
 			(ApiType.CharacterRegisterDeck, new[] { "deck_list", "1,2,3,,|,,,,|,,,,", "active", "1" }),
