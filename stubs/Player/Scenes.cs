@@ -273,11 +273,9 @@ public static partial class Scenes
 
 	// Scenes whose jobs come later: the root with the scene's controller.
 	static void StoryScene() { UiRoot(); Obj("UI Root", typeof(SceneStart), typeof(AdvPlayer)); }
-	static void LoadingScene() { UiRoot(); Obj("UI Root", typeof(LoadingSceneControl)); }
 	static void BattleScene() { UiRoot(); Obj("BattleManager", typeof(BattleManager)); }
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
 	static void BattleResultScene() { UiRoot(); Obj("UI Root", typeof(BattleResultControl)); }
-	static void AreaMapScene() { UiRoot(); Obj("UI Root", typeof(QuestSelectControl)); }
 	// Party menu: each button opens the party screen (PartyOrganizaationScene) in its mode, or the bus and equipment scenes.
 	static void PartyScene()
 	{
