@@ -280,6 +280,7 @@ public static partial class Scenes
 	static void PartyScene()
 	{
 		UiRoot();
+		Footer();
 		Obj("UI Root/Bg", typeof(UI2DSprite), typeof(PMBGControl));
 		Obj("UI Root/Chara", typeof(UI2DSprite), typeof(PMCharaControl));
 		Obj("UI Root/MenuButton");
@@ -290,10 +291,14 @@ public static partial class Scenes
 		Obj("UI Root/japariBus", typeof(BoxCollider), typeof(JapariBusButton));
 		Obj("UI Root/equipSale", typeof(BoxCollider), typeof(EquipSaleButton));
 		EquipButton equip = Obj("UI Root/equip", typeof(BoxCollider), typeof(EquipButton)).GetComponent<EquipButton>();
-		Ref(equip, "_equipAccessoryButton", Hidden("UI Root/equipAccessory", typeof(BoxCollider), typeof(EquipButton)));
-		Ref(Obj("UI Root/equipAccessory").GetComponent<EquipButton>(), "_buttonType", EquipButton.equipType.Accessory);
-		Ref(equip, "_equipCostumeButton", Hidden("UI Root/equipCostume", typeof(BoxCollider), typeof(EquipButton)));
-		Ref(Obj("UI Root/equipCostume").GetComponent<EquipButton>(), "_buttonType", EquipButton.equipType.Costume);
+		// the accessory and costume buttons that take its place when the equipment list data is there (their own references unused)
+		foreach (EquipButton.equipType type in new[] { EquipButton.equipType.Accessory, EquipButton.equipType.Costume })
+		{
+			GameObject button = Hidden("UI Root/equip" + type, typeof(UI2DSprite), typeof(BoxCollider), typeof(EquipButton));
+			button.isPlaceholder = false;
+			Ref(button.GetComponent<EquipButton>(), "_buttonType", type);
+			Ref(equip, "_equip" + type + "Button", button);
+		}
 		Ref(equip, "_saleButton", Obj("UI Root/equipSale"));
 		Ref(equip, "_busButton", Obj("UI Root/japariBus"));
 	}
@@ -303,6 +308,7 @@ public static partial class Scenes
 	static void PartyOrganizaationScene()
 	{
 		UiRoot();
+		Footer();
 		PartySceneManager manager = Obj("CharacterManager", typeof(PartySceneManager)).GetComponent<PartySceneManager>();
 		if (NewPrefab("PartyCommon/Prefabs/CharacterPanel", out manager._characterPanel))
 		{
