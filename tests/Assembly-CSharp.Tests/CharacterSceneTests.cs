@@ -1,11 +1,14 @@
+using System;
 using UnityEngine;
 using Xunit;
 
 // Issue 18: a character's status, buildup, limit break and kemolution.
 [Collection("Player")]
-public class CharacterSceneTests
+public class CharacterSceneTests : IDisposable
 {
 	const string Dialog = PartySceneTests.Dialog, Box = PartySceneTests.Box;
+
+	public void Dispose() => PartyData.Scene = string.Empty;	// as PartySceneTests
 
 	[Fact]
 	public void StatusShowsTheFriendAndItsStarMakesItAFavouriteOnTheServer()

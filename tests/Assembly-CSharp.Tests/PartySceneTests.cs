@@ -5,7 +5,7 @@ using Xunit;
 
 // Issue 17: the party menu, the party screen in its modes (deck, change, farewell, box list with sort and filter) and farewell.
 [Collection("Player")]
-public class PartySceneTests
+public class PartySceneTests : IDisposable
 {
 	internal const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
 	internal const string Box = "UI Root/ScrollView/Character/";
@@ -14,7 +14,6 @@ public class PartySceneTests
 	internal static PlayerRun PartyMenu(Action<JsonObject> state = null)
 	{
 		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		ResourceVersionManager.resetVersion();	// the game's versions of the packs a run before this one fetched: fetched again here
 		run.Server.Player["user"]["tutorialProgress"] = TutorialData.TutorialEnd;
 		run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
 		// beside the deck (サーバル, ヒグマ, フェネック): アライグマ at its max level, a favourite ハシビロコウ, a ★1 crystal, a kemolution ball
@@ -29,6 +28,9 @@ public class PartySceneTests
 		Assert.Contains("PartyScene", run.Do("wait 1"));
 		return run;
 	}
+
+	// The game keeps the party screen's mode for the process (the footer reads it); a new device starts without one.
+	public void Dispose() => PartyData.Scene = string.Empty;
 
 	internal static string Deck(PlayerRun run, int no) => (string)run.Server.Player["userDeck"][no.ToString()]["CharacterIdList"];
 
