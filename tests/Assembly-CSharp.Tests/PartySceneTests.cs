@@ -10,7 +10,7 @@ public class PartySceneTests : IDisposable
 	internal const string Dialog = "CommonDialog(Clone)/UI Popup Root/Window/";
 	internal const string Box = "UI Root/ScrollView/Character/";
 
-	// The server's player (tutorial over, today's login bonus taken) logs in and opens the party menu, as the footer's button does.
+	// The server's player (tutorial over, today's login bonus taken) logs in and opens the party menu from home's footer.
 	internal static PlayerRun PartyMenu(Action<JsonObject> state = null)
 	{
 		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
@@ -24,8 +24,7 @@ public class PartySceneTests : IDisposable
 		items["11"] = new JsonObject { ["mstId"] = 11, ["count"] = 1 };
 		state?.Invoke(run.Server.Player);
 		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));
-		SceneTransitionManager.LoadLevel("PartyScene", true, true);
-		Assert.Contains("PartyScene", run.Do("wait 1"));
+		Assert.Contains("PartyScene", run.Do("tap FooterRoot/UIFooter/PartyScene"));
 		return run;
 	}
 
