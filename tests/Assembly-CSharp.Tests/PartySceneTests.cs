@@ -65,7 +65,7 @@ public class PartySceneTests : IDisposable
 		// a long press lifts サーバル, dropping it on フェネック swaps the two
 		GameObject lifted = GameObject.Find("UI Root/CharaPanel1"), target = GameObject.Find("UI Root/CharaPanel3");
 		lifted.SendMessage("OnPress", true);
-		EngineLoop.Run(0.5f);
+		run.Do("wait 0.5");
 		target.SendMessage("OnDrop", lifted);
 		lifted.SendMessage("OnPress", false);
 		Assert.Contains("PartyScene", run.Do("tap UI Root/PartyBackBtn", "wait 1"));
