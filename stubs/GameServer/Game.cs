@@ -142,20 +142,26 @@ namespace GameServer
 			}
 		}
 
-		// A character's level from its EXP (mstLevelCharacter by rarity, up to its wild release's cap) and its HP/attack
-		// between the master's base and max.
+		// A character's level from its EXP (mstLevelCharacter by rarity, up to the max level of its limit breaks) and its HP/attack
+		// as the buildup screen works them out (CharacterBuildupControl.updateAfterLevel): between the ends of the level's stage, rounded up.
 		void SetCharacterExp(JsonObject chara, int exp)
 		{
 			JsonNode mst = Mst("mstCharacter", chara["mstId"]);
 			JsonArray levels = Mst("mstLevelCharacter", mst["rarity"])["characterLevelList"].AsArray();
-			int maxLevel = Int(mst["maxLevel"]), limitBreak = Int(chara["limitBreakCount"]);
-			int cap = limitBreak == 0 ? maxLevel : Int(mst["limitBreakStatus"][limitBreak - 1]["limitBreakMaxLevel"]);
+			JsonArray stages = mst["limitBreakStatus"].AsArray();
+			int breaks = Int(chara["limitBreakCount"]);
+			int maxLevel = 0 < breaks ? Int(stages[breaks - 1]["limitBreakMaxLevel"]) : Int(mst["maxLevel"]);
 			int lv = 1;
-			while (lv < cap && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			while (lv < maxLevel && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			int[] from = { 1, Int(mst["hp"]), Int(mst["attack"]) }, to = { Int(mst["maxLevel"]), Int(mst["maxHp"]), Int(mst["maxAttack"]) };
+			for (int i = 0; lv > to[0] && i < stages.Count; i++) {
+				from = to;
+				to = new[] { Int(stages[i]["limitBreakMaxLevel"]), Int(stages[i]["limitBreakMaxHp"]), Int(stages[i]["limitBreakMaxAttack"]) };
+			}
 			chara["exp"] = exp;
 			chara["lv"] = lv;
-			chara["hp"] = Int(mst["hp"]) + (Int(mst["maxHp"]) - Int(mst["hp"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
-			chara["attack"] = Int(mst["attack"]) + (Int(mst["maxAttack"]) - Int(mst["attack"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
+			chara["hp"] = from[1] + (int)Math.Ceiling((double)(to[1] - from[1]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
+			chara["attack"] = from[2] + (int)Math.Ceiling((double)(to[2] - from[2]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
 		}
 
 		// Lists of ids in the state: book (characters ever owned), missionGot, friendList, friendRequest, friendNotice
@@ -445,7 +451,7 @@ namespace GameServer
 				JsonArray released = new JsonArray();
 				foreach (string id in Ids(q["character_ids"])) {
 					JsonNode chara = Player["userCharacter"][id];
-					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["stockExp"]));
+					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["salePrice"]));
 					foreach (string kind in new[] { "userAccessory", "userCostume" }) {
 						foreach (KeyValuePair<string, JsonNode> equip in Player[kind].AsObject()) {
 							if (Int(equip.Value["equipCharacterId"]) == int.Parse(id)) equip.Value["equipCharacterId"] = 0;
@@ -475,15 +481,20 @@ namespace GameServer
 				chara["limitBreakCount"] = count + 1;
 				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
 			},
+			// base_character_id: the user's character (KemolutionManager.getCharacterId); its evolutionItemList is paid from the user
+			// (gold and the like) or userItem.
 			["character/evolution"] = q => {
-				// the first friend of that master id becomes its evolution, for the items of evolutionItemList
-				JsonNode chara = Player["userCharacter"].AsObject().Select(c => c.Value).First(c => c["mstId"].ToString() == q["base_character_id"]);
+				JsonObject chara = Player["userCharacter"][q["base_character_id"]].AsObject();
 				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
-				JsonArray needs = mst["evolutionItemList"].AsArray();
-				if (needs.Any(n => Player["userItem"][n["id"].ToString()] is not JsonNode item || Int(item["count"]) < Int(n["count"]))) {
-					return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+				List<(JsonNode holder, string field, int count)> pay = new List<(JsonNode, string, int)>();
+				foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
+					int type = Int(Mst("mstItem", need["id"])["itemType"]);
+					JsonNode holder = type < UserField.Length ? User : Player["userItem"][need["id"].ToString()];
+					string field = type < UserField.Length ? UserField[type] : "count";
+					if (holder == null || Int(holder[field]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+					pay.Add((holder, field, Int(need["count"])));
 				}
-				foreach (JsonNode need in needs) Player["userItem"][need["id"].ToString()]["count"] = Int(Player["userItem"][need["id"].ToString()]["count"]) - Int(need["count"]);
+				foreach ((JsonNode holder, string field, int count) in pay) holder[field] = Int(holder[field]) - count;
 				chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
 				return none;
 			},
