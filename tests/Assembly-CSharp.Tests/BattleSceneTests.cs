@@ -14,7 +14,7 @@ public class BattleSceneTests : IDisposable
 	// Logs in as the server's player (tutorial over, today's bonus taken, `user` changed), starts quest 1-1-`quest` with the
 	// friend `supporter` as the quest popup and QuestGoButton do (LoadingScene, then BattleScene behind the tips; a start story
 	// in `storiesRead` is skipped) and taps the tips: the bus brings the party and the first wave comes.
-	string IntoBattle(int quest, Action<JsonNode> user = null, int supporter = 0, string storiesRead = "")
+	void IntoBattle(int quest, Action<JsonNode> user = null, int supporter = 0, string storiesRead = "")
 	{
 		_run = new PlayerRun(PlayerRun.KnownUuid);
 		BattleResultControl._dropCharacterID.Clear(); // the game keeps it in a static: a new start has none
@@ -35,7 +35,8 @@ public class BattleSceneTests : IDisposable
 		new GameObject("QuestGoButton", typeof(BoxCollider), typeof(QuestGoButton));
 		_run.Do("wait 0.1");
 		Assert.Contains("LoadingScene\nBattleScene", Tap("QuestGoButton"));
-		return Tap("TipsLoading/Tips") + _run.Do("wait 5");
+		Tap("TipsLoading/Tips");
+		_run.Do("wait 5");
 	}
 
 	string Tap(params string[] paths) => string.Concat(paths.Select(path =>
@@ -64,6 +65,11 @@ public class BattleSceneTests : IDisposable
 
 		Summon();
 		Assert.Equal(3, Show().Split("RankText\n        text \"1\"").Length - 1);
+		// a skill: Completed.skill0 takes its first call for the initialisation (skill0InitFlg), the next one cuts in
+		Tap("Icon Root/CharacterIcon0/SkillMax");
+		Assert.DoesNotContain("SingleSkillWindow", Show());
+		Tap("Icon Root/CharacterIcon0/SkillMax");
+		Assert.Contains("SkillNameText \"サーバルのわざ\"", Show());
 		Assert.Contains("AdvTransitionScene\nBattleResultScene", _run.Do("wait 30"));
 		Assert.Equal(60, (int)User["exp"]);
 		Assert.Equal(3060, (int)User["gold"]);
