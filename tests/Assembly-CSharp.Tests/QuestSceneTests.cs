@@ -1,0 +1,248 @@
+using System;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Choosing and starting a quest on the quest map (AreaMapScene) and the raid on it, through the Player and the server stand-in.
+[Collection("Player")]
+public class QuestSceneTests : IDisposable
+{
+	const string Popup = "UI Root/Popup/Main/";
+	const string Dialog = "CommonDialog(Clone)/UI Popup Root/";
+	readonly PlayerRun _run = new PlayerRun(PlayerRun.KnownUuid);
+	JsonNode User => _run.Server.Player["user"];
+	JsonNode Raid => _run.Server.Player["userRaid"];
+
+	public void Dispose() => _run.Dispose();
+
+	// The server's player, the tutorial over, logs in and opens the quest map, as the footer does.
+	string OpenAreaMap()
+	{
+		User["tutorialProgress"] = TutorialData.TutorialEnd;
+		AreaMapPopupControl.selectSupporterId = 0;
+		_run.Do("wait 3", "tap UI Root/TitleBg");
+		return Reopen();
+	}
+
+	string Reopen()
+	{
+		SceneTransitionManager.LoadLevel("AreaMapScene", false, true, true);
+		return _run.Do("wait 1");
+	}
+
+	string Tap(string path)
+	{
+		string printed = _run.Do("tap " + path);
+		Assert.DoesNotContain("cannot tap", printed);
+		return printed;
+	}
+
+	string Show() => _run.Do("show");
+
+	// The map's first symbol, one of its quests and the normal difficulty: the popup's next step is shown.
+	void ChooseQuest(string quest = "10101")
+	{
+		Tap("UI Root/Map/Objects/1");
+		_run.Do("wait 1");
+		Tap("UI Root/Panels/ScrollView/" + quest);
+		Tap(Popup + "Difficulty/Buttons/SelectNormalButton");
+	}
+
+	// The raid's panel (from the raid mark on the map) and its popup's try button, with a friend, to the battle.
+	string GoToRaid()
+	{
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Tap(Popup + "RaidBase/TryButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		return Tap(Popup + "Party/SelectNormalButton");
+	}
+
+	// What the battle posts at its end (BattleManager Win / MissionFailed): the quest's token, its ids, won or lost, and the
+	// raid boss's damage; a won raid battle has beaten the boss and marks the raid for the map's clear popup.
+	void PostResult(bool won, int damage)
+	{
+		if (won) UserData.trnRaidList.Find(raid => raid.raidId == AreaMapPopupControl.selectRaidId).clearFlag = true;
+		StartQuestRequest quest = ConnectData.StartQuestRequest;
+		WWWKit.WWWClient client = new WWWKit.WWWClient(new GameObject("battle").AddComponent<MonoBehaviour>());
+		client.AddData("token", ConnectData.StartQuest.QuestInfo.Token);
+		client.AddData("pt_no", quest.PtNo.ToString());
+		client.AddData("map_id", quest.MapId.ToString());
+		client.AddData("area_id", quest.AreaId.ToString());
+		client.AddData("quest_id", quest.QuestId.ToString());
+		client.AddData("quest_result", won ? "1" : "0");
+		client.AddData("difficulty", quest.Difficulty.ToString());
+		client.AddData("supporter_id", quest.SupporterIds);
+		client.AddData("character_id", "0");
+		client.AddData("raid_id", AreaMapPopupControl.selectRaidId.ToString());
+		client.AddData("damage", damage.ToString());
+		client.postConnect(GameSettings.ApiType.QuestResult, true);
+		_run.Do("wait 1");
+	}
+
+	[Fact]
+	public void StartingAQuestSpendsItsApAndGoesToTheStoryThenStraightToLoading()
+	{
+		Assert.Equal("AreaMapScene", OpenAreaMap().Trim());
+		ChooseQuest();
+		Tap(Popup + "Friend/ScrollView/2001");
+		Assert.Contains("Cost \"3\"", Show());
+		Assert.Contains("StoryScene", Tap(Popup + "Party/SelectNormalButton"));
+		Assert.Equal(17, (int)User["stamina"]);
+		Assert.Equal(2, ConnectData.StartQuest.MstQuest.MstWave.Count);
+		Assert.Equal("2001", ConnectData.StartQuestRequest.SupporterIds);
+
+		// the story once read, the same quest goes to the loading screen and on to the battle
+		Reopen();
+		ChooseQuest();
+		Tap(Popup + "Friend/ScrollView/2001");
+		string printed = Tap(Popup + "Party/SelectNormalButton");
+		Assert.Contains("LoadingScene", printed);
+		Assert.Contains("BattleScene", printed);
+		Assert.Equal(14, (int)User["stamina"]);
+	}
+
+	[Fact]
+	public void TooLittleApShowsTheGamesMessageAndStartsNoQuest()
+	{
+		User["stamina"] = 2;
+		User["staminaUpdateTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		OpenAreaMap();
+		ChooseQuest();
+		string screen = Show();
+		Assert.Contains("APが不足しているようです。", screen);
+		Assert.DoesNotContain("Friend/ScrollView/2001", screen);
+		Assert.Equal(2, (int)User["stamina"]);
+		Assert.Equal("", (string)_run.Server.Player["questToken"]);
+	}
+
+	[Fact]
+	public void KirakiraRecoverTheApTheQuestLacks()
+	{
+		User["stamina"] = 2;
+		User["staminaUpdateTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "ApHeal/ScrollView/Panel2/Button");
+		Assert.Contains("キラキラを1個使用しました。\\nAP 2/20 → 22/20", Show());
+		Assert.Equal(22, (int)User["stamina"]);
+		Assert.Equal(95, (int)User["freeMoney"]);
+		Tap(Dialog + "Window/SingleButton");
+		Assert.Contains("SelectNormalButton\n            Cost \"3\"", Show());
+	}
+
+	[Fact]
+	public void AFullFriendsBoxStopsTheQuestAndIsExtendedForKirakira()
+	{
+		User["characterStorage"] = 2;
+		OpenAreaMap();
+		ChooseQuest();
+		Assert.Contains("フレンズの所持数が、最大所持可能数を[fccc00]1[-]人越えているため", Show());
+		Tap(Dialog + "WindowL/RightButton");
+		Assert.Contains("拡張を行いました。", Show());
+		Assert.Equal(7, (int)User["characterStorage"]);
+		Assert.Equal(90, (int)User["freeMoney"]);
+	}
+
+	[Fact]
+	public void AnAccessoryBoxAtItsLimitSendsToTheSale()
+	{
+		_run.Server.Master["commonData"]["accessoryStorageCapacity"] = 0;
+		User["accessoryStorage"] = 0;
+		OpenAreaMap();
+		ChooseQuest();
+		Assert.Contains("アクセサリの所持数が上限に達しているため", Show());
+		Assert.Contains("EquipSaleScene", Tap(Dialog + "Window/RightButton"));
+	}
+
+	[Fact]
+	public void ASupporterWhoIsNoFriendIsOfferedAFriendRequestAfterTheQuest()
+	{
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "Friend/ScrollView/2002");
+		Tap(Popup + "Party/SelectNormalButton");
+		Reopen();
+		Assert.Contains("FriendConnectWindow\n        YesButton\n        FriendTitle\n          Label \"ツチノコ\"", Show());
+		Tap(Popup + "FriendConnectWindow/YesButton");
+		Assert.Contains("フレンド申請を行いました！", Show());
+		Assert.Equal("[2002]", _run.Server.Player["friendRequest"].ToJsonString());
+	}
+
+	[Fact]
+	public void AConditionalQuestRefusesAPartyOutsideItsCondition()
+	{
+		JsonObject quest = _run.Server.Master["myPage"]["mstQuest"]["1"]["1"]["10102"].DeepClone().AsObject();
+		quest["id"] = 10103;
+		quest["linkSymbolId"] = 1;
+		quest["enterConditional"] = "2-5-5";
+		_run.Server.Master["myPage"]["mstQuest"]["1"]["1"]["10103"] = quest;
+		_run.Server.Master["quest"]["10103"] = _run.Server.Master["quest"]["10102"].DeepClone();
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["1"]["releaseIds"] = "10101,10103";
+		OpenAreaMap();
+		ChooseQuest("10103");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Assert.Contains("SelectConditionalButton [disabled]", Show());
+		Tap(Popup + "Party/SelectConditionalButton");
+		Assert.Contains("★5のフレンズだけで\\n構成されたパーティ限定のクエストです。", Show());
+		Assert.Equal(20, (int)User["stamina"]);
+	}
+
+	[Fact]
+	public void AnotherAreaIsChosenFromTheAreaList()
+	{
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
+		OpenAreaMap();
+		Assert.Contains("titleText \"じゃんぐるちほー\"", Show());
+		Tap("UI Root/Panels/AreaSelectButton");
+		Assert.Contains("Name \"さばんなちほー\"", Show());
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("titleText \"さばんなちほー\"", Show());
+		Assert.Equal(1, QuestSelectControl.selectAreaId);
+	}
+
+	[Fact]
+	public void SharingTheRaidMarksItShared()
+	{
+		OpenAreaMap();
+		Tap("UI Root/Raid/RaidRelief(Clone)");
+		Assert.Equal(1, (int)Raid["requestFlg"]);
+	}
+
+	[Fact]
+	public void TheRaidBossLosesEachBattlesDamageAndPaysItsRewardOnce()
+	{
+		OpenAreaMap();
+		Assert.Contains("BattleScene", GoToRaid());
+		Assert.Equal(10, (int)User["stamina"]);
+		PostResult(false, 1200);
+		Assert.Equal(1800, (int)Raid["currentHp"]);
+
+		Reopen();
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("BossHpNow \"1,800/\"", Show());
+		Tap(Popup + "RaidBase/TryButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Tap(Popup + "Party/SelectNormalButton");
+		PostResult(true, 1800);
+		Assert.Equal(1, (int)Raid["finishedFlg"]);
+
+		// back on the map the beaten raid's popup shows, its try button off, and closes
+		Reopen();
+		Assert.Contains("TryButton [disabled]", Show());
+		Tap(Popup + "RaidBase/CloseButton");
+		Assert.DoesNotContain("RaidBase", Show());
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Assert.Contains("強力セルリアン(10)の討伐報酬です。\\n野生解放の結晶", Show());
+		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
+		Assert.Equal(200 + 10 + 100, (int)User["parkCoin"]); // the won battle's coins and the finder's reward
+
+		// a second claim gets nothing
+		new WWWKit.WWWClient(new GameObject("claim").AddComponent<MonoBehaviour>()).postConnect(GameSettings.ApiType.RaidReward, true);
+		_run.Do("wait 1");
+		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
+		Assert.Equal(2, (int)Raid["rewardStatus"]);
+	}
+}
