@@ -618,7 +618,11 @@ namespace GameServer
 				}
 				return Ok("getLineupList", lineup);
 			},
-			["shop/product_list"] = q => Ok("getProductList", Master["productList"].DeepClone()),
+			["shop/product_list"] = q => {
+				JsonObject products = Master["productList"].DeepClone().AsObject();
+				foreach (KeyValuePair<string, JsonNode> item in products["saleItem"].AsObject()) item.Value["alreadyBuy"] = Has("boughtItem", item.Value["id"]) ? 1 : 0;
+				return Ok("getProductList", products);
+			},
 			// item_type as ShopData.ItemType (1 item, 2 accessory, 3 costume, 6 character, 7 ticket), item_id the thing's master id
 			["shop/buy_item"] = q => {
 				int itemType = int.Parse(q["item_type"]);
@@ -759,17 +763,19 @@ namespace GameServer
 		}
 
 		// Kirakira bought with money: the receipt (base64 of the market's purchase JSON, and its signature on Android) must be the
-		// purchase the market (the billing stand-in) holds as made and not yet consumed, and credited only once; the product's
-		// amount goes to the paid kirakira, its serviceMoney to the free ones.
+		// purchase the market (the billing stand-in) holds as made and not yet consumed, and credited only once (a limited item
+		// once per player, boughtItem); the product's amount goes to the paid kirakira, its serviceMoney to the free ones.
 		readonly HashSet<string> _credited = new HashSet<string>();
 
 		JsonObject BuyMoney(Dictionary<string, string> q)
 		{
 			string receipt = Encoding.UTF8.GetString(Convert.FromBase64String(q["receipt"]));
 			bool made = SoomlaStore.GetPurchaseInfo() == receipt + "#SOOM#" + q.GetValueOrDefault("signature", "");
-			JsonNode product = made ? Master["productList"]["saleMoney"].AsObject().Select(p => p.Value)
+			JsonNode product = made ? new[] { "saleMoney", "saleItem" }.SelectMany(table => Master["productList"][table].AsObject().Select(p => p.Value))
 				.FirstOrDefault(p => (string)p["productId"] == (string)JsonNode.Parse(receipt)["productId"]) : null;
-			if (product == null || !_credited.Add(receipt)) return NormalError(9003, "購入を確認できませんでした");
+			bool limited = product?["alreadyBuy"] != null;
+			if (product == null || limited && Has("boughtItem", product["id"]) || !_credited.Add(receipt)) return NormalError(9003, "購入を確認できませんでした");
+			if (limited) Put("boughtItem", product["id"].ToString());
 			AddTo("payMoney", Int(product["amount"]) - Int(product["serviceMoney"]));
 			AddTo("freeMoney", Int(product["serviceMoney"]));
 			return new JsonObject { ["buyMoney"] = new JsonObject { ["user"] = User.DeepClone() } };
