@@ -548,6 +548,7 @@ public static partial class Scenes
 		Hidden("UI Root/ChargingRoot/ChargingWindow_new/Buttons/SwitchingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(SwitchingButton));
 		Prefab("ShopScene/Prefabs/ChargeItemPanel", "SoldOut").SetActive(false);
 	}
+
 	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
 	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
 	static void FriendScene()

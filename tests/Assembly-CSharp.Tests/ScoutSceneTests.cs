@@ -23,7 +23,7 @@ public class ScoutSceneTests
 		player["userCharacter"].AsObject().Select(c => c.Value).Single(c => (int)c["mstId"] == mstId);
 
 	[Fact]
-	public void KirakiraScoutBringsTheDrawnFriendToTheServerAndTheResult()
+	public void KirakiraScoutBringsTheDrawnFriendToTheServerAndTheResultAndItsStatus()
 	{
 		using PlayerRun run = Scout(13);
 		Assert.Contains("Label \"50個で1回スカウトする\"", run.Do("show"));
@@ -35,6 +35,9 @@ public class ScoutSceneTests
 		Assert.Contains("NewIcon", result);
 		Assert.Equal(50, (int)run.Server.Player["user"]["freeMoney"]);
 		Assert.Equal(0, (int)Chara(run.Server.Player, 13)["limitBreakCount"]);
+		Assert.Contains("CharacterStatusScene", run.Do("tap UI Root/ScrollView/Character/CharaPanel0/StatusButton"));
+		Assert.Contains("CharacterName \"ハシビロコウ\"", run.Do("show"));
+		Assert.Contains("ScoutResultScene", run.Do("tap UI Root/BackButton"));
 		Assert.Contains("ScoutScene", run.Do("tap UI Root/OkButton"));
 	}
 
