@@ -453,9 +453,100 @@ public static partial class Scenes
 		Obj("UI Root/CancelBtn", typeof(BoxCollider), typeof(CancelBtn));
 		Hidden("AnimationRoot/Objects", typeof(BoxCollider), typeof(LimitBreakAnimation), typeof(LimitBreakTouchControl));
 	}
-	static void ScoutScene() { UiRoot(); Obj("ScoutManager", typeof(ScoutSceneManager)); }
-	static void ScoutResultScene() { UiRoot(); Obj("ScoutResultManager", typeof(ScoutResultManager)); }
-	static void ShopScene() { UiRoot(); Obj("UI Root", typeof(ShopControl)); }
+
+	// Scout: tabs 1 kirakira, 3 gold, 4 event, 5 ticket (2 and 6 unused; a tab's mask covers it while another is chosen),
+	// a panel per gacha of the tab (prefab GachaPanel: Button1 once, Button10 series, Banner), the draw's animation layers
+	// (scout: kirakira, scout2: gold, scout3: event box) with the ScoutGet that steps the rewards, and the charging windows.
+	static void ScoutScene()
+	{
+		UiRoot();
+		Obj("UI Root/CharacterNum/Num", typeof(UILabel));
+		Obj("UI Root/CharacterNum/Max", typeof(UILabel));
+		for (int tab = 1; 6 >= tab; tab++)
+		{
+			Obj("UI Root/Tabs/tab_" + tab, typeof(BoxCollider), typeof(ScoutTabControl)).SetActive(2 != tab && 6 != tab);
+			Obj("UI Root/Tabs/tab_" + tab + "/Mask").SetActive(1 != tab);
+		}
+		Obj("UI Root/View/ScrollView", typeof(UIPanel));
+		Obj("UI Root/View/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/scout", typeof(SetKiraScout));
+		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
+		Obj("UI Root/scout2", typeof(SetGoldScout));
+		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
+		Obj("UI Root/scout3", typeof(SetEventScout)).GetComponent<SetEventScout>()._dialog = Prefab("ScoutScene/Prefabs/EventDialog");
+		foreach (string button in new[] { "Button1", "Button10" }) Prefab("ScoutScene/Prefabs/GachaPanel", button, typeof(BoxCollider), typeof(ScoutButton));
+		Prefab("ScoutScene/Prefabs/GachaPanel", "Banner", typeof(BoxCollider), typeof(ScoutBanner));
+		Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button1", typeof(BoxCollider), typeof(ScoutGachaButton));
+		Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button2", typeof(BoxCollider), typeof(ChargingBtnTapped));
+		Ref(Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button3", typeof(BoxCollider), typeof(ScoutWebViewButton)).GetComponent<ScoutWebViewButton>(), "_url", ConnectData.urlWebView + "scout/help.htm");
+		ScoutSceneManager manager = Obj("ScoutManager", typeof(ScoutSceneManager)).GetComponent<ScoutSceneManager>();
+		manager._gachaPanel = Prefab("ScoutScene/Prefabs/GachaPanel");
+		manager._butonsPanel = Prefab("ScoutScene/Prefabs/ButtonsPanel");
+		Ref(manager, "_tabParent", Obj("UI Root/Tabs").transform);
+		ChargingRoot();
+		Footer();
+	}
+
+	// The scout's result: a panel per friend that joined or was wild released (prefab CharacterPanel with its StatusButton),
+	// OK back to the scout, the panels' info switch, and scouting again (AgainButton, shown when a resource names its image).
+	static void ScoutResultScene()
+	{
+		UiRoot();
+		Obj("UI Root/ScrollBar/Bar", typeof(PartyScrollBar));
+		Obj("UI Root/ScrollView/Character");
+		Obj("UI Root/OkButton", typeof(BoxCollider), typeof(ScoutResultOkBtn));
+		Obj("UI Root/SwitchButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(ScoutResultSwitchiBtn));
+		Obj("UI Root/AgainButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(ScoutButton));
+		Obj("UI Root/scout", typeof(SetKiraScout));
+		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
+		Obj("UI Root/scout2", typeof(SetGoldScout));
+		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
+		Prefab("ScoutResultScene/Prefabs/CharacterPanel", "StatusButton", typeof(BoxCollider), typeof(ScoutResultStatusBtn));
+		Obj("ScoutResultManager", typeof(ScoutResultManager)).GetComponent<ScoutResultManager>()._characterPanel = Prefab("ScoutResultScene/Prefabs/CharacterPanel", "", typeof(UIButton));
+	}
+
+	// The shop: tabs 1-5 (exchange, accessory, extension, costume → EquipCostumeScene, friends; a tab's mask takes the tap that
+	// chooses it), each tab's list (prefab panels with their BuyButton), the storage extensions, the costume fitting popup,
+	// the header with its kirakira button, the shop's own kirakira button and the charging windows.
+	static void ShopScene()
+	{
+		UiRoot();
+		for (int tab = 1; 5 >= tab; tab++) Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(ShopTabControl)).SetActive(1 != tab);
+		Obj("UI Root/AcceNumWindow");
+		Obj("UI Root/CostumeWindow");
+		Obj("UI Root/UserStatusPanel/Base", typeof(HeaderItems));
+		Obj("UI Root/UserStatusPanel/Base/ChargingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(ChargingButton));
+		Obj("UI Root/PurchaseButton", typeof(BoxCollider), typeof(PurchaseButton2D));
+		foreach (string list in new[] { "ExchangeRoot/ExchangeParent", "AccessoryRoot/AccessoryParent", "CostumeRoot/CostumeParent", "CharacterRoot/CharacterParent" })
+			Obj("UI Root/" + list + "/ScrollView/Grid", typeof(UIGrid));
+		Hidden("UI Root/CostumeRoot/CostumeParent/FitPopup", typeof(CostumePopupControl));
+		Obj("UI Root/ExtensionRoot/ExtensionParent/CharaExtension/CharaExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
+		Obj("UI Root/ExtensionRoot/ExtensionParent/AccessoryExtension/AccessoryExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
+		ShopControl shop = Obj("UI Root/ShopControl", typeof(ShopControl)).GetComponent<ShopControl>();
+		shop._exchangePanel = Prefab("ShopScene/Prefabs/ExchangePanel");
+		shop._accessoryPanel = Prefab("ShopScene/Prefabs/AccessoryPanel");
+		shop._costumePanel = Prefab("ShopScene/Prefabs/CostumePanel");
+		shop._chargingPanel = Prefab("ShopScene/Prefabs/ChargingPanel");
+		Prefab("ShopScene/Prefabs/ExchangePanel", "BuyButton", typeof(BoxCollider), typeof(ExchangeTapped));
+		Prefab("ShopScene/Prefabs/AccessoryPanel", "BuyButton", typeof(BoxCollider), typeof(AccessoryBuyTapped));
+		ChargingRoot();
+		Footer();
+	}
+
+	// The kirakira purchase windows (ChargingRoot): ChargingWindow (list of ChargingPanel prefabs) while the store reviews
+	// the app (ConnectData.reviewFlg), else ChargingWindow_new with its fixed product slots and the switch to limited items.
+	static void ChargingRoot()
+	{
+		Hidden("UI Root/ChargingRoot/ChargingWindow", typeof(ChargingListControl));
+		Obj("UI Root/ChargingRoot/ChargingWindow/ScrollView/Grid", typeof(UIGrid));
+		Prefab("ShopScene/Prefabs/ChargingPanel", "BuyButton", typeof(BoxCollider), typeof(ChargingPurchase));
+		Obj("UI Root/ChargingRoot/ChargingWindow").GetComponent<ChargingListControl>()._chargingPanel = Prefab("ShopScene/Prefabs/ChargingPanel");
+		Hidden("UI Root/ChargingRoot/ChargingWindow_new", typeof(ChargingWindowControl));
+		for (int slot = 1; 6 >= slot; slot++) Obj("UI Root/ChargingRoot/ChargingWindow_new/kirakiraList/" + slot + "/button", typeof(BoxCollider), typeof(ChargingPurchase));
+		Hidden("UI Root/ChargingRoot/ChargingWindow_new/Buttons/SwitchingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(SwitchingButton));
+		Prefab("ShopScene/Prefabs/ChargeItemPanel", "SoldOut").SetActive(false);
+	}
+
 	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
 	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
 	static void FriendScene()
