@@ -9,10 +9,7 @@ static class AtHome
 {
 	public static PlayerRun Start(Action<JsonNode> setUp = null)
 	{
-		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		setUp?.Invoke(run.Server.Player);
-		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));
-		return run;
+		return HomeStart.Home(player => setUp?.Invoke(player));
 	}
 
 	public static string Open(this PlayerRun run, string scene, EquipButton.equipType equip = EquipButton.equipType.ALL)

@@ -13,8 +13,8 @@ public class FriendSceneTests
 	// Logged in, on the friend list (the first visit's explanation closed).
 	static PlayerRun Friends()
 	{
-		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		run.Do("wait 3", "tap UI Root/TitleBg", "tap FooterRoot/UIFooter/FriendScene");
+		PlayerRun run = HomeStart.Home();
+		run.Do("tap FooterRoot/UIFooter/FriendScene");
 		run.Do("wait 1", "tap CommonDialog(Clone)/UI Popup Root/WindowL/SingleButton");
 		return run;
 	}

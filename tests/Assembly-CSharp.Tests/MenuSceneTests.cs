@@ -13,9 +13,8 @@ public class MenuSceneTests
 	// Logged in, on the menu (with the server's state changed first, if asked).
 	static PlayerRun Menu(System.Action<JsonObject> state = null)
 	{
-		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		state?.Invoke(run.Server.Player);
-		run.Do("wait 3", "tap UI Root/TitleBg", "tap FooterRoot/UIFooter/MenuScene");
+		PlayerRun run = HomeStart.Home(state);
+		run.Do("tap FooterRoot/UIFooter/MenuScene");
 		run.Do("wait 1");
 		return run;
 	}

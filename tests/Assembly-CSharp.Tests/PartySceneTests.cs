@@ -13,17 +13,15 @@ public class PartySceneTests : IDisposable
 	// The server's player (tutorial over, today's login bonus taken) logs in and opens the party menu from home's footer.
 	internal static PlayerRun PartyMenu(Action<JsonObject> state = null)
 	{
-		PlayerRun run = new PlayerRun(PlayerRun.KnownUuid);
-		run.Server.Player["user"]["tutorialProgress"] = TutorialData.TutorialEnd;
-		run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
-		// beside the deck (サーバル, ヒグマ, フェネック): アライグマ at its max level, a favourite ハシビロコウ, a ★1 crystal, a kemolution ball
-		JsonObject box = run.Server.Player["userCharacter"].AsObject(), items = run.Server.Player["userItem"].AsObject();
-		box["7"] = JsonNode.Parse("{\"id\":7,\"mstId\":11,\"lv\":10,\"exp\":2700,\"hp\":1800,\"attack\":270,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
-		box["8"] = JsonNode.Parse("{\"id\":8,\"mstId\":13,\"lv\":1,\"exp\":0,\"hp\":1200,\"attack\":180,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":1}");
-		items["8"] = new JsonObject { ["mstId"] = 8, ["count"] = 1 };
-		items["11"] = new JsonObject { ["mstId"] = 11, ["count"] = 1 };
-		state?.Invoke(run.Server.Player);
-		Assert.Contains("HomeScene", run.Do("wait 3", "tap UI Root/TitleBg"));
+		PlayerRun run = HomeStart.Home(player => {
+			// beside the deck (サーバル, ヒグマ, フェネック): アライグマ at its max level, a favourite ハシビロコウ, a ★1 crystal, a kemolution ball
+			JsonObject box = player["userCharacter"].AsObject(), items = player["userItem"].AsObject();
+			box["7"] = JsonNode.Parse("{\"id\":7,\"mstId\":11,\"lv\":10,\"exp\":2700,\"hp\":1800,\"attack\":270,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
+			box["8"] = JsonNode.Parse("{\"id\":8,\"mstId\":13,\"lv\":1,\"exp\":0,\"hp\":1200,\"attack\":180,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":1}");
+			items["8"] = new JsonObject { ["mstId"] = 8, ["count"] = 1 };
+			items["11"] = new JsonObject { ["mstId"] = 11, ["count"] = 1 };
+			state?.Invoke(player);
+		});
 		Assert.Contains("PartyScene", run.Do("tap FooterRoot/UIFooter/PartyScene"));
 		return run;
 	}
