@@ -1,0 +1,85 @@
+using UnityEngine;
+using Xunit;
+
+// The tutorial: UserData.trnUserBasic.tutorialProgress and ProgressUpdate drive the overlay (TutorialPanel) from step to step.
+[Collection("Player")]
+public class TutorialTests : NewPlayerTestBase
+{
+	const string Tap = "tap TutorialPanel/TutorialCollider";
+
+	// A new player agrees, skips the prologue and names himself: the login goes on with the tutorial.
+	string NewPlayerAtHome()
+	{
+		Do("wait 3", "tap UI Root/TitleBg", "wait 5", "tap UI Root/AgreementButton", "tap AdvConsole/Skip");
+		Do("type UI Root/Bg/Frame/NameInputWindow かばん", "tap UI Root/Bg/Frame/OkButton");
+		return Do("tap " + Dialog + "RightButton", "wait 3");
+	}
+
+	string LogInAgain()
+	{
+		new Player().Start(ConnectData.urlApp, Application.persistentDataPath);
+		return Do("wait 3", "tap UI Root/TitleBg", "wait 5");
+	}
+
+	[Fact]
+	public void ANewPlayersTutorialGuidesAtHomeAndGoesOnAfterALogin()
+	{
+		// the server's new player holds the first battle's accessory: the game goes on to the scout step
+		Assert.Contains("HomeScene", NewPlayerAtHome());
+		Assert.Equal(200, (int)User["tutorialProgress"]);
+		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
+		Assert.DoesNotContain("SkipButton", Do("show"));
+		Do(Tap);
+		string shown = Do("show");
+		Assert.Contains("Label \"スカウトボタンをタップしてください\"", shown);
+		Assert.Matches("TutorialMask\n(.*\n)*    ScoutScene", shown.Replace("\r", ""));
+
+		Assert.Contains("HomeScene", LogInAgain());
+		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
+	}
+
+	[Fact]
+	public void TheScoutStepGuidesToTheScoutAndItsFirstDrawThenALoginGoesOnWithTheParty()
+	{
+		NewPlayerAtHome();
+		Assert.Contains("ScoutScene", Do(Tap, "tap TutorialPanel/TutorialMask/ScoutScene"));
+		Assert.Contains("Label \"ここでは、新たな仲間をスカウトすることができます\"", Do("show"));
+		for (int i = 0; i < 10; i++) Do(Tap);
+		string shown = Do("show").Replace("\r", "");
+		Assert.Contains("Label \"では、キラキラを使用して、新しいフレンズを呼び出してみましょう\"", shown);
+		// the kirakira header was shown in the overlay, the scout button is now in it
+		Assert.Matches("TutorialMask\n(.*\n)*    Base .*\n(.*\n)*    Button1", shown);
+		Do("tap TutorialPanel/TutorialMask/Button1");
+		Assert.Contains("Text \"キラキラを5個消費して\\nキラキラスカウトを行いますか？\"", Do("show"));
+		Do("tap " + Dialog + "SingleButton", "wait 5");
+		Assert.Equal(300, (int)User["tutorialProgress"]);
+		Assert.Contains("ScoutResultScene", Do("tap UI Root/scout/ScoutGet"));
+
+		// the step is kept on the server: the next login guides to the party
+		Assert.Contains("HomeScene", LogInAgain());
+		Assert.Contains("Label \"続いて、パーティの編成をしましょう！\"", Do("show"));
+	}
+
+	[Fact]
+	public void TheSkipButtonEndsTheTutorialAndTheNextLoginGoesHomeWithoutIt()
+	{
+		GameSettings.DEBUG_BUILD = true;
+		try
+		{
+			NewPlayerAtHome();
+			Do("tap TutorialPanel/SkipButton");
+			Assert.Contains("Text \"チュートリアルをスキップしますか？\"", Do("show"));
+			// its end asks for the home page, which gives the day's first login bonus
+			Assert.Contains("LoginBonusScene", Do("tap " + Dialog + "RightButton"));
+			Assert.Equal(9999, (int)User["tutorialProgress"]);
+			Assert.DoesNotContain("TutorialPanel", Do("show"));
+		}
+		finally
+		{
+			GameSettings.DEBUG_BUILD = false;
+		}
+		Assert.Contains("HomeScene", LogInAgain());
+		Assert.DoesNotContain("TutorialPanel", Do("show"));
+		Assert.Equal(9999, UserData.trnUserBasic.tutorialProgress);
+	}
+}
