@@ -144,20 +144,26 @@ namespace GameServer
 			}
 		}
 
-		// A character's level from its EXP (mstLevelCharacter by rarity, up to its wild release's cap) and its HP/attack
-		// between the master's base and max.
+		// A character's level from its EXP (mstLevelCharacter by rarity, up to the max level of its limit breaks) and its HP/attack
+		// as the buildup screen works them out (CharacterBuildupControl.updateAfterLevel): between the ends of the level's stage, rounded up.
 		void SetCharacterExp(JsonObject chara, int exp)
 		{
 			JsonNode mst = Mst("mstCharacter", chara["mstId"]);
 			JsonArray levels = Mst("mstLevelCharacter", mst["rarity"])["characterLevelList"].AsArray();
-			int maxLevel = Int(mst["maxLevel"]), limitBreak = Int(chara["limitBreakCount"]);
-			int cap = limitBreak == 0 ? maxLevel : Int(mst["limitBreakStatus"][limitBreak - 1]["limitBreakMaxLevel"]);
+			JsonArray stages = mst["limitBreakStatus"].AsArray();
+			int breaks = Int(chara["limitBreakCount"]);
+			int maxLevel = 0 < breaks ? Int(stages[breaks - 1]["limitBreakMaxLevel"]) : Int(mst["maxLevel"]);
 			int lv = 1;
-			while (lv < cap && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			while (lv < maxLevel && lv < levels.Count && exp >= Int(levels[lv]["exp"])) lv++;
+			int[] from = { 1, Int(mst["hp"]), Int(mst["attack"]) }, to = { Int(mst["maxLevel"]), Int(mst["maxHp"]), Int(mst["maxAttack"]) };
+			for (int i = 0; lv > to[0] && i < stages.Count; i++) {
+				from = to;
+				to = new[] { Int(stages[i]["limitBreakMaxLevel"]), Int(stages[i]["limitBreakMaxHp"]), Int(stages[i]["limitBreakMaxAttack"]) };
+			}
 			chara["exp"] = exp;
 			chara["lv"] = lv;
-			chara["hp"] = Int(mst["hp"]) + (Int(mst["maxHp"]) - Int(mst["hp"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
-			chara["attack"] = Int(mst["attack"]) + (Int(mst["maxAttack"]) - Int(mst["attack"])) * (lv - 1) / Math.Max(1, maxLevel - 1);
+			chara["hp"] = from[1] + (int)Math.Ceiling((double)(to[1] - from[1]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
+			chara["attack"] = from[2] + (int)Math.Ceiling((double)(to[2] - from[2]) * (lv - from[0]) / Math.Max(1, to[0] - from[0]));
 		}
 
 		// Lists of ids in the state: book (characters ever owned), missionGot, friendList, friendRequest, friendNotice
@@ -307,7 +313,10 @@ namespace GameServer
 				return Ok("tutorial", new JsonObject { ["userCharacter"] = Copy("userCharacter") });
 			},
 			["other/post_devicetoken"] = q => none,
-			["other/set_option"] = q => none,
+			["other/set_option"] = q => {
+				foreach (string push in new[] { "raid_push", "event_push", "trigger_push" }) Obj(Player, "option")[push] = int.Parse(q[push]);
+				return none;
+			},
 			["mypage/set_profile"] = q => {
 				User["name"] = q["name"];
 				User["comment"] = q["comment"];
@@ -449,7 +458,7 @@ namespace GameServer
 				JsonArray released = new JsonArray();
 				foreach (string id in Ids(q["character_ids"])) {
 					JsonNode chara = Player["userCharacter"][id];
-					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["stockExp"]));
+					AddTo("stockExp", Int(Mst("mstCharacterRarity", Mst("mstCharacter", chara["mstId"])["rarity"])["salePrice"]));
 					foreach (string kind in new[] { "userAccessory", "userCostume" }) {
 						foreach (KeyValuePair<string, JsonNode> equip in Player[kind].AsObject()) {
 							if (Int(equip.Value["equipCharacterId"]) == int.Parse(id)) equip.Value["equipCharacterId"] = 0;
@@ -479,15 +488,20 @@ namespace GameServer
 				chara["limitBreakCount"] = count + 1;
 				return Ok("characterLimitbreak", new JsonObject { ["limitBreakCount"] = chara["limitBreakCount"].DeepClone(), ["user"] = User.DeepClone(), ["userItem"] = crystal.DeepClone() });
 			},
+			// base_character_id: the user's character (KemolutionManager.getCharacterId); its evolutionItemList is paid from the user
+			// (gold and the like) or userItem.
 			["character/evolution"] = q => {
-				// the first friend of that master id becomes its evolution, for the items of evolutionItemList
-				JsonNode chara = Player["userCharacter"].AsObject().Select(c => c.Value).First(c => c["mstId"].ToString() == q["base_character_id"]);
+				JsonObject chara = Player["userCharacter"][q["base_character_id"]].AsObject();
 				JsonNode mst = Mst("mstCharacter", chara["mstId"]);
-				JsonArray needs = mst["evolutionItemList"].AsArray();
-				if (needs.Any(n => Player["userItem"][n["id"].ToString()] is not JsonNode item || Int(item["count"]) < Int(n["count"]))) {
-					return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+				List<(JsonNode holder, string field, int count)> pay = new List<(JsonNode, string, int)>();
+				foreach (JsonNode need in mst["evolutionItemList"].AsArray()) {
+					int type = Int(Mst("mstItem", need["id"])["itemType"]);
+					JsonNode holder = type < UserField.Length ? User : Player["userItem"][need["id"].ToString()];
+					string field = type < UserField.Length ? UserField[type] : "count";
+					if (holder == null || Int(holder[field]) < Int(need["count"])) return NormalError(5005, "けもリューションに必要なアイテムが足りません");
+					pay.Add((holder, field, Int(need["count"])));
 				}
-				foreach (JsonNode need in needs) Player["userItem"][need["id"].ToString()]["count"] = Int(Player["userItem"][need["id"].ToString()]["count"]) - Int(need["count"]);
+				foreach ((JsonNode holder, string field, int count) in pay) holder[field] = Int(holder[field]) - count;
 				chara["mstId"] = mst["evolutionCharacterId"].DeepClone();
 				return none;
 			},
@@ -519,6 +533,7 @@ namespace GameServer
 			["friend/apply"] = q => {
 				if (Player["friendList"].AsArray().Count >= Int(Master["commonData"]["maxFriendCount"])) return NormalError(7001, "フレンドがいっぱいです");
 				if (!Has("friendList", q["user_id"])) Put("friendRequest", q["user_id"]);
+				Others[q["user_id"]]["timestamp"] = Now();
 				return none;
 			},
 			["friend/cancel"] = q => {
@@ -619,7 +634,11 @@ namespace GameServer
 				}
 				return Ok("getLineupList", lineup);
 			},
-			["shop/product_list"] = q => Ok("getProductList", Master["productList"].DeepClone()),
+			["shop/product_list"] = q => {
+				JsonObject products = Master["productList"].DeepClone().AsObject();
+				foreach (KeyValuePair<string, JsonNode> item in products["saleItem"].AsObject()) item.Value["alreadyBuy"] = Has("boughtItem", item.Value["id"]) ? 1 : 0;
+				return Ok("getProductList", products);
+			},
 			// item_type as ShopData.ItemType (1 item, 2 accessory, 3 costume, 6 character, 7 ticket), item_id the thing's master id
 			["shop/buy_item"] = q => {
 				int itemType = int.Parse(q["item_type"]);
@@ -749,7 +768,7 @@ namespace GameServer
 			["changedevice/regist"] = q => {
 				if (q["pass"] != q["check_pass"]) return NormalError(10001, "パスワードが一致しません");
 				Player["migrationPass"] = q["pass"];
-				return Ok("setMigration", new JsonObject { ["expireDate"] = DateTime.Now.AddDays(30).ToString("yyyy/MM/dd HH:mm") });
+				return Ok("setMigration", new JsonObject { ["expireDate"] = DateTime.Now.AddDays(14).ToString("yyyy-MM-dd HH:mm:ss") });
 			},
 			["changedevice/change"] = q => {
 				if (q["id"] != (string)Player["migrationId"] || q["pass"] != (string)Player["migrationPass"]) return NormalError(10002, "IDまたはパスワードが違います");
@@ -760,17 +779,19 @@ namespace GameServer
 		}
 
 		// Kirakira bought with money: the receipt (base64 of the market's purchase JSON, and its signature on Android) must be the
-		// purchase the market (the billing stand-in) holds as made and not yet consumed, and credited only once; the product's
-		// amount goes to the paid kirakira, its serviceMoney to the free ones.
+		// purchase the market (the billing stand-in) holds as made and not yet consumed, and credited only once (a limited item
+		// once per player, boughtItem); the product's amount goes to the paid kirakira, its serviceMoney to the free ones.
 		readonly HashSet<string> _credited = new HashSet<string>();
 
 		JsonObject BuyMoney(Dictionary<string, string> q)
 		{
 			string receipt = Encoding.UTF8.GetString(Convert.FromBase64String(q["receipt"]));
 			bool made = SoomlaStore.GetPurchaseInfo() == receipt + "#SOOM#" + q.GetValueOrDefault("signature", "");
-			JsonNode product = made ? Master["productList"]["saleMoney"].AsObject().Select(p => p.Value)
+			JsonNode product = made ? new[] { "saleMoney", "saleItem" }.SelectMany(table => Master["productList"][table].AsObject().Select(p => p.Value))
 				.FirstOrDefault(p => (string)p["productId"] == (string)JsonNode.Parse(receipt)["productId"]) : null;
-			if (product == null || !_credited.Add(receipt)) return NormalError(9003, "購入を確認できませんでした");
+			bool limited = product?["alreadyBuy"] != null;
+			if (product == null || limited && Has("boughtItem", product["id"]) || !_credited.Add(receipt)) return NormalError(9003, "購入を確認できませんでした");
+			if (limited) Put("boughtItem", product["id"].ToString());
 			AddTo("payMoney", Int(product["amount"]) - Int(product["serviceMoney"]));
 			AddTo("freeMoney", Int(product["serviceMoney"]));
 			return new JsonObject { ["buyMoney"] = new JsonObject { ["user"] = User.DeepClone() } };

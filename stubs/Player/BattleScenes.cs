@@ -1,29 +1,15 @@
 // The scene list (see Scenes.cs): the battle (BattleScene) and its result (BattleResultScene), named by the paths their code
 // looks up. The battle's buttons call the methods of a Completed on them (NGUI's onClick, wired in the scene file); the
 // prefabs the code instantiates get the components that sit on them (a Resources placeholder keeps what is added to it).
-using System;
 using UnityEngine;
 
 public static partial class Scenes
 {
-	// a prefab with components on it (or on its child at `child`)
-	static void BattlePrefab(string path, string child, params Type[] components)
-	{
-		GameObject prefab = Resources.Load<GameObject>(path);
-		GameObject at = child == null ? prefab : prefab.transform.Find(child).gameObject;
-		foreach (Type t in components) at.GetComponent(t);
-	}
-
 	static void BattleScene()
 	{
 		// a battle button: its onClick calls `method` of the Completed on it
-		GameObject Button(string path, string method)
-		{
-			GameObject go = Obj(path, typeof(BoxCollider), typeof(UIButton), typeof(Completed));
-			go.GetComponent<UIButton>().tweenTarget = go;
-			go.GetComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<Completed>(), method));
-			return go;
-		}
+		GameObject Button(string path, string method) =>
+			OnClick(Obj(path, typeof(BoxCollider), typeof(UIButton), typeof(Completed)), Obj(path).GetComponent<Completed>(), method);
 
 		UiRoot();
 		Obj("BattleManager", typeof(BattleManager));
@@ -45,13 +31,13 @@ public static partial class Scenes
 
 		// the defeat windows and dialogs: each tappable part tells BattleManager.touchCheck its name
 		const string window = "Battle/Prefabs/window/";
-		BattlePrefab(window + "LoseWindow", null, typeof(BoxCollider), typeof(BattleWindow));
-		BattlePrefab(window + "LoseDialog", null, typeof(LoseDialogManager));
-		BattlePrefab(window + "MissionFailedWindow", null, typeof(BoxCollider), typeof(BattleWindow));
-		BattlePrefab(window + "PurchaseConfirmedDialog", "kirakira", typeof(UILabel), typeof(KiraPossessionUpdate));
+		Prefab(window + "LoseWindow", "", typeof(BoxCollider), typeof(BattleWindow));
+		Prefab(window + "LoseDialog", "", typeof(LoseDialogManager));
+		Prefab(window + "MissionFailedWindow", "", typeof(BoxCollider), typeof(BattleWindow));
+		Prefab(window + "PurchaseConfirmedDialog", "kirakira", typeof(UILabel), typeof(KiraPossessionUpdate));
 		foreach (string button in new[] { "LoseDialog/ContinueBUtton", "LoseDialog/GiveUpButton", "GiveUpConfirmedDialog/GiveUpConfirmedYesButton",
 			"GiveUpConfirmedDialog/GiveUpConfirmedNoButton", "PurchaseConfirmedDialog/PurchaseConfirmedYesButton", "PurchaseConfirmedDialog/PurchaseConfirmedNoButton" })
-			BattlePrefab(window + button.Split('/')[0], button.Split('/')[1], typeof(BoxCollider), typeof(BattleWindow));
+			Prefab(window + button.Split('/')[0], button.Split('/')[1], typeof(BoxCollider), typeof(BattleWindow));
 	}
 
 	// The battle's UI Root, Icon Root and FrontSpine Root live on into this scene (BattleManager.moveResult).
@@ -62,9 +48,9 @@ public static partial class Scenes
 		Obj("WindowSpine Root");
 		const string result = "Battle/Prefabs/Result/";
 		foreach (string window in new[] { "ResultWindow", "MissionClearWindow", "PlayerLevelUpDialog", "TreasureBoxEffectBg" })
-			BattlePrefab(result + window, null, typeof(BoxCollider), typeof(ResultWindow));
-		BattlePrefab(result + "TreasureBoxDialog2", "Button", typeof(BoxCollider), typeof(ResultWindow));
-		BattlePrefab(result + "BattleCharaGet", null, typeof(BoxCollider), typeof(BattleCharaGet));
-		BattlePrefab(result + "Player_levelupBg", null, typeof(PlayerLevelUpRoteBg));
+			Prefab(result + window, "", typeof(BoxCollider), typeof(ResultWindow));
+		Prefab(result + "TreasureBoxDialog2", "Button", typeof(BoxCollider), typeof(ResultWindow));
+		Prefab(result + "BattleCharaGet", "", typeof(BattleCharaGet));
+		Prefab(result + "Player_levelupBg", "", typeof(PlayerLevelUpRoteBg));
 	}
 }

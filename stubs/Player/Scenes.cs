@@ -32,6 +32,30 @@ public static partial class Scenes
 		return go;
 	}
 
+	// A prefab of a scene (not in the repo): the asset Resources holds for `path`, filled once by the caller as a plain object (not a
+	// placeholder), so the code's checks for a child that is not there (transform.FindChild) keep their meaning.
+	static bool NewPrefab(string path, out GameObject prefab)
+	{
+		prefab = Resources.Load<GameObject>(path);
+		if (!prefab.isPlaceholder) return false;
+		prefab.isPlaceholder = false;
+		return true;
+	}
+
+	// The object at `path` below a prefab or a written object, made where missing (written too), with `components` added.
+	static GameObject Part(GameObject parent, string path, params Type[] components)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Cast<Transform>().FirstOrDefault(c => c.name == name);
+			if (next == null) (next = new GameObject(name) { isPlaceholder = false }.transform).SetParent(t, false);
+			t = next;
+		}
+		foreach (Type c in components) t.gameObject.AddComponent(c);
+		return t.gameObject;
+	}
+
 	// NGUI's root with its camera, as every scene has.
 	static void UiRoot() { Obj("UI Root/Camera", typeof(Camera), typeof(UICamera), typeof(CameraManager)); }
 
@@ -303,43 +327,220 @@ public static partial class Scenes
 		Obj("AdvConsole", typeof(AdvConsole));
 	}
 	static void AdvTransitionScene() { UiRoot(); Obj("UI Root", typeof(AdvTransSceneControl)); }
-	static void PartyScene() { UiRoot(); Obj("UI Root", typeof(PMCharaControl)); }
-	static void PartyOrganizaationScene() { UiRoot(); Obj("CharacterManager", typeof(PartySceneManager)); }
-	static void CharacterStatusScene() { UiRoot(); Obj("UI Root", typeof(CharacterStatusControl)); }
-	static void CharacterBuildupScene() { UiRoot(); Obj("UI Root", typeof(CharacterBuildupControl)); }
-	static void CharacterLimitBreakScene() { UiRoot(); Obj("UI Root", typeof(LimitBreakControl)); }
-	// Scout: a panel per gacha of the chosen tab (prefab GachaPanel: Button1 once, Button10 series, Banner), the draw's
-	// animation layers (scout: kirakira, scout2: gold, scout3: event box), each with the ScoutGet that steps the rewards.
+	// Party menu: each button opens the party screen (PartyOrganizaationScene) in its mode, or the bus and equipment scenes.
+	static void PartyScene()
+	{
+		UiRoot();
+		Footer();
+		Obj("UI Root/Bg", typeof(UI2DSprite), typeof(PMBGControl));
+		Obj("UI Root/Chara", typeof(UI2DSprite), typeof(PMCharaControl));
+		Obj("UI Root/MenuButton");
+		Obj("UI Root/organization", typeof(BoxCollider), typeof(OrganizationButton));
+		Obj("UI Root/strengthen", typeof(BoxCollider), typeof(StrengthenButton));
+		Obj("UI Root/limitBreak", typeof(BoxCollider), typeof(LimitBreakButton));
+		Obj("UI Root/farewell", typeof(BoxCollider), typeof(FarewellButton));
+		Obj("UI Root/japariBus", typeof(BoxCollider), typeof(JapariBusButton));
+		Obj("UI Root/equipSale", typeof(BoxCollider), typeof(EquipSaleButton));
+		EquipButton equip = Obj("UI Root/equip", typeof(BoxCollider), typeof(EquipButton)).GetComponent<EquipButton>();
+		// the accessory and costume buttons that take its place when the equipment list data is there (their own references unused)
+		foreach (EquipButton.equipType type in new[] { EquipButton.equipType.Accessory, EquipButton.equipType.Costume })
+		{
+			GameObject button = Hidden("UI Root/equip" + type, typeof(UI2DSprite), typeof(BoxCollider), typeof(EquipButton));
+			button.isPlaceholder = false;
+			Ref(button.GetComponent<EquipButton>(), "_buttonType", type);
+			Ref(equip, "_equip" + type + "Button", button);
+		}
+		Ref(equip, "_saleButton", Obj("UI Root/equipSale"));
+		Ref(equip, "_busButton", Obj("UI Root/japariBus"));
+	}
+
+	// The party screen in the mode PartyData.Scene names: the deck (Organization, Change) or the box list (BuildUp, Farewell,
+	// LimitBreak) with its sort and filter popups. Panels are made from the CharacterPanel prefab under UI Root or ScrollView/Character.
+	static void PartyOrganizaationScene()
+	{
+		UiRoot();
+		Footer();
+		PartySceneManager manager = Obj("CharacterManager", typeof(PartySceneManager)).GetComponent<PartySceneManager>();
+		if (NewPrefab("PartyCommon/Prefabs/CharacterPanel", out manager._characterPanel))
+		{
+			GameObject panel = manager._characterPanel;
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(StatusPanelInit) }) panel.AddComponent(t);
+			foreach (string part in new[] { "Frame", "Character", "ElementIcon", "Specific", "StatusIcon", "StatusBtn/Label" }) Part(panel, part, typeof(UI2DSprite));
+			Part(panel, "StatusBtn", typeof(UI2DSprite), typeof(BoxCollider), typeof(StatusBtn));
+			Part(panel, "Mask", typeof(UI2DSprite)).SetActive(false);
+			foreach (string part in new[] { "Mask/Label", "NameLabel", "LimitBreakNum", "SkillLabel/SkillName", "SkillLabel/SkillEffect",
+				"EquipLabel/AccessoryName", "EquipLabel/AccessoryEffect" }) Part(panel, part, typeof(UILabel));
+			foreach (string stat in new[] { "Level", "Hp", "Atk" })
+			{
+				Part(panel, "StatusLabel/" + stat, typeof(UILabel));
+				Part(panel, "StatusLabel/" + stat + "/" + stat + "Text", typeof(UILabel));
+			}
+			for (int i = 0; 5 > i; i++) Part(panel, "Rarity/rarity_" + i, typeof(UI2DSprite)).SetActive(false);
+		}
+		if (NewPrefab("PartyCommon/Prefabs/BlankPanel", out manager._blankPanel))
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(CharacterPanelBtn) }) manager._blankPanel.AddComponent(t);
+		Obj("UI Root/Title/titleText", typeof(UILabel));
+		Obj("UI Root/TitleInfoText", typeof(UILabel));
+		foreach (string frame in new[] { "UIFrame", "UIFrameL", "CharacterNum", "CharacterNumL" }) Obj("UI Root/" + frame);
+		Obj("UI Root/ScrollView/Character");
+		Obj("UI Root/ScrollBar/Bar", typeof(BoxCollider), typeof(PartyScrollBar));
+		Obj("UI Root/PartyTabList/changeTab", typeof(BoxCollider), typeof(PartyTabChange));
+		for (int i = 1; 6 >= i; i++) Obj("UI Root/PartyTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(PartyTabControl));
+		Obj("UI Root/ReleaseBtn", typeof(BoxCollider), typeof(ReleaseBtn));
+		Obj("UI Root/FarewellBtn", typeof(BoxCollider), typeof(FarewellBtn));
+		Obj("UI Root/SwitchiBtn", typeof(BoxCollider), typeof(SwitchiBtn));
+		Obj("UI Root/PartyBackBtn", typeof(BoxCollider), typeof(PartyBackBtn));
+		Obj("UI Root/SortManager", typeof(SortManager));
+		Obj("UI Root/SortBase", typeof(BoxCollider), typeof(SortBtn));
+		Obj("UI Root/SortBase/ReverseBtn", typeof(BoxCollider), typeof(SortReversedButton));
+		Obj("UI Root/FilterManager/FilterBtn", typeof(BoxCollider), typeof(FilterBtn));
+		Obj("UI Root/FilterManager/FilterClearBtn", typeof(BoxCollider), typeof(FilterClearBtn));
+		Obj("UI Root/OptimalSelect", typeof(OptimalSelect));
+		OptimalPopupGenerateBtn optimal = Obj("UI Root/OptimalBtn", typeof(BoxCollider), typeof(OptimalPopupGenerateBtn)).GetComponent<OptimalPopupGenerateBtn>();
+		if (NewPrefab("PartyCommon/Prefabs/OptimalPopup", out optimal.popup))
+		{
+			// an attribute's button gets its collider when the box holds a friend of that attribute (OptimalBtn.checkBtnState)
+			Part(optimal.popup, "btn_all", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(OptimalBtn));
+			foreach (string button in new[] { "btn_pure", "btn_passion", "btn_cool" }) Part(optimal.popup, button, typeof(UI2DSprite), typeof(UIButton), typeof(OptimalBtn));
+		}
+		// the filter popup: a button per flag (those with a text image show), the group, ground, bad ground and rarity pages
+		if (NewPrefab("PartyCommon/Prefabs/FilterPopup", out GameObject filter))
+		{
+			foreach (int flag in new[] { 0, 1, 3, 6, 7, 8, 9, 10, 11, 15, 29, 30 })
+			{
+				FilterPanelBtn button = Part(filter, "Buttons/" + flag, typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn)).GetComponent<FilterPanelBtn>();
+				button.filterType = 29 > flag ? FilterPanelBtn.FilterType.MAIN : FilterPanelBtn.FilterType.GROUND;
+				Part(filter, "Buttons/" + flag + "/Label", typeof(UI2DSprite));
+			}
+			foreach (string page in new[] { "Group", "Ground", "BadGround", "Rarity" })
+			{
+				Ref(Part(filter, "Buttons/" + page, typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterButtonsOpenBtn)).GetComponent<FilterButtonsOpenBtn>(), "_buttons", Part(filter, page + "Buttons"));
+				Part(filter, "Buttons/" + page + "/Label", typeof(UI2DSprite));
+				Part(filter, page + "Buttons").SetActive(false);
+			}
+			Part(filter, "Buttons/BackBtn", typeof(BoxCollider), typeof(FilterBackBtn));
+			Part(filter, "GroupButtons/BackBtn", typeof(BoxCollider), typeof(FilterGroupBackBtn));
+			Part(filter, "GroundButtons/BackBtn", typeof(BoxCollider), typeof(FilterGroundBackBtn));
+			Part(filter, "BadGroundButtons/BackBtn", typeof(BoxCollider), typeof(FilterBadGroundBackBtn));
+			Part(filter, "RarityButtons/BackBtn", typeof(BoxCollider), typeof(FilterRarytyBackBtn));
+		}
+		if (NewPrefab("PartyCommon/Prefabs/GroupFilterButton", out GameObject groupButton))
+		{
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn) }) groupButton.AddComponent(t);
+			foreach (string part in new[] { "Icon", "Label" }) Part(groupButton, part, typeof(UI2DSprite));
+		}
+		if (NewPrefab("PartyCommon/Prefabs/RarityFilterButton", out GameObject rarityButton))
+			foreach (Type t in new[] { typeof(UI2DSprite), typeof(BoxCollider), typeof(FilterPanelBtn) }) rarityButton.AddComponent(t);
+		if (NewPrefab("PartyCommon/Prefabs/FilterRarity", out GameObject rarityImage)) rarityImage.AddComponent<UI2DSprite>();
+		if (NewPrefab("PartyCommon/Prefabs/SortPopUp", out GameObject sort))
+		{
+			foreach (PartyData.SortType type in Enum.GetValues(typeof(PartyData.SortType))) Part(sort, ((int)type).ToString(), typeof(BoxCollider), typeof(SortPanelBtn));
+			Part(sort, "BackBtn", typeof(BoxCollider), typeof(SortBackBtn));
+		}
+	}
+	// A character's status (or a dictionary entry's, DictionaryDetailControl taking over): the status under UI Root/Root, the
+	// pictures under UI Root/Bg and UI Root/BgMove, the balloons, favourite, voice, equipment, buildup and back buttons.
+	static void CharacterStatusScene()
+	{
+		UiRoot();
+		Obj("MainCamera", typeof(Camera)).tag = "MainCamera";
+		Obj("UI Root/CharacterStatusControl", typeof(BoxCollider), typeof(CharacterStatusSlideControl), typeof(CharacterStatusControl));
+		foreach (string bg in new[] { "UI Root/Bg", "UI Root/BgMove" })
+		{
+			Obj(bg, typeof(SpriteRenderer));
+			Obj(bg + "/CharacterProfile/Redlist", typeof(BoxCollider), typeof(CharacterPrfBalloon));
+			Obj(bg + "/CharacterProfile/CharaVoice/Voice/VoiceButton", typeof(BoxCollider), typeof(CharacterVoiceButton));
+		}
+		// written, as the code counts the stars it made (star0, star1, ...) by looking them up
+		GameObject status = Obj("UI Root/Bg/CharacterStatus");
+		status.isPlaceholder = false;
+		foreach (string part in new[] { "AttackType/Icon", "prf_grp_lvcost/GaugeCenter", "prf_grp_lvcost/GaugeLeft", "prf_grp_lvcost/GaugeRight",
+			"Group/GroupIcon", "Character", "SpecificIcon" }) Part(status, part, typeof(UI2DSprite));
+		Part(status, "AttackType/LimitBreakNum", typeof(UILabel));
+		Part(status, "prf_grp_chart", typeof(CharacterStatusRadarChart));
+		Ref(Obj("UI Root/Bg/CharacterProfile/MortionViewer", typeof(CharacterStatusAnimationControl)).GetComponent<CharacterStatusAnimationControl>(), "labelSprites", new Sprite[7]);
+		Obj("UI Root/Balloon", typeof(CharacterStatusBalloon));
+		foreach (string call in new[] { "Affinitys/Affinity1", "Affinitys/Affinity2", "Affinitys/Affinity3", "Nocturnal", "RadarChart" })
+			Obj("UI Root/Root/CharacterStatus/" + call, typeof(BoxCollider), typeof(CharacterStatusCallBalloon));
+		Obj("UI Root/Root/CharacterStatus/Friendship", typeof(CharacterStatusFriendship));
+		Obj("UI Root/Root/CharacterStatus/ButtonFavorites", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(CharacterProtectButton));
+		Obj("UI Root/Root/CharacterStatus/Equip/Accessory", typeof(BoxCollider), typeof(EquipOpenButton));
+		Ref(Obj("UI Root/Root/CharacterStatus/Equip/Body", typeof(BoxCollider), typeof(EquipOpenButton)).GetComponent<EquipOpenButton>(), "equipType", EquipOpenButton.EquipType.Costume);
+		Hidden("UI Root/EquipWindow");
+		// the full-screen picture (nothing in the files opens it): its back and background buttons call it as the scene wires them
+		CharacterFullscreenControl fullscreen = Hidden("UI Root/Fullscreen", typeof(CharacterFullscreenControl)).GetComponent<CharacterFullscreenControl>();
+		Obj("UI Root/Fullscreen/_backButton", typeof(UI2DSprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>().onClick.Add(new EventDelegate(fullscreen, "onBack"));
+		Obj("UI Root/Fullscreen/_bg", typeof(UI2DSprite), typeof(BoxCollider), typeof(UIButton)).GetComponent<UIButton>().onClick.Add(new EventDelegate(fullscreen, "onBg"));
+		Obj("UI Root/BuildupButton", typeof(UIButton), typeof(BoxCollider), typeof(CharacterStatusBuildupButton));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(CharacterStatusBackButton));
+	}
+
+	// Levelling a character up with stock EXP: the level buttons and slide bar set the level after, the done button asks the server.
+	static void CharacterBuildupScene()
+	{
+		UiRoot();
+		Obj("UI Root/BuildUpControl", typeof(CharacterBuildupControl));
+		foreach (string label in new[] { "CharacterName", "Lv/Before", "Lv/After", "Exp/Hold", "Exp/Need", "Hp/Before", "Hp/After", "Atk/Before", "Atk/After" })
+			Obj("UI Root/" + label, typeof(UILabel));
+		Obj("UI Root/Element", typeof(UI2DSprite));
+		Obj("UI Root/BuildUpDoneBtn", typeof(BoxCollider), typeof(BuildUpDoneBtn));
+		Obj("UI Root/LevelUpControl/leftBtn", typeof(BoxCollider), typeof(LevelDownSlideBtn));
+		Obj("UI Root/LevelUpControl/rightBtn", typeof(BoxCollider), typeof(LevelUpSlideBtn));
+		Obj("UI Root/LevelUpControl/SlideBtnParent/bar_center", typeof(UI2DSprite));
+		Obj("UI Root/LevelUpControl/SlideBtnParent/SlideBtn", typeof(BoxCollider), typeof(LevelUpSlideBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(CharacterBuildupBackButton));
+		Obj("UI Message Root");
+		if (NewPrefab("CharacterStatusScene/buildup/TouchArea", out GameObject touch))
+			foreach (Type t in new[] { typeof(BoxCollider), typeof(BuildupTouchArea) }) touch.AddComponent(t);
+	}
+
+	// Limit break: the crystal and gold it takes, the confirm and cancel buttons; the animation plays under AnimationRoot.
+	static void CharacterLimitBreakScene()
+	{
+		UiRoot();
+		Obj("UI Root/LimitBreakControl", typeof(LimitBreakControl));
+		foreach (string label in new[] { "NeedItem/Have/Label", "NameSpace/NameLabel", "LimitBreakLevel/Before", "LimitBreakLevel/After",
+			"CharacterLevel/Before", "CharacterLevel/After1", "CharacterLevel/After2", "NeedGold/Label" }) Obj("UI Root/" + label, typeof(UILabel));
+		foreach (string image in new[] { "NeedItem/Item", "NameSpace/attribute" }) Obj("UI Root/" + image, typeof(UI2DSprite));
+		Obj("UI Root/ConfirmBtn", typeof(UIButton), typeof(BoxCollider), typeof(LimitBreakBtn));
+		Obj("UI Root/CancelBtn", typeof(BoxCollider), typeof(CancelBtn));
+		Hidden("AnimationRoot/Objects", typeof(BoxCollider), typeof(LimitBreakAnimation), typeof(LimitBreakTouchControl));
+	}
+
+	// Scout: tabs 1 kirakira, 3 gold, 4 event, 5 ticket (2 and 6 unused; a tab's mask covers it while another is chosen),
+	// a panel per gacha of the tab (prefab GachaPanel: Button1 once, Button10 series, Banner), the draw's animation layers
+	// (scout: kirakira, scout2: gold, scout3: event box) with the ScoutGet that steps the rewards, and the charging windows.
 	static void ScoutScene()
 	{
 		UiRoot();
 		Obj("UI Root/CharacterNum/Num", typeof(UILabel));
 		Obj("UI Root/CharacterNum/Max", typeof(UILabel));
 		Obj("UI Root/UserStatusPanel/Base/kirakira");
-		Obj("UI Root/UserStatusPanel/Base", typeof(HeaderItems));
-		foreach (int tab in new[] { 1, 3, 4, 5 }) Obj("UI Root/Tabs/tab_" + tab, typeof(BoxCollider), typeof(ScoutTabControl));
+		for (int tab = 1; 6 >= tab; tab++)
+		{
+			Obj("UI Root/Tabs/tab_" + tab, typeof(BoxCollider), typeof(ScoutTabControl)).SetActive(2 != tab && 6 != tab);
+			Obj("UI Root/Tabs/tab_" + tab + "/Mask").SetActive(1 != tab);
+		}
 		Obj("UI Root/View/ScrollView", typeof(UIPanel));
 		Obj("UI Root/View/ScrollBar/Bar", typeof(CommonScrollBar));
 		Obj("UI Root/scout", typeof(SetKiraScout));
 		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
 		Obj("UI Root/scout2", typeof(SetGoldScout));
 		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
-		Obj("UI Root/scout3", typeof(SetEventScout)).GetComponent<SetEventScout>()._dialog = Resources.Load<GameObject>("ScoutScene/Prefabs/EventDialog");
-		GameObject panel = Resources.Load<GameObject>("ScoutScene/Prefabs/GachaPanel"), buttons = Resources.Load<GameObject>("ScoutScene/Prefabs/ButtonsPanel");
-		foreach (string button in new[] { "Button1", "Button10" }) panel.transform.Find(button).gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutButton>();
-		panel.transform.Find("Banner").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutBanner>();
-		buttons.transform.Find("Button1").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutGachaButton>();
-		buttons.transform.Find("Button2").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ChargingBtnTapped>();
-		GameObject help = buttons.transform.Find("Button3").gameObject;
-		help.AddComponent<BoxCollider>();
-		typeof(ScoutWebViewButton).GetField("_url", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(help.AddComponent<ScoutWebViewButton>(), ConnectData.urlWebView + "scout/help.htm");
+		Obj("UI Root/scout3", typeof(SetEventScout)).GetComponent<SetEventScout>()._dialog = Prefab("ScoutScene/Prefabs/EventDialog");
+		foreach (string button in new[] { "Button1", "Button10" }) Prefab("ScoutScene/Prefabs/GachaPanel", button, typeof(BoxCollider), typeof(ScoutButton));
+		Prefab("ScoutScene/Prefabs/GachaPanel", "Banner", typeof(BoxCollider), typeof(ScoutBanner));
+		Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button1", typeof(BoxCollider), typeof(ScoutGachaButton));
+		Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button2", typeof(BoxCollider), typeof(ChargingBtnTapped));
+		Ref(Prefab("ScoutScene/Prefabs/ButtonsPanel", "Button3", typeof(BoxCollider), typeof(ScoutWebViewButton)).GetComponent<ScoutWebViewButton>(), "_url", ConnectData.urlWebView + "scout/help.htm");
 		ScoutSceneManager manager = Obj("ScoutManager", typeof(ScoutSceneManager)).GetComponent<ScoutSceneManager>();
-		manager._gachaPanel = panel;
-		manager._butonsPanel = buttons;
-		typeof(ScoutSceneManager).GetField("_tabParent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(manager, Obj("UI Root/Tabs").transform);
+		manager._gachaPanel = Prefab("ScoutScene/Prefabs/GachaPanel");
+		manager._butonsPanel = Prefab("ScoutScene/Prefabs/ButtonsPanel");
+		Ref(manager, "_tabParent", Obj("UI Root/Tabs").transform);
 		ChargingRoot();
 		Footer();
 	}
+
 	// The scout's result: a panel per friend that joined or was wild released (prefab CharacterPanel with its StatusButton),
 	// OK back to the scout, the panels' info switch, and scouting again (AgainButton, shown when a resource names its image).
 	static void ScoutResultScene()
@@ -354,13 +555,13 @@ public static partial class Scenes
 		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
 		Obj("UI Root/scout2", typeof(SetGoldScout));
 		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
-		GameObject panel = Resources.Load<GameObject>("ScoutResultScene/Prefabs/CharacterPanel");
-		panel.AddComponent<UIButton>();
-		panel.transform.Find("StatusButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ScoutResultStatusBtn>();
-		Obj("ScoutResultManager", typeof(ScoutResultManager)).GetComponent<ScoutResultManager>()._characterPanel = panel;
+		Prefab("ScoutResultScene/Prefabs/CharacterPanel", "StatusButton", typeof(BoxCollider), typeof(ScoutResultStatusBtn));
+		Obj("ScoutResultManager", typeof(ScoutResultManager)).GetComponent<ScoutResultManager>()._characterPanel = Prefab("ScoutResultScene/Prefabs/CharacterPanel", "", typeof(UIButton));
 	}
-	// The shop: tabs 1-5 (exchange, accessory, extension, costume → EquipCostumeScene, friends), each tab's list (prefab
-	// panels with their BuyButton), the storage extensions, the costume fitting popup, the header and the charging windows.
+
+	// The shop: tabs 1-5 (exchange, accessory, extension, costume → EquipCostumeScene, friends; a tab's mask takes the tap that
+	// chooses it), each tab's list (prefab panels with their BuyButton), the storage extensions, the costume fitting popup,
+	// the header with its kirakira button, the shop's own kirakira button and the charging windows.
 	static void ShopScene()
 	{
 		UiRoot();
@@ -375,15 +576,15 @@ public static partial class Scenes
 		Hidden("UI Root/CostumeRoot/CostumeParent/FitPopup", typeof(CostumePopupControl));
 		Obj("UI Root/ExtensionRoot/ExtensionParent/CharaExtension/CharaExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
 		Obj("UI Root/ExtensionRoot/ExtensionParent/AccessoryExtension/AccessoryExtensionBtn", typeof(BoxCollider), typeof(ExtensionTapped));
-		GameObject exchange = Resources.Load<GameObject>("ShopScene/Prefabs/ExchangePanel"), accessory = Resources.Load<GameObject>("ShopScene/Prefabs/AccessoryPanel");
-		exchange.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ExchangeTapped>();
-		accessory.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<AccessoryBuyTapped>();
 		ShopControl shop = Obj("UI Root/ShopControl", typeof(ShopControl)).GetComponent<ShopControl>();
-		shop._exchangePanel = exchange;
-		shop._accessoryPanel = accessory;
-		shop._costumePanel = Resources.Load<GameObject>("ShopScene/Prefabs/CostumePanel");
-		shop._chargingPanel = Resources.Load<GameObject>("ShopScene/Prefabs/ChargingPanel");
+		shop._exchangePanel = Prefab("ShopScene/Prefabs/ExchangePanel");
+		shop._accessoryPanel = Prefab("ShopScene/Prefabs/AccessoryPanel");
+		shop._costumePanel = Prefab("ShopScene/Prefabs/CostumePanel");
+		shop._chargingPanel = Prefab("ShopScene/Prefabs/ChargingPanel");
+		Prefab("ShopScene/Prefabs/ExchangePanel", "BuyButton", typeof(BoxCollider), typeof(ExchangeTapped));
+		Prefab("ShopScene/Prefabs/AccessoryPanel", "BuyButton", typeof(BoxCollider), typeof(AccessoryBuyTapped));
 		ChargingRoot();
+		Footer();
 	}
 
 	// The kirakira purchase windows (ChargingRoot): ChargingWindow (list of ChargingPanel prefabs) while the store reviews
@@ -392,23 +593,215 @@ public static partial class Scenes
 	{
 		Hidden("UI Root/ChargingRoot/ChargingWindow", typeof(ChargingListControl));
 		Obj("UI Root/ChargingRoot/ChargingWindow/ScrollView/Grid", typeof(UIGrid));
-		GameObject panel = Resources.Load<GameObject>("ShopScene/Prefabs/ChargingPanel");
-		panel.transform.Find("BuyButton").gameObject.AddComponent<BoxCollider>().gameObject.AddComponent<ChargingPurchase>();
-		Obj("UI Root/ChargingRoot/ChargingWindow").GetComponent<ChargingListControl>()._chargingPanel = panel;
+		Prefab("ShopScene/Prefabs/ChargingPanel", "BuyButton", typeof(BoxCollider), typeof(ChargingPurchase));
+		Obj("UI Root/ChargingRoot/ChargingWindow").GetComponent<ChargingListControl>()._chargingPanel = Prefab("ShopScene/Prefabs/ChargingPanel");
 		Hidden("UI Root/ChargingRoot/ChargingWindow_new", typeof(ChargingWindowControl));
 		for (int slot = 1; 6 >= slot; slot++) Obj("UI Root/ChargingRoot/ChargingWindow_new/kirakiraList/" + slot + "/button", typeof(BoxCollider), typeof(ChargingPurchase));
 		Hidden("UI Root/ChargingRoot/ChargingWindow_new/Buttons/SwitchingButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(SwitchingButton));
+		Prefab("ShopScene/Prefabs/ChargeItemPanel", "SoldOut").SetActive(false);
 	}
-	static void FriendScene() { UiRoot(); Obj("FriendManager", typeof(FriendSceneManager)); }
-	static void MenuScene() { UiRoot(); Obj("UI Root", typeof(MenuButtonControl)); }
-	static void ProfileScene() { UiRoot(); Obj("UI Root", typeof(ProfileControl)); }
-	static void DictionaryScene() { UiRoot(); Obj("UI Root", typeof(DictionaryControl)); }
-	static void GroupCatalogScene() { UiRoot(); Obj("UI Root", typeof(GroupSelectControl)); }
-	static void AccessoryCatalogScene() { UiRoot(); Obj("UI Root", typeof(AccessoryCatalogControl)); }
-	static void ItemCatalogScene() { UiRoot(); Obj("UI Root", typeof(ItemCtalogManager)); }
-	static void StoryReminiscenceScene() { UiRoot(); Obj("UI Root", typeof(StoryReminiscenceControl)); }
+
+	// Friends: the lists (friends, requests sent, requests received) and the search by ID under the tabs; each row is a copy of
+	// the friend panel prefab and opens the friend's window. UI Root is written out: what the code looks for and is not there stays null.
+	static void FriendScene()
+	{
+		UiRoot();
+		const string panel = "FriendScene/Prefabs/FriendPanel";
+		Obj("FriendManager", typeof(FriendSceneManager)).GetComponent<FriendSceneManager>()._friendPanel = Prefab(panel, "", typeof(UI2DSprite), typeof(FriendPopupOpenButton));
+		Prefab(panel, "RequestButton", typeof(UI2DSprite), typeof(FriendRequestButton)).SetActive(false);
+		Prefab(panel, "RequestCancelButton", typeof(FriendRequestCancelButton)).SetActive(false);
+		Prefab(panel, "NoticaApproveButton", typeof(FriendNoticeApproveButton)).SetActive(false);
+		Prefab(panel, "NoticaRejectButton", typeof(FriendNoticeRejectButton)).SetActive(false);
+		Prefab(panel, "New").SetActive(false);
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/FriendTabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(FriendTabControl));
+		Obj("UI Root/FriendTabList/tab_1/mask").SetActive(false);
+		foreach (string sort in new[] { "SortButton", "DegreeSortButton" })
+		{
+			Obj("UI Root/" + sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendSortPanelButton));
+			Obj("UI Root/" + sort + "/SortLabel", typeof(UI2DSprite));
+		}
+		Obj("UI Root/FriendNum/Num", typeof(UILabel));
+		Obj("UI Root/FriendNum/Max", typeof(UILabel));
+		Obj("UI Root/Ranktop");
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar), typeof(FriendScrollBar));
+		Hidden("UI Root/Mask");
+		Hidden("UI Root/SearchInputWindow");
+		Obj("UI Root/SearchInputWindow/UserID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/UserID/CopyButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(IDCopyButton));
+		Obj("UI Root/SearchInputWindow/FriendID/ID", typeof(UILabel));
+		Obj("UI Root/SearchInputWindow/FriendID/IDWindow", typeof(BoxCollider), typeof(FriendSearchInput));
+		Button("UI Root/SearchInputWindow/FriendID/SearchButton", typeof(UI2DSprite), typeof(FriendSearchButton));
+		Hidden("UI Root/FriendWindow");
+		Obj("UI Root/FriendWindow/Window/RemoveButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(FriendRemoveButton));
+		Obj("UI Root/FriendWindow/Window/FriendKizuna", typeof(FriendKizunaControl));
+		Obj("UI Root/FriendWindow/Window/CloseButton", typeof(BoxCollider), typeof(FriendPopupCloseButton));
+		Footer();
+		Obj("UI Root").isPlaceholder = false;
+	}
+
+	// The menu: the main tab (catalogs, profile, story reminiscence, ...) and the settings tab (options, pages, data takeover), each
+	// button named after its action; the options and the takeover open over the menu.
+	static void MenuScene()
+	{
+		UiRoot();
+		Obj("UI Root", typeof(MenuButtonControl));
+		for (int i = 1; 2 >= i; i++) Obj("UI Root/UITabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(MenuTabControl));
+		Obj("UI Root/UITabList/tab_1/mask").SetActive(false);
+		Obj("UI Root/UIFrame");
+		foreach (string button in new[] { "Dictionary", "Profile", "Group", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
+			Obj("UI Root/Main_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		foreach (string button in new[] { "Option", "Acceptable", "Help", "PrivacyPolicy", "Information", "ActOnSettlement", "Takeover", "ActOnSpecified" })
+			Obj("UI Root/Setting_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
+		Obj("UI Root/Setting_Button_List").SetActive(false);
+		Obj("UI Root/WebviewPanel");
+		// options: volumes, sound on/off, push notice switches (each switch's buttons are a pair), back (SetOption)
+		foreach (string volume in new[] { "BGM", "SE", "Voice" }) Obj("OptionRoot/Option/" + volume + "/Button", typeof(BoxCollider), typeof(SoundControl));
+		foreach (string sound in new[] { "btn_on", "btn_off" }) Button("OptionRoot/Option/Sound/" + sound, typeof(UI2DSprite), typeof(SoundControl));
+		foreach (var notice in new[] { (NoticeControl.NOTICE_TYPE.Ap, 2), (NoticeControl.NOTICE_TYPE.Raid, 3), (NoticeControl.NOTICE_TYPE.Trigger, 2) })
+		{
+			NoticeControl[] pair = new NoticeControl[notice.Item2];
+			for (int i = 0; notice.Item2 > i; i++)
+			{
+				pair[i] = Obj("OptionRoot/Option/Notice/" + notice.Item1 + "/" + (NoticeControl.NOTICE_SWITCH)i, typeof(BoxCollider), typeof(UI2DSprite), typeof(NoticeControl)).GetComponent<NoticeControl>();
+				Ref(pair[i], "_buttonType", notice.Item1);
+				Ref(pair[i], "_buttonSwitchType", (NoticeControl.NOTICE_SWITCH)i);
+				Ref(pair[i], "_ButtonOnSprite", Resources.Load<Sprite>("Common/Button/btn_small_1"));
+				Ref(pair[i], "_ButtonOffSprite", Resources.Load<Sprite>("Common/Button/btn_small_5"));
+			}
+			foreach (NoticeControl button in pair) Ref(button, "_pairButtons", pair.Where(other => other != button).ToArray());
+		}
+		Obj("OptionRoot/Option/BackButton", typeof(BoxCollider), typeof(OptionBackButton));
+		// takeover: the ID (GetDeviceId), the password twice and done (SetDevicePass), copy, back
+		Hidden("TakeOverRoot/TakeOver", typeof(TakeoverControl));
+		Obj("TakeOverRoot/TakeOver/ScrollView", typeof(UIPanel));
+		Obj("TakeOverRoot/TakeOver/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/ID", typeof(UILabel));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverID/CopyButton", typeof(BoxCollider), typeof(TakeoverIDCopyButton));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverPass/InputWindow/center", typeof(BoxCollider), typeof(InputPassword));
+		Obj("TakeOverRoot/TakeOver/ScrollView/TakeoverMorePass/InputWindow/center", typeof(BoxCollider), typeof(InputPasswordMore));
+		Ref(Obj("TakeOverRoot/TakeOver/ScrollView/DoneButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(TakeoverDoneButton)).GetComponent<TakeoverDoneButton>(),
+			"_font", Prefab("MenuScene/Prefabs/Font", "", typeof(UILabel)));
+		Obj("TakeOverRoot/TakeOver/BackButton", typeof(BoxCollider), typeof(TakeoverBackBtn));
+		Footer();
+	}
+
+	// The profile: leader, ID, name and comment (keyboard on tap), done (SetProfile), back to the menu.
+	static void ProfileScene()
+	{
+		UiRoot();
+		Obj("UI Root/ProfileControl", typeof(ProfileControl));
+		Obj("UI Root/Character", typeof(UI2DSprite));
+		foreach (string field in new[] { "Reader", "GameID", "PlayerName", "Comment" }) Obj("UI Root/" + field + "/EntryField/Label", typeof(UILabel));
+		Obj("UI Root/PlayerName/EntryField", typeof(BoxCollider), typeof(NameInput));
+		Obj("UI Root/Comment/EntryField", typeof(BoxCollider), typeof(CommentInput));
+		Obj("UI Root/Degree");
+		Obj("UI Root/DoneButton", typeof(BoxCollider), typeof(ProfileDoneBtn));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The character catalog (CharacterAlbum): a tab per good field, tie-up and rarity; an owned character's icon opens its status.
+	static void DictionaryScene()
+	{
+		UiRoot();
+		Obj("DictionaryControl", typeof(DictionaryControl)).GetComponent<DictionaryControl>()._characterIcon = Prefab("DictionaryScene/Prefabs/CharacterIcon", "", typeof(UI2DSprite));
+		foreach (int tab in Enumerable.Range(0, DictionaryTabControl.TAB_MAX).Concat(Enumerable.Range(100, 5)).Append(DictionaryTabControl.TAB_TIE_UP))
+			Obj("UI Root/UITabList/tab_" + tab + "/mask", typeof(BoxCollider), typeof(DictionaryTabControl));
+		Obj("UI Root/CharacterNum/NowNum", typeof(UILabel));
+		Obj("UI Root/CharacterNum/MaxNum", typeof(UILabel));
+		Obj("UI Root/ScrollView", typeof(UIPanel));
+		Obj("UI Root/Container");
+		Obj("UI Root/ScrollBar", typeof(DictionaryScrollControl));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The group catalog (GroupList): a window per group; its member button opens the group's popup (icons or details).
+	static void GroupCatalogScene()
+	{
+		UiRoot();
+		Prefab("GroupCtalogScene/Prefabs/GroupWindow", "MemberDetailBtn", typeof(BoxCollider), typeof(GroupPopupViewButton));
+		Obj("UI Root/GroupSelectControl", typeof(GroupSelectControl));
+		Obj("UI Root/Scroll View/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollBar/Bar", typeof(CommonScrollBar));
+		Hidden("GroupPopupRoot/GroupPopup", typeof(GroupPopupControl));
+		Obj("GroupPopupRoot/GroupPopup/Scroll View", typeof(UIPanel));
+		Obj("GroupPopupRoot/GroupPopup/GroupNameSpace/Label", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Num", typeof(UILabel));
+		Obj("GroupPopupRoot/GroupPopup/GroupCharaNum/Max", typeof(UILabel));
+		Button("GroupPopupRoot/GroupPopup/IconButton", typeof(UI2DSprite), typeof(GroupViewChangeButton));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The accessory catalog: the equip tab (take one or all off) and the sale tab (select, unselect, sell: AccessorySale), sorted by
+	// the sort window; a row per accessory.
+	static void AccessoryCatalogScene()
+	{
+		UiRoot();
+		const string panel = "AccessoryCatalogScene/Prefabs/AccessoryPanel";
+		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
+		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
+		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
+		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
+		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
+		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));
+		Obj("UI Root/AccessoryNum/Num", typeof(UILabel));
+		Obj("UI Root/AccessoryNum/Max", typeof(UILabel));
+		Button("UI Root/EquipObjects/RemoveAll", typeof(AcceEquipAllRemoveBtn));
+		Button("UI Root/SaleObjects/SelectSaleBtn", typeof(UI2DSprite), typeof(SelectRemoveBtn));
+		Button("UI Root/SaleObjects/SaleBtn", typeof(UI2DSprite), typeof(SaleBtn));
+		Obj("UI Root/ScrollPanel/ScrollView/Grid", typeof(UIGrid));
+		Obj("UI Root/ScrollPanel/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/SortWindow", typeof(BoxCollider), typeof(AccessorySortBtn));
+		Obj("UI Root/SortWindow/SortLabel", typeof(UILabel));
+		Obj("SortPanel", typeof(SortManager));
+		foreach (SortManager.AccessorySortType sort in Enum.GetValues(typeof(SortManager.AccessorySortType)).Cast<SortManager.AccessorySortType>().Skip(1))
+			Obj("SortPanel/SortWindow/Buttons/" + (int)sort, typeof(BoxCollider), typeof(UI2DSprite), typeof(AccessorySortPanelBtn));
+		Obj("SortPanel/SortWindow").SetActive(false);
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// The item catalog: a window per item the player holds (the kirakira's with its detail button).
+	static void ItemCatalogScene()
+	{
+		UiRoot();
+		Obj("ItemCatalogManager", typeof(ItemCtalogManager)).GetComponent<ItemCtalogManager>()._itemWindow = Prefab("ItemCatalogScene/Prefabs/ItemWindow");
+		Prefab("ItemCatalogScene/Prefabs/ItemWindow", "DetailButton", typeof(BoxCollider), typeof(DetailButton));
+		Obj("UI Root/ItemCatalog/ScrollView/Grid");
+		Obj("UI Root/ItemCatalog/ScrollBar/Bar", typeof(CommonScrollBar));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(MenuBackButton));
+	}
+
+	// Story reminiscence (StoryProgress): a tab per kind (story, character, group, event); a chapter opens its episodes, an episode
+	// plays its scenario (StoryScene).
+	static void StoryReminiscenceScene()
+	{
+		UiRoot();
+		StoryReminiscenceControl control = Obj("StoryReminiscenceControl", typeof(StoryReminiscenceControl)).GetComponent<StoryReminiscenceControl>();
+		control._storyChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/ChapterPanel", "", typeof(BoxCollider), typeof(ChapterTap));
+		control._detailChapterPanel = Prefab("StoryReminiscenceScene/Prefabs/DetailPanel", "", typeof(BoxCollider), typeof(PlayAdv));
+		foreach (string list in new[] { "StoryChapter", "CharaChapter", "GroupChapter", "EventChapter", "DetailChapter" })
+		{
+			Obj(list + "Root/" + list + "Parent/ScrollView/Grid", typeof(UIGrid));
+			Obj(list + "Root/" + list + "Parent/ScrollView", typeof(UIPanel));
+			Obj(list + "Root/" + list + "Parent/ScrollBar/Bar", typeof(CommonScrollBar));
+		}
+		for (int i = 1; 4 >= i; i++) Obj("UI Root/TabList/" + i + "/mask", typeof(BoxCollider), typeof(StoryReminiscenceTabControl));
+		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(StoryReminiscenceSceneBackKey));
+	}
+
 	static void ChangeScene() { UiRoot(); Obj("UI Root", typeof(global::ChangeScene)); }
-	static void KemolutionScene() { UiRoot(); Obj("KemolutionManager", typeof(KemolutionManager)); }
+	// Kemolution of the character KemolutionManager.SelectCharaMstId names (nothing in the game loads this scene).
+	static void KemolutionScene()
+	{
+		UiRoot();
+		Obj("KemolutionManager", typeof(KemolutionManager));
+		foreach (string label in new[] { "NeedLevel/Label", "NeedGold/Label" }) Obj("UI Root/" + label, typeof(UILabel));
+		foreach (string image in new[] { "Items/item1", "Items/item2", "Items/item3", "Character/BeforeCharacter", "Character/AfterCharacter" })
+			Obj("UI Root/" + image, typeof(UI2DSprite));
+		Obj("UI Root/KemolutionButton", typeof(UI2DSprite), typeof(BoxCollider));
+		Obj("UI Root/KemolutionBackButton", typeof(BoxCollider), typeof(KemolutionBackButton));
+	}
 
 	// An NGUI button (collider, UIButton tinting the object itself, as NGUI's default target) with `components`.
 	static GameObject Button(string path, params Type[] components)
