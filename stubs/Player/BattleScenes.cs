@@ -17,6 +17,7 @@ public static partial class Scenes
 		Button("UI Root/StopButton", "OptionButtonClicked");
 		Button("UI Root/Dash", "DashButtonClicked");
 		Button("Icon Root/Kp_up", "Kp_up_clicked");
+		Obj("Icon Root/Kp_all");
 		Button("Icon Root/SupporterIcon", "SupporterIconClicked");
 		for (int i = 0; i < BattleManager.CHARA_MAX; i++)
 		{

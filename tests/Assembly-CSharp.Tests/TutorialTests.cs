@@ -53,7 +53,7 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattle()
+	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattlesLessons()
 	{
 		User["tutorialProgress"] = 100;
 		Server.Player["userAccessory"] = new JsonObject();
@@ -71,10 +71,17 @@ public class TutorialTests : NewPlayerTestBase
 		Assert.Contains("Label \"その調子です！\"", Do("show"));
 		Do(Tap, Tap, Tap);
 		Assert.Contains("Label \"ヒグマさん、出番です！\"", Do("show"));
-		Assert.Contains("BattleResultScene", Do("tap TutorialPanel/TutorialBattleEvents"));
-		// the won battle's result is taken and its end marks the battle step done
-		Assert.Equal("", (string)Server.Player["questToken"]);
-		Assert.Equal(200, (int)User["tutorialProgress"]);
+		// quest 10000's first wave of five goes on after the fourth kill: the heal, KP and skill lessons
+		Do("tap TutorialPanel/TutorialBattleEvents");
+		for (int i = 0; i < 4; i++) Do(Tap, "wait 1");
+		Assert.Contains("キャラクターパネルをタップすることで、[ff0000]体力を回復することができます", Do("show"));
+		Do("tap TutorialPanel/TutorialBattleEvents");
+		for (int i = 0; i < 9; i++) Do(Tap, "wait 1");
+		shown = Do("show");
+		Assert.Contains("Label \"さっそく使ってみましょう\"", shown);
+		Assert.Contains("  TutorialBattleEvents", shown);
+		Assert.Equal(100, (int)User["tutorialProgress"]);
+		BattleManager._tutorialEndCB = null; // the battle is left before its result, which would take the tutorial's end
 	}
 
 	[Fact]
