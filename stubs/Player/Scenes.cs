@@ -551,12 +551,18 @@ public static partial class Scenes
 		Obj("UI Root/OkButton", typeof(BoxCollider), typeof(ScoutResultOkBtn));
 		Obj("UI Root/SwitchButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(UIButton), typeof(ScoutResultSwitchiBtn));
 		Obj("UI Root/AgainButton", typeof(BoxCollider), typeof(UI2DSprite), typeof(ScoutButton));
-		Obj("UI Root/scout", typeof(SetKiraScout));
-		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
 		Obj("UI Root/scout2", typeof(SetGoldScout));
 		Hidden("UI Root/scout2/ScoutGet", typeof(BoxCollider), typeof(GoldScoutCtrl));
 		Prefab("ScoutResultScene/Prefabs/CharacterPanel", "StatusButton", typeof(BoxCollider), typeof(ScoutResultStatusBtn));
 		Obj("ScoutResultManager", typeof(ScoutResultManager)).GetComponent<ScoutResultManager>()._characterPanel = Prefab("ScoutResultScene/Prefabs/CharacterPanel", "", typeof(UIButton));
+		// the kirakira layer for scouting again: the tutorial's first draw waits for it to be gone (TutorialScoutManager)
+		if (TutorialData.TutorialEnd != UserData.trnUserBasic.tutorialProgress)
+		{
+			Obj("UI Root").isPlaceholder = false;
+			return;
+		}
+		Obj("UI Root/scout", typeof(SetKiraScout));
+		Hidden("UI Root/scout/ScoutGet", typeof(BoxCollider), typeof(KiraKiraScoutCtrl));
 	}
 
 	// The shop: tabs 1-5 (exchange, accessory, extension, costume → EquipCostumeScene, friends; a tab's mask takes the tap that

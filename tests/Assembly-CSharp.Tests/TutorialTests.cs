@@ -46,6 +46,10 @@ public class TutorialTests : NewPlayerTestBase
 		Do("tap " + Dialog + "SingleButton", "wait 5");
 		Assert.Equal(300, (int)User["tutorialProgress"]);
 		Assert.Contains("ScoutResultScene", Do("tap UI Root/scout/ScoutGet"));
+		Assert.Contains("Label \"素敵な仲間をスカウトできましたね！\"", Do("wait 1", "show"));
+		Do(Tap, Tap);
+		Assert.Contains("HomeScene", Do(Tap, "wait 3"));
+		Assert.Contains("Label \"続いて、パーティの編成をしましょう！\"", Do("show"));
 
 		// the step is kept on the server: the next login guides to the party
 		Assert.Contains("HomeScene", LogInAgain());
