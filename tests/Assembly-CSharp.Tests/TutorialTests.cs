@@ -89,6 +89,24 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
+	public void ThePartyStepGuidesThroughTheOrganizationToAFriendToPutInTheSecondPlace()
+	{
+		User["tutorialProgress"] = 300;
+		// the tutorial points at the third friend of the change list (all but the tapped one): the server's new player has only the deck's three
+		Server.Player["userCharacter"]["4"] = JsonNode.Parse("{\"id\":4,\"mstId\":11,\"lv\":1,\"exp\":0,\"hp\":600,\"attack\":90,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Do(Tap, Tap);
+		Assert.Contains("PartyScene", Do("tap TutorialPanel/TutorialMask/PartyScene", "wait 2"));
+		Assert.Contains("PartyOrganizaationScene", Do(Tap, "tap TutorialPanel/TutorialMask/organization", "wait 2"));
+		Do(Tap, "wait 1", "tap TutorialPanel/TutorialMask/CharaPanel2", "wait 1");
+		// the change list (the friends but the tapped one): the third is under the finger
+		string shown = Do("show").Replace("\r", "");
+		Assert.Contains("TitleInfoText \"入替するフレンズを選択してください\"", shown);
+		Assert.Matches("TutorialMask\n    CharaPanel4 \\[enabled\\]\n(.*\n)*      NameLabel \"アライグマ\"\n(.*\n)*    TutorialFinger", shown);
+	}
+
+	[Fact]
 	public void TheLastStepShowsThePresentBoxAndEndsTheTutorialForGood()
 	{
 		User["tutorialProgress"] = 600;
