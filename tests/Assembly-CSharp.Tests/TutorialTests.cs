@@ -89,7 +89,7 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void ThePartyStepGuidesThroughTheOrganizationToAFriendToPutInTheSecondPlace()
+	public void ThePartyStepGuidesThroughTheOrganizationToPutAFriendInTheSecondPlace()
 	{
 		User["tutorialProgress"] = 300;
 		// the tutorial points at the third friend of the change list (all but the tapped one): the server's new player has only the deck's three
@@ -104,6 +104,9 @@ public class TutorialTests : NewPlayerTestBase
 		string shown = Do("show").Replace("\r", "");
 		Assert.Contains("TitleInfoText \"入替するフレンズを選択してください\"", shown);
 		Assert.Matches("TutorialMask\n    CharaPanel4 \\[enabled\\]\n(.*\n)*      NameLabel \"アライグマ\"\n(.*\n)*    TutorialFinger", shown);
+		Do("tap TutorialPanel/TutorialMask/CharaPanel4", "wait 2");
+		Assert.Contains("Label \"選択したフレンズがパーティに追加されました！\"", Do("show"));
+		Assert.Contains("Label \"続いて、3人目のフレンズも追加してみて下さい\"", Do(Tap, "wait 1", "show"));
 	}
 
 	[Fact]
