@@ -245,4 +245,28 @@ public class QuestSceneTests : IDisposable
 		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
 		Assert.Equal(2, (int)Raid["rewardStatus"]);
 	}
+
+	// A training area (over SP_AREA_ID) whose training quests are all cleared offers its reset (LevelupReset): the server forgets
+	// the area's clears, and after the OK the map is drawn again without the reset button.
+	[Fact]
+	public void ResettingAClearedTrainingAreaForgetsItsClears()
+	{
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" }; // opens the training area
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["1001"] = new JsonObject { ["id"] = 1001, ["releaseIds"] = "100101" };
+		_run.Server.Player["userClearQuestDifficulty"]["1"] = new JsonObject { ["1001"] = new JsonObject { ["100101"] = new JsonObject { ["difficultyList"] = "1" } } };
+		OpenAreaMap();
+		Tap("UI Root/Panels/AreaSelectButton");
+		Tap("UI Root/Panels/ScrollView/1001");
+		Tap(Dialog + "WindowL/SingleButton"); // the first visit's note on the area
+		Assert.Contains("titleText \"とっくんちほー\"", Show());
+		Tap("UI Root/Panels/TrainingResetButton");
+		Assert.Contains("Text \"とっくんちほーのとっくんを\\nさいしょからやりなおしますか？\"", Show());
+		Tap(Dialog + "Window/RightButton");
+		_run.Do("wait 1");
+		Assert.Null(_run.Server.Player["userClearQuestDifficulty"]["1"]["1001"]);
+		Assert.Contains("Text \"とっくんちほーのとっくんを\\nさいしょにもどしました。\"", Show());
+		Tap(Dialog + "Window/SingleButton");
+		System.IO.File.WriteAllText("/tmp/q2-show4.txt", Show());
+		Assert.DoesNotContain("TrainingResetButton", Show());
+	}
 }
