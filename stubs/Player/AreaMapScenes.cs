@@ -46,6 +46,9 @@ public static partial class Scenes
 		Hidden("UI Root/Panels/RaidUpdate", button, typeof(RaidUpdate));
 		Obj("UI Root/Panels/TrainingRewardButton", button, typeof(TrainingRewardButton));
 		Obj("UI Root/Panels/TrainingResetButton", button, sprite, typeof(TrainingResetButton));
+		// the training reward window (a web view page) and its close button
+		Obj("UI Root/WebviewPanel");
+		Prefab("WebView/Prefab/TrainingRewardWindow", "CloseButton", button, typeof(CloseButton));
 		Obj("UI Root/Panels/RewardItemButton", button, typeof(RewardItemButton));
 		Prefab("QuestSelectScene/Prefabs/QuestPanel", null, button, sprite, typeof(QuestSelectButton));
 		Prefab("QuestSelectScene/Prefabs/AreaSelectPanel", null, button, sprite, typeof(UIButton), typeof(AreaSelectPanel));

@@ -246,19 +246,29 @@ public class QuestSceneTests : IDisposable
 		Assert.Equal(2, (int)Raid["rewardStatus"]);
 	}
 
-	// A training area (over SP_AREA_ID) whose training quests are all cleared offers its reset (LevelupReset): the server forgets
-	// the area's clears, and after the OK the map is drawn again without the reset button.
-	[Fact]
-	public void ResettingAClearedTrainingAreaForgetsItsClears()
+	// The training area (1001, over SP_AREA_ID; area 2 open unlocks it) chosen from the area list, its training quest cleared.
+	void OpenTrainingArea()
 	{
-		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" }; // opens the training area
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
 		_run.Server.Player["userMap"]["1"]["areaInfo"]["1001"] = new JsonObject { ["id"] = 1001, ["releaseIds"] = "100101" };
 		_run.Server.Player["userClearQuestDifficulty"]["1"] = new JsonObject { ["1001"] = new JsonObject { ["100101"] = new JsonObject { ["difficultyList"] = "1" } } };
 		OpenAreaMap();
 		Tap("UI Root/Panels/AreaSelectButton");
 		Tap("UI Root/Panels/ScrollView/1001");
 		Tap(Dialog + "WindowL/SingleButton"); // the first visit's note on the area
+	}
+
+	// A training area (over SP_AREA_ID) whose training quests are all cleared offers its reset (LevelupReset): the server forgets
+	// the area's clears, and after the OK the map is drawn again without the reset button.
+	[Fact]
+	public void ResettingAClearedTrainingAreaForgetsItsClears()
+	{
+		OpenTrainingArea();
 		Assert.Contains("titleText \"とっくんちほー\"", Show());
+		Tap("UI Root/Panels/TrainingRewardButton");
+		Assert.Contains("/webview/training/reward.htm\"", Show()); // the reward page (WebViewManager)
+		Tap("UI Root/WebviewPanel/TrainingRewardWindow/CloseButton");
+		Assert.DoesNotContain("TrainingRewardWindow", Show());
 		Tap("UI Root/Panels/TrainingResetButton");
 		Assert.Contains("Text \"とっくんちほーのとっくんを\\nさいしょからやりなおしますか？\"", Show());
 		Tap(Dialog + "Window/RightButton");
@@ -266,7 +276,17 @@ public class QuestSceneTests : IDisposable
 		Assert.Null(_run.Server.Player["userClearQuestDifficulty"]["1"]["1001"]);
 		Assert.Contains("Text \"とっくんちほーのとっくんを\\nさいしょにもどしました。\"", Show());
 		Tap(Dialog + "Window/SingleButton");
-		System.IO.File.WriteAllText("/tmp/q2-show4.txt", Show());
 		Assert.DoesNotContain("TrainingResetButton", Show());
+	}
+
+	// In an area over SP_AREA_ID the raid update button shows (a raid is on) and fetches the raid list again (RaidUpdate).
+	[Fact]
+	public void TheRaidUpdateInTheTrainingAreaFetchesTheRaidsAgain()
+	{
+		OpenTrainingArea();
+		Raid["currentHp"] = 1200;
+		Tap("UI Root/Panels/RaidUpdate");
+		Assert.Equal(1200, UserData.trnRaidList[0].currentHp);
+		Assert.Contains("RaidQuestListObjectLevel \"10\"", Show()); // the raid panels (QuestPanelControl.showQuest)
 	}
 }
