@@ -255,7 +255,8 @@ public class QuestSceneTests : IDisposable
 		OpenAreaMap();
 		Tap("UI Root/Panels/AreaSelectButton");
 		Tap("UI Root/Panels/ScrollView/1001");
-		Tap(Dialog + "WindowL/SingleButton"); // the first visit's note on the area
+		Assert.Contains("とっくんクエストにちょうせんできます。", Show()); // the first visit's note on the area
+		Tap(Dialog + "WindowL/SingleButton");
 	}
 
 	// A training area (over SP_AREA_ID) whose training quests are all cleared offers its reset (LevelupReset): the server forgets
