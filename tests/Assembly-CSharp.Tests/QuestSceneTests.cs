@@ -290,4 +290,15 @@ public class QuestSceneTests : IDisposable
 		Assert.Equal(1200, UserData.trnRaidList[0].currentHp);
 		Assert.Contains("RaidQuestListObjectLevel \"10\"", Show()); // the raid panels (QuestPanelControl.showQuest)
 	}
+
+	// The raid quest's field gimmick (EndContentEffectData.txt) shows on its popup and tells its hint.
+	[Fact]
+	public void TheRaidPopupTellsItsFieldGimmick()
+	{
+		OpenAreaMap();
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/ScrollView/1");
+		Tap(Popup + "RaidBase/FieldGimmick/Button");
+		Assert.Contains("Text \"すなあらしのフィールドです。\\nてきのこうげきがあたりにくくなります。\"", Show());
+	}
 }
