@@ -55,6 +55,12 @@ public class Player
 			case "tap":
 				GameObject target = Existing(arg);
 				return target != null && UICamera.Tap(target) ? Run(MAX_SECONDS, true) : "cannot tap " + arg + "\n";
+			case "drag":
+				// PATH DX DY: a flick on the object by that many pixels (up is positive)
+				string[] move = arg.Split(' ');
+				GameObject dragged = 2 < move.Length ? Existing(string.Join(" ", move, 0, move.Length - 2)) : null;
+				Vector2 delta = 2 < move.Length ? new Vector2(float.Parse(move[^2], CultureInfo.InvariantCulture), float.Parse(move[^1], CultureInfo.InvariantCulture)) : Vector2.zero;
+				return dragged != null && UICamera.Drag(dragged, delta) ? Run(MAX_SECONDS, true) : "cannot drag " + arg + "\n";
 			case "type":
 				// PATH is the shortest prefix that names an active object; the rest is the text
 				for (int i = arg.IndexOf(' '); 0 < i; i = arg.IndexOf(' ', i + 1))
