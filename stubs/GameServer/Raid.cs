@@ -1,6 +1,7 @@
-// Stand-in for the game's server, continued (the server is not rebuilt): the one raid the player has found, kept in the state
-// as "userRaid" (its quest in the master data). A raid battle starts with the boss's HP left and its result takes the damage
-// off; at 0 HP the raid is over and its reward due, which is paid once. A share marks the raid shared (requestFlg).
+// Stand-in for the game's server, continued (the server is not rebuilt): the raid the player has found, kept in the state
+// as "userRaid" (its quest in the master data), and a formidable enemy (a raid of detail type 2, "formidableRaid"). A raid battle
+// starts with the boss's HP left and its result takes the damage off; at 0 HP the raid is over and its reward due, which is
+// paid once. A share marks the raid shared (requestFlg).
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
@@ -11,14 +12,20 @@ namespace GameServer
 	{
 		JsonObject UserRaid { get { return Player["userRaid"].AsObject(); } }
 
-		// The raid as TrnRaidList reads it; its hour starts when it is first shown.
+		// The raids as TrnRaidList reads them (the raid and, once found, the formidable enemy); each one's hour starts when it
+		// is first shown.
 		JsonArray RaidList()
 		{
-			if (Int(UserRaid["timeLimit"]) == 0) UserRaid["timeLimit"] = Now() + 3600;
-			JsonObject raid = UserRaid.DeepClone().AsObject();
-			raid.Remove("attack");
-			raid.Remove("rewardList");
-			return new JsonArray(With(raid, ("discoveryUserId", User["userId"].DeepClone()), ("discoveryUserName", User["name"].DeepClone())));
+			JsonArray list = new JsonArray();
+			foreach (JsonNode found in new[] { UserRaid, Player["formidableRaid"] }) {
+				if (found == null) continue;
+				if (Int(found["timeLimit"]) == 0) found["timeLimit"] = Now() + 3600;
+				JsonObject raid = found.DeepClone().AsObject();
+				raid.Remove("attack");
+				raid.Remove("rewardList");
+				list.Add(With(raid, ("discoveryUserId", User["userId"].DeepClone()), ("discoveryUserName", User["name"].DeepClone())));
+			}
+			return list;
 		}
 
 		bool IsRaid(Dictionary<string, string> q)
@@ -37,18 +44,19 @@ namespace GameServer
 			}
 		}
 
-		// quest/result: the damage the battle reports comes off the boss
+		// quest/result: the damage the battle reports comes off the boss; every result carries the raids (a quest may find one)
 		void RaidResult(Dictionary<string, string> q, JsonObject result)
 		{
-			if (!IsRaid(q) || Int(UserRaid["finishedFlg"]) == 1) return;
-			int damage = Math.Min(Int(UserRaid["currentHp"]), int.Parse(q["damage"]));
-			UserRaid["currentHp"] = Int(UserRaid["currentHp"]) - damage;
-			JsonArray attack = (Obj(UserRaid, "attack")[User["userId"].ToString()] ??= new JsonArray(0, 0)).AsArray();
-			attack[0] = Int(attack[0]) + damage;
-			attack[1] = Int(attack[1]) + 1;
-			if (Int(UserRaid["currentHp"]) == 0) {
-				UserRaid["finishedFlg"] = 1;
-				UserRaid["rewardStatus"] = 1;
+			if (IsRaid(q) && Int(UserRaid["finishedFlg"]) == 0) {
+				int damage = Math.Min(Int(UserRaid["currentHp"]), int.Parse(q["damage"]));
+				UserRaid["currentHp"] = Int(UserRaid["currentHp"]) - damage;
+				JsonArray attack = (Obj(UserRaid, "attack")[User["userId"].ToString()] ??= new JsonArray(0, 0)).AsArray();
+				attack[0] = Int(attack[0]) + damage;
+				attack[1] = Int(attack[1]) + 1;
+				if (Int(UserRaid["currentHp"]) == 0) {
+					UserRaid["finishedFlg"] = 1;
+					UserRaid["rewardStatus"] = 1;
+				}
 			}
 			result["userRaidList"] = RaidList();
 		}

@@ -30,11 +30,15 @@ public static partial class Scenes
 		Hidden("UI Root/Map/Event");
 		QuestSelectControl map = Obj("UI Root/Map/Objects", typeof(QuestSelectControl)).GetComponent<QuestSelectControl>();
 		Prefab("QuestSelectScene/Prefabs/MapObject", null, button, sprite, typeof(QuestSelectObject));
+		// a quest's campaign on its symbol (QuestSelectCampaignAnime shows it)
+		Prefab("QuestSelectScene/Prefabs/MapObject", "Campaign", sprite, typeof(QuestSelectCampaignAnime)).transform.Find("Campaign").gameObject.SetActive(false);
 		Hidden("UI Root/Raid/Info");
 		Obj("UI Root/Raid", typeof(RaidInEffect));
 		Prefab("QuestSelectScene/Raid/Prefabs/RaidQuestObject", null, button, sprite, typeof(RaidQuestObject));
 		Prefab("QuestSelectScene/Raid/Prefabs/RaidRelief", null, button, sprite, typeof(RaidRelief));
 		Obj("UI Root/FormidableEnemyInEffect", button, typeof(FormidableEnemyInEffect));
+		Set(Obj("UI Root/FormidableEnemyInEffect").GetComponent<FormidableEnemyInEffect>(), "_localEffect",
+			Hidden("UI Root/FormidableEnemyInEffect/_localEffect", typeof(FormidableEnemyLocalEffect)).GetComponent<FormidableEnemyLocalEffect>());
 
 		// quest and area panels
 		QuestPanelControl panels = Obj("UI Root/Panels", typeof(QuestPanelControl)).GetComponent<QuestPanelControl>();
@@ -51,6 +55,9 @@ public static partial class Scenes
 		Prefab("WebView/Prefab/TrainingRewardWindow", "CloseButton", button, typeof(CloseButton));
 		Obj("UI Root/Panels/RewardItemButton", button, typeof(RewardItemButton));
 		Prefab("QuestSelectScene/Prefabs/QuestPanel", null, button, sprite, typeof(QuestSelectButton));
+		// the quest's campaign mark and its time left (QuestSelectButton.drawCampaign shows them)
+		Prefab("QuestSelectScene/Prefabs/QuestPanel", "Campaign/TimeText", typeof(UILabel), typeof(QuestPanelCampaignTime));
+		Prefab("QuestSelectScene/Prefabs/QuestPanel", "Campaign", sprite).transform.Find("Campaign").gameObject.SetActive(false);
 		Prefab("QuestSelectScene/Prefabs/AreaSelectPanel", null, button, sprite, typeof(UIButton), typeof(AreaSelectPanel));
 		Prefab("QuestSelectScene/Raid/Prefabs/RaidQuestListObject", null, button, typeof(RaidQuestListObject));
 		Set(panels, "_scrollParent", new[] { Obj("UI Root/Panels/ScrollView").GetComponent<UIPanel>() });

@@ -301,4 +301,47 @@ public class QuestSceneTests : IDisposable
 		Tap(Popup + "RaidBase/FieldGimmick/Button");
 		Assert.Contains("Text \"すなあらしのフィールドです。\\nてきのこうげきがあたりにくくなります。\"", Show());
 	}
+
+	// A formidable enemy (a raid of detail type 2) is listed on its symbol; its popup shows the boss's line (QuestPopupBossSerif).
+	[Fact]
+	public void AFormidableEnemysPopupShowsItsLine()
+	{
+		OpenAreaMap();
+		Tap("UI Root/Map/Objects/1");
+		_run.Do("wait 1");
+		Tap("UI Root/Panels/ScrollView/2");
+		Assert.Contains("Serif\n          _spBase\n          _text \"ここから先へは通さないぞ！\"", Show());
+	}
+
+	// A quest's result that brings a formidable enemy the player has not seen plays its entrance on the map
+	// (FormidableEnemyInEffect), which ends by itself.
+	[Fact]
+	public void AFormidableEnemyFoundByAQuestMakesItsEntranceOnTheMap()
+	{
+		JsonNode enemy = _run.Server.Player["formidableRaid"];
+		_run.Server.Player.Remove("formidableRaid");
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "Friend/ScrollView/2001");
+		Tap(Popup + "Party/SelectNormalButton");
+		_run.Server.Player["formidableRaid"] = enemy; // the quest finds it
+		PostResult(false, 0);
+		Reopen();
+		Assert.Contains("FormidableEnemyInEffect\n    _localEffect\n      _camera\n      _maskTop", Show());
+		Assert.Contains("_base\n      _text <>", _run.Do("wait 3", "show")); // its text (EFFECT_TEXT 2 of EndContentEffectData.txt)
+		Assert.DoesNotContain("FormidableEnemyInEffect", _run.Do("wait 5", "show"));
+	}
+
+	// A quest's campaign (MstCampaignQuestNotice) marks its symbol (QuestSelectCampaignAnime) and its panel with the time left
+	// (QuestPanelCampaignTime).
+	[Fact]
+	public void AQuestsCampaignShowsItsTimeLeft()
+	{
+		_run.Server.Master["myPage"]["mstCampaignQuestNotice"]["1"]["endDatetime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 2 * 3600 + 60;
+		OpenAreaMap();
+		Assert.Contains("Objects\n      1\n        Campaign <>", Show());
+		Tap("UI Root/Map/Objects/1");
+		_run.Do("wait 1");
+		Assert.Contains("Campaign <>\n          TimeText \"2時間\"", Show());
+	}
 }
