@@ -919,19 +919,23 @@ public static partial class Scenes
 		Ref(accessories, "_scrollView", Obj("UI Root/EquipListRoot/ScrollView", typeof(UIPanel)));
 		Ref(accessories, "_Frames", Frames(control, "Frames"));
 		Ref(accessories, "_tabParent", Obj("UI Root/Tabs").transform);
-		Ref(accessories, "_dialogParent", DialogParent());
+		Ref(accessories, "_dialogParent", Obj("UI Root"));
 		Ref(accessories, "_equipAllRemoveButton", OnClick(Obj("UI Root/RemoveAllBtn", typeof(UI2DSprite)), accessories, "removeAllOnClick").GetComponent<UI2DSprite>());
 		Ref(accessories, "_removeCollider", OnClick(Obj("UI Root/RemoveBtn"), accessories, "removeOnClick").GetComponent<BoxCollider>());
 		GameObject icon = Prefab("EquipAccessoryScene/AccessoryIcon", "", typeof(BoxCollider), typeof(EquipAccessoryIcon));
 		GameObject dialog = Prefab("EquipAccessoryScene/EquipAccessoryDialog", "", typeof(EquipAccessoryDialog));
 		Ref(Ref(icon.GetComponent<EquipAccessoryIcon>(), "_collider", icon.GetComponent<BoxCollider>()), "_equipAccessoryDialog", dialog);
 		EquipAccessoryDialog equip = Ref(Ref(dialog.GetComponent<EquipAccessoryDialog>(), "_accessoryFrames", Frames(dialog, "AccessoryFrames")), "_characterFrames", Frames(dialog, "CharacterFrames"));
-		OnClick(dialog.transform.Find("_doneButton").gameObject, equip, "doneOnClick");
-		OnClick(dialog.transform.Find("_backButton").gameObject, equip, "closeOnClick");
-		OnClick(dialog.transform.Find("_closeButton").gameObject, equip, "closeOnClick");
+		// the buttons where the tutorial finds them (UI Root/EquipAccessoryDialog/Base/...)
+		foreach ((string field, string name, string method) in new[] { ("_doneButton", "DoneButton", "doneOnClick"), ("_backButton", "BackButton", "closeOnClick"), ("_closeButton", "CloseButton", "closeOnClick") })
+		{
+			GameObject button = OnClick(dialog.transform.Find("Base/" + name).gameObject, equip, method);
+			Ref(equip, field, field == "_closeButton" ? button : button.GetComponent<UI2DSprite>());
+		}
 		Ref(accessories, "_accessoryIcon", icon);
 		RemoveDialogPrefab();
 		Obj("UI Root/BackBtn", typeof(BoxCollider), typeof(EquipBackBtn));
+		Obj("UI Root").isPlaceholder = false;	// the dialogs go below it; the code looks there for the ones it made before
 	}
 
 	// Costumes of one character: the exchange lineup, a panel per costume and colour (equip or take off, exchange for a

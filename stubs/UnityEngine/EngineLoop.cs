@@ -37,6 +37,8 @@ namespace UnityEngine
             Time.timeScale = 1f;
         }
         public static IReadOnlyList<GameObject> Roots() => roots.ToArray();
+        // a level load is asked for: the scene's objects are on their way out
+        internal static bool Loading => pendingLoad != null;
 
         public static bool IsWaiting =>
             pendingLoad != null || Behaviours().Any(mb => !mb.started && mb.enabled) || destroys.Count > 0 || invokes.Any(i => i.rate < 0) || WWW.InFlight > 0 ||

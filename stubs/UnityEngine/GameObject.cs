@@ -131,7 +131,7 @@ namespace UnityEngine
                 Transform t = go.transform.FindExisting(rest);
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
             }
-            if (path.Length > 1)
+            if (path.Length > 1 && !EngineLoop.Loading)
                 foreach (GameObject root in EngineLoop.Roots())
                     if (root.name == path[0] && root.isPlaceholder && root.activeInHierarchy && root.transform.FindExisting(rest) == null) return root.transform.Find(rest).gameObject;
             return null;

@@ -34,10 +34,10 @@ public class EquipSceneTests
 		using PlayerRun run = AtHome.Start();
 		run.Open("EquipListScene", EquipButton.equipType.Accessory);
 		Assert.Contains("EquipAccessoryScene", run.Do("tap UI Root/ScrollView/1"));
-		string dialog = run.Do("tap UI Root/Tabs/2/mask", "tap UI Root/EquipListRoot/ScrollView/1", "show");
+		string dialog = run.Do("tap UI Root/EquipListRoot/ScrollView/1", "show");
 		Assert.Contains("_accessoryName \"ぼうし\"", dialog);
 		Assert.Contains("_upAfter \"110\"", dialog);
-		string equipped = run.Do("tap UI Root/DialogParent/EquipAccessoryDialog/_doneButton", "show");
+		string equipped = run.Do("tap UI Root/EquipAccessoryDialog/Base/DoneButton", "show");
 		Assert.Equal(4, (int)run.State("userCharacter", 1)["equipAccessoryId"]);
 		Assert.Equal(1, (int)run.State("userAccessory", 4)["equipCharacterId"]);
 		Assert.Contains("_freeNum \"0\"", equipped);
@@ -50,12 +50,12 @@ public class EquipSceneTests
 	{
 		using PlayerRun run = AtHome.Start(p => { p["userCharacter"]["1"]["equipAccessoryId"] = 4; p["userAccessory"]["4"]["equipCharacterId"] = 1; });
 		run.Open("EquipListScene", EquipButton.equipType.Accessory);
-		run.Do("tap UI Root/ScrollView/2", "tap UI Root/Tabs/2/mask");
+		run.Do("tap UI Root/ScrollView/2");
 		Assert.Contains("このアクセサリーはすべて装備中です。", run.Do("tap UI Root/EquipListRoot/ScrollView/1", "show"));
-		Assert.Contains("サーバルのアクセサリーを外しますか？", run.Do(Dialog + "SingleButton", "tap UI Root/DialogParent/equipRemoveDialog/_scrollView/1", "show"));
+		Assert.Contains("サーバルのアクセサリーを外しますか？", run.Do(Dialog + "SingleButton", "tap UI Root/equipRemoveDialog/_scrollView/1", "show"));
 		Assert.Contains("_accessoryName \"ぼうし\"", run.Do(Dialog + "RightButton", "show"));
 		Assert.Equal(0, (int)run.State("userCharacter", 1)["equipAccessoryId"]);
-		run.Do("tap UI Root/DialogParent/EquipAccessoryDialog/_doneButton");
+		run.Do("tap UI Root/EquipAccessoryDialog/Base/DoneButton");
 		Assert.Equal(2, (int)run.State("userAccessory", 4)["equipCharacterId"]);
 	}
 

@@ -89,9 +89,11 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void ThePartyStepGuidesThroughTheOrganizationToPutAFriendInTheSecondPlace()
+	public void ThePartyStepGuidesThroughTheOrganizationAndTheAccessoryOnToTheQuestStep()
 	{
 		User["tutorialProgress"] = 300;
+		// the tutorial points at accessory 6 (the first battle's, an ATK one) in the accessory list
+		Server.Player["userAccessory"]["4"]["mstId"] = 6;
 		// the tutorial points at the third friend of the change list (all but the tapped one): the server's new player has only the deck's three
 		Server.Player["userCharacter"]["4"] = JsonNode.Parse("{\"id\":4,\"mstId\":11,\"lv\":1,\"exp\":0,\"hp\":600,\"attack\":90,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
 		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
@@ -107,6 +109,28 @@ public class TutorialTests : NewPlayerTestBase
 		Do("tap TutorialPanel/TutorialMask/CharaPanel4", "wait 2");
 		Assert.Contains("Label \"選択したフレンズがパーティに追加されました！\"", Do("show"));
 		Assert.Contains("Label \"続いて、3人目のフレンズも追加してみて下さい\"", Do(Tap, "wait 1", "show"));
+
+		// the third place, then the second of the change list (the friends but the tapped one)
+		Assert.Matches("TutorialMask\n(.*\n)*    CharaPanel3 <status_black_tutorial> \\[enabled\\]\n(.*\n)*    TutorialFinger", Do(Tap, "wait 1", "show").Replace("\r", ""));
+		shown = Do("tap TutorialPanel/TutorialMask/CharaPanel3", "wait 1", "show").Replace("\r", "");
+		Assert.Matches("TutorialMask\n    CharaPanel2 \\[enabled\\]\n(.*\n)*      NameLabel \"ヒグマ\"\n(.*\n)*    TutorialFinger", shown);
+		Assert.Contains("Label \"これで3人のパーティが編成されました\"", Do("tap TutorialPanel/TutorialMask/CharaPanel2", "wait 2", "show"));
+		Assert.Contains("Label \"続いて、先ほどバトルで獲得した、アクセサリを装備してみましょう\"", Do(Tap, Tap, Tap, "show"));
+		// the deck is saved, then the leader's status button is under the finger
+		Assert.Matches("TutorialMask\n(.*\n)*    CharaPanel1 \\[enabled\\]\n(.*\n)*      StatusBtn .*\n(.*\n)*    TutorialFinger", Do(Tap, "wait 2", "show").Replace("\r", ""));
+		Assert.Equal("1,4,2,,", (string)Server.Player["userDeck"]["1"]["CharacterIdList"]);
+		Assert.Contains("CharacterStatusScene", Do("tap TutorialPanel/TutorialMask/CharaPanel1/StatusBtn", "wait 3"));
+		Assert.Matches("TutorialMask\n    Equip \"\"\n      Accessory", Do("show").Replace("\r", ""));
+		Assert.Contains("EquipAccessoryScene", Do("tap TutorialPanel/TutorialMask/Equip/Accessory", "wait 3"));
+		Assert.Contains("_accessoryName \"きばのおまもり\"", Do("tap UI Root/EquipListRoot/ScrollView/6", "wait 1", "show"));
+		Assert.Contains("CharacterStatusScene", Do("tap UI Root/EquipAccessoryDialog/Base/DoneButton", "wait 3"));
+		Assert.Contains("Label \"アクセサリを装備できました\"", Do("show"));
+		Assert.Equal(4, (int)Server.Player["userCharacter"]["1"]["equipAccessoryId"]);
+		Assert.Equal(400, (int)User["tutorialProgress"]);
+
+		// the step's end: home, where the quest step begins
+		Assert.Contains("HomeScene", Do(Tap, Tap, Tap, "wait 3"));
+		Assert.Contains("Label \"準備が整いましたね！\"", Do("show"));
 	}
 
 	[Fact]
