@@ -336,7 +336,7 @@ public static partial class Scenes
 		Obj("UI Root/Chara", typeof(UI2DSprite), typeof(PMCharaControl));
 		Obj("UI Root/MenuButton");
 		Obj("UI Root/organization", typeof(BoxCollider), typeof(OrganizationButton));
-		Obj("UI Root/strengthen", typeof(BoxCollider), typeof(StrengthenButton));
+		Obj("UI Root/buildup", typeof(BoxCollider), typeof(StrengthenButton));
 		Obj("UI Root/limitBreak", typeof(BoxCollider), typeof(LimitBreakButton));
 		Obj("UI Root/farewell", typeof(BoxCollider), typeof(FarewellButton));
 		Obj("UI Root/japariBus", typeof(BoxCollider), typeof(JapariBusButton));
@@ -483,6 +483,8 @@ public static partial class Scenes
 		foreach (string label in new[] { "CharacterName", "Lv/Before", "Lv/After", "Exp/Hold", "Exp/Need", "Hp/Before", "Hp/After", "Atk/Before", "Atk/After" })
 			Obj("UI Root/" + label, typeof(UILabel));
 		Obj("UI Root/Element", typeof(UI2DSprite));
+		Obj("UI Root/LvWindow");	// the frames behind Lv and Exp (the tutorial lifts them above its mask)
+		Obj("UI Root/ExpWindow");
 		Obj("UI Root/BuildUpDoneBtn", typeof(BoxCollider), typeof(BuildUpDoneBtn));
 		Obj("UI Root/LevelUpControl/leftBtn", typeof(BoxCollider), typeof(LevelDownSlideBtn));
 		Obj("UI Root/LevelUpControl/rightBtn", typeof(BoxCollider), typeof(LevelUpSlideBtn));

@@ -29,7 +29,7 @@ public class CharacterSceneTests : IDisposable
 	{
 		// 100 stock EXP: フェネック (★1) reaches level 2 (60 EXP), not 3 (180)
 		using PlayerRun run = PartySceneTests.PartyMenu(player => player["user"]["stockExp"] = 100);
-		Assert.Contains("CharacterBuildupScene", run.Do("tap UI Root/strengthen", "wait 1", "tap " + Box + "CharaPanel3", "wait 1"));
+		Assert.Contains("CharacterBuildupScene", run.Do("tap UI Root/buildup", "wait 1", "tap " + Box + "CharaPanel3", "wait 1"));
 		Assert.Contains("After \"2\"", run.Do("tap UI Root/LevelUpControl/rightBtn", "tap UI Root/LevelUpControl/rightBtn", "show"));
 		run.Do("tap UI Root/BuildUpDoneBtn", "wait 3");
 		Assert.Equal(2, (int)run.Server.Player["userCharacter"]["3"]["lv"]);

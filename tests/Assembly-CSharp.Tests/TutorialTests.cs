@@ -148,4 +148,36 @@ public class TutorialTests : NewPlayerTestBase
 			GameSettings.DEBUG_BUILD = false;
 		}
 	}
+
+	[Fact]
+	public void TheBuildupStepLevelsTheServalUpWithStockExpAndGoesOnToThePresentBox()
+	{
+		PartyData.Scene = string.Empty;	// a new start (the party step's test leaves the party screen's mode behind)
+		User["tutorialProgress"] = 500;
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("Label \"バトルのコツは、つかめましたか？\"", Do("show"));
+		Do(Tap, Tap, Tap);
+		// the deck is saved without the ヒグマ, who leaves (character/sale), before the guide points at the party button
+		Assert.Null(Server.Player["userCharacter"]["2"]);
+		Assert.Equal("1,,3,,", (string)Server.Player["userDeck"]["1"]["CharacterIdList"]);
+		Assert.Contains("PartyScene", Do("tap TutorialPanel/TutorialMask/PartyScene"));
+		Assert.Contains("PartyOrganizaationScene", Do("tap TutorialPanel/TutorialMask/buildup"));
+		Assert.Contains("Label \"今回はサーバルさんを強化してみましょう\"", Do("show"));
+		Do(Tap);
+		Assert.Matches("TutorialMask\n(.*\n)*    CharaPanel1 .*\n(.*\n)*      NameLabel \"サーバル\"", Do("show").Replace("\r", ""));
+		Assert.Contains("CharacterBuildupScene", Do("tap TutorialPanel/TutorialMask/CharaPanel1"));
+		Assert.Contains("Label \"強化は、バトルで獲得したストックEXPを使用します\"", Do("show"));
+		Do(Tap, Tap, Tap);
+		Assert.Contains("After \"2\"", Do("tap TutorialPanel/TutorialMask/rightBtn", "show"));
+		Do("tap TutorialPanel/TutorialMask/BuildUpDoneBtn", "wait 3");
+		Assert.Contains("Label \"レベルアップに成功しました！\"", Do("show"));
+		// level 2 takes 120 of the 800 stock EXP (500 and the ヒグマ's 300); the step after is kept on the server
+		Assert.Equal(2, (int)Server.Player["userCharacter"]["1"]["lv"]);
+		Assert.Equal(680, (int)User["stockExp"]);
+		Assert.Equal(600, (int)User["tutorialProgress"]);
+		Do(Tap, Tap, Tap);
+		Assert.Contains("HomeScene", Do(Tap));
+		Assert.Contains("Label \"おつかれさまでした\"", Do("show"));
+	}
 }
