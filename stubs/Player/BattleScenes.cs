@@ -45,7 +45,7 @@ public static partial class Scenes
 	static void BattleResultScene()
 	{
 		Obj("BattleResultControl", typeof(BattleResultControl));
-		Obj("Window Root");
+		Obj("Window Root").isPlaceholder = false;	// the result's windows go below it; the tutorial looks there for the treasure box it made
 		Obj("WindowSpine Root");
 		const string result = "Battle/Prefabs/Result/";
 		foreach (string window in new[] { "ResultWindow", "MissionClearWindow", "PlayerLevelUpDialog", "TreasureBoxEffectBg" })

@@ -27,6 +27,7 @@ namespace UnityEngine
         // The sprites a sheet is sliced into (art not shipped): named as the game looks them up; other paths hold nothing.
         static readonly Dictionary<string, string[]> sheets = new Dictionary<string, string[]> {
             ["Common/pagelink_obj"] = new[] { "pagelink_1", "pagelink_2" },
+            ["Battle/Images/main/link_no"] = new[] { "link_no_1", "link_no_2", "link_no_3", "link_no_4", "link_no_5" },
         };
         public static T[] LoadAll<T>(string path) where T : Object =>
             sheets.TryGetValue(path, out string[] names) ? Array.ConvertAll(names, n => Load<T>(path + "/" + n)) : new T[0];

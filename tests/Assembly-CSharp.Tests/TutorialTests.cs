@@ -7,6 +7,7 @@ using Xunit;
 public class TutorialTests : NewPlayerTestBase
 {
 	const string Tap = "tap TutorialPanel/TutorialCollider";
+	const string Panel = "\n  TutorialBattleEvents";	// the battle lesson's panel over a friend, waiting for a tap or a flick
 
 	// A new player agrees, skips the prologue and names himself: the login goes on with the tutorial.
 	string NewPlayerAtHome()
@@ -57,7 +58,7 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattlesLessons()
+	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattleAndWinsItsAccessory()
 	{
 		User["tutorialProgress"] = 100;
 		Server.Player["userAccessory"] = new JsonObject();
@@ -84,8 +85,41 @@ public class TutorialTests : NewPlayerTestBase
 		shown = Do("show");
 		Assert.Contains("Label \"さっそく使ってみましょう\"", shown);
 		Assert.Contains("  TutorialBattleEvents", shown);
-		Assert.Equal(100, (int)User["tutorialProgress"]);
-		BattleManager._tutorialEndCB = null; // the battle is left before its result, which would take the tutorial's end
+		// the skill and the けもリンク are flicks up on the friends' panels, the boss's skill is dodged by flicks down
+		Do("drag TutorialPanel/TutorialBattleEvents 0 30");
+		TapUntil("Label \"強力なスキルが命中しました！\"");
+		Assert.Contains("Label \"先ほどと同じように、サーバルさんのスキルを、使用してみましょう\"", TapUntil(Panel));
+		Do("drag TutorialPanel/TutorialBattleEvents 0 30");
+		Assert.Contains("Label \"[000000]これが「[ff0000]けもリンク[000000]」です！\"", TapUntil(Panel));
+		Do("drag TutorialPanel/TutorialBattleEvents 0 30");
+		TapUntil("Label \"すごい威力でしたね！\"");
+		Assert.Contains("Label \"今ですっ！！　急いで回避しましょう！\"", TapUntil(Panel));
+		Do("drag TutorialPanel/TutorialBattleEvents 0 -30", "drag TutorialPanel/TutorialBattleEvents 0 -30");
+		Assert.Contains("Label \"再び前進して、自由に攻撃してみましょう\"", TapUntil(Panel));
+		Do("drag TutorialPanel/TutorialBattleEvents 0 30", "drag TutorialPanel/TutorialBattleEvents 0 30");
+		TapUntil("Label \"何が入っているのでしょうか？\"");
+		Assert.Contains("BattleResultScene", Do(Tap, "wait 1"));
+
+		// the boss's treasure box holds the accessory; the win posts the next step and the story goes on home to the scout
+		Assert.Contains("Label \"素敵なアクセサリを手に入れました！\"", Do("wait 5", "show"));
+		Do("tap Window Root/ResultWindow(Clone)", "tap Window Root/MissionClearWindow(Clone)", "tap Window Root/TreasureBoxEffectBg");
+		Assert.Contains("Label \"[ffff00]きばのおまもり[-]を1個獲得しました！\"", Do("show"));
+		Do("tap Window Root/TreasureBoxDialog/Button", Tap, Tap);
+		Assert.Equal(200, (int)User["tutorialProgress"]);
+		Assert.Contains(Server.Player["userAccessory"].AsObject(), a => (int)a.Value["mstId"] == 6);
+		Assert.Contains("StoryScene", Do(Tap));
+		Assert.Contains("Text \"やったね\"", Do("show"));
+		Assert.Contains("HomeScene", Do("tap AdvConsole/Skip"));
+		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
+	}
+
+	// Taps the guide on, a second of the battle each, until the screen shows the text.
+	string TapUntil(string text)
+	{
+		string shown = Do("show");
+		for (int i = 0; i < 30 && !shown.Contains(text); i++) shown = Do(Tap, "wait 1", "show");
+		Assert.Contains(text, shown);
+		return shown;
 	}
 
 	[Fact]
