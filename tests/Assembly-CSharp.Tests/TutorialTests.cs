@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -147,5 +148,65 @@ public class TutorialTests : NewPlayerTestBase
 		{
 			GameSettings.DEBUG_BUILD = false;
 		}
+	}
+
+	[Fact]
+	public void TheQuestStepGuidesToTheSecondBattleWhoseLessonsLeadHomeToTheBuildupStep()
+	{
+		PartyData.Scene = string.Empty; // a new start: the party step's test leaves its organization screen in the game's static
+		User["tutorialProgress"] = 400;
+		// quest 10001 with the waves TutorialBattle1Wave1 waits for: monsters, then ten (it watches the tenth), then the boss
+		JsonNode enemy = Server.Master["quest"]["10000"]["mstWave"]["1"]["enemyList"][0], boss = Server.Master["quest"]["10001"]["mstWave"]["1"]["enemyList"][0];
+		JsonObject Wave(int count, JsonNode e) => new JsonObject { ["bgm"] = 1, ["enemyList"] = new JsonArray(Enumerable.Range(0, count).Select(i => e.DeepClone()).ToArray()) };
+		Server.Master["quest"]["10001"]["mstWave"] = new JsonObject { ["1"] = Wave(3, enemy), ["2"] = Wave(10, enemy), ["3"] = Wave(1, boss) };
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		const string Events = "tap TutorialPanel/TutorialBattleEvents";
+		string Label() => System.Text.RegularExpressions.Regex.Match(Do("show"), "Label \"(.*)\"").Groups[1].Value;
+
+		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Equal("準備が整いましたね！", Label());
+		Do(Tap, Tap, Tap);
+		Assert.Contains("AreaMapScene", Do("tap TutorialPanel/TutorialMask/AreaMapScene", "wait 2"));
+		Do(Tap, "tap UI Root/Map/Objects/1", "wait 2", Tap, Tap);
+		Do("tap TutorialPanel/TutorialMask/10101", "wait 2");
+		Assert.Equal("ここでは、クエストの情報を確認したり…", Label());
+		Do(Tap, Tap, Tap, Tap, Tap);
+		Assert.Matches("TutorialMask\n(.*\n)*      SelectNormalButton(.*\n)*    TutorialFinger", Do("show").Replace("\r", ""));
+		Do("tap TutorialPanel/TutorialMask/Buttons/SelectNormalButton", "wait 2");
+		Assert.Equal("次に、一緒に戦ってくれるお友達を選択しましょう", Label());
+		Do(Tap, "tap TutorialPanel/TutorialMask/2001", "wait 2", Tap);
+		Assert.Contains("StoryScene", Do("tap TutorialPanel/TutorialMask/SelectNormalButton"));
+		Assert.NotEqual("", (string)Server.Player["questToken"]);
+		Assert.Contains("LoadingScene\nBattleScene", Do("wait 3", "tap AdvConsole/Skip").Replace("\r", ""));
+
+		// the battle's lessons: the bus, the dead line and the sortie of the three
+		Do("wait 3", "tap TipsLoading/Tips", "wait 3");
+		Assert.StartsWith("[000000]これが私たちの移動手段", Label());
+		Do(Tap, Tap, "wait 5");
+		Assert.Equal("この部分が「デッドライン」となります", Label());
+		Do(Tap, Tap, Tap, Tap, Tap, Events, Events, Events);
+		Assert.Equal(3, Do("show").Split("RankText\n        text \"1\"").Length - 1);
+		// the friend button, then the KP-up button in the second wave
+		Do("wait 10");
+		Assert.Equal("敵モンスターがたくさん出現しました！", Label());
+		Do(Tap, Tap, Tap, Events, "wait 15");
+		Assert.Equal("強力な助っ人でしたね！", Label());
+		Do(Tap, Tap, Tap, "wait 10", Tap);
+		Assert.Equal("ところでこちらのボタンにはお気づきですか？", Label());
+		Do(Tap, Tap, Tap, Events);
+		Assert.Equal("ただし、KPを消費するので注意して下さいね", Label());
+		for (int i = 0; i < 6; i++) Do(Tap);
+		Do("wait 40");
+		Assert.Equal("こ…これは！\u3000サーバルさんの姿をしたモンスターが…", Label());
+		Assert.Contains("BattleResultScene", Do(Tap, Tap, Tap, Tap, "wait 10"));
+		Assert.Equal(500, (int)User["tutorialProgress"]);
+
+		// the result: the character won starts the last lesson, the result's end goes home to the buildup step
+		Do("tap Window Root/ResultWindow(Clone)", "tap Window Root/MissionClearWindow(Clone)", "wait 8", "tap Window Root/MissionClearWindow(Clone)", "wait 2");
+		Assert.Equal("！", Label());
+		for (int i = 0; i < 6; i++) Do(Tap);
+		Assert.Contains("HomeScene", Do("tap Window Root/MissionClearWindow(Clone)", "wait 5"));
+		Assert.Equal("バトルのコツは、つかめましたか？", Label());
+		Assert.DoesNotContain("StopButton", Do("show"));
 	}
 }
