@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -157,7 +156,12 @@ public class TutorialTests : NewPlayerTestBase
 		User["tutorialProgress"] = 400;
 		// quest 10001 with the waves TutorialBattle1Wave1 waits for: monsters, then ten (it watches the tenth), then the boss
 		JsonNode enemy = Server.Master["quest"]["10000"]["mstWave"]["1"]["enemyList"][0], boss = Server.Master["quest"]["10001"]["mstWave"]["1"]["enemyList"][0];
-		JsonObject Wave(int count, JsonNode e) => new JsonObject { ["bgm"] = 1, ["enemyList"] = new JsonArray(Enumerable.Range(0, count).Select(i => e.DeepClone()).ToArray()) };
+		JsonObject Wave(int count, JsonNode e)
+		{
+			JsonArray list = new JsonArray();
+			for (int i = 0; i < count; i++) list.Add(e.DeepClone());
+			return new JsonObject { ["bgm"] = 1, ["enemyList"] = list };
+		}
 		Server.Master["quest"]["10001"]["mstWave"] = new JsonObject { ["1"] = Wave(3, enemy), ["2"] = Wave(10, enemy), ["3"] = Wave(1, boss) };
 		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
 		const string Events = "tap TutorialPanel/TutorialBattleEvents";
