@@ -211,7 +211,7 @@ public class BattleSceneTests : IDisposable
 		_run.Do("wait 2");
 		Assert.Contains("Second \"27\"", Show());
 		Summon();
-		Assert.Contains("BattleResultScene", _run.Do("wait 30"));
+		Assert.Contains("BattleResultScene", _run.Do("wait 30", "wait 30", "wait 30"));
 		Assert.Contains(_run.Server.Player["userCharacter"].AsObject(), c => (int)c.Value["mstId"] == 11);
 		Tap("Window Root/ResultWindow(Clone)", "Window Root/MissionClearWindow(Clone)");
 		string got = _run.Do("wait 6", "show");

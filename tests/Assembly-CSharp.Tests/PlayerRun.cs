@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -18,11 +19,17 @@ public sealed class PlayerRun : IDisposable
 	public readonly string Data = Path.Combine(Path.GetTempPath(), "kemono-test-" + Guid.NewGuid().ToString("N"));
 	public readonly string Output;
 
+	static readonly Dictionary<FieldInfo, Dictionary<int, SenarioControl>> Scenarios = typeof(TutorialData).GetFields()
+		.Where(f => f.FieldType == typeof(Dictionary<int, SenarioControl>)).ToDictionary(f => f, f => new Dictionary<int, SenarioControl>((Dictionary<int, SenarioControl>)f.GetValue(null)));
+
 	public PlayerRun(string uuid = null)
 	{
 		string url = Server.Start();
 		// a new device: the resource versions the game keeps in a static singleton are read again from the new data folder
 		typeof(ResourceVersionManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		PartyData.Scene = string.Empty;	// and the party screen's mode, which the game keeps in a static,
+		// and the tutorial's scenarios, which TutorialManager.setSenarioData empties as it goes from one to the next
+		foreach (FieldInfo f in Scenarios.Keys) f.SetValue(null, new Dictionary<int, SenarioControl>(Scenarios[f]));
 		Application.persistentDataPath = Data;
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);

@@ -210,7 +210,6 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void TheBuildupStepLevelsTheServalUpWithStockExpAndGoesOnToThePresentBox()
 	{
-		PartyData.Scene = string.Empty;	// a new start (the party step's test leaves the party screen's mode behind)
 		User["tutorialProgress"] = 500;
 		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
 		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
@@ -242,17 +241,7 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void TheQuestStepGuidesToTheSecondBattleWhoseLessonsLeadHomeToTheBuildupStep()
 	{
-		PartyData.Scene = string.Empty; // a new start: the party step's test leaves its organization screen in the game's static
 		User["tutorialProgress"] = 400;
-		// quest 10001 with the waves TutorialBattle1Wave1 waits for: monsters, then ten (it watches the tenth), then the boss
-		JsonNode enemy = Server.Master["quest"]["10000"]["mstWave"]["1"]["enemyList"][0], boss = Server.Master["quest"]["10001"]["mstWave"]["1"]["enemyList"][0];
-		JsonObject Wave(int count, JsonNode e)
-		{
-			JsonArray list = new JsonArray();
-			for (int i = 0; i < count; i++) list.Add(e.DeepClone());
-			return new JsonObject { ["bgm"] = 1, ["enemyList"] = list };
-		}
-		Server.Master["quest"]["10001"]["mstWave"] = new JsonObject { ["1"] = Wave(3, enemy), ["2"] = Wave(10, enemy), ["3"] = Wave(1, boss) };
 		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
 		const string Events = "tap TutorialPanel/TutorialBattleEvents";
 		string Label() => System.Text.RegularExpressions.Regex.Match(Do("show"), "Label \"(.*)\"").Groups[1].Value;
