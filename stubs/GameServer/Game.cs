@@ -264,6 +264,7 @@ namespace GameServer
 				if (Master["ngWords"].AsArray().Any(word => q["name"].Contains((string)word))) return NormalError(2002, "ng word");
 				Player = Load("player.json");
 				Player["uuid"] = Guid.NewGuid().ToString("N");
+				Player["userAccessory"] = new JsonObject();	// a new account has no accessory yet: the tutorial's first battle gives one
 				User["name"] = q["name"];
 				return Ok("userRegister", new JsonObject { ["uuid"] = Player["uuid"].DeepClone() });
 			},

@@ -35,7 +35,7 @@ public abstract class NewPlayerTestBase : IDisposable
 public class NewPlayerTests : NewPlayerTestBase
 {
 	[Fact]
-	public void ANewPlayerAgreesNamesHimselfAndReachesHome()
+	public void ANewPlayerAgreesNamesHimselfAndStartsTheTutorial()
 	{
 		Do("wait 3", "tap UI Root/TitleBg", "wait 5");
 		Assert.Equal("RegisterScene", Scene);
@@ -49,7 +49,7 @@ public class NewPlayerTests : NewPlayerTestBase
 		EngineLoop.LoadScene("NameInputScene");
 		Do("type UI Root/Bg/Frame/NameInputWindow かばんちゃんですよね", "tap UI Root/Bg/Frame/OkButton");
 		Assert.Contains("Text \"この名前でよろしいですか？\\n\\nかばんちゃんです\"", Do("show"));
-		Assert.Contains("HomeScene", Do("tap " + Dialog + "RightButton"));
+		Assert.Contains("StoryScene", Do("tap " + Dialog + "RightButton"));	// the tutorial's first battle
 
 		Assert.Equal("かばんちゃんです", (string)User["name"]);
 		Assert.Equal((string)Server.Player["uuid"], PlayerPrefs.GetString("uuid"));

@@ -30,6 +30,9 @@ public sealed class PlayerRun : IDisposable
 		PartyData.Scene = string.Empty;	// and the party screen's mode, which the game keeps in a static,
 		// and the tutorial's scenarios, which TutorialManager.setSenarioData empties as it goes from one to the next
 		foreach (FieldInfo f in Scenarios.Keys) f.SetValue(null, new Dictionary<int, SenarioControl>(Scenarios[f]));
+		// and no tutorial battle waiting (a new player's test may stop before it)
+		foreach (string f in new[] { "_type", "_wave" }) typeof(BattleManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
+		BattleManager._tutorialEndCB = null;
 		Application.persistentDataPath = Data;
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);

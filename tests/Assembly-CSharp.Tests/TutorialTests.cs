@@ -10,11 +10,19 @@ public class TutorialTests : NewPlayerTestBase
 	const string Panel = "\n  TutorialBattleEvents";	// the battle lesson's panel over a friend, waiting for a tap or a flick
 
 	// A new player agrees, skips the prologue and names himself: the login goes on with the tutorial.
-	string NewPlayerAtHome()
+	string NewPlayer()
 	{
 		Do("wait 3", "tap UI Root/TitleBg", "wait 5", "tap UI Root/AgreementButton", "tap AdvConsole/Skip");
 		Do("type UI Root/Bg/Frame/NameInputWindow かばん", "tap UI Root/Bg/Frame/OkButton");
-		return Do("tap " + Dialog + "RightButton", "wait 3");
+		return Do("tap " + Dialog + "RightButton");
+	}
+
+	// The server's player, at that step of the tutorial, logs in.
+	string LogInAt(int step)
+	{
+		User["tutorialProgress"] = step;
+		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
+		return Do("wait 3", "tap UI Root/TitleBg", "wait 5");
 	}
 
 	string LogInAgain()
@@ -24,11 +32,9 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void ANewPlayerIsGuidedToTheScoutAndItsFirstDrawThenALoginGoesOnWithTheParty()
+	public void TheScoutStepGuidesToTheFirstDrawThenALoginGoesOnWithTheParty()
 	{
-		// the server's new player holds the first battle's accessory: the game goes on to the scout step
-		Assert.Contains("HomeScene", NewPlayerAtHome());
-		Assert.Equal(200, (int)User["tutorialProgress"]);
+		Assert.Contains("HomeScene", LogInAt(200));
 		Assert.Contains("Label \"冒険に出る前に、仲間を募りましょう！\"", Do("show"));
 		Assert.DoesNotContain("SkipButton", Do("show"));
 		Do(Tap);
@@ -58,12 +64,10 @@ public class TutorialTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void APlayerWithoutTheFirstBattlesRewardIsGuidedThroughTheTutorialBattleAndWinsItsAccessory()
+	public void ANewPlayerIsGuidedThroughTheTutorialBattleAndWinsItsAccessory()
 	{
-		User["tutorialProgress"] = 100;
-		Server.Player["userAccessory"] = new JsonObject();
-		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
-		Assert.Contains("StoryScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("StoryScene", NewPlayer());
+		Assert.Equal(100, (int)User["tutorialProgress"]);
 		Assert.Contains("Text \"あっ、はじめまして！ わたしはサーバルキャットのサーバル！\"", Do("wait 3", "show"));
 		Assert.Contains("LoadingScene\nBattleScene", Do("tap AdvConsole/Skip").Replace("\r", ""));
 		Do("wait 3", "tap TipsLoading/Tips", "wait 3", "tap Icon Root/CharacterIcon0", "wait 10");
@@ -125,13 +129,11 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void ThePartyStepGuidesThroughTheOrganizationAndTheAccessoryOnToTheQuestStep()
 	{
-		User["tutorialProgress"] = 300;
 		// the tutorial points at accessory 6 (the first battle's, an ATK one) in the accessory list
 		Server.Player["userAccessory"]["4"]["mstId"] = 6;
 		// the tutorial points at the third friend of the change list (all but the tapped one): the server's new player has only the deck's three
 		Server.Player["userCharacter"]["4"] = JsonNode.Parse("{\"id\":4,\"mstId\":11,\"lv\":1,\"exp\":0,\"hp\":600,\"attack\":90,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
-		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
-		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("HomeScene", LogInAt(300));
 		Do(Tap, Tap);
 		Assert.Contains("PartyScene", Do("tap TutorialPanel/TutorialMask/PartyScene", "wait 2"));
 		Assert.Contains("PartyOrganizaationScene", Do(Tap, "tap TutorialPanel/TutorialMask/organization", "wait 2"));
@@ -170,9 +172,7 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void TheLastStepShowsThePresentBoxAndEndsTheTutorialForGood()
 	{
-		User["tutorialProgress"] = 600;
-		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
-		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("HomeScene", LogInAt(600));
 		Assert.Contains("Label \"おつかれさまでした\"", Do("show"));
 		for (int i = 0; i < 10; i++) Do(Tap);
 		Assert.Matches("TutorialMask\n(.*\n)*    HomeButton2", Do("show").Replace("\r", ""));
@@ -193,7 +193,7 @@ public class TutorialTests : NewPlayerTestBase
 		GameSettings.DEBUG_BUILD = true;
 		try
 		{
-			NewPlayerAtHome();
+			LogInAt(200);
 			Do("tap TutorialPanel/SkipButton");
 			Assert.Contains("Text \"チュートリアルをスキップしますか？\"", Do("show"));
 			// its end asks for the home page, which gives the day's first login bonus
@@ -210,9 +210,7 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void TheBuildupStepLevelsTheServalUpWithStockExpAndGoesOnToThePresentBox()
 	{
-		User["tutorialProgress"] = 500;
-		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
-		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("HomeScene", LogInAt(500));
 		Assert.Contains("Label \"バトルのコツは、つかめましたか？\"", Do("show"));
 		Do(Tap, Tap, Tap);
 		// the deck is saved without the ヒグマ, who leaves (character/sale), before the guide points at the party button
@@ -241,12 +239,10 @@ public class TutorialTests : NewPlayerTestBase
 	[Fact]
 	public void TheQuestStepGuidesToTheSecondBattleWhoseLessonsLeadHomeToTheBuildupStep()
 	{
-		User["tutorialProgress"] = 400;
-		PlayerPrefs.SetString("uuid", (string)Server.Player["uuid"]);
 		const string Events = "tap TutorialPanel/TutorialBattleEvents";
 		string Label() => System.Text.RegularExpressions.Regex.Match(Do("show"), "Label \"(.*)\"").Groups[1].Value;
 
-		Assert.Contains("HomeScene", Do("wait 3", "tap UI Root/TitleBg", "wait 5"));
+		Assert.Contains("HomeScene", LogInAt(400));
 		Assert.Equal("準備が整いましたね！", Label());
 		Do(Tap, Tap, Tap);
 		Assert.Contains("AreaMapScene", Do("tap TutorialPanel/TutorialMask/AreaMapScene", "wait 2"));
