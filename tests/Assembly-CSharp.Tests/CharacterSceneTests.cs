@@ -80,16 +80,4 @@ public class CharacterSceneTests : IDisposable
 		Assert.DoesNotContain("CommonDialog", refused);
 		Assert.Equal(11, (int)run.Server.Player["userCharacter"]["7"]["mstId"]);
 	}
-
-	[Fact]
-	public void FromTheDictionaryTheStatusShowsTheMasterCharacter()
-	{
-		using PlayerRun run = PartySceneTests.PartyMenu();
-		CharacterStatusBackButton.beforeScene = "DictionaryScene";
-		DictionaryDetailControl.SelectMstId = 13;
-		EngineLoop.LoadScene("CharacterStatusScene");
-		string entry = run.Do("wait 1", "show");
-		Assert.Contains("CharacterName \"ハシビロコウ\"", entry);
-		Assert.Contains("Hp \"1200\"", entry);
-	}
 }

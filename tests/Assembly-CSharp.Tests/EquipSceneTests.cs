@@ -3,15 +3,10 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The known player at home; the screens of these jobs are then opened as the party screen's buttons open them (that
+// From home (HomeStart.Home), the screens of these jobs are opened as the party screen's buttons open them (that
 // screen is another job's): the equip type chosen and the scene loaded.
 static class AtHome
 {
-	public static PlayerRun Start(Action<JsonNode> setUp = null)
-	{
-		return HomeStart.Home(player => setUp?.Invoke(player));
-	}
-
 	public static string Open(this PlayerRun run, string scene, EquipButton.equipType equip = EquipButton.equipType.ALL)
 	{
 		PartyData.SelectEquip = equip;
@@ -31,7 +26,7 @@ public class EquipSceneTests
 	[Fact]
 	public void AccessoryIsEquippedToTheChosenCharacterAndTakenOffAgain()
 	{
-		using PlayerRun run = AtHome.Start();
+		using PlayerRun run = HomeStart.Home();
 		run.Open("EquipListScene", EquipButton.equipType.Accessory);
 		Assert.Contains("EquipAccessoryScene", run.Do("tap UI Root/ScrollView/1"));
 		string dialog = run.Do("tap UI Root/EquipListRoot/ScrollView/1", "show");
@@ -48,7 +43,7 @@ public class EquipSceneTests
 	[Fact]
 	public void AccessoryWornByAnotherCharacterIsTakenOffThemFirst()
 	{
-		using PlayerRun run = AtHome.Start(p => { p["userCharacter"]["1"]["equipAccessoryId"] = 4; p["userAccessory"]["4"]["equipCharacterId"] = 1; });
+		using PlayerRun run = HomeStart.Home(p => { p["userCharacter"]["1"]["equipAccessoryId"] = 4; p["userAccessory"]["4"]["equipCharacterId"] = 1; });
 		run.Open("EquipListScene", EquipButton.equipType.Accessory);
 		run.Do("tap UI Root/ScrollView/2");
 		Assert.Contains("このアクセサリーはすべて装備中です。", run.Do("tap UI Root/EquipListRoot/ScrollView/1", "show"));
@@ -62,7 +57,7 @@ public class EquipSceneTests
 	[Fact]
 	public void CostumeIsWornAndAnotherColourExchangedForKirakira()
 	{
-		using PlayerRun run = AtHome.Start();
+		using PlayerRun run = HomeStart.Home();
 		run.Open("EquipListScene", EquipButton.equipType.Costume);
 		Assert.Contains("EquipCostumeScene", run.Do("tap UI Root/ScrollView/1"));
 		string worn = run.Do("tap UI Root/EquipListRoot/ScrollView/1_1/_button", "tap UI Root/DialogParent/EquipCostumeDialog/_doneButton", "show");
@@ -78,7 +73,7 @@ public class EquipSceneTests
 	[Fact]
 	public void CostumeExchangeWithTooFewKirakiraIsRefused()
 	{
-		using PlayerRun run = AtHome.Start(p => p["user"]["freeMoney"] = 10);
+		using PlayerRun run = HomeStart.Home(p => p["user"]["freeMoney"] = 10);
 		run.Open("EquipListScene", EquipButton.equipType.Costume);
 		run.Do("tap UI Root/ScrollView/1");
 		string refused = run.Do("tap UI Root/EquipListRoot/ScrollView/1_2/_exchangeButton", "show");
@@ -90,7 +85,7 @@ public class EquipSceneTests
 	[Fact]
 	public void SoldCostumeLeavesItsWearerAndPaysGold()
 	{
-		using PlayerRun run = AtHome.Start(p => { p["userCharacter"]["1"]["equipCostumeId"] = 5; p["userCostume"]["5"]["equipCharacterId"] = 1; });
+		using PlayerRun run = HomeStart.Home(p => { p["userCharacter"]["1"]["equipCostumeId"] = 5; p["userCostume"]["5"]["equipCharacterId"] = 1; });
 		run.Open("EquipSaleScene");
 		run.Do("tap UI Root/Tab/tab_2/mask", "tap UI Root/ScrollPanel/ScrollView/Grid/5", "tap UI Root/SaleBtn");
 		string sold = run.Do("tap CommonDialog(Clone)/UI Popup Root/WindowL/RightButton", "show");
@@ -104,7 +99,7 @@ public class EquipSceneTests
 	[Fact]
 	public void OneListVersionEquipsFromThePanelAndTakesAllOff()
 	{
-		using PlayerRun run = AtHome.Start();
+		using PlayerRun run = HomeStart.Home();
 		run.Open("EquipListScene");
 		Assert.Contains("EquipScene", run.Do("tap UI Root/ScrollView/2"));
 		Assert.Contains("Label \"はずす\"", run.Do("tap UI Root/EquipListRoot/ScrollView/Grid/4/Button", "show"));
@@ -116,7 +111,7 @@ public class EquipSceneTests
 	[Fact]
 	public void CharacterListSortsByRarity()
 	{
-		using PlayerRun run = AtHome.Start();
+		using PlayerRun run = HomeStart.Home();
 		run.Open("EquipListScene", EquipButton.equipType.Accessory);
 		string sorted = run.Do("tap UI Root/SortBtn", "tap SortPopUp/3", "show");
 		Assert.Contains("Label \"高レアリティ\"", sorted);

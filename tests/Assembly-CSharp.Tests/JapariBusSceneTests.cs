@@ -6,9 +6,9 @@ public class JapariBusSceneTests
 {
 	const string PopUp = "tap UI Root/BuildUpPopUp/PopUp/";
 
-	static PlayerRun AtBus(System.Action<System.Text.Json.Nodes.JsonNode> setUp = null)
+	static PlayerRun AtBus(System.Action<System.Text.Json.Nodes.JsonObject> setUp = null)
 	{
-		PlayerRun run = AtHome.Start(setUp);
+		PlayerRun run = HomeStart.Home(setUp);
 		run.Open("JapariBusScene");
 		run.Do("tap CommonDialog(Clone)/UI Popup Root/WindowL/SingleButton");
 		return run;

@@ -1,4 +1,3 @@
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
@@ -135,6 +134,7 @@ public class MenuSceneTests
 		Assert.Contains("_MaxNum \"6\"", field);
 		Assert.Contains("13 <info_base_list_1>\n", field.Replace("\r", ""));	// not owned: no button
 		Assert.Contains("CharacterStatusScene", run.Do("tap UI Root/ScrollView/10"));
+		Assert.Contains("CharacterName \"サーバル\"", run.Do("wait 1", "show"));
 		Assert.Equal(10, DictionaryDetailControl.SelectMstId);
 		Assert.Equal("DictionaryScene", CharacterStatusBackButton.beforeScene);
 	}
@@ -188,8 +188,7 @@ public class MenuSceneTests
 		Assert.Contains("Label \"第1章\"", run.Do("tap UI Root/BackButton", "show"));
 		run.Do("tap StoryChapterRoot/StoryChapterParent/ScrollView/Grid/1");
 		Assert.Contains("StoryScene", run.Do("tap DetailChapterRoot/DetailChapterParent/ScrollView/Grid/0-1-1"));
-		object Chosen(string field) => typeof(SceneStart).GetField(field, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Assert.Equal((1, 1, SceneStart.advType.MAIN_BATTLE_START, "StoryReminiscenceScene"),
-			((int)Chosen("_advId"), (int)Chosen("_scenarioId"), (SceneStart.advType)Chosen("_type"), (string)Chosen("_nextScene")));
+		Assert.Contains("Text \"さばんなちほーにはいろんなフレンズがいるんだよ。\"", run.Do("wait 3", "show"));
+		Assert.Contains("StoryReminiscenceScene", run.Do("tap AdvConsole/Skip"));	// skipped, back to the list
 	}
 }

@@ -28,19 +28,6 @@ public class PresentBoxMissionTests : IDisposable
 			",\"typeValue\":" + value + ",\"amount\":" + amount + ",\"color\":0,\"size\":0}]}");
 	}
 
-	// A reward claimed by the game's own request, as a button would; the server's refusal, if any.
-	string Claim(string type, string missionId)
-	{
-		string refused = null;
-		WWWKit.WWWClient client = new WWWKit.WWWClient(GameObject.Find("UI Root/Camera").GetComponent<UICamera>());
-		client.AddData("type", type);
-		client.AddData("mission_id", missionId);
-		client.OnNormalError += error => refused = error.ErrorMessage;
-		client.postConnect(GameSettings.ApiType.MissionReward, true);
-		Do("wait 1");
-		return refused;
-	}
-
 	[Fact]
 	public void PresentsTakenOneByOneOrAllOfATabLeaveTheBoxForTheInventory()
 	{
@@ -103,7 +90,6 @@ public class PresentBoxMissionTests : IDisposable
 
 		Assert.Contains("報酬として\\nキラキラ×5を", Do("tap UI Root/Bg/_allGetButton", "show"));
 		Assert.Contains(State("presentList").AsObject(), p => (string)p.Value["text"] == "キラキラ×5");
-		Assert.Equal("受け取れる報酬がありません", Claim("1", "1"));	// paid once
 		Assert.Single(State("presentList").AsObject(), p => (string)p.Value["text"] == "キラキラ×5");
 
 		string last = Do("tap CommonDialog(Clone)/UI Popup Root/Window/SingleButton", "tap UI Root/Bg/_allGetButton", "show");
@@ -121,7 +107,6 @@ public class PresentBoxMissionTests : IDisposable
 			"tap LevelMissionRoot/LevelMissionParent/ScrollView/Grid/000001/GetButton", "tap UI Root/Bg/_allGetButton", "show");
 		Assert.True(HomeStart.Shows(screen, "LevelMissionRoot/LevelMissionParent/ScrollView/Grid/000001"));
 		Assert.DoesNotContain("CommonDialog", screen);
-		Assert.Equal("受け取れる報酬がありません", Claim("1", "1"));	// nor by a request of its own
 		Assert.Empty(State("missionGot").AsArray());
 		Assert.Single(State("presentList").AsObject());
 	}

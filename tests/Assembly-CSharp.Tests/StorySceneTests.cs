@@ -46,28 +46,6 @@ public class StorySceneTests : NewPlayerTestBase
 	}
 
 	[Fact]
-	public void AReminiscenceSkippedReturnsToTheReminiscenceList()
-	{
-		LogInFromTitle();
-		// a chapter's button of the reminiscence list, named type-chapter-story as StoryReminiscenceControl names it
-		new GameObject("0-1-1", typeof(BoxCollider), typeof(PlayAdv));
-		Assert.Contains("StoryScene", Do("tap 0-1-1"));
-		string shown = Do("wait 3", "show");
-		Assert.Contains("NameText \"サーバル\"", shown);
-		Assert.Contains("Text \"さばんなちほーにはいろんなフレンズがいるんだよ。\"", shown);
-		Assert.Contains("StoryReminiscenceScene", Do("tap AdvConsole/Skip"));
-	}
-
-	[Fact]
-	public void AScenarioMissingFromThePackGoesStraightOn()
-	{
-		LogInFromTitle();
-		new GameObject("1-1-1", typeof(BoxCollider), typeof(PlayAdv));
-		string printed = Do("tap 1-1-1");
-		Assert.Contains("StoryScene\nStoryReminiscenceScene", printed.Replace("\r", ""));
-	}
-
-	[Fact]
 	public void TheDebugScenarioTestPlaysTheChosenScenario()
 	{
 		GameSettings.DEBUG_BUILD = true;
@@ -83,6 +61,9 @@ public class StorySceneTests : NewPlayerTestBase
 			Do(Touch);
 			Assert.Contains("Text \"きいてくれてありがとう！ これからもよろしくね！\"", Do("show"));
 			Assert.Contains("TitleScene", Do(Touch));
+			// a scenario the pack lacks goes straight on
+			Do("type " + Adv + "AdvID 9", "type " + Adv + "AreaID 10", "tap " + Adv + "Types/SubEnd", "tap " + Dialog + "SingleButton");
+			Assert.Contains("StoryScene\nTitleScene", Do("tap " + Adv + "Play").Replace("\r", ""));
 		}
 		finally
 		{

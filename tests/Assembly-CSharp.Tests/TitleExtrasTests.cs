@@ -22,12 +22,18 @@ public class TitleExtrasTests : NewPlayerTestBase
 		}
 	}
 
-	[Fact]
-	public void DataTransferMovesThePlayerToThisDevice()
+	// The server's player has a transfer ID and password; this device types the ID and `pass` on the title's transfer window.
+	void TransferWith(string pass)
 	{
 		Server.Player["migrationId"] = "abc123def0";
 		Server.Player["migrationPass"] = "pass1234";
-		Do("wait 3", "type " + Transfer + "InputID abc123def0", "type " + Transfer + "InputPass pass1234", "tap " + Transfer + "DoneButton");
+		Do("wait 3", "type " + Transfer + "InputID abc123def0", "type " + Transfer + "InputPass " + pass, "tap " + Transfer + "DoneButton");
+	}
+
+	[Fact]
+	public void DataTransferMovesThePlayerToThisDevice()
+	{
+		TransferWith("pass1234");
 		Assert.Contains("Text \"データの引継ぎが完了しました。\\nタイトル画面をタップすると\\nゲームが始まります。\"", Do("show"));
 		Assert.DoesNotContain("TransferWindow", Do("show"));
 		Assert.Equal((string)Server.Player["uuid"], PlayerPrefs.GetString("uuid"));
@@ -38,9 +44,7 @@ public class TitleExtrasTests : NewPlayerTestBase
 	[Fact]
 	public void AWrongTransferPairGetsTheServersMessage()
 	{
-		Server.Player["migrationId"] = "abc123def0";
-		Server.Player["migrationPass"] = "pass1234";
-		Do("wait 3", "type " + Transfer + "InputID abc123def0", "type " + Transfer + "InputPass pass9999", "tap " + Transfer + "DoneButton");
+		TransferWith("pass9999");
 		Assert.Contains("Text \"IDまたはパスワードが違います\"", Do("show"));
 		Assert.Equal("standinplayer0001", (string)Server.Player["uuid"]);
 		Assert.Equal(string.Empty, PlayerPrefs.GetString("uuid"));
