@@ -252,6 +252,7 @@ namespace GameServer
 		{
 			JsonObject Ok(string key, JsonNode body) => new JsonObject { [key] = body };
 			JsonObject none = new JsonObject();
+			bool NgWord(string text) => Master["ngWords"].AsArray().Any(word => text.Contains((string)word));	// the names and words the game refuses (error 2002)
 			return new Dictionary<string, Func<Dictionary<string, string>, JsonObject>> {
 			["inspection/check"] = q => Ok("getUrl", new JsonObject {
 				["urlApp"] = Url, ["urlWebView"] = Url + "webview/", ["urlResource"] = Url + "pack", ["urlStore"] = Url + "webview/store",
@@ -261,7 +262,7 @@ namespace GameServer
 				["mstResource"] = new JsonArray(Directory.GetDirectories(Path.Combine(Dir, "resources")).Select(Path.GetFileName).Select(folder => (JsonNode)new JsonObject {
 					["type"] = folder == "adv" ? 11 : 23, ["file"] = folder + "/" + folder + ".zip", ["ver"] = Master["resourceVersion"].DeepClone(), ["deleteFlg"] = 0 }).ToArray()) }),
 			["regist/account"] = q => {
-				if (Master["ngWords"].AsArray().Any(word => q["name"].Contains((string)word))) return NormalError(2002, "ng word");
+				if (NgWord(q["name"])) return NormalError(2002, "ng word");
 				Player = Load("player.json");
 				Player["uuid"] = Guid.NewGuid().ToString("N");
 				Player["userAccessory"] = new JsonObject();	// a new account has no accessory yet: the tutorial's first battle gives one
@@ -319,6 +320,7 @@ namespace GameServer
 				return none;
 			},
 			["mypage/set_profile"] = q => {
+				if (NgWord(q["name"]) || NgWord(q["comment"])) return NormalError(2002, "ng word");
 				User["name"] = q["name"];
 				User["comment"] = q["comment"];
 				return none;

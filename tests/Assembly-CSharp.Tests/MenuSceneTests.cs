@@ -126,6 +126,16 @@ public class MenuSceneTests
 	}
 
 	[Fact]
+	public void ANameWithAnNgWordIsRefusedAndTheNameStays()
+	{
+		using PlayerRun run = Menu();
+		string name = (string)run.Server.Player["user"]["name"];
+		run.Do("tap UI Root/Main_Button_List/Profile", "type UI Root/PlayerName/EntryField ばかです", "type UI Root/Comment/EntryField よろしく", "tap UI Root/DoneButton");
+		Assert.Contains("Text \"不適切な表現が含まれています\"", run.Do("tap " + Dialog + "RightButton", "show"));
+		Assert.Equal(name, (string)run.Server.Player["user"]["name"]);
+	}
+
+	[Fact]
 	public void TheDictionaryCountsOwnedCharactersAndOpensTheirStatus()
 	{
 		using PlayerRun run = Menu();
