@@ -49,6 +49,15 @@ public class HomeSceneTests
 	}
 
 	[Fact]
+	public void APlayerAtALevelAnEventMissionAsksForShowsItsLevelAndAp()
+	{
+		using PlayerRun run = HomeStart.Home(state => state["user"]["level"] = 7);
+		string screen = run.Do("show");
+		Assert.Contains("Lv \"7\"", screen);
+		Assert.Contains("_apMaxText \"32\"", screen);	// the level's AP from the master data
+	}
+
+	[Fact]
 	public void NoticesOpenInTheWebViewByTabAndOnceReadLoseTheirBadge()
 	{
 		using PlayerRun run = HomeStart.Home();
