@@ -242,6 +242,9 @@ public class TutorialTests : NewPlayerTestBase
 		const string Events = "tap TutorialPanel/TutorialBattleEvents";
 		string Label() => System.Text.RegularExpressions.Regex.Match(Do("show"), "Label \"(.*)\"").Groups[1].Value;
 
+		// the deck as the party step leaves it: the friend the scout step drew (アライグマ here) in the second place
+		Server.Player["userCharacter"]["4"] = JsonNode.Parse("{\"id\":4,\"mstId\":11,\"lv\":1,\"exp\":0,\"hp\":600,\"attack\":90,\"limitBreakCount\":0,\"equipAccessoryId\":0,\"equipCostumeId\":0,\"friendshipDegree\":0,\"protectFlg\":0}");
+		Server.Player["userDeck"]["1"]["CharacterIdList"] = "1,4,2,,";
 		Assert.Contains("HomeScene", LogInAt(400));
 		Assert.Equal("準備が整いましたね！", Label());
 		Do(Tap, Tap, Tap);
