@@ -1,12 +1,13 @@
 // Stand-in for the game's server (the server is not rebuilt): a small HTTP listener on 127.0.0.1 that answers
 // the paths of WWWKit.WWWClient.GetApiUrl the way WWWClientObject reads them (values and answers through the
-// game's ConnectCode, gzip when the response_zip header asks, session cookie from home/login), from one player's
+// game's ConnectCode or plain as the request came, gzip when the response_zip header asks, session cookie from home/login), from one player's
 // state (data/player.json), a few other players (data/others.json) and the master data (data/master.json).
 // It also serves (under pack/) the resource packs it zips from resources/<folder>/ and a plain page for the web views.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -28,6 +29,7 @@ namespace GameServer
 		HttpListenerResponse _response;
 		string _session = Guid.NewGuid().ToString("N");
 		string _dataRevision;
+		bool _plain;	// the form of the last request with values: plain when the client's debug menu switched Encode off
 
 		/// <summary>Base URL (ends with '/'), what ConnectData.urlApp takes.</summary>
 		public string Url { get; private set; }
@@ -110,8 +112,8 @@ namespace GameServer
 			} else if (path.StartsWith("webview/")) {
 				body = Encoding.UTF8.GetBytes("<html><body>" + path + "</body></html>");
 			} else {
-				string text = ConnectCode.encode(Answer(path, request).ToJsonString(Relaxed));
-				body = Encoding.UTF8.GetBytes(text);
+				string text = Answer(path, request).ToJsonString(Relaxed);
+				body = Encoding.UTF8.GetBytes(_plain ? text : ConnectCode.encode(text));	// in the form the request came in
 				if (request.Headers["response_zip"] == "1" && path != "inspection/check") {
 					MemoryStream zipped = new MemoryStream();
 					using (GZipStream gzip = new GZipStream(zipped, CompressionLevel.Fastest)) gzip.Write(body);
@@ -129,8 +131,12 @@ namespace GameServer
 			Dictionary<string, string> q = new Dictionary<string, string>();
 			foreach (string pair in new StreamReader(request.InputStream).ReadToEnd().Split('&', StringSplitOptions.RemoveEmptyEntries)) {
 				int i = pair.IndexOf('=');
-				q[pair.Substring(0, i)] = ConnectCode.decode(Uri.UnescapeDataString(pair.Substring(i + 1)));
+				q[pair.Substring(0, i)] = Uri.UnescapeDataString(pair.Substring(i + 1));
 			}
+			// WWWClient.CONECT_CODE off sends the values as they are, unmarked: a request is plain when one of its values is not
+			// ConnectCode's form of a text; one without values is in the form of the last
+			if (q.Values.Any(value => value != "")) _plain = !q.Values.All(Encoded);
+			if (!_plain) foreach (string key in q.Keys.ToList()) q[key] = ConnectCode.decode(q[key]);
 			Console.Error.WriteLine("[GameServer] " + path + " " + string.Join(" ", q));
 			_dataRevision = request.Headers["data_rev"];
 			// inspection/check still gives an old app the store address
@@ -148,6 +154,15 @@ namespace GameServer
 				return Error(404, "unknown API " + path);
 			}
 			return Api[path](q);
+		}
+
+		static bool Encoded(string value)
+		{
+			try {
+				return ConnectCode.encode(ConnectCode.decode(value)) == value;
+			} catch (FormatException) {
+				return false;
+			}
 		}
 
 		static JsonObject Error(int code, string message)
