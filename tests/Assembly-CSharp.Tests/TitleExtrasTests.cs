@@ -182,10 +182,8 @@ public class TitleExtrasTests : NewPlayerTestBase
 	{
 		GameSettings.DEBUG_BUILD = true;
 		try {
-			Server.Player["migrationId"] = "abc123def0";
-			Server.Player["migrationPass"] = "pass1234";
 			Assert.Contains("Param \"OFF\"", Do("wait 3", "tap UI Root/Debug/Window/Buttons/DebugMainEncode", "show"));
-			Do("type " + Transfer + "InputID abc123def0", "type " + Transfer + "InputPass pass1234", "tap " + Transfer + "DoneButton");
+			TransferWith("pass1234");
 			Assert.Contains("Text \"データの引継ぎが完了しました。", Do("show"));
 			// the title's requests carry no values: they go on in the form of the transfer
 			Assert.Contains("HomeScene", Do("tap " + Dialog + "SingleButton", "tap UI Root/TitleBg", "wait 5"));
