@@ -113,10 +113,16 @@ public static partial class Scenes
 		// the user's window: AP and its recovery (the AP labels stay hidden until the window's layout file sets them)
 		UserDataWindowControl user = Obj("UI Root/UserDataWindow", button, sprite, typeof(UserDataWindowControl)).GetComponent<UserDataWindowControl>();
 		foreach (string label in new[] { "_apLabel", "_apNumLabel", "_apSlashLabel", "_apMaxLabel" }) Hidden("UI Root/UserDataWindow/" + label);
+		// the window's fixed texts, as the scene file holds them (QuestUiWindowData.txt places them)
+		foreach ((string label, string text) in new[] { ("_lvLabel", "Lv"), ("_apLabel", "AP"), ("_apSlashLabel", "/") })
+			Obj("UI Root/UserDataWindow/" + label, typeof(UILabel)).GetComponent<UILabel>().text = text;
 		Obj("UI Root/UserDataWindow/ApWindow", typeof(AreaMapApWindow));
 		Set(user, "_masks", new[] { Obj("UI Root/Popup/Mask") });
 		Set(user, "_uiControl", Obj("UI Root").GetComponent<UiControl>());
 		Set(user, "_popup", Obj("UI Root/Popup/Main/Base/Popup").GetComponent<UI2DSprite>());
+		// the kirakira purchase windows (AP recovery and the friends box extension offer them) and the main scenes' footer
+		ChargingRoot();
+		Footer();
 	}
 
 	static void LoadingScene()

@@ -131,6 +131,31 @@ public class QuestSceneTests : IDisposable
 		Assert.Contains("SelectNormalButton\n            Cost \"3\"", Show());
 	}
 
+	// With no kirakira for the AP, the offer to buy them opens the kirakira window on the map as in the shop.
+	[Fact]
+	public void WithoutKirakiraTheApRecoveryOpensTheKirakiraWindow()
+	{
+		User["stamina"] = 2;
+		User["staminaUpdateTime"] = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		User["freeMoney"] = 0;
+		OpenAreaMap();
+		ChooseQuest();
+		Tap(Popup + "ApHeal/ScrollView/Panel2/Button");
+		Tap(Dialog + "Window/RightButton");
+		Assert.Contains("ChargingWindow_new\n      kirakiraList", Show());
+	}
+
+	// The user's window (its layout from QuestUiWindowData.txt) and the main scenes' footer, which leads home.
+	[Fact]
+	public void TheMapShowsTheUsersWindowAndItsFooterLeadsHome()
+	{
+		OpenAreaMap();
+		string map = Show();
+		Assert.Contains("_lvNumLabel \"1\"\n    _nameLabel \"ともえ\"", map);
+		Assert.Contains("_kiraNumLabel \"100\"", map);
+		Assert.Contains("HomeScene", Tap("FooterRoot/UIFooter/HomeScene"));
+	}
+
 	[Fact]
 	public void AFullFriendsBoxStopsTheQuestAndIsExtendedForKirakira()
 	{
