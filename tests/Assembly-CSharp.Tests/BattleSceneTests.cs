@@ -201,6 +201,7 @@ public class BattleSceneTests : IDisposable
 		Assert.Contains("を1個獲得しました！", Show());
 		Tap("Window Root/TreasureBoxDialog/Button", "Window Root/TreasureBoxDialog/Button");
 		Assert.Contains("StoryScene", Tap("Window Root/MissionClearWindow(Clone)"));
+		Assert.Contains("NameText \"サーバル\"", Show()); // the area's ending story (main_end_battle_1_2.txt)
 	}
 
 	[Fact]

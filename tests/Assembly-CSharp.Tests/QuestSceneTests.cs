@@ -124,9 +124,11 @@ public class QuestSceneTests : IDisposable
 		OpenAreaMap();
 		ChooseQuest();
 		Tap(Popup + "ApHeal/ScrollView/Panel2/Button");
-		Assert.Contains("キラキラを1個使用しました。\\nAP 2/20 → 22/20", Show());
+		string used = Show();
+		Assert.Contains("キラキラを1個使用しました。\\nAP 2/20 → 22/20\\n キラキラ 100個 → 99個", used);
+		Assert.Contains("HaveCount\n              Num \"99個\"", used); // what the server took, as the panel shows it
 		Assert.Equal(22, (int)User["stamina"]);
-		Assert.Equal(95, (int)User["freeMoney"]);
+		Assert.Equal(99, (int)User["freeMoney"]);
 		Tap(Dialog + "Window/SingleButton");
 		Assert.Contains("SelectNormalButton\n            Cost \"3\"", Show());
 	}
