@@ -424,10 +424,10 @@ namespace GameServer
 				return Ok("levelupReset", new JsonObject { ["userMap"] = Copy("userMap"), ["userClearQuestDifficulty"] = Copy("userClearQuestDifficulty") });
 			},
 			["quest/raid_list"] = q => Ok("raidList", new JsonObject { ["userRaidList"] = RaidList() }),
-			["quest/raid_info"] = q => RaidInfo(),
-			["quest/get_raid_reward"] = q => RaidReward(),
+			["quest/raid_info"] = RaidInfo,
+			["quest/get_raid_reward"] = RaidReward,
 			["quest/share"] = q => {
-				UserRaid["requestFlg"] = 1;
+				RaidOf(q)["requestFlg"] = 1;
 				return none;
 			},
 			// AP recovery: an item of type 12 gives its itemTypeValue, 10 the level's maximum; the kirakira (items 2 and 3) are paid for it

@@ -1,6 +1,5 @@
 using System;
 using System.Text.Json.Nodes;
-using UnityEngine;
 using Xunit;
 
 // Choosing and starting a quest on the quest map (AreaMapScene) and the raid on it, through the Player and the server stand-in.
@@ -58,26 +57,13 @@ public class QuestSceneTests : IDisposable
 		return Tap(Popup + "Party/SelectNormalButton");
 	}
 
-	// What the battle posts at its end (BattleManager Win / MissionFailed): the quest's token, its ids, won or lost, and the
-	// raid boss's damage; a won raid battle has beaten the boss and marks the raid for the map's clear popup.
-	void PostResult(bool won, int damage)
+	// The battle behind the loading screen's tips: the deck's friends at `icons` called in, then `seconds` of fighting.
+	string Fight(int seconds, params int[] icons)
 	{
-		if (won) UserData.trnRaidList.Find(raid => raid.raidId == AreaMapPopupControl.selectRaidId).clearFlag = true;
-		StartQuestRequest quest = ConnectData.StartQuestRequest;
-		WWWKit.WWWClient client = new WWWKit.WWWClient(new GameObject("battle").AddComponent<MonoBehaviour>());
-		client.AddData("token", ConnectData.StartQuest.QuestInfo.Token);
-		client.AddData("pt_no", quest.PtNo.ToString());
-		client.AddData("map_id", quest.MapId.ToString());
-		client.AddData("area_id", quest.AreaId.ToString());
-		client.AddData("quest_id", quest.QuestId.ToString());
-		client.AddData("quest_result", won ? "1" : "0");
-		client.AddData("difficulty", quest.Difficulty.ToString());
-		client.AddData("supporter_id", quest.SupporterIds);
-		client.AddData("character_id", "0");
-		client.AddData("raid_id", AreaMapPopupControl.selectRaidId.ToString());
-		client.AddData("damage", damage.ToString());
-		client.postConnect(GameSettings.ApiType.QuestResult, true);
-		_run.Do("wait 1");
+		Tap("TipsLoading/Tips");
+		_run.Do("wait 5");
+		foreach (int icon in icons) Tap("Icon Root/CharacterIcon" + icon);
+		return _run.Do("wait " + seconds);
 	}
 
 	[Fact]
@@ -234,6 +220,11 @@ public class QuestSceneTests : IDisposable
 		OpenAreaMap();
 		Tap("UI Root/Raid/RaidRelief(Clone)");
 		Assert.Equal(1, (int)Raid["requestFlg"]);
+		Assert.Equal(0, (int)_run.Server.Player["formidableRaid"]["requestFlg"]);
+		// the next time the map's help request is for the raid not yet shared
+		Reopen();
+		Tap("UI Root/Raid/RaidRelief(Clone)");
+		Assert.Equal(1, (int)_run.Server.Player["formidableRaid"]["requestFlg"]);
 	}
 
 	[Fact]
@@ -242,21 +233,29 @@ public class QuestSceneTests : IDisposable
 		OpenAreaMap();
 		Assert.Contains("BattleScene", GoToRaid());
 		Assert.Equal(10, (int)User["stamina"]);
-		PostResult(false, 1200);
-		Assert.Equal(1800, (int)Raid["currentHp"]);
-
-		Reopen();
+		// one friend alone: the raid's time runs out, the boss's HP left is what the battle shows
+		Fight(90, 2);
+		string left = Show().Split("boss_hp_number \"")[1].Split('"')[0];
+		Tap("Window Root/LoseWindow");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionFailedWindow"));
+		Assert.InRange((int)Raid["currentHp"], 1, 2999);
+		Assert.Equal(left, ((int)Raid["currentHp"]).ToString("#,0"));
 		Tap("UI Root/Raid/RaidQuestObject(Clone)");
 		Tap("UI Root/Panels/ScrollView/1");
-		Assert.Contains("BossHpNow \"1,800/\"", Show());
+		Assert.Contains("BossHpNow \"" + left + "/\"", Show());
+
+		// the whole party beats it
 		Tap(Popup + "RaidBase/TryButton");
 		Tap(Popup + "Friend/ScrollView/2001");
 		Tap(Popup + "Party/SelectNormalButton");
-		PostResult(true, 1800);
+		Assert.Contains("BattleResultScene", Fight(30, 0, 1, 2));
+		Assert.Equal(0, (int)Raid["currentHp"]);
 		Assert.Equal(1, (int)Raid["finishedFlg"]);
+		foreach (string window in new[] { "ResultWindow(Clone)", "MissionClearWindow(Clone)", "PlayerLevelUpDialog(Clone)", "MissionClearWindow(Clone)" })
+			Tap("Window Root/" + window);
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
 
-		// back on the map the beaten raid's popup shows, its try button off, and closes
-		Reopen();
+		// back on the map the beaten raid's popup shows, its try button off, and closes; its panel pays the reward, once
 		Assert.Contains("TryButton [disabled]", Show());
 		Tap(Popup + "RaidBase/CloseButton");
 		Assert.DoesNotContain("RaidBase", Show());
@@ -265,12 +264,35 @@ public class QuestSceneTests : IDisposable
 		Assert.Contains("強力セルリアン(10)の討伐報酬です。\\n野生解放の結晶", Show());
 		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
 		Assert.Equal(200 + 10 + 100, (int)User["parkCoin"]); // the won battle's coins and the finder's reward
-
-		// a second claim gets nothing
-		new WWWKit.WWWClient(new GameObject("claim").AddComponent<MonoBehaviour>()).postConnect(GameSettings.ApiType.RaidReward, true);
-		_run.Do("wait 1");
+		Tap(Dialog + "WindowL/SingleButton");
+		Tap("UI Root/Panels/ScrollView/1");
 		Assert.Equal(4, (int)_run.Server.Player["userItem"]["7"]["count"]);
 		Assert.Equal(2, (int)Raid["rewardStatus"]);
+	}
+
+	// The formidable enemy's own battle (quest 10902): its boss's HP and its reward are its own, the raid's stay.
+	[Fact]
+	public void AFormidableEnemysBattleAndRewardAreItsOwn()
+	{
+		JsonNode enemy = _run.Server.Player["formidableRaid"];
+		OpenAreaMap();
+		Tap("UI Root/Map/Objects/1");
+		_run.Do("wait 1");
+		Tap("UI Root/Panels/ScrollView/2");
+		Tap(Popup + "RaidBase/TryButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Tap(Popup + "Party/SelectNormalButton");
+		Assert.Contains("BattleResultScene", Fight(30, 0, 1, 2));
+		Assert.Equal(1, (int)enemy["finishedFlg"]);
+		Assert.Equal(3000, (int)Raid["currentHp"]);
+		foreach (string window in new[] { "ResultWindow(Clone)", "MissionClearWindow(Clone)", "PlayerLevelUpDialog(Clone)", "MissionClearWindow(Clone)", "MissionClearWindow(Clone)" })
+			Tap("Window Root/" + window);
+		// its reward from the raid list's reward button (RaidQuestListRaidIcon)
+		Tap("UI Root/Raid/RaidQuestObject(Clone)");
+		Tap("UI Root/Panels/RaidReward");
+		Assert.Contains("ヒグマ(20)の討伐報酬です。", Show());
+		Assert.Equal(6, (int)_run.Server.Player["userItem"]["10"]["count"]);
+		Assert.Equal(2, (int)_run.Server.Player["userItem"]["7"]["count"]);
 	}
 
 	// The training area (1001, over SP_AREA_ID; area 2 open unlocks it) chosen from the area list, its training quest cleared.
@@ -352,8 +374,12 @@ public class QuestSceneTests : IDisposable
 		Tap(Popup + "Friend/ScrollView/2001");
 		Tap(Popup + "Party/SelectNormalButton");
 		_run.Server.Player["formidableRaid"] = enemy; // the quest finds it
-		PostResult(false, 0);
-		Reopen();
+		Tap("AdvConsole/Skip");
+		Fight(1);
+		Tap("UI Root/StopButton");
+		Tap("Window Root/OptionWindow/RetireButton");
+		Tap("Window Root/GiveUpConfirmedDialog/GiveUpConfirmedYesButton");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionFailedWindow"));
 		Assert.Contains("FormidableEnemyInEffect\n    _localEffect\n      _camera\n      _maskTop", Show());
 		Assert.Contains("_base\n      _text <>", _run.Do("wait 3", "show")); // its text (EFFECT_TEXT 2 of EndContentEffectData.txt)
 		Assert.DoesNotContain("FormidableEnemyInEffect", _run.Do("wait 5", "show"));
