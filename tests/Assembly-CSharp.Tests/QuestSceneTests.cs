@@ -295,6 +295,26 @@ public class QuestSceneTests : IDisposable
 		Assert.Equal(2, (int)_run.Server.Player["userItem"]["7"]["count"]);
 	}
 
+	// An open quest's enemy (10201's, its first drop) brings a friend: the result shows it joining, new.
+	[Fact]
+	public void AFriendDroppedInAQuestJoinsAsNew()
+	{
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
+		OpenAreaMap();
+		ChooseQuest("10201");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Tap(Popup + "Party/SelectNormalButton");
+		Assert.Contains("BattleResultScene", Fight(30, 0, 1, 2));
+		Tap("Window Root/ResultWindow(Clone)");
+		Tap("Window Root/MissionClearWindow(Clone)");
+		string got = _run.Do("wait 6", "show");
+		Assert.Contains("Name \"アライグマ\"", got);
+		Assert.Contains("New <icon_status_new>", got);
+		_run.Do("wait 2");
+		Tap("Window Root/MissionClearWindow(Clone)");
+		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
+	}
+
 	// The training area (1001, over SP_AREA_ID; area 2 open unlocks it) chosen from the area list, its training quest cleared.
 	void OpenTrainingArea()
 	{
