@@ -54,6 +54,16 @@ public class ScoutSceneTests
 	}
 
 	[Fact]
+	public void TenDrawsWildReleaseAFriendNewInThemFromZeroAndGoOnToTheStockExp()
+	{
+		using PlayerRun run = Scout(13, player => player["user"]["freeMoney"] = 500);
+		run.Do("tap UI Root/View/ScrollView/GachaPanel1/Button10", Yes);
+		Assert.Contains("ScoutResultScene", run.Do(Enumerable.Repeat("tap UI Root/scout/ScoutGet", 10).ToArray()));
+		Assert.Contains("Text \"ハシビロコウはすでに仲間にいるため、野生解放しました。\\n野生解放レベル0 → 3\"", run.Do("show"));
+		Assert.Contains("ハシビロコウの野生解放段階が限界に達していたため", run.Do("tap CommonDialog(Clone)/UI Popup Root/Window/SingleButton", "show"));
+	}
+
+	[Fact]
 	public void FriendPastItsWildReleaseLimitTurnsIntoStockExpAndCoinsAsTheResultSays()
 	{
 		using PlayerRun run = Scout(6, player => Chara(player, 6)["limitBreakCount"] = 3);

@@ -78,6 +78,7 @@ public class GachaExec {
 				UserData.trnUserCharacter[charaId].setJsonData(jsonData["userCharacter"][id]);
 			} else {
 				UserData.trnUserCharacter[charaId] = new TrnUserCharacter(jsonData["userCharacter"][id]);
+				preLimitBreakList[charaId] = 0;
 			}
 		}
 		foreach (string id in jsonData["userItem"].Keys) {
