@@ -92,6 +92,15 @@ public class PartySceneTests : IDisposable
 	}
 
 	[Fact]
+	public void TheFooterGoesOnWorkingAfterTheDeckScreenIsLeft()
+	{
+		using PlayerRun run = PartyMenu();
+		Assert.Contains("PartyScene", run.Do("tap UI Root/organization", "wait 1", "tap UI Root/PartyBackBtn", "wait 1"));
+		Assert.Contains("HomeScene", run.Do("tap FooterRoot/UIFooter/HomeScene"));
+		Assert.Contains("ScoutScene", run.Do("tap FooterRoot/UIFooter/ScoutScene"));
+	}
+
+	[Fact]
 	public void TheBoxIsSortedByRarityAndFilteredByAttributeAndGroup()
 	{
 		using PlayerRun run = PartyMenu();

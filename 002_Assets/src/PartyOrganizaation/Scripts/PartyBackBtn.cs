@@ -50,7 +50,7 @@ public class PartyBackBtn : MonoBehaviour {
                 SoundSwitchManager.playSE(SoundManager.SE.CANCEL);
 
                 // 編成画面の場合
-                if (PartyData.Scene == "Organization")
+                if (PartyData.Scene == "Organization" && Application.loadedLevelName == "PartyOrganizaationScene")
                 {
 					string deckListRequestData = _characterManager.getDeckData();
 					if (",,,," != _characterManager._deckList[PartySceneManager.DeckNo])

@@ -43,7 +43,7 @@ public class PartyFooterBtn : MonoBehaviour
 			}
 			_isDragOut = true;
 			
-			if("Organization" == PartyData.Scene)
+			if("Organization" == PartyData.Scene && "PartyOrganizaationScene" == Application.loadedLevelName)
 			{
 				if("BackBtn" == gameObject.name)
 				{
