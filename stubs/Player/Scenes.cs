@@ -462,7 +462,9 @@ public static partial class Scenes
 		Obj("UI Root/Balloon", typeof(CharacterStatusBalloon));
 		foreach (string call in new[] { "Affinitys/Affinity1", "Affinitys/Affinity2", "Affinitys/Affinity3", "Nocturnal", "RadarChart" })
 			Obj("UI Root/Root/CharacterStatus/" + call, typeof(BoxCollider), typeof(CharacterStatusCallBalloon));
-		Obj("UI Root/Root/CharacterStatus/Friendship", typeof(CharacterStatusFriendship));
+		// the friendship gauge, hidden until CharacterStatusControl reads its layout (status/ui/FriendshipDegree.txt)
+		Ref(Obj("UI Root/CharacterStatusControl").GetComponent<CharacterStatusControl>(), "_friendshipBase",
+			new[] { Hidden("UI Root/Root/CharacterStatus/Friendship", typeof(CharacterStatusFriendship)).GetComponent<CharacterStatusFriendship>() });
 		Obj("UI Root/Root/CharacterStatus/ButtonFavorites", typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(CharacterProtectButton));
 		Obj("UI Root/Root/CharacterStatus/Equip/Accessory", typeof(BoxCollider), typeof(EquipOpenButton));
 		Ref(Obj("UI Root/Root/CharacterStatus/Equip/Body", typeof(BoxCollider), typeof(EquipOpenButton)).GetComponent<EquipOpenButton>(), "equipType", EquipOpenButton.EquipType.Costume);

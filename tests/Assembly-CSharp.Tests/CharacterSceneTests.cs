@@ -25,6 +25,17 @@ public class CharacterSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void StatusShowsTheFriendshipDegreeInHundredthsOfItsMaximum()
+	{
+		// 40 of the maximum 200: 20
+		using PlayerRun run = PartySceneTests.PartyMenu(player => player["userCharacter"]["1"]["friendshipDegree"] = 40);
+		string status = run.Do("tap UI Root/organization", "wait 1", "tap UI Root/CharaPanel1/StatusBtn", "wait 1", "show");
+		Assert.True(HomeStart.Shows(status, "UI Root/Root/CharacterStatus/Friendship"));
+		Assert.Contains("font0 \"0\"", status);
+		Assert.Contains("font1 \"2\"", status);
+	}
+
+	[Fact]
 	public void BuildupRaisesTheLevelAsFarAsTheStockExpGoesOnTheServerAndScreen()
 	{
 		// 100 stock EXP: フェネック (★1) reaches level 2 (60 EXP), not 3 (180)
