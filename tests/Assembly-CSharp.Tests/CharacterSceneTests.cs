@@ -68,6 +68,16 @@ public class CharacterSceneTests : IDisposable
 	}
 
 	[Fact]
+	public void LimitBreakListMasksAFriendWithoutItsCrystalAndTellsWhyInsteadOfOpeningItsWindow()
+	{
+		// ヒグマ is ★3: the player holds only a ★1 crystal
+		using PlayerRun run = PartySceneTests.PartyMenu();
+		Assert.Contains("Label \"野生解放の結晶が\\n足りません\"", run.Do("tap UI Root/limitBreak", "wait 1", "show"));
+		Assert.DoesNotContain("CharacterLimitBreakScene", run.Do("tap " + Box + "CharaPanel2", "wait 1"));
+		Assert.Contains("Text \"野生解放の結晶が足りません。\"", run.Do("show"));
+	}
+
+	[Fact]
 	public void KemolutionTurnsTheFriendIntoItsEvolutionForItsItems()
 	{
 		using PlayerRun run = PartySceneTests.PartyMenu();
