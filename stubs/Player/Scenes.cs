@@ -659,7 +659,7 @@ public static partial class Scenes
 		for (int i = 1; 2 >= i; i++) Obj("UI Root/UITabList/tab_" + i + "/mask", typeof(BoxCollider), typeof(MenuTabControl));
 		Obj("UI Root/UITabList/tab_1/mask").SetActive(false);
 		Obj("UI Root/UIFrame");
-		foreach (string button in new[] { "Dictionary", "Profile", "Group", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
+		foreach (string button in new[] { "Dictionary", "Profile", "Group", "Accessory", "FriendsInvitation", "ItemCatalog", "SerialCode", "StoryReminiscence", "ADV1" })
 			Obj("UI Root/Main_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
 		foreach (string button in new[] { "Option", "Acceptable", "Help", "PrivacyPolicy", "Information", "ActOnSettlement", "Takeover", "ActOnSpecified" })
 			Obj("UI Root/Setting_Button_List/" + button, typeof(BoxCollider), typeof(MenuTransitionControl));
@@ -744,7 +744,7 @@ public static partial class Scenes
 	}
 
 	// The accessory catalog: the equip tab (take one or all off) and the sale tab (select, unselect, sell: AccessorySale), sorted by
-	// the sort window; a row per accessory.
+	// the sort window; a row per accessory, with its name and picture.
 	static void AccessoryCatalogScene()
 	{
 		UiRoot();
@@ -752,6 +752,8 @@ public static partial class Scenes
 		Obj("AccessoryCatalogControl", typeof(AccessoryCatalogControl)).GetComponent<AccessoryCatalogControl>()._panel = Prefab(panel, "", typeof(BoxCollider), typeof(SalePanel));
 		Prefab(panel, "Equip/RemoveButton", typeof(BoxCollider), typeof(AcceEquipRemoveBtn));
 		Prefab(panel, "Sale/Count/Label", typeof(UILabel));
+		Prefab(panel, "ItemName/Label", typeof(UILabel));
+		Prefab(panel, "ItemImageBase/Icon", typeof(UI2DSprite));
 		foreach (string mark in new[] { "Sale/Mask", "Sale/Count" }) Prefab(panel, mark).SetActive(false);
 		Obj("UI Root/Tab/Equip/Mask", typeof(BoxCollider), typeof(AccessoryTabControl)).SetActive(false);
 		Obj("UI Root/Tab/Sale/Mask", typeof(BoxCollider), typeof(AccessoryTabControl));

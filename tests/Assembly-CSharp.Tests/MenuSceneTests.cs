@@ -152,6 +152,16 @@ public class MenuSceneTests
 	}
 
 	[Fact]
+	public void TheAccessoryButtonOpensTheCatalogWithEachAccessorysNameAndPicture()
+	{
+		using PlayerRun run = Menu();
+		Assert.Contains("AccessoryCatalogScene", run.Do("tap UI Root/Main_Button_List/Accessory"));
+		string catalog = run.Do("show");
+		Assert.Contains("ItemName\n            Label \"ぼうし\"", catalog.Replace("\r", ""));
+		Assert.Contains("Icon <>", catalog);	// a picture (the blank one of the server's pack) and not none
+	}
+
+	[Fact]
 	public void ASelectedAccessoryIsSoldForItsPrice()
 	{
 		using PlayerRun run = Menu();

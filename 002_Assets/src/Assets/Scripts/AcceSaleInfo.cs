@@ -9,4 +9,8 @@ public class AcceSaleInfo : MonoBehaviour {
 	/// 装備しているキャラクターのユーザーキャラクターID
 	/// </summary>
 	public int EquipCharaId;
+
+	void Start() {
+		AcceEquipInfo.setPanel(transform, UserAcceId);
+	}
 }
