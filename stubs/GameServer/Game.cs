@@ -750,8 +750,9 @@ namespace GameServer
 				}
 				return Ok("storyShowProgress", new JsonObject { ["questProgress"] = progress, ["characterQuestProgress"] = characters });
 			},
-			// the chosen box (select_id) holds one of the rewards still left, drawn at random
+			// the chosen box (select_id), if not opened yet, holds one of the rewards still left, drawn at random
 			["mypage/select_box_login"] = q => {
+				if (Obj(Player, "boxOpened").ContainsKey(q["select_id"])) return NormalError(12001, "この箱はすでに開けています");
 				List<int> left = BoxesLeft();
 				int drawn = left[Dice.Next(left.Count)];
 				Obj(Player, "boxOpened")[q["select_id"]] = drawn;

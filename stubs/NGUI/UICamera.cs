@@ -1,17 +1,20 @@
 // Stand-in for NGUI 3.x UICamera (library not served by a registry): there is no screen to raycast, so a tap is delivered to a named
-// object with Tap, as NGUI delivers a touch to the collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it);
+// object with Tap, as NGUI delivers a touch to the front-most collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it);
 // Unity's OnMouseDown and OnMouseUpAsButton come with the press and the release. Drag delivers a flick: the press, OnDragStart,
-// OnDrag with the move, OnDragOut as the finger leaves the object, OnDragEnd and the release (no click).
+// OnDrag with the move, OnDragOut as the finger leaves the object, OnDragEnd and the release (no click). An object placed on the
+// target and drawn over it (a shown mask: a widget of a higher depth) whose collider holds the target's centre takes the touch.
+using System.Linq;
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
 {
 	public bool allowMultiTouch = true;
 
-	// False when NGUI would not deliver the touch: the object is inactive or its collider is disabled.
+	// False when NGUI would not deliver the touch: the object is inactive or its collider is disabled or gone.
 	public static bool Tap(GameObject go)
 	{
-		if (!Touchable(go)) return false;
+		go = Hit(go);
+		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver);	// Unity's own mouse events for the touch on the collider
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
@@ -22,7 +25,8 @@ public class UICamera : MonoBehaviour
 
 	public static bool Drag(GameObject go, Vector2 delta)
 	{
-		if (!Touchable(go)) return false;
+		go = Hit(go);
+		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
@@ -32,9 +36,22 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	static bool Touchable(GameObject go)
+	// The object that takes a touch meant for go, as NGUI's raycast at its centre: go, or the front-most object placed on it (a widget of a
+	// higher depth) whose enabled box collider holds that point; null when go is not touchable (a placeholder holds a collider unless
+	// the game destroyed it).
+	public static GameObject Hit(GameObject go)
 	{
-		Collider col = go.GetComponent<Collider>();
-		return go.activeInHierarchy && (col == null || col.enabled);
+		Collider col = go.GetComponents<Collider>().FirstOrDefault();
+		if (!go.activeInHierarchy || (col != null ? !col.enabled : !go.Grows(typeof(Collider)))) return null;
+		return go.GetComponentsInChildren<BoxCollider>().Where(b => b.enabled && Depth(b.gameObject) > Depth(go) && Holds(b, go.transform.position))
+			.OrderBy(b => Depth(b.gameObject)).LastOrDefault()?.gameObject ?? go;
+	}
+
+	static int Depth(GameObject go) => go.GetComponents<UIWidget>().Select(w => w.depth).DefaultIfEmpty().Max();
+
+	static bool Holds(BoxCollider b, Vector3 p)
+	{
+		Vector3 d = p - b.transform.position - Vector3.Scale(b.center, b.transform.lossyScale), size = Vector3.Scale(b.size, b.transform.lossyScale);
+		return Mathf.Abs(d.x) <= Mathf.Abs(size.x) / 2f && Mathf.Abs(d.y) <= Mathf.Abs(size.y) / 2f;
 	}
 }

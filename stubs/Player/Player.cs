@@ -138,7 +138,7 @@ public class Player
 			if (c is UILabel label) screen.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
 			else if (c is UI2DSprite sprite && sprite.sprite2D != null) screen.Append(" <").Append(sprite.sprite2D.name).Append('>');
 			else if (c is UIButton button)
-				screen.Append(button.enabled && t.GetComponents<Collider>().All(col => col.enabled) ? " [enabled]" : " [disabled]");
+				screen.Append(button.enabled && UICamera.Hit(t.gameObject) == t.gameObject ? " [enabled]" : " [disabled]");
 		}
 		screen.AppendLine();
 		foreach (Transform child in t) Print(child, depth + 1, screen);

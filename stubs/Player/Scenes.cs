@@ -259,7 +259,8 @@ public static partial class Scenes
 		Obj("UI Root/NumBase/Num", typeof(UILabel));
 		Hidden("UI Root/NoItem", typeof(UILabel));
 		Obj("UI Root/AllButton", typeof(BoxCollider), typeof(PresentAllGetButton));
-		Hidden("UI Root/AllButton/mask");
+		// drawn over the button with its collider: shown when no present is left, it takes the button's tap
+		Hidden("UI Root/AllButton/mask", typeof(UI2DSprite), typeof(BoxCollider)).GetComponent<UI2DSprite>().depth = 1;
 		// a tab's mask covers it while another is chosen, and takes the tap that chooses it
 		for (int i = 1; 3 >= i; i++) Obj("UI Root/Tabs/tab_" + i + "/mask", typeof(BoxCollider), typeof(PresentBoxTabControl)).SetActive(1 != i);
 		Obj("UI Root/BackButton", typeof(BoxCollider), typeof(PresentBoxBackButton));
@@ -366,7 +367,8 @@ public static partial class Scenes
 			GameObject panel = manager._characterPanel;
 			foreach (Type t in new[] { typeof(UI2DSprite), typeof(UIButton), typeof(BoxCollider), typeof(StatusPanelInit) }) panel.AddComponent(t);
 			foreach (string part in new[] { "Frame", "Character", "ElementIcon", "Specific", "StatusIcon", "StatusBtn/Label" }) Part(panel, part, typeof(UI2DSprite));
-			Part(panel, "StatusBtn", typeof(UI2DSprite), typeof(BoxCollider), typeof(StatusBtn));
+			// at the panel's foot, off its centre: a tap on the panel does not land on it
+			Part(panel, "StatusBtn", typeof(UI2DSprite), typeof(BoxCollider), typeof(StatusBtn)).transform.localPosition = new Vector3(0f, -150f, 0f);
 			Part(panel, "Mask", typeof(UI2DSprite)).SetActive(false);
 			foreach (string part in new[] { "Mask/Label", "NameLabel", "LimitBreakNum", "SkillLabel/SkillName", "SkillLabel/SkillEffect",
 				"EquipLabel/AccessoryName", "EquipLabel/AccessoryEffect" }) Part(panel, part, typeof(UILabel));

@@ -179,6 +179,7 @@ namespace UnityEngine
                 if (c.gameObject.live && c.awoken && c is Behaviour b && b.enabled) Call(c, "OnDisable");
                 if (c.awoken) Call(c, "OnDestroy");
                 c.gameObject.components.Remove(c);
+                c.gameObject.lost.Add(c.GetType());
                 c.destroyed = true;
                 coroutines.ForEach(co => { if (co.owner == c) co.done = true; });
             }

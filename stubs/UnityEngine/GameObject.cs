@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.GameObject (engine not rebuilt): holds its components and a Transform, active state,
-// tag and layer; a placeholder (isPlaceholder: an object of an unwritten scene or prefab) adds a component that is asked for and missing.
+// tag and layer; a placeholder (isPlaceholder: an object of an unwritten scene or prefab) adds a component that is asked for and missing,
+// unless the game destroyed one of that type on it.
 using System;
 using System.Collections.Generic;
 
@@ -15,6 +16,7 @@ namespace UnityEngine
         internal bool keepOnLoad;   // DontDestroyOnLoad
         /// <summary>Stands in for an unwritten scene or prefab object: GetComponent adds what is missing, Find creates missing children.</summary>
         public bool isPlaceholder;
+        internal readonly List<Type> lost = new List<Type>();  // components destroyed on a placeholder: they do not grow back
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
@@ -71,9 +73,10 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
-            if (isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract) return AddComponent(type);
+            if (Grows(type)) return AddComponent(type);
             return null;
         }
+        internal bool Grows(Type type) => isPlaceholder && !destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !lost.Exists(type.IsAssignableFrom);
         public Component GetComponent(string type)
         {
             foreach (Component c in components) if (c.GetType().Name == type) return c;

@@ -121,4 +121,15 @@ public class NewPlayerTests : NewPlayerTestBase
 		Assert.Equal("LoginBonusScene", Scene);
 		Assert.Contains("HomeScene", Do("tap UI Root/SkipButton"));
 	}
+
+	[Fact]
+	public void AnOpenedBoxCannotBeChosenAgain()
+	{
+		Server.Player["boxOpened"] = JsonNode.Parse("{\"1\":0,\"3\":1,\"5\":2}");
+		LogInFromTitle();
+		Assert.Matches("\n +1 \\[disabled\\]\n +2 \\[enabled\\]\n", Do("tap UI Root/SkipButton", "tap UI Root", "tap UI Root", "show"));
+		Assert.StartsWith("cannot tap", Do("tap UI Root/BoxSelectWindow/Grid/1"));
+		Assert.Equal(3, Server.Player["boxOpened"].AsObject().Count);
+		Assert.Equal(2, Server.Player["presentList"].AsObject().Count);	// the welcome and today's login bonus: no second box
+	}
 }

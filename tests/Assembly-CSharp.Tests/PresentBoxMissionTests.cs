@@ -94,6 +94,14 @@ public class PresentBoxMissionTests : IDisposable
 	}
 
 	[Fact]
+	public void WithTheBoxEmptyTheMaskTakesTheAllGetTap()
+	{
+		Home(state => state["presentList"].AsObject().Clear());
+		Assert.True(HomeStart.Shows(Do("tap UI Root/HomeButtons/HomeButton2", "show"), "UI Root/AllButton/mask"));
+		Assert.DoesNotContain("ConnectingMaskInWWWClient", Do("tap UI Root/AllButton", "show"));	// no request in flight
+	}
+
+	[Fact]
 	public void LevelMissionsArePaidOnceEachAndWithNoneLeftTheScreenGoesHome()
 	{
 		Home(state => state["user"]["level"] = 3);
