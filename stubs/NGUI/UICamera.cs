@@ -1,8 +1,9 @@
 // Stand-in for NGUI 3.x UICamera (library not served by a registry): there is no screen to raycast, so a tap is delivered to a named
 // object with Tap, as NGUI delivers a touch to the front-most collider it hits: OnPress(true), OnPress(false), then OnClick (UIButton runs its onClick on it);
-// Unity's OnMouseDown and OnMouseUpAsButton come with the press and the release. Drag delivers a flick: the press, OnDragStart,
-// OnDrag with the move, OnDragOut as the finger leaves the object, OnDragEnd and the release (no click). An object placed on the
-// target and drawn over it (a shown mask: a widget of a higher depth) whose collider holds the target's centre takes the touch.
+// Unity's OnMouseDown and OnMouseUpAsButton come with the press and the release. Drag delivers a flick held over frames: the press,
+// a frame, Input.mousePosition moved by the flick with OnDragStart and OnDrag, a frame, then OnDragOut as the finger leaves the object,
+// OnDragEnd and the release (no click). An object placed on the target and drawn over it (a shown mask: a widget of a higher depth)
+// whose collider holds the target's centre takes the touch.
 using System.Linq;
 using UnityEngine;
 
@@ -28,8 +29,11 @@ public class UICamera : MonoBehaviour
 		go = Hit(go);
 		if (go == null) return false;
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Frame();
+		Input.mousePosition += new Vector3(delta.x, delta.y, 0f);
 		go.SendMessage("OnDragStart", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		EngineLoop.Frame();
 		go.SendMessage("OnDragOut", go, SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnDragEnd", SendMessageOptions.DontRequireReceiver);
 		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

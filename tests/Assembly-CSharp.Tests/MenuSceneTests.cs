@@ -47,6 +47,15 @@ public class MenuSceneTests
 	}
 
 	[Fact]
+	public void TheSeSliderDraggedRightRaisesTheVolumeAndKeepsIt()
+	{
+		using PlayerRun run = Menu();
+		run.Do("tap UI Root/UITabList/tab_2/mask", "tap UI Root/Setting_Button_List/Option", "drag OptionRoot/Option/SE/Button 100 0", "tap OptionRoot/Option/BackButton");
+		Assert.Equal(78, GameObject.Find("SoundManager").GetComponent<SoundManager>().getSeVolme());	// 50 and 100 pixels at 3.52 a step
+		Assert.Equal(78, PlayerPrefs.GetInt("seVolme"));
+	}
+
+	[Fact]
 	public void TheNoticeSwitchesAreSentKeptAndTheApSwitchDecidesTheRecoveryAlarm()
 	{
 		using PlayerRun run = Menu();
