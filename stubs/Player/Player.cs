@@ -1,8 +1,9 @@
 // The start (stands in for the Unity player, which is not rebuilt): names the server (ConnectData.urlApp; the server stand-in
 // runs in-process unless --server URL is given) and the data folder (Application.persistentDataPath), registers the scene
 // list (Scenes), loads LogoScene and plays typed commands, one a line:
-// tap PATH, type PATH TEXT, wait SECONDS, show, back, quit. After each it runs frames until nothing waits (EngineLoop, a
-// request of WWWClientObject, a tween, iTween or Spine animation) or 30 game seconds pass, and prints each new scene name.
+// tap PATH, drag PATH DX DY, touch X Y, type PATH TEXT, wait SECONDS, show, back, quit. After each it runs frames until nothing
+// waits (EngineLoop, a request of WWWClientObject, a tween, iTween or Spine animation) or 30 game seconds pass, and prints each
+// new scene name.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -61,6 +62,12 @@ public class Player
 				GameObject dragged = 2 < move.Length ? Existing(string.Join(" ", move, 0, move.Length - 2)) : null;
 				Vector2 delta = 2 < move.Length ? new Vector2(float.Parse(move[^2], CultureInfo.InvariantCulture), float.Parse(move[^1], CultureInfo.InvariantCulture)) : Vector2.zero;
 				return dragged != null && UICamera.Drag(dragged, delta) ? Run(MAX_SECONDS, true) : "cannot drag " + arg + "\n";
+			case "touch":
+				// X Y: a touch on that screen point, polled by the game in Update (the button is down for a frame, then up)
+				string[] point = arg.Split(' ');
+				Input.mousePosition = new Vector3(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[^1], CultureInfo.InvariantCulture), 0f);
+				Input.mouseDown = true;
+				return Run(MAX_SECONDS, true);
 			case "type":
 				// PATH is the shortest prefix that names an active object; the rest is the text
 				for (int i = arg.IndexOf(' '); 0 < i; i = arg.IndexOf(' ', i + 1))

@@ -69,6 +69,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
             Resume(true);
             Input.heldKey = null;
+            Input.mouseDown = false;
             foreach (var d in destroys.ToArray())
                 if (Time.time >= d.time) { destroys.Remove(d); if (d.obj) DestroyNow(d.obj); }
             if (pendingLoad != null)

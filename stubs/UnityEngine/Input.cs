@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Input, Touch, KeyCode and TouchScreenKeyboard (engine not rebuilt): no device; the Player
-// taps through NGUI's camera and types into the keyboard last opened (TouchScreenKeyboard.lastOpened: set text, then done).
+// taps through NGUI's camera, touches a screen point (mousePosition, the button down for one frame) and types into the keyboard
+// last opened (TouchScreenKeyboard.lastOpened: set text, then done).
 namespace UnityEngine
 {
     public enum KeyCode { Escape = 27 }
@@ -17,7 +18,8 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static int touchCount => 0;
         public static Touch GetTouch(int index) => default;
-        public static bool GetMouseButtonDown(int button) => false;
+        public static bool mouseDown; // the Player's touch: the button goes down for one frame
+        public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
         public static KeyCode? heldKey; // a key the Player holds down for one frame (the device's back key)
         public static bool GetKey(KeyCode key) => heldKey == key;
     }

@@ -85,6 +85,18 @@ public class HomeSceneTests
 	}
 
 	[Fact]
+	public void ATouchOnTheNavigatorChangesItsLine()
+	{
+		using PlayerRun run = HomeStart.Home();
+		// a second line for the navigator, read again as the home screen reloads
+		run.Server.Master["myPage"]["mstSerif"].AsArray().Add(JsonNode.Parse("{\"id\":2,\"type\":3,\"mstCharacterId\":10,\"displaySeq\":2,\"editType\":0,\"serif\":\"おでかけしようよ！\"}"));
+		string Line(string screen) => screen.Split('\n').Single(l => l.Contains("_messageObj"));
+		string line = Line(run.Do("tap UI Root/SpecialLoginBonus(Clone)/Done", "tap FooterRoot/UIFooter/HomeScene", "show"));
+		Assert.Equal(line, Line(run.Do("touch 600 100", "show")));	// beside the navigator
+		Assert.NotEqual(line, Line(run.Do("touch 200 500", "show")));	// on it
+	}
+
+	[Fact]
 	public void BannersSlideAndEachGoesToItsPage()
 	{
 		using PlayerRun run = HomeStart.Home();
