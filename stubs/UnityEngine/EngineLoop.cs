@@ -69,6 +69,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours) if (mb.started && Runs(mb)) Call(mb, "LateUpdate");
             Resume(true);
             Input.heldKey = null;
+            Input.mouseDown = false;
             foreach (var d in destroys.ToArray())
                 if (Time.time >= d.time) { destroys.Remove(d); if (d.obj) DestroyNow(d.obj); }
             if (pendingLoad != null)
@@ -179,6 +180,7 @@ namespace UnityEngine
                 if (c.gameObject.live && c.awoken && c is Behaviour b && b.enabled) Call(c, "OnDisable");
                 if (c.awoken) Call(c, "OnDestroy");
                 c.gameObject.components.Remove(c);
+                c.gameObject.lost.Add(c.GetType());
                 c.destroyed = true;
                 coroutines.ForEach(co => { if (co.owner == c) co.done = true; });
             }
