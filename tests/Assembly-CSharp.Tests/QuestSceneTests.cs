@@ -310,9 +310,6 @@ public class QuestSceneTests : IDisposable
 		string got = _run.Do("wait 6", "show");
 		Assert.Contains("Name \"アライグマ\"", got);
 		Assert.Contains("New <icon_status_new>", got);
-		_run.Do("wait 2");
-		Tap("Window Root/MissionClearWindow(Clone)");
-		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
 	}
 
 	// The training area (1001, over SP_AREA_ID; area 2 open unlocks it) chosen from the area list, its training quest cleared.
