@@ -17,7 +17,6 @@ public class BattleSceneTests : IDisposable
 	void IntoBattle(int quest, Action<JsonNode> user = null, int supporter = 0, string storiesRead = "")
 	{
 		_run = new PlayerRun(PlayerRun.KnownUuid);
-		BattleResultControl._dropCharacterID.Clear(); // the game keeps it in a static: a new start has none
 		User["tutorialProgress"] = TutorialData.TutorialEnd;
 		_run.Server.Player["loginDay"] = DateTime.Now.ToString("yyyy-MM-dd");
 		user?.Invoke(User);

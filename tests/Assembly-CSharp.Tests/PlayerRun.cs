@@ -33,6 +33,7 @@ public sealed class PlayerRun : IDisposable
 		// and no tutorial battle waiting (a new player's test may stop before it)
 		foreach (string f in new[] { "_type", "_wave" }) typeof(BattleManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
 		BattleManager._tutorialEndCB = null;
+		BattleResultControl._dropCharacterID.Clear();	// and no friend of a result left unshown
 		Application.persistentDataPath = Data;
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);
