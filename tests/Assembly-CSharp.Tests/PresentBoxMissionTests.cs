@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
-using UnityEngine;
 using Xunit;
 
 // The present box and the missions (issue 23), played through the Player from HomeScene against the server stand-in.
