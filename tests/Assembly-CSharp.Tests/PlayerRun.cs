@@ -34,6 +34,7 @@ public sealed class PlayerRun : IDisposable
 		foreach (string f in new[] { "_type", "_wave" }) typeof(BattleManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1);
 		BattleManager._tutorialEndCB = null;
 		BattleResultControl._dropCharacterID.Clear();	// and no friend of a result left unshown
+		UserData.mapId = UserData.areaId = UserData.questId = -1;	// and no quest of the last start for the map to come back to
 		Application.persistentDataPath = Data;
 		if (uuid != null) PlayerPrefs.SetString("uuid", uuid);
 		Output = Player.Start(url, Data);

@@ -145,16 +145,21 @@ public class QuestSceneTests : IDisposable
 	}
 
 	[Fact]
-	public void AFullFriendsBoxStopsTheQuestAndIsExtendedForKirakira()
+	public void AFullFriendsBoxIsExtendedForTheKirakiraTheOfferTellsAndTheQuestThenStarts()
 	{
 		User["characterStorage"] = 2;
+		User["freeMoney"] = 5;
 		OpenAreaMap();
 		ChooseQuest();
-		Assert.Contains("フレンズの所持数が、最大所持可能数を[fccc00]1[-]人越えているため", Show());
+		Assert.Contains("キラキラ　[00ff11]5[-] => [00ff11]4[-]", Show());
 		Tap(Dialog + "WindowL/RightButton");
 		Assert.Contains("拡張を行いました。", Show());
 		Assert.Equal(7, (int)User["characterStorage"]);
-		Assert.Equal(90, (int)User["freeMoney"]);
+		Assert.Equal(4, (int)User["freeMoney"]);
+		Tap(Dialog + "Window/SingleButton");
+		Tap(Popup + "Difficulty/Buttons/SelectNormalButton");
+		Tap(Popup + "Friend/ScrollView/2001");
+		Assert.Contains("StoryScene", Tap(Popup + "Party/SelectNormalButton"));
 	}
 
 	[Fact]

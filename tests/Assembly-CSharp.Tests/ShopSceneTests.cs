@@ -57,10 +57,11 @@ public class ShopSceneTests
 		Assert.Contains("NeedNum \"（所持数　1）\"", run.Do("show"));
 		Assert.Equal(2700, (int)run.Server.Player["user"]["gold"]);
 		Assert.Equal(2, run.Server.Player["userAccessory"].AsObject().Count);
-		run.Do("tap UI Root/UITabList/tab_3/mask", "tap UI Root/ExtensionRoot/ExtensionParent/AccessoryExtension/AccessoryExtensionBtn", Yes, Ok);
+		Assert.Contains("キラキラを1個使用し", run.Do("tap UI Root/UITabList/tab_3/mask", "tap UI Root/ExtensionRoot/ExtensionParent/AccessoryExtension/AccessoryExtensionBtn", "show"));
+		run.Do(Yes, Ok);
 		Assert.Contains("CurrentAccessoryNum \"55個\"", run.Do("show"));
 		Assert.Equal(55, (int)run.Server.Player["user"]["accessoryStorage"]);
-		Assert.Equal(90, (int)run.Server.Player["user"]["freeMoney"]);
+		Assert.Equal(99, (int)run.Server.Player["user"]["freeMoney"]);
 		// no more friends to keep than the master has
 		Assert.Contains("Text \"これ以上拡張する事は出来ません。\"", run.Do("tap UI Root/ExtensionRoot/ExtensionParent/CharaExtension/CharaExtensionBtn", "show"));
 		Assert.Equal(50, (int)run.Server.Player["user"]["characterStorage"]);
