@@ -25,7 +25,7 @@ public class LocalPush : MonoBehaviour
 	    	_nativeObj = new AndroidJavaObject(_packageName);
 		}
 
-		if(isLargeIconOn && secondsFromNow != 0){
+		if(isLargeIconOn){
 			_nativeObj.CallStatic("setAlarm",name,title,content,secondsFromNow,true,(int)effectType);
 		}else if(secondsFromNow != 0){
 			_nativeObj.CallStatic("setAlarm",name,title,content,secondsFromNow,(int)effectType);
