@@ -35,6 +35,7 @@ public class AssetBundlesManager : MonoBehaviour
 		if (null != _instance)
 		{
 			Destroy(gameObject);
+			return;
 		}
 		_instance = (AssetBundlesManager)FindObjectOfType(typeof(AssetBundlesManager));
 		DontDestroyOnLoad(gameObject);
@@ -119,6 +120,7 @@ public class AssetBundlesManager : MonoBehaviour
 				CommonDialog.OpenFromText("ダウンロードにエラーがありました", "OK", null);
 				Destroy(_ConnectingView);
 				_loadTask.Clear();
+				_isLoad = false;
 			}
 			else
 			{
