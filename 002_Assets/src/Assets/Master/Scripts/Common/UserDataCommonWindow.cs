@@ -15,9 +15,9 @@ public class UserDataCommonWindow : MonoBehaviour {
 		int maxLevel = MasterData.mstLevel.Count;
 		UILabel level = GameObject.Find("UI Root/UserDataWindow/Lv").GetComponent<UILabel>();
 		apLabel = GameObject.Find("UI Root/UserDataWindow/Ap/Ap").GetComponent<UILabel>();
-		apGaugeCenter = transform.FindChild("UI Root/UserDataWindow/Ap/Bar/GaugeCenter").gameObject;
-		apGaugeLeft = transform.FindChild("UI Root/UserDataWindow/Ap/Bar/GaugeLeft").gameObject;
-		apGaugeRight = transform.FindChild("UI Root/UserDataWindow/Ap/Bar/GaugeRight").gameObject;
+		apGaugeCenter = transform.FindChild("Ap/Bar/GaugeCenter").gameObject;
+		apGaugeLeft = transform.FindChild("Ap/Bar/GaugeLeft").gameObject;
+		apGaugeRight = transform.FindChild("Ap/Bar/GaugeRight").gameObject;
 		UILabel exp = GameObject.Find("exp").GetComponent<UILabel>();
 		UILabel kirakira = GameObject.Find("UI Root/UserDataWindow/Kirakira").GetComponent<UILabel>();
 		UILabel gold = GameObject.Find("UI Root/UserDataWindow/Gold").GetComponent<UILabel>();
