@@ -23,6 +23,7 @@ public class BoxSelectWindowControl : MonoBehaviour
 		{
 			Destroy (panelList [i]);
 		}
+		panelList.Clear ();
 		
 		for (int i = 0; allAmount > i; i++)
 		{
