@@ -84,6 +84,11 @@ public class TutorialWaveController : MonoBehaviour
             }
         }
 
+        if(_tutorialBattleBase == null)
+        {
+            return;
+        }
+
         _tutorialBattleBase.resetTime();
         _tutorialBattleBase.setTutorialController(_mainController);
         _tutorialBattleBase.setDrawBaseObject(this.gameObject);
