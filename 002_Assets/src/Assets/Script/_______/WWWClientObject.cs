@@ -326,6 +326,7 @@ public class WWWClientObject : MonoBehaviour
 						catch (System.Exception ex)
 						{
 							Debug.Log("GZipStream ex:" + ex);
+							throw;
 						}
 					}
 					while(count != 0);
