@@ -48,8 +48,12 @@ public class AdvElement  {
 		m_height = m_obj.GetComponent<SpriteRenderer>().sprite.bounds.size.y;
 
 
-		m_obj.AddComponent<Animation> ().AddClip (animation, "newAni");
-		m_obj.GetComponent<Animation> ().Play ("newAni");
+		m_action = m_obj.GetComponent<Animation> ();
+		if (null == m_action) {
+			m_action = m_obj.AddComponent<Animation> ();
+		}
+		m_action.AddClip (animation, "newAni");
+		m_action.Play ("newAni");
 
 	}
 
