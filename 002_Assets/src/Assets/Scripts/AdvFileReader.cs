@@ -197,7 +197,7 @@ public class AdvFileReader {
 	}
 	
 	public void nextLine(int i) {
-		while( _readData[i] != '\n' ) {
+		while( i < _readFileByteSize && _readData[i] != '\n' ) {
 			i++;
 			_lineByteNum++;
 		}
@@ -264,7 +264,7 @@ public class AdvFileReader {
 			position++;
 		}
 		
-		if ( speekFlg == true && _readData[position-1] != '」' ) {
+		if ( speekFlg == true && position < _readFileByteSize && _readData[position-1] != '」' ) {
 			position = getEndPosition( position+1, speekFlg );
 		}
 		
@@ -275,11 +275,11 @@ public class AdvFileReader {
 	{
 		int stPosition = _lineByteNum;
 		bool commaExistFlg = false;
-		while( _readData[_lineByteNum] != '\n' && _readData[_lineByteNum] != ',') {
+		while( _lineByteNum < _readFileByteSize && _readData[_lineByteNum] != '\n' && _readData[_lineByteNum] != ',') {
 			_lineByteNum++;
 		}
 		
-		if( _readData[_lineByteNum] == ',' ) {
+		if( _lineByteNum < _readFileByteSize && _readData[_lineByteNum] == ',' ) {
 			commaExistFlg = true;
 		}
 		
@@ -460,7 +460,7 @@ public class AdvFileReader {
 		}
 		_readCompleteTagMojiNum = 0;
 
-		for (int i = 0; i < lookingStr.Length - 10; i++)
+		for (int i = 0; i <= lookingStr.Length - 4; i++)
 		{
 			string checkedMojiTag = lookingStr.Substring( i, 4 );
 			if(checkedMojiTag.Length <= 0 ) {
@@ -472,7 +472,7 @@ public class AdvFileReader {
 				_advData.setSpriteStudioPlayPoint(_pageNum, i);
 				_readCompleteTagMojiNum +=(i+4);
 
-				int stTagEndIdx = lookingStr.IndexOf(">");
+				int stTagEndIdx = lookingStr.IndexOf(">", _readCompleteTagMojiNum);
 				if(stTagEndIdx == -1) {
 					return;
 				}
@@ -576,7 +576,7 @@ public class AdvFileReader {
 	
 	private void removeSpriteStudioTag() {
 		//タグ部分を除いた残りの文章
-		string tmpText = string.Empty;
+		string tmpText = _advData.getMainText( _pageNum ).Substring( 0, _advData.getMainText( _pageNum ).IndexOf( "<ss ", StringComparison.Ordinal ) );
 		
 		//テキストの取得
 		string mainText = _advData.getMainText( _pageNum ).Substring( _readCompleteTagMojiNum, _advData.getMainText( _pageNum ).Length - _readCompleteTagMojiNum );
