@@ -46,7 +46,6 @@ public class MissionAllGetButton : MonoBehaviour {
             if(0 != num){  reqMissionIds += ",";  }
             num++;
             reqMissionIds += UserData.levelMissionList[i].id.ToString();
-            break;
           }
         }
         if(0 == num){
