@@ -338,6 +338,10 @@ public class BattleResultControl : MonoBehaviour
                             else if(CheckItemGet()){
 								breakFlg = true;
 							}
+                            else{
+                                _drawState = DRAW_STATE_WEIT;
+                                breakFlg = true;
+                            }
 							break;
 							//ウエイトは任意タッチでネクスト
 						case DRAW_STATE_WEIT:
@@ -1068,7 +1072,7 @@ public class BattleResultControl : MonoBehaviour
                             break;
                         }
                     }
-                    if (1 == dropData.Type && count >= dropItemIndex)
+                    if (count >= dropItemIndex)
                     {
                         ++count;
                         ++dropItemIndex;
