@@ -175,6 +175,9 @@ public class BattleCharaGet : MonoBehaviour
 
 			_Icon.GetComponent<UnityEngine.Animation>().Stop("KiraScoutIcon_2");
 			_limitBreakFlag = false;
+			_New.SetActive(false);
+			_AddLevel.SetActive(false);
+			_AddExp.SetActive(false);
 			foreach (KeyValuePair<int, TrnUserCharacter> item in UserData.trnUserCharacter)
 			{
 
