@@ -400,7 +400,10 @@ public partial class BattleManager : MonoBehaviour
             StartQuestData.MstQuestData.MstWaveData.EnemyListData.DropData dropList = DropItemList[key];
             dropList.Amount += drop.Amount;
 
-            BattleResultControl.DropItemList[key].Amount += drop.Amount;
+            if (!ReferenceEquals(dropList, BattleResultControl.DropItemList[key]))
+            {
+                BattleResultControl.DropItemList[key].Amount += drop.Amount;
+            }
             BattleResultControl.DropItemList[key].AddAmount += drop.AddAmount;
         }
         //違うアイテムなら新しく加える
