@@ -1653,6 +1653,8 @@ public class ResourceManager
                 {
                     Debug.Log("callback NULL");
                     callBack(null);
+                    UnityEngine.Object.Destroy(unitObject);
+                    yield break;
                 }
             }
 
@@ -1770,13 +1772,13 @@ public class ResourceManager
             {
                 if (materialArray[i].mainTexture != null)
                 {
-                    materialArray[i].mainTexture = null;
                     UnityEngine.Object.Destroy(materialArray[i].mainTexture);
+                    materialArray[i].mainTexture = null;
                 }
                 if (materialArray[i] != null)
                 {
-                    materialArray[i] = null;
                     UnityEngine.Object.Destroy(materialArray[i]);
+                    materialArray[i] = null;
                 }
             }
 
@@ -1789,13 +1791,13 @@ public class ResourceManager
             {
                 if (meshRendererMaterials[i].mainTexture != null)
                 {
-                    meshRendererMaterials[i].mainTexture = null;
                     UnityEngine.Object.Destroy(meshRendererMaterials[i].mainTexture);
+                    meshRendererMaterials[i].mainTexture = null;
                 }
                 if (meshRendererMaterials[i] != null)
                 {
-                    meshRendererMaterials[i] = null;
                     UnityEngine.Object.Destroy(meshRendererMaterials[i]);
+                    meshRendererMaterials[i] = null;
                 }
             }
 
@@ -1804,8 +1806,8 @@ public class ResourceManager
             {
                 if (sharedMaterials[i] != null)
                 {
-                    sharedMaterials[i] = null;
                     UnityEngine.Object.Destroy(sharedMaterials[i]);
+                    sharedMaterials[i] = null;
                 }
             }
 
@@ -1815,8 +1817,8 @@ public class ResourceManager
             UnityEngine.MeshFilter meshFilter = obj.GetComponent<MeshFilter>();
             if (meshFilter != null)
             {
-                meshFilter.mesh = null;
                 UnityEngine.Object.Destroy(meshFilter.mesh);
+                meshFilter.mesh = null;
             }
 
             //---------------------------
@@ -1825,8 +1827,8 @@ public class ResourceManager
             TextAsset skeltonJSON = skeltonData.skeletonJSON;
             if (skeltonJSON != null)
             {
-                skeltonJSON = null;
                 UnityEngine.Object.Destroy(skeltonJSON);
+                skeltonJSON = null;
             }
 
             //---------------------------
@@ -1842,8 +1844,8 @@ public class ResourceManager
             {
                 for (int i = 0; i < atlasArray.Count; i++)
                 {
-                    atlasArray[i] = null;
                     UnityEngine.Object.Destroy(atlasArray[i]);
+                    atlasArray[i] = null;
                 }
             }
 
@@ -1852,8 +1854,8 @@ public class ResourceManager
             //--------------------------
             if (skeltonData != null)
             {
-                skeltonData = null;
                 UnityEngine.Object.Destroy(skeltonData);
+                skeltonData = null;
             }
 
             // オブジェクトを破棄
@@ -1928,13 +1930,13 @@ public class ResourceManager
             }
             if (materialArray[i].mainTexture != null)
             {
-                materialArray[i].mainTexture = null;
                 UnityEngine.Object.Destroy(materialArray[i].mainTexture);
+                materialArray[i].mainTexture = null;
             }
             if (materialArray[i] != null)
             {
-                materialArray[i] = null;
                 UnityEngine.Object.Destroy(materialArray[i]);
+                materialArray[i] = null;
             }
         }
         
@@ -1944,8 +1946,8 @@ public class ResourceManager
         TextAsset skeltonJSON = skeltonData.skeletonJSON;
         if (skeltonJSON != null)
         {
-            skeltonJSON = null;
             UnityEngine.Object.Destroy(skeltonJSON);
+            skeltonJSON = null;
         }
     }
 
