@@ -1448,7 +1448,8 @@ namespace WWWKit {
 						int wkStoryQuestId = wkStoryHITs [wkStoryCharaSetId];
 						for (int wkRelease2 = 0; wkReleaseIdList.Length > wkRelease2; wkRelease2++) {
 							int wkReleaseIdInt2 = int.Parse (wkReleaseIdList [wkRelease2]);
-							if (MasterData.mstQuest [wkUserQuest.id] [wkInfo.id] [wkReleaseIdInt2].LinkSymbolId == MasterData.mstCharacterStoryQuest [wkStoryCharaSetId] [wkStoryQuestId].LinkSymbolId) {
+							if (MasterData.mstQuest [wkUserQuest.id] [wkInfo.id].ContainsKey (wkReleaseIdInt2) &&
+								MasterData.mstQuest [wkUserQuest.id] [wkInfo.id] [wkReleaseIdInt2].LinkSymbolId == MasterData.mstCharacterStoryQuest [wkStoryCharaSetId] [wkStoryQuestId].LinkSymbolId) {
 								wkStoryFlg++;
 
 								if (0 == UserData.trnUserClearCharacterStoryQuest [wkStoryCharaSetId] [wkStoryQuestId].ClearCount) {
