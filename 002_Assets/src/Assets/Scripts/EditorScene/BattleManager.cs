@@ -14,14 +14,17 @@ public partial class BattleManager : MonoBehaviour {
 			GameObject.Find("BattleManager").GetComponent<BattleManager>().IsPause = !(GameObject.Find("BattleManager").GetComponent<BattleManager>().IsPause);
 			if (GameObject.Find("BattleManager").GetComponent<BattleManager>().IsPause == true) {
 				NGUITools.SetActive(OptionWindow, true);
-				BGMVolumeNumber = GameObject.Find("SoundManager").GetComponent<SoundManager>().getBgmVolme();
-				SEVolumeNumber = GameObject.Find("SoundManager").GetComponent<SoundManager>().getSeVolme();
-				VOICEVolumeNumber = GameObject.Find("SoundManager").GetComponent<SoundManager>().getVoiceVolume();
-				GameObject.Find("Window Root/OptionWindow/BGM").GetComponent<UISlider>().value = BGMVolumeNumber / 100.0f;
-				GameObject.Find("Window Root/OptionWindow/SE").GetComponent<UISlider>().value = SEVolumeNumber / 100.0f;
-				GameObject.Find("Window Root/OptionWindow/VOICE").GetComponent<UISlider>().value = VOICEVolumeNumber / 100.0f;
+				int bgmVolume = GameObject.Find("SoundManager").GetComponent<SoundManager>().getBgmVolme();
+				int seVolume = GameObject.Find("SoundManager").GetComponent<SoundManager>().getSeVolme();
+				int voiceVolume = GameObject.Find("SoundManager").GetComponent<SoundManager>().getVoiceVolume();
+				if (0 <= bgmVolume) BGMVolumeNumber = bgmVolume;
+				if (0 <= seVolume) SEVolumeNumber = seVolume;
+				if (0 <= voiceVolume) VOICEVolumeNumber = voiceVolume;
+				GameObject.Find("Window Root/OptionWindow/BGM").GetComponent<UISlider>().value = bgmVolume / 100.0f;
+				GameObject.Find("Window Root/OptionWindow/SE").GetComponent<UISlider>().value = seVolume / 100.0f;
+				GameObject.Find("Window Root/OptionWindow/VOICE").GetComponent<UISlider>().value = voiceVolume / 100.0f;
 				// 一番小さい音量がマイナスだったらMuteFlgをオンにしておく
-				i_minus = Mathf.Min(BGMVolumeNumber, SEVolumeNumber, VOICEVolumeNumber);
+				i_minus = Mathf.Min(bgmVolume, seVolume, voiceVolume);
 				MuteFlg = i_minus < 0.0f ? true : false;
 				GameObject.Find("Window Root/OptionWindow/OnOff/thumb_image").GetComponent<UI2DSprite>().sprite2D = Resources.Load<Sprite>("Battle/Images/pause_window/stop_win_" + (MuteFlg ? "off" : "on"));
 			}
