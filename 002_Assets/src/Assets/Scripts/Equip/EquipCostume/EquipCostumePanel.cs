@@ -222,7 +222,7 @@ public class EquipCostumePanel : MonoBehaviour
             {
                 uIButton.normalSprite2D = buttonParams._buttonSprite;
             }
-            else if (_buttonSpriteLabel == uIButton.tweenTarget)
+            else if (_buttonSpriteLabel.gameObject == uIButton.tweenTarget)
             {
                 uIButton.normalSprite2D = buttonParams._buttonLabelSprite;
             }
