@@ -36,8 +36,8 @@ public class MstGroup {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
-        returnData += string.Format(",\"Information\":\"{0}\"", Information);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+        returnData += string.Format(",\"Information\":{0}", JsonMapper.ToJson(Information));
         returnData += string.Format(",\"EffectValues\":[");
         for (int i =0; i < EffectValues.Count; i++) {
             if (0 < i) {
@@ -54,9 +54,9 @@ public class MstGroup {
             returnData += Members[i];
         }
         returnData += string.Format("]");
-        returnData += string.Format(",\"PrefixString\":\"{0}\"", PrefixString);
-        returnData += string.Format(",\"SuffixString\":\"{0}\"", SuffixString);
-        returnData += string.Format(",\"EffectInformation\":\"{0}\"", EffectInformation);
+        returnData += string.Format(",\"PrefixString\":{0}", JsonMapper.ToJson(PrefixString));
+        returnData += string.Format(",\"SuffixString\":{0}", JsonMapper.ToJson(SuffixString));
+        returnData += string.Format(",\"EffectInformation\":{0}", JsonMapper.ToJson(EffectInformation));
         returnData += "}";
         return returnData;
     }
