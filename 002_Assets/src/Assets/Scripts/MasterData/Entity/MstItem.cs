@@ -38,9 +38,9 @@ public class MstItem {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
-        returnData += string.Format(",\"Information\":\"{0}\"", Information);
-        returnData += string.Format(",\"unit\":\"{0}\"", unit);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+        returnData += string.Format(",\"Information\":{0}", JsonMapper.ToJson(Information));
+        returnData += string.Format(",\"unit\":{0}", JsonMapper.ToJson(unit));
         returnData += string.Format(",\"ItemType\":{0}", ItemType);
         returnData += string.Format(",\"itemTypeValue\":{0}", itemTypeValue);
         returnData += string.Format(",\"possessionLimitCount\":{0}", possessionLimitCount);
