@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 public class MstKemonoLevelUp {
 
@@ -10,16 +11,16 @@ public class MstKemonoLevelUp {
     }
 
     public MstKemonoLevelUp(JsonData jsonData) {
-        GetUp = float.Parse(jsonData["getUp"].ToString());
-        RecoverSpeed = float.Parse(jsonData["recoverSpeed"].ToString());
-        NeedKp = int.Parse(jsonData["needKp"].ToString());
+        GetUp = float.Parse(jsonData["getUp"].ToString(), CultureInfo.InvariantCulture);
+        RecoverSpeed = float.Parse(jsonData["recoverSpeed"].ToString(), CultureInfo.InvariantCulture);
+        NeedKp = int.Parse(jsonData["needKp"].ToString(), CultureInfo.InvariantCulture);
     }
 
     public string getJsonData() {
         string returnData = "{";
-        returnData += string.Format("\"GetUp\":{0}", GetUp);
-        returnData += string.Format(",\"RecoverSpeed\":{0}", RecoverSpeed);
-        returnData += string.Format(",\"NeedKp\":{0}", NeedKp);
+        returnData += string.Format(CultureInfo.InvariantCulture, "\"GetUp\":{0}", GetUp);
+        returnData += string.Format(CultureInfo.InvariantCulture, ",\"RecoverSpeed\":{0}", RecoverSpeed);
+        returnData += string.Format(CultureInfo.InvariantCulture, ",\"NeedKp\":{0}", NeedKp);
         returnData += "}";
         return returnData;
     }
