@@ -1,5 +1,6 @@
 // Stand-in for LitJson's LitJson.JsonMapper (LitJSON is not served by the registry): reads JSON text
-// through System.Text.Json into a JsonData, or into an object's public fields and properties (as LitJson).
+// through System.Text.Json into a JsonData, or into an object's public fields and properties (as LitJson),
+// and writes a value as JSON text.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,6 +30,11 @@ namespace LitJson
 			using (JsonDocument document = JsonDocument.Parse(text.ToString())) {
 				return Read(document.RootElement);
 			}
+		}
+
+		public static string ToJson(object obj)
+		{
+			return JsonSerializer.Serialize(obj);
 		}
 
 		public static T ToObject<T>(string json)

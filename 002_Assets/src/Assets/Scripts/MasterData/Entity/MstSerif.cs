@@ -39,7 +39,7 @@ public class MstSerif {
         returnData += string.Format(",\"MstCharacterId\":{0}", MstCharacterId);
         returnData += string.Format(",\"DisplaySeq\":{0}", DisplaySeq);
         returnData += string.Format(",\"EditType\":{0}", EditType);
-        returnData += string.Format(",\"Serif\":\"{0}\"", Serif);
+        returnData += string.Format(",\"Serif\":{0}", JsonMapper.ToJson(Serif));
         returnData += "}";
         return returnData;
     }
