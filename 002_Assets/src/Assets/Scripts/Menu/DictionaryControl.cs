@@ -137,7 +137,7 @@ public class DictionaryControl : MonoBehaviour {
 				string key = string.Format ("{0:00000000}", id);
 				slot[key] = id;
 			} else {
-				string key = MasterData.mstCharacter[id].Name;
+				string key = string.Format("{0}\t{1:00000000}", MasterData.mstCharacter[id].Name, id);
 				slot[key] = id;
 			}
 		}
@@ -210,7 +210,7 @@ public class DictionaryControl : MonoBehaviour {
 				continue;
 			}
 			
-			string key = MasterData.mstCharacter[id].Name;
+			string key = string.Format("{0}\t{1:00000000}", MasterData.mstCharacter[id].Name, id);
 			slot[key] = id;
 		}
 		
