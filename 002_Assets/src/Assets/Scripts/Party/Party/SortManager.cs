@@ -523,7 +523,7 @@ public class SortManager : MonoBehaviour
 			int mstId = userAccessories[accessoryIndex].mstId;
 			int accessoryPrice = MasterData.mstAccessory[mstId].SalePrice;
 
-			tempList[ accessoryPrice + tempIndexString ] = accessoryIndex;
+			tempList[ string.Format( "{0:0000000000}", accessoryPrice ) + tempIndexString ] = accessoryIndex;
 		}
 
 		List<int> sortList = new List<int>();
@@ -552,6 +552,7 @@ public class SortManager : MonoBehaviour
 			case PartyData.SortType.PROTECT:
 				return getSortListProtect();
 
+			case PartyData.SortType.NAME:
 			case PartyData.SortType.RARITY:
 			case PartyData.SortType.LIMITBREAK:
 			case PartyData.SortType.LEVEL:
@@ -568,7 +569,6 @@ public class SortManager : MonoBehaviour
 			case PartyData.SortType.AKB:
 				return getSortListFromType(type, reversed);
 
-			case PartyData.SortType.NAME:
 			case PartyData.SortType.GET:
 			case PartyData.SortType.ATTRIBUTE:
 				return getSortListFromType(type, !reversed);
