@@ -113,6 +113,10 @@ public class FormidableEnemyLocalEffect : MonoBehaviour {
 			string[] eyeDataList = eyeDataBuffer.Split('\n');
 			for (int i = 0; eyeDataList.Length > i; i++)
 			{
+				if (string.Empty == eyeDataList[i].Trim())
+				{
+					continue;
+				}
 				string[] eyeData = eyeDataList[i].Split(' ');
 				int eyeCharaId = int.Parse(eyeData[0]);
 				if (charaId == eyeCharaId)
