@@ -439,6 +439,10 @@ public class ScoutResultManager : MonoBehaviour {
         {
             //キャラ画像の画像の取得
             string charaId = _generateList[i];
+            if (string.Empty == charaId)
+            {
+                continue;
+            }
             var characterId = UserData.trnUserCharacter[int.Parse(charaId)].mstId;
             UI2DSprite elementIconGet = _charaManager[i].transform.FindChild("ElementIcon").GetComponent<UI2DSprite>();
             UILabel breakNumberGet = _charaManager[i].transform.FindChild("LimitBreakNum").GetComponent<UILabel>();
