@@ -271,6 +271,7 @@ public class SoundManager : MonoBehaviour {
 	public void stopBgm() {
 
 		_playBgmId		= -1;
+		_playBgmPath	= string.Empty;
 		_bgmSource.Stop();
 		_bgmSource.clip     = null;
 	}
