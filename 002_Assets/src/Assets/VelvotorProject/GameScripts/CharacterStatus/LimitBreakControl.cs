@@ -223,6 +223,13 @@ public class LimitBreakControl : MonoBehaviour {
 		// 野生解放段階が限界突破出来なくなったら限界突破を強制返却
 		if (MasterData.mstCharacterRarity [rarity].MaxlimitBreakCount <= nowLimitBreakCount) 
 		{
+			// ボタンの色グレーにする
+			foreach (var value in GameObject.Find("ConfirmBtn").GetComponents<UIButton>()){
+				value.defaultColor = Color.gray;
+			}
+
+			// 当たり判定なくす
+			GameObject.Find("UI Root").transform.FindChild("ConfirmBtn").GetComponent<BoxCollider>().enabled = false;
 			return;
 		}
 
