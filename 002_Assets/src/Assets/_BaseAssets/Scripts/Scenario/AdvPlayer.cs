@@ -731,9 +731,10 @@ public class AdvPlayer : MonoBehaviour
 					addShakeAction(_backGroundImage, effs[i], true);
 				} else {
 					//キャラクタ用の処理
-					if (null != _charaImages[i])
-						addShakeAction(_charaImages[i], effs[i], false,
-							int.Parse(effs[i].objectName.Substring(1)));
+					int charaIndex = int.Parse(effs[i].objectName.Substring(1));
+					if (null != _charaImages[charaIndex])
+						addShakeAction(_charaImages[charaIndex], effs[i], false,
+							charaIndex);
 				}
 			}
 		}
@@ -756,9 +757,9 @@ public class AdvPlayer : MonoBehaviour
 				int position = items[i].position;
 				string name = items[i].fileName;
 				string path_name = advItemPath + name;
-				if (path_name.Length > 0)
+				if (name.Length > 0)
 				{
-					if (path_name == " ")
+					if (name == " ")
 					{
 						itemImage[position].gameObject.SetActive(false);
 					}
@@ -1257,9 +1258,9 @@ public class AdvPlayer : MonoBehaviour
 	private void setShakeAnimation(GameObject obj, float randomX, float randomY) {
 		//キーフレームの作成
 		Transform trans = obj.GetComponent<Transform>();
-		AnimationCurve curveX = AnimationCurve.Linear(0, trans.position.x, 0.1f, trans.position.x + randomX);
-		AnimationCurve curveY = AnimationCurve.Linear(0, trans.position.y, 0.1f, trans.position.y + randomY);
-		AnimationCurve curveZ = AnimationCurve.Linear(0, trans.position.z, 0.1f, trans.position.z);
+		AnimationCurve curveX = AnimationCurve.Linear(0, trans.localPosition.x, 0.1f, trans.localPosition.x + randomX);
+		AnimationCurve curveY = AnimationCurve.Linear(0, trans.localPosition.y, 0.1f, trans.localPosition.y + randomY);
+		AnimationCurve curveZ = AnimationCurve.Linear(0, trans.localPosition.z, 0.1f, trans.localPosition.z);
 		AnimationClip clip = new AnimationClip();
 		clip.wrapMode=WrapMode.PingPong;
 		clip.SetCurve(string.Empty, typeof(Transform), "localPosition.x", curveX);
