@@ -30,11 +30,11 @@ public partial class BattleManager : MonoBehaviour
                 }
             case BattleCharacterControl.SKILL_TARGET.Beginning_Ally:
                 {
-                    float max = _enemyControl[0].getMotionPos().x;
+                    float max = float.MaxValue;
                     int idx = 0;
-                    for (int i = 1; i < _enemyControl.Count; ++i)
+                    for (int i = 0; i < _enemyControl.Count; ++i)
                     {
-                        if (max > _enemyControl[i].getMotionPos().x)
+                        if (0 < _enemyControl[i].Hp && max > _enemyControl[i].getMotionPos().x)
                         {
                             max = _enemyControl[i].getMotionPos().x;
                             idx = i;
@@ -134,7 +134,7 @@ public partial class BattleManager : MonoBehaviour
                                 int tmp = i;
                                 for (int j = 0; j < recoveryList.Count; j++)
                                 {
-                                    if (recoveryAmountList[j] > (_enemyControl[tmp].MaxHp - _enemyControl[tmp].Hp))
+                                    if (recoveryAmountList[j] < (_enemyControl[tmp].MaxHp - _enemyControl[tmp].Hp))
                                     {
                                         recoveryAmountList[j] = (_enemyControl[tmp].MaxHp - _enemyControl[tmp].Hp);
                                         int t = tmp;
@@ -339,9 +339,9 @@ public partial class BattleManager : MonoBehaviour
 
             case BattleCharacterControl.SKILL_TARGET.Beginning_Ally:
 
-                var max = _characterControl[0].getMotionPos().x;
+                var max = float.MinValue;
                 int idx = 0;
-                for (int i = 1; i < _characterControl.Count; ++i)
+                for (int i = 0; i < _characterControl.Count; ++i)
                 {
                     if (_characterControl[i].Hp <= 0)
                     {
