@@ -110,13 +110,13 @@ public partial class BattleManager : MonoBehaviour
 							case BattleCharacterControl.SKILL_EFFECT_TYPE.Healing_MaxHp:
 								//	MaxHP回復
 								foreach(int charaIndex in groupList){
-									_characterControl[charaIndex].Hp = (int)(_characterControl[charaIndex].MaxHp * (skillEffect.Value / 100f));
+									_characterControl[charaIndex].Hp = Mathf.Min(_characterControl[charaIndex].MaxHp, _characterControl[charaIndex].Hp + (int)(_characterControl[charaIndex].MaxHp * (skillEffect.Value / 100f)));
 								}
 								break;
 							case BattleCharacterControl.SKILL_EFFECT_TYPE.Healing_Attack:
 								//	攻撃力回復
 								foreach(int charaIndex in groupList){
-									_characterControl[charaIndex].Hp = (int)(_characterControl[charaIndex].getAttack ());
+									_characterControl[charaIndex].Hp = Mathf.Min(_characterControl[charaIndex].MaxHp, _characterControl[charaIndex].Hp + (int)(_characterControl[charaIndex].getAttack ()));
 								}
 								break;
 							case BattleCharacterControl.SKILL_EFFECT_TYPE.PushBack:
@@ -546,6 +546,9 @@ public partial class BattleManager : MonoBehaviour
 				for (int i = 0; i < useCharacters.Count; i++)
 				{
 						int useCoutCharacter = useCharacters [i];
+						if (attackMaxHp != 0) {
+								attack = (_enemyControl [useCoutCharacter].Hp * (attackMaxHp / 100f));
+						}
 						float getDamage = attack;
 
 						int attributeEffect = 0;
@@ -564,10 +567,6 @@ public partial class BattleManager : MonoBehaviour
 						}
 
 						getDamage *= _enemyControl [useCoutCharacter].getDamagedRate ();
-
-						if (attackMaxHp != 0) {
-								attack = (_enemyControl [useCoutCharacter].Hp * (attackMaxHp / 100f));
-						}
 
 						if (0 == skillNum) {
 								//通常攻撃によるダメージ
