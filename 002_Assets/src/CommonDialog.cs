@@ -446,8 +446,10 @@ public class CommonDialog
 
 		int Count = 0, Count2 = 0;
 		string[] splitedText = text.Split('[');
+		Count = splitedText[0].Length;
 		for (int i = 1; i < splitedText.Length; i++)
 		{
+			if (length <= Count) { break; }
 			string[] resplitedText = splitedText[i].Split(']');
 			if (1 >= resplitedText.Length)
 			{
