@@ -229,6 +229,11 @@ public class Login : MonoBehaviour {
 			tutorialBridge();
 		};
 		connect.OnNormalError += (normalError) => {
+			Action buttonCallback = () => {
+				// トークン送信から再開する
+				tutorialBridge();
+			};
+			CommonDialog.OpenFromText(normalError.ErrorMessage, "OK", buttonCallback);
 		};
 		connect.AddData("token", GameSettings.DeviceToken);
 		connect.postConnect(GameSettings.ApiType.PostDeviceToken, true);
