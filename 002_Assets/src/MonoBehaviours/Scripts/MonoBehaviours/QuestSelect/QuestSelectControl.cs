@@ -178,6 +178,9 @@ public class QuestSelectControl : MonoBehaviour
 
 			for (int i = 0; i < datas.Length; i++) {
 				string[] line = datas[i].Split(' ');
+				if (line.Length < 2) {
+					continue;
+				}
 				string key = line[0];
 				string val = line[1];
 
@@ -292,7 +295,7 @@ public class QuestSelectControl : MonoBehaviour
 					}
 					else {
 						string[] splitDatas = triger.Split('-');
-						int raidLinkSymbolId2 = int.Parse(splitDatas[2]);
+						int raidLinkSymbolId2 = splitDatas.Length == 3 ? int.Parse(splitDatas[2]) : 0;
 						if (splitDatas.Length != 3 || 
 						    splitDatas[0] != tmpMapId.ToString() ||
 						    splitDatas[1] != tmpAreaId.ToString() ||
