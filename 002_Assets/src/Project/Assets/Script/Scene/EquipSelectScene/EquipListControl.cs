@@ -407,7 +407,7 @@ public class EquipListControl : MonoBehaviour
     private void initGameObject()
     {
         _container = GameObject.Find ("UI Root").transform.FindChild ("Container").gameObject;
-        _scrollBar = GameObject.Find("ScrollBar");
+        _scrollBar = GameObject.Find ("UI Root").transform.FindChild ("ScrollBar").gameObject;
     }
     
 
