@@ -450,22 +450,22 @@ public class UserDataWindowControl : MonoBehaviour {
 			colorType = 3;
 		}
 
-		if(_apLabel.gameObject.activeSelf) {
+		if(_apLabel.gameObject.activeSelf && null != _apFontColors[(int)AP_FONT_ID.AP]) {
 			_apLabel.color = _apFontColors[(int)AP_FONT_ID.AP][colorType];
 			_apLabel.fontSize = _apFontSizes[(int)AP_FONT_ID.AP][colorType];
 			_apLabel.height = _apFontSizes[(int)AP_FONT_ID.AP][colorType];
 		}
-		if(_apNumLabel.gameObject.activeSelf) {
+		if(_apNumLabel.gameObject.activeSelf && null != _apFontColors[(int)AP_FONT_ID.AP_NUM]) {
 			_apNumLabel.color = _apFontColors[(int)AP_FONT_ID.AP_NUM][colorType];
 			_apNumLabel.fontSize = _apFontSizes[(int)AP_FONT_ID.AP_NUM][colorType];
 			_apNumLabel.height = _apFontSizes[(int)AP_FONT_ID.AP_NUM][colorType];
 		}
-		if(_apSlashLabel.gameObject.activeSelf) {
+		if(_apSlashLabel.gameObject.activeSelf && null != _apFontColors[(int)AP_FONT_ID.AP_SLASH]) {
 			_apSlashLabel.color = _apFontColors[(int)AP_FONT_ID.AP_SLASH][colorType];
 			_apSlashLabel.fontSize = _apFontSizes[(int)AP_FONT_ID.AP_SLASH][colorType];
 			_apSlashLabel.height = _apFontSizes[(int)AP_FONT_ID.AP_SLASH][colorType];
 		}
-		if(_apMaxLabel.gameObject.activeSelf) {
+		if(_apMaxLabel.gameObject.activeSelf && null != _apFontColors[(int)AP_FONT_ID.AP_MAX]) {
 			_apMaxLabel.color = _apFontColors[(int)AP_FONT_ID.AP_MAX][colorType];
 			_apMaxLabel.fontSize = _apFontSizes[(int)AP_FONT_ID.AP_MAX][colorType];
 			_apMaxLabel.height = _apFontSizes[(int)AP_FONT_ID.AP_MAX][colorType];
