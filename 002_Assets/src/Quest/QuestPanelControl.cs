@@ -338,6 +338,11 @@ public class QuestPanelControl : MonoBehaviour
                     UserData.trnUserQuest[1].areaInfo[1].releaseIds = getIds;
                 }
 
+                if (string.Empty == areaInfo.releaseIds)
+                {
+                    continue;
+                }
+
                 string[] releaseIds = areaInfo.releaseIds.Split(',');
                 for (int i = 0; releaseIds.Length > i; i++)
                 {
@@ -588,7 +593,7 @@ public class QuestPanelControl : MonoBehaviour
                 {
                     _scrollParentMoveTime = SCROLL_PARENT_SET_MOVE_TIME;
                     _selectButton.transform.SetParent(_selectButtonBeforeParent);
-                    LayoutUtil.setupButton(_selectButton, null, _buttonParamNextList[basePage]);
+                    LayoutUtil.setupButton(_selectButton, null, _buttonParamNextList[scrollParentIndex]);
                     _selectButton.transform.SetParent(_backPanel.transform);
                     _selectButton.gameObject.SetActive(false);
                     _selectButton.gameObject.SetActive(true);
@@ -655,6 +660,11 @@ public class QuestPanelControl : MonoBehaviour
                     UserData.trnUserQuest[1].areaInfo[1].releaseIds = getIds;
                 }
                 
+                if (string.Empty == areaInfo.releaseIds)
+                {
+                    continue;
+                }
+
                 int miss = 0;
                 
                 // キャラストーリー
@@ -715,6 +725,7 @@ public class QuestPanelControl : MonoBehaviour
 					int nextId = dic[id_wk];
 					for (int i = 0; releaseIdList.Length > i; i++){
                 		int charaQuestIdWork = int.Parse(releaseIdList[i]);
+                		if (!MasterData.mstQuest[trnUserQuest.id][areaInfo.id].ContainsKey(charaQuestIdWork)) continue;
         				if(MasterData.mstQuest[trnUserQuest.id][areaInfo.id][charaQuestIdWork].LinkSymbolId == MasterData.mstCharacterStoryQuest[id_wk][nextId].LinkSymbolId){
 		            		if(UserData.trnUserClearCharacterStoryQuest[id_wk][nextId].ClearCount == 0){
 		                    	miss++;
