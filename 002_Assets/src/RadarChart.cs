@@ -19,6 +19,10 @@ public class RadarChart : MonoBehaviour
 
     private void Start ()
     {
+        if (_isInit)
+        {
+            return;
+        }
         _isInit = false;
         _color = new Color (1.0f, 1.0f, 1.0f);
     }
