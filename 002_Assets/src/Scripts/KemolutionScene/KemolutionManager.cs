@@ -32,7 +32,7 @@ public class KemolutionManager : MonoBehaviour {
 
 	void Start () {
 		this.IsNeedItem = true;
-		this.IsNeedGold = false;
+		this.IsNeedGold = true;
 		this.IsNeedLevel = false;
 
 		setItem ();
