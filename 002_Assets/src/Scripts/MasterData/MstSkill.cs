@@ -95,11 +95,11 @@ public class MstSkill
 	{
 		string retStr = "{";
 		retStr += string.Format("\"Id\":{0}", Id);
-		retStr += string.Format(",\"Name\":\"{0}\"", Name);
-		retStr += string.Format(",\"Info\":\"{0}\"", Info);
-		retStr += string.Format(",\"PrefixString\":\"{0}\"", PrefixString);
-		retStr += string.Format(",\"MiddleString\":\"{0}\"", MiddleString);
-		retStr += string.Format(",\"SuffixString\":\"{0}\"", SuffixString);
+		retStr += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+		retStr += string.Format(",\"Info\":{0}", JsonMapper.ToJson(Info));
+		retStr += string.Format(",\"PrefixString\":{0}", JsonMapper.ToJson(PrefixString));
+		retStr += string.Format(",\"MiddleString\":{0}", JsonMapper.ToJson(MiddleString));
+		retStr += string.Format(",\"SuffixString\":{0}", JsonMapper.ToJson(SuffixString));
 		retStr += string.Format(",\"SkillEffectId\":[");
 		for (int i=0; i<SkillEffectId.Count; ++i)
 		{
