@@ -205,8 +205,8 @@ public class AreaSelectPanel : MonoBehaviour {
 		var postions = new Vector3[3];
 		if(0 < text.Length) {
 			Debug.Log(text);
-			var splits = text.Split('\n');
-			for(var i = 0 ; i < splits.Length ; i++) {
+			var splits = text.Split(new[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
+			for(var i = 0 ; i < splits.Length && i < postions.Length ; i++) {
 				var postion = splits[i].Split(',');
 				postions[i].x = int.Parse(postion[0]);
 				postions[i].y = int.Parse(postion[1]);
