@@ -76,6 +76,7 @@ public class UpdateControl : MonoBehaviour {
 				return;
 			}
 		}
+		_page = MasterData.mstResource.mstPack.Count;
 		ResourceVersionManager.saveVersion(_maxVer);
 		
 
