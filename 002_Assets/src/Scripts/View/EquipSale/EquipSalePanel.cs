@@ -133,7 +133,7 @@ public class EquipSalePanel : MonoBehaviour
         UILabel label = ((UILabel)transform.FindChild("ItemName/Label").GetComponent<UILabel>());
         label.text = data.name;
 
-        if (type == SalePanelData.SALE_TYPE.COSTUME)
+        if (type == SalePanelData.SALE_TYPE.COSTUME && data._userCosData != null)
         {
             if (data._userCosData.size == 0)
             {
