@@ -448,6 +448,8 @@ public class TutorialBattle1Wave1 : TutorialBattleBase
                         {
                             _managerObject.GetComponent<UIPanel>().depth = 80;
 
+                            isNext = true;
+
                             TutorialData.SenarioNo = 26;
                             TutorialData.SerifNo = 0;
                             _manager.nextTutorial();
