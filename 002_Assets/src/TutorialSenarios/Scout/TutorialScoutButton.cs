@@ -102,6 +102,21 @@ public class TutorialScoutButton : MonoBehaviour{
 		this.gameObject.GetComponent< BoxCollider >().enabled = false;
 
 	}
+
+	/**
+	 * 進捗を元に戻す通信
+	 */
+	private void rollbackProgress(){
+
+		TutorialManager manager = GameObject.Find("TutorialPanel").GetComponent<TutorialManager>();
+
+		manager.progressConnect(this.preProgressNo, ()=>{
+
+			this.gameObject.GetComponent< BoxCollider >().enabled = true;
+
+		});
+
+	}
 	
 	/**
 	 * ガチャ画面に移行する際のガチャ実行通信
@@ -124,9 +139,7 @@ public class TutorialScoutButton : MonoBehaviour{
 
 			Action onYesAction	= ()=>{
 
-				this.progressUpdate(this.preProgressNo);
-
-				this.gameObject.GetComponent< BoxCollider >().enabled = true;
+				this.rollbackProgress();
 
 			};
 
@@ -138,9 +151,7 @@ public class TutorialScoutButton : MonoBehaviour{
 
 			Action onYesAction	= ()=>{
 
-				this.progressUpdate(this.preProgressNo);
-
-				this.gameObject.GetComponent< BoxCollider >().enabled = true;
+				this.rollbackProgress();
 
 			};
 
