@@ -485,7 +485,7 @@ public partial class BattleManager : MonoBehaviour
                                 int ind = i;
                                 for (int k = 0; k < recoveryList.Count; k++)
                                 {
-                                    if (hpList[k] > _characterControl[ind].MaxHp - _characterControl[ind].Hp)
+                                    if (hpList[k] < _characterControl[ind].MaxHp - _characterControl[ind].Hp)
                                     {
                                         hpList[k] = _characterControl[ind].MaxHp - _characterControl[ind].Hp;
                                         int tmp = ind;
