@@ -78,7 +78,7 @@ public class QuestGoConditionalButton : MonoBehaviour {
 		int selectPartyId = QuestPartyScrollControl.setectPartyId + 1;
 		
 		// リーダー未設定
-		if (!leaderIds.ContainsKey(UserData.trnUserBasic.activeDeckNo)) {
+		if (!leaderIds.ContainsKey(selectPartyId)) {
 			return;
 		}
 		
