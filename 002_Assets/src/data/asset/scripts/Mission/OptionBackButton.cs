@@ -70,7 +70,6 @@ public class OptionBackButton : MonoBehaviour {
         wwwClient.OnNormalError += (normalError) => {
             CommonDialog.OpenFromText(normalError.ErrorMessage, "閉じる", null);
         };
-        _raidSwitch = (NoticeControl.NOTICE_SWITCH)PlayerPrefs.GetInt(NoticeControl.getPrefLabel(NoticeControl.NOTICE_TYPE.Raid), 1);
         wwwClient.AddData("raid_push", ((int)_raidSwitch).ToString());
         wwwClient.AddData("event_push", "1");
         wwwClient.AddData("trigger_push",((int)_triggerSwitch).ToString());
