@@ -106,7 +106,7 @@ public class QuestSelectButton : MonoBehaviour {
 		}
 
 		if(getSelectQuest().VeryHardFlg == 0) {
-			var vh = transform.FindChild("Clear/Clear4");
+			var vh = transform.FindChild("Clear/Clear3");
 			if(null != vh) {
 				vh.gameObject.SetActive(false);
 			}
