@@ -992,8 +992,8 @@ public class AdvEffect : MonoBehaviour {
 		}
 		
 		//振動
-		if(null != _shakeTarget){
-			Destroy(_shakeTarget.GetComponent<Animation>());
+		if(null != _shakeTarget && null != _shakeTarget.GetComponent<Animation>()){
+			DestroyImmediate(_shakeTarget.GetComponent<Animation>());
 		}
 
 		//エフェクト終了時に破棄
