@@ -70,8 +70,8 @@ public class MstAccessory
 	public string getJsonData(){
 		string output = "{";
 		output += string.Format("\"Id\":{0}",this.Id);
-		output += string.Format(",\"Name\":\"{0}\"",this.Name);
-		output += string.Format(",\"Info\":\"{0}\"",this.Info);
+		output += string.Format(",\"Name\":{0}",JsonMapper.ToJson(this.Name));
+		output += string.Format(",\"Info\":{0}",JsonMapper.ToJson(this.Info));
 		output += string.Format(",\"UseCondType\":{0}", this.UseCondType);
 		output += string.Format(",\"UseCond\":{0}", this.UseCond);
 		output += string.Format(",\"EffectType\":{0}", this.EffectType);

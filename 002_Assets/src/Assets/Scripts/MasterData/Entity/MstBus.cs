@@ -19,8 +19,8 @@ public class MstBus {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
-        returnData += string.Format(",\"Info\":\"{0}\"", Info);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+        returnData += string.Format(",\"Info\":{0}", JsonMapper.ToJson(Info));
         returnData += string.Format(",\"ItemId\":{0}", ItemId);
         returnData += "}";
         return returnData;

@@ -28,7 +28,7 @@ public class MstCampaignQuestNotice {
         returnData += string.Format("\"Id\":{0}", Id);
         returnData += string.Format(",\"StartDatetime\":{0}", StartDatetime);
         returnData += string.Format(",\"EndDatetime\":{0}", EndDatetime);
-        returnData += string.Format(",\"DisplayImageName\":\"{0}\"", DisplayImageName);
+        returnData += string.Format(",\"DisplayImageName\":{0}", JsonMapper.ToJson(DisplayImageName));
         returnData += string.Format(",\"_APService\":{0}", _APService ? "true" : "false");
         returnData += string.Format(",\"_RaidUp\":{0}", _RaidUp ? "true" : "false");
         returnData += string.Format(",\"_Guerrilla\":{0}", _Guerrilla ? "true" : "false");

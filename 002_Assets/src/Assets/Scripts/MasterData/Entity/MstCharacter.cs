@@ -110,7 +110,7 @@ public class MstCharacter {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
         returnData += string.Format(",\"Rarity\":{0}", Rarity);
         returnData += string.Format(",\"Attribute\":{0}", Attribute);
         returnData += string.Format(",\"AttackType\":{0}", AttackType);
@@ -140,11 +140,11 @@ public class MstCharacter {
         returnData += string.Format(",\"Nocturnal\":{0}", Nocturnal);
         returnData += string.Format(",\"MaxLimitBreakReducePercent\":{0}", MaxLimitBreakReducePercent);
         returnData += string.Format(",\"tieUpFlg\":{0}", tieUpFlg);
-        returnData += string.Format(",\"Word\":\"{0}\"", Word);
-        returnData += string.Format(",\"Profile\":\"{0}\"", Profile);
-        returnData += string.Format(",\"VoiceArtist\":\"{0}\"", VoiceArtist);
-        returnData += string.Format(",\"ScientificName\":\"{0}\"", ScientificName);
-        returnData += string.Format(",\"Genus\":\"{0}\"", Genus);
+        returnData += string.Format(",\"Word\":{0}", JsonMapper.ToJson(Word));
+        returnData += string.Format(",\"Profile\":{0}", JsonMapper.ToJson(Profile));
+        returnData += string.Format(",\"VoiceArtist\":{0}", JsonMapper.ToJson(VoiceArtist));
+        returnData += string.Format(",\"ScientificName\":{0}", JsonMapper.ToJson(ScientificName));
+        returnData += string.Format(",\"Genus\":{0}", JsonMapper.ToJson(Genus));
         returnData += string.Format(",\"RedlistCode\":{0}", RedlistCode);
         returnData += string.Format(",\"EvolutionCharacterId\":{0}", EvolutionCharacterId);
         returnData += string.Format(",\"limitBreakStatus\":[");

@@ -35,7 +35,7 @@ public class MstCharacterStoryQuest {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
         returnData += string.Format(",\"LinkMapId\":{0}", LinkMapId);
         returnData += string.Format(",\"LinkAreaId\":{0}", LinkAreaId);
         returnData += string.Format(",\"LinkSymbolId\":{0}", LinkSymbolId);
@@ -44,8 +44,8 @@ public class MstCharacterStoryQuest {
         returnData += string.Format(",\"Stamina\":{0}", Stamina);
         returnData += string.Format(",\"WaveCount\":{0}", WaveCount);
         returnData += string.Format(",\"RewardItemId\":{0}", RewardItemId);
-        returnData += string.Format(",\"chapterSubtitle\":\"{0}\"", chapterSubtitle);
-        returnData += string.Format(",\"episodeSubtitle\":\"{0}\"", episodeSubtitle);
+        returnData += string.Format(",\"chapterSubtitle\":{0}", JsonMapper.ToJson(chapterSubtitle));
+        returnData += string.Format(",\"episodeSubtitle\":{0}", JsonMapper.ToJson(episodeSubtitle));
         returnData += "}";
         return returnData;
     }

@@ -29,14 +29,14 @@ public class MstCostume {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
-        returnData += string.Format(",\"Info\":\"{0}\"", Info);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+        returnData += string.Format(",\"Info\":{0}", JsonMapper.ToJson(Info));
         returnData += string.Format(",\"SalePrice\":{0}", SalePrice);
         returnData += string.Format(",\"EffectType\":{0}", EffectType);
         returnData += string.Format(",\"effectRarity\":{0}", effectRarity);
         returnData += string.Format(",\"UseCondSize\":{0}", UseCondSize);
         returnData += string.Format(",\"DisplayGroup\":{0}", DisplayGroup);
-        returnData += string.Format(",\"ColorVariation\":\"{0}\"", ColorVariation);
+        returnData += string.Format(",\"ColorVariation\":{0}", JsonMapper.ToJson(ColorVariation));
         returnData += "}";
         return returnData;
     }

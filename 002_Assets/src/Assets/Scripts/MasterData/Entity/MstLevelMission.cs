@@ -19,8 +19,8 @@ public class MstLevelMission  {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
-        returnData += string.Format(",\"Information\":\"{0}\"", Information);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
+        returnData += string.Format(",\"Information\":{0}", JsonMapper.ToJson(Information));
         returnData += string.Format(",\"NextMissionId\":{0}", NextMissionId);
         returnData += "}";
         return returnData;

@@ -15,7 +15,7 @@ public class MstQuestArea {
     public string getJsonData() {
         string returnData = "{";
         returnData += string.Format("\"Id\":{0}", Id);
-        returnData += string.Format(",\"Name\":\"{0}\"", Name);
+        returnData += string.Format(",\"Name\":{0}", JsonMapper.ToJson(Name));
         returnData += "}";
         return returnData;
     }
