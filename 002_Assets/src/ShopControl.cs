@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using WWWKit;
 using System.Linq;
 using System.Text;
+using System.Globalization;
 
 /*
  * ショップのコントロールクラス
@@ -89,7 +90,7 @@ public class ShopControl : MonoBehaviour
 				tabObj.SetActive(true);
 				//位置調整
 				Vector3 pos = tabObj.transform.localPosition;
-				tabObj.transform.localPosition = new Vector3(float.Parse(param[1]), float.Parse(param[2]), pos.z);
+				tabObj.transform.localPosition = new Vector3(float.Parse(param[1], CultureInfo.InvariantCulture), float.Parse(param[2], CultureInfo.InvariantCulture), pos.z);
 				
 				//画像変更
 				if(string.Empty != param[3])
@@ -1085,10 +1086,10 @@ public class ShopControl : MonoBehaviour
 							
 				//位置調整
 				Vector3 pos = have.transform.localPosition;
-				have.transform.localPosition = new Vector3(float.Parse(param[0]), float.Parse(param[1]), pos.z);
+				have.transform.localPosition = new Vector3(float.Parse(param[0], CultureInfo.InvariantCulture), float.Parse(param[1], CultureInfo.InvariantCulture), pos.z);
 
 				pos =last.transform.localPosition;
-				last.transform.localPosition = new Vector3(float.Parse(param[4]), float.Parse(param[5]), pos.z);
+				last.transform.localPosition = new Vector3(float.Parse(param[4], CultureInfo.InvariantCulture), float.Parse(param[5], CultureInfo.InvariantCulture), pos.z);
 				
 				
 				have.GetComponent<UILabel>().fontSize = int.Parse(param[3]);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class QuestPanelControl : MonoBehaviour
 {
@@ -80,12 +81,12 @@ public class QuestPanelControl : MonoBehaviour
                 startText = "SCROLL_PARENT_SET_MOVE_TIME ";
                 if (lines[i].StartsWith(startText))
                 {
-                    SCROLL_PARENT_SET_MOVE_TIME = float.Parse(lines[i].Substring(startText.Length));
+                    SCROLL_PARENT_SET_MOVE_TIME = float.Parse(lines[i].Substring(startText.Length), CultureInfo.InvariantCulture);
                 }
                 startText = "SCROLL_PARENT_MOVE_SIZE ";
                 if (lines[i].StartsWith(startText))
                 {
-                    SCROLL_PARENT_MOVE_SIZE = float.Parse(lines[i].Substring(startText.Length));
+                    SCROLL_PARENT_MOVE_SIZE = float.Parse(lines[i].Substring(startText.Length), CultureInfo.InvariantCulture);
                 }
             }
         }

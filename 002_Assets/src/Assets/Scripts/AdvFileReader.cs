@@ -2,6 +2,7 @@ using UnityEngine;
 
 using System;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 public class AdvFileReader {
 
@@ -485,14 +486,14 @@ public class AdvFileReader {
 
 
 				if(options.Length >= 2 && options[1].Length > 0) {
-					_advData.setSpriteStudioHorizontalPosition(_pageNum, (int)System.Convert.ToSingle(options[1]));
+					_advData.setSpriteStudioHorizontalPosition(_pageNum, (int)System.Convert.ToSingle(options[1], CultureInfo.InvariantCulture));
 				} else{
 					//指定がないときはデフォルト値0で設定する
 					_advData.setSpriteStudioHorizontalPosition(_pageNum, 0);
 				}
 
 				if(options.Length >= 3 && options[2].Length > 0) {
-					_advData.setSpriteStudioVerticalPosition(_pageNum, (int)System.Convert.ToSingle(options[2]));
+					_advData.setSpriteStudioVerticalPosition(_pageNum, (int)System.Convert.ToSingle(options[2], CultureInfo.InvariantCulture));
 				} else{
 					//指定がないときはデフォルト値0で設定する
 					_advData.setSpriteStudioVerticalPosition(_pageNum, 0);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// ゲーム全体に関する情報を格納
@@ -441,13 +442,13 @@ public static class GameSettings
             string check = "HP=";
             if( paramSplit[ii].StartsWith( check ) )
             {
-                _friendShipUpHpRate = float.Parse( paramSplit[ii].Substring( check.Length ) );
+                _friendShipUpHpRate = float.Parse( paramSplit[ii].Substring( check.Length ) , CultureInfo.InvariantCulture);
             }
             
             check = "ATK=";
             if( paramSplit[ii].StartsWith( check ) )
             {
-                _friendShipUpAtkRate = float.Parse( paramSplit[ii].Substring( check.Length ) );
+                _friendShipUpAtkRate = float.Parse( paramSplit[ii].Substring( check.Length ) , CultureInfo.InvariantCulture);
             }
         }
     }

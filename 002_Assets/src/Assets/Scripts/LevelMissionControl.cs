@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// レベルミッション画面の制御を行うクラスです.
@@ -386,7 +387,7 @@ public class LevelMissionControl : MonoBehaviour
 				Debug.Log("spritLine[i]:" + spritLine[i]);
 				string[] Achievementplace = spritLine[i].Split(',');
 				GameObject achievementObject = null;
-				Vector3 postion = new Vector3(float.Parse(Achievementplace[2]), float.Parse(Achievementplace[3]));
+				Vector3 postion = new Vector3(float.Parse(Achievementplace[2], CultureInfo.InvariantCulture), float.Parse(Achievementplace[3], CultureInfo.InvariantCulture));
 
 				switch (Achievementplace[0])
 				{

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AdvData
 {
@@ -577,8 +578,8 @@ public class AdvData
         val.duration = 0;
         val.repeatCount = -1;
 
-        if (tokens.Length >= 2) { val.x = float.Parse(tokens[1]); }
-        if (tokens.Length >= 3) { val.y = float.Parse(tokens[2]); }
+        if (tokens.Length >= 2) { val.x = float.Parse(tokens[1], CultureInfo.InvariantCulture); }
+        if (tokens.Length >= 3) { val.y = float.Parse(tokens[2], CultureInfo.InvariantCulture); }
         if (tokens.Length >= 4) { val.duration = int.Parse(tokens[3]); }
         if (tokens.Length >= 5) { val.repeatCount = int.Parse(tokens[4]); }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// スキルマスタデータ
@@ -52,7 +53,7 @@ public class MstSkill
 
 		// NOTE:2014.02.17 テストプロジェクト用の暫定処理（すべてのデータが揃っていないため）
 		if (iDic.Contains("skillChargeSpeed")) {
-			SkillChargeSpeed = float.Parse(jsonData["skillChargeSpeed"].ToString());
+			SkillChargeSpeed = float.Parse(jsonData["skillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
 		}
 		else {
 			SkillChargeSpeed = 4f;
@@ -108,7 +109,7 @@ public class MstSkill
 		}
 		retStr += string.Format("]");
 
-		retStr += string.Format(",\"SkillChargeSpeed\":{0}", SkillChargeSpeed);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"SkillChargeSpeed\":{0}", SkillChargeSpeed);
 		retStr += string.Format(",\"SkillSe\":{0}", SkillSe);
 		retStr += string.Format(",\"SkillWait\":{0}", SkillWait);
 		retStr += string.Format(",\"ResourceId\":{0}", ResourceId);

@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// アップグレードマスタデータ
@@ -22,12 +23,12 @@ public class MstUpGrade
 	public MstUpGrade(JsonData jsonData)
 	{
 		Level = int.Parse(jsonData["level"].ToString());
-		Cost = float.Parse(jsonData["cost"].ToString());
-		Hp = float.Parse(jsonData["hp"].ToString());
-		Attack = float.Parse(jsonData["attack"].ToString());
-		KnockBack = float.Parse(jsonData["knockBack"].ToString());
-		Weight = float.Parse(jsonData["weight"].ToString());
-		HpRecover = float.Parse(jsonData["hpRecover"].ToString());
+		Cost = float.Parse(jsonData["cost"].ToString(), CultureInfo.InvariantCulture);
+		Hp = float.Parse(jsonData["hp"].ToString(), CultureInfo.InvariantCulture);
+		Attack = float.Parse(jsonData["attack"].ToString(), CultureInfo.InvariantCulture);
+		KnockBack = float.Parse(jsonData["knockBack"].ToString(), CultureInfo.InvariantCulture);
+		Weight = float.Parse(jsonData["weight"].ToString(), CultureInfo.InvariantCulture);
+		HpRecover = float.Parse(jsonData["hpRecover"].ToString(), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -38,12 +39,12 @@ public class MstUpGrade
 	{
 		string retStr = "{";
 		retStr += string.Format("\"Level\":{0}", Level);
-		retStr += string.Format(",\"Cost\":{0}", Cost);
-		retStr += string.Format(",\"Hp\":{0}", Hp);
-		retStr += string.Format(",\"Attack\":{0}", Attack);
-		retStr += string.Format(",\"KnockBack\":{0}", KnockBack);
-		retStr += string.Format(",\"Weight\":{0}", Weight);
-		retStr += string.Format(",\"HpRecover\":{0}", HpRecover);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"Cost\":{0}", Cost);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"Hp\":{0}", Hp);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"Attack\":{0}", Attack);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"KnockBack\":{0}", KnockBack);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"Weight\":{0}", Weight);
+		retStr += string.Format(CultureInfo.InvariantCulture, ",\"HpRecover\":{0}", HpRecover);
 		retStr += "}";
 
 		return retStr;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 
 using WWWKit;
+using System.Globalization;
 
 public class ProfileControl : MonoBehaviour
 {
@@ -38,11 +39,11 @@ public class ProfileControl : MonoBehaviour
 		var uiPostion = ResourceManager.loadSenarioScript( "profile/profile_ui/profile_ui.txt" );
 		if(0 < uiPostion.Length) {
 			var postion = uiPostion.Split('\n');
-			readerObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[0]),0.0f);
-			playerNameObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[1]),0.0f);
-			gameIdObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[2]),0.0f);
-			degreeObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[3]),0.0f);
-			commentObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[4]),0.0f);
+			readerObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[0], CultureInfo.InvariantCulture),0.0f);
+			playerNameObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[1], CultureInfo.InvariantCulture),0.0f);
+			gameIdObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[2], CultureInfo.InvariantCulture),0.0f);
+			degreeObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[3], CultureInfo.InvariantCulture),0.0f);
+			commentObj.transform.localPosition = new Vector3(0.0f,float.Parse(postion[4], CultureInfo.InvariantCulture),0.0f);
 
 			var degree = TrnUserCharacter.getAllCharaDegree();
 			point.text = degree.ToString() + "ポイント";

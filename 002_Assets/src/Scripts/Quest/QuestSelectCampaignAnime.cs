@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// クエスト選択のキャンペーンアニメ
@@ -37,7 +38,7 @@ public class QuestSelectCampaignAnime : MonoBehaviour
             
             _pos.x = int.Parse( str[0] );
             this._pos.y = int.Parse( str[1] );
-            this._effectSpeed = float.Parse( str[2] );
+            this._effectSpeed = float.Parse( str[2] , CultureInfo.InvariantCulture);
         }
 		//全体キャンペーン画像
 		Sprite spr = ResourceManager.loadSprite("map/area_map_ui/quest_select_campaign_image.png");

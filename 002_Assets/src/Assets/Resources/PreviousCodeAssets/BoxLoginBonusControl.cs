@@ -1,6 +1,7 @@
 using UnityEngine;
 using WWWKit;
 using System;
+using System.Globalization;
 
 public class BoxLoginBonusControl : MonoBehaviour
 {
@@ -67,7 +68,7 @@ public class BoxLoginBonusControl : MonoBehaviour
 		string scenarioBase = ResourceManager.loadSenarioScript ("common/common/box_login_bonus.txt");
 		string[] scenarioAllTxt = scenarioBase.Length > 0 ? scenarioBase.Split ('\n') :  new string[0];
 		if (scenarioAllTxt.Length > 0) titleText = scenarioAllTxt [0];
-		if (scenarioAllTxt.Length > 1) _boxAfterTarget = float.Parse (scenarioAllTxt [1]);
+		if (scenarioAllTxt.Length > 1) _boxAfterTarget = float.Parse (scenarioAllTxt [1], CultureInfo.InvariantCulture);
 		
 		GameObject.Find("UI Root/Title/titleText").GetComponent<UILabel>().text = titleText;
 	}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 using WWWKit;
 using Spine;
+using System.Globalization;
 
 public partial class BattleManager : MonoBehaviour{
 	
@@ -625,7 +626,7 @@ public partial class BattleManager : MonoBehaviour{
 				chara.name = filePath;
 				chara.transform.parent = icon.transform;
 				chara.transform.localScale = new Vector3(1f, 1f, 1f);
-				chara.transform.localPosition = new Vector3(float.Parse(splitData[0]), float.Parse(splitData[1]), 0);
+				chara.transform.localPosition = new Vector3(float.Parse(splitData[0], CultureInfo.InvariantCulture), float.Parse(splitData[1], CultureInfo.InvariantCulture), 0);
 				chara.layer = icon.layer + 1;
 				SkeletonAnimation anime = chara.GetComponent<SkeletonAnimation>();
 				if(0 == int.Parse(splitData[4])){
@@ -644,7 +645,7 @@ public partial class BattleManager : MonoBehaviour{
 				icon.GetComponent<UI2DSprite>().sprite2D = null;
 			}
 			icon.GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite("battle/battle_main/" + filePath + ".png");
-			icon.transform.localPosition = new Vector3(float.Parse(splitData[0]), float.Parse(splitData[1]), 0);
+			icon.transform.localPosition = new Vector3(float.Parse(splitData[0], CultureInfo.InvariantCulture), float.Parse(splitData[1], CultureInfo.InvariantCulture), 0);
 		}
 	}
 

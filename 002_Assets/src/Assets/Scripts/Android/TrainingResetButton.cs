@@ -1,5 +1,6 @@
 using UnityEngine;
 using WWWKit;
+using System.Globalization;
 
 public class TrainingResetButton : MonoBehaviour
 {
@@ -109,7 +110,7 @@ public class TrainingResetButton : MonoBehaviour
 				string[] lines = str.Split(new char[]{'\n'}); // ファイル分割
 				string[] param1;
 				param1  = lines[0].Split(new char[]{','}); // 分割する行を分解する
-				this.transform.localPosition = new Vector3(float.Parse(param1[0]), float.Parse(param1[1]), 0);
+				this.transform.localPosition = new Vector3(float.Parse(param1[0], CultureInfo.InvariantCulture), float.Parse(param1[1], CultureInfo.InvariantCulture), 0);
 				this.GetComponent<UI2DSprite>().sprite2D = ResourceManager.loadSprite("map/area_map_ui/" + param1[2]);// image
 				_startMessage1 = lines[1];
 				_startMessage2 = lines[2];

@@ -1,4 +1,5 @@
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// ログイン時に受け取る共通設定(start.commonData)
@@ -33,21 +34,21 @@ public class CommonData {
 		maxFriendCount = int.Parse(jsonData["maxFriendCount"].ToString());
 		accessoryStorageCapacity = int.Parse(jsonData["accessoryStorageCapacity"].ToString());
 		appDecryptionKey = jsonData["appDecryptionKey"].ToString();
-		goodFieldRateHp = float.Parse(jsonData["goodFieldRateHp"].ToString());
-		goodFieldRateAttack = float.Parse(jsonData["goodFieldRateAttack"].ToString());
-		goodFieldRateSkillChargeSpeed = float.Parse(jsonData["goodFieldRateSkillChargeSpeed"].ToString());
-		goodFieldRateKnockBack = float.Parse(jsonData["goodFieldRateKnockBack"].ToString());
-		badFieldRateHp = float.Parse(jsonData["badFieldRateHp"].ToString());
-		badFieldRateAttack = float.Parse(jsonData["badFieldRateAttack"].ToString());
-		badFieldRateSkillChargeSpeed = float.Parse(jsonData["badFieldRateSkillChargeSpeed"].ToString());
-		badFieldRateKnockBack = float.Parse(jsonData["badFieldRateKnockBack"].ToString());
-		veryGoodFieldRateHp = float.Parse(jsonData["veryGoodFieldRateHp"].ToString());
-		veryGoodFieldRateAttack = float.Parse(jsonData["veryGoodFieldRateAttack"].ToString());
-		veryGoodFieldRateSkillChargeSpeed = float.Parse(jsonData["veryGoodFieldRateSkillChargeSpeed"].ToString());
-		veryGoodFieldRateKnockBack = float.Parse(jsonData["veryGoodFieldRateKnockBack"].ToString());
-		veryBadFieldRateHp = float.Parse(jsonData["veryBadFieldRateHp"].ToString());
-		veryBadFieldRateAttack = float.Parse(jsonData["veryBadFieldRateAttack"].ToString());
-		veryBadFieldRateSkillChargeSpeed = float.Parse(jsonData["veryBadFieldRateSkillChargeSpeed"].ToString());
-		veryBadFieldRateKnockBack = float.Parse(jsonData["veryBadFieldRateKnockBack"].ToString());
+		goodFieldRateHp = float.Parse(jsonData["goodFieldRateHp"].ToString(), CultureInfo.InvariantCulture);
+		goodFieldRateAttack = float.Parse(jsonData["goodFieldRateAttack"].ToString(), CultureInfo.InvariantCulture);
+		goodFieldRateSkillChargeSpeed = float.Parse(jsonData["goodFieldRateSkillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
+		goodFieldRateKnockBack = float.Parse(jsonData["goodFieldRateKnockBack"].ToString(), CultureInfo.InvariantCulture);
+		badFieldRateHp = float.Parse(jsonData["badFieldRateHp"].ToString(), CultureInfo.InvariantCulture);
+		badFieldRateAttack = float.Parse(jsonData["badFieldRateAttack"].ToString(), CultureInfo.InvariantCulture);
+		badFieldRateSkillChargeSpeed = float.Parse(jsonData["badFieldRateSkillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
+		badFieldRateKnockBack = float.Parse(jsonData["badFieldRateKnockBack"].ToString(), CultureInfo.InvariantCulture);
+		veryGoodFieldRateHp = float.Parse(jsonData["veryGoodFieldRateHp"].ToString(), CultureInfo.InvariantCulture);
+		veryGoodFieldRateAttack = float.Parse(jsonData["veryGoodFieldRateAttack"].ToString(), CultureInfo.InvariantCulture);
+		veryGoodFieldRateSkillChargeSpeed = float.Parse(jsonData["veryGoodFieldRateSkillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
+		veryGoodFieldRateKnockBack = float.Parse(jsonData["veryGoodFieldRateKnockBack"].ToString(), CultureInfo.InvariantCulture);
+		veryBadFieldRateHp = float.Parse(jsonData["veryBadFieldRateHp"].ToString(), CultureInfo.InvariantCulture);
+		veryBadFieldRateAttack = float.Parse(jsonData["veryBadFieldRateAttack"].ToString(), CultureInfo.InvariantCulture);
+		veryBadFieldRateSkillChargeSpeed = float.Parse(jsonData["veryBadFieldRateSkillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
+		veryBadFieldRateKnockBack = float.Parse(jsonData["veryBadFieldRateKnockBack"].ToString(), CultureInfo.InvariantCulture);
 	}
 }

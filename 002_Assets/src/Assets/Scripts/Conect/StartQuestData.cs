@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 /// <summary>
 /// クエスト開始で受け取るデータ(startQuest)
@@ -97,13 +98,13 @@ public class StartQuestData {
 					Size = int.Parse(jsonData["size"].ToString());
 					Hp = int.Parse(jsonData["hp"].ToString());
 					Attack = int.Parse(jsonData["attack"].ToString());
-					KnockBack = float.Parse(jsonData["knockBack"].ToString());
-					Weight = float.Parse(jsonData["weight"].ToString());
-					AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString());
-					MoveSpeed = float.Parse(jsonData["moveSpeed"].ToString());
-					Reach = float.Parse(jsonData["reach"].ToString());
-					AttackRange = float.Parse(jsonData["attackRange"].ToString());
-					DamagedRate = float.Parse(jsonData["damagedRate"].ToString());
+					KnockBack = float.Parse(jsonData["knockBack"].ToString(), CultureInfo.InvariantCulture);
+					Weight = float.Parse(jsonData["weight"].ToString(), CultureInfo.InvariantCulture);
+					AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString(), CultureInfo.InvariantCulture);
+					MoveSpeed = float.Parse(jsonData["moveSpeed"].ToString(), CultureInfo.InvariantCulture);
+					Reach = float.Parse(jsonData["reach"].ToString(), CultureInfo.InvariantCulture);
+					AttackRange = float.Parse(jsonData["attackRange"].ToString(), CultureInfo.InvariantCulture);
+					DamagedRate = float.Parse(jsonData["damagedRate"].ToString(), CultureInfo.InvariantCulture);
 					AttackType = int.Parse(jsonData["attackType"].ToString());
 					string[] skillIds = jsonData["skillId"].ToString().Split(',');
 					for (int i = 0; i < skillIds.Length; i++) {
@@ -154,7 +155,7 @@ public class StartQuestData {
 			EndAdvId = int.Parse(jsonData["endAdvId"].ToString());
 			PlayerExp = int.Parse(jsonData["playerExp"].ToString());
 			ParkCoin = int.Parse(jsonData["parkCoin"].ToString());
-			KpCalculateCoefficient = float.Parse(jsonData["kpCalculateCoefficient"].ToString());
+			KpCalculateCoefficient = float.Parse(jsonData["kpCalculateCoefficient"].ToString(), CultureInfo.InvariantCulture);
 			foreach (string waveId in jsonData["mstWave"].Keys) {
 				MstWave[int.Parse(waveId)] = new MstWaveData(jsonData["mstWave"][waveId]);
 			}
@@ -189,13 +190,13 @@ public class StartQuestData {
 			SameAttackCount = int.Parse(jsonData["sameAttackCount"].ToString());
 			Hp = int.Parse(jsonData["hp"].ToString());
 			Attack = int.Parse(jsonData["attack"].ToString());
-			KnockBack = float.Parse(jsonData["knockBack"].ToString());
-			Weight = float.Parse(jsonData["weight"].ToString());
-			AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString());
-			MoveSpeed = float.Parse(jsonData["moveSpeed"].ToString());
-			Reach = float.Parse(jsonData["reach"].ToString());
-			AttackRange = float.Parse(jsonData["attackRange"].ToString());
-			SkillChargeSpeed = float.Parse(jsonData["skillChargeSpeed"].ToString());
+			KnockBack = float.Parse(jsonData["knockBack"].ToString(), CultureInfo.InvariantCulture);
+			Weight = float.Parse(jsonData["weight"].ToString(), CultureInfo.InvariantCulture);
+			AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString(), CultureInfo.InvariantCulture);
+			MoveSpeed = float.Parse(jsonData["moveSpeed"].ToString(), CultureInfo.InvariantCulture);
+			Reach = float.Parse(jsonData["reach"].ToString(), CultureInfo.InvariantCulture);
+			AttackRange = float.Parse(jsonData["attackRange"].ToString(), CultureInfo.InvariantCulture);
+			SkillChargeSpeed = float.Parse(jsonData["skillChargeSpeed"].ToString(), CultureInfo.InvariantCulture);
 			SkillId = int.Parse(jsonData["skillId"].ToString());
 		}
 	}

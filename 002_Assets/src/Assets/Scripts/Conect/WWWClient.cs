@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Collections;
 using System.Collections.Generic;
 using LitJson;
+using System.Globalization;
 
 namespace WWWKit {
 	public class WWWClient {
@@ -2618,7 +2619,7 @@ namespace WWWKit {
 			
 			//レベルミッション達成率
 			if( data.Contains("completionRate") ) {
-				UserData.levelMissionAchievement = float.Parse (jsonData ["showProgress"] ["completionRate"].ToString ());
+				UserData.levelMissionAchievement = float.Parse (jsonData ["showProgress"] ["completionRate"].ToString (), CultureInfo.InvariantCulture);
 			}
 		}
 		

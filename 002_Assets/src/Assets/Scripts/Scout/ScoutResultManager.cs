@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class ScoutResultManager : MonoBehaviour {
 
@@ -254,7 +255,7 @@ public class ScoutResultManager : MonoBehaviour {
 
 
                 AgainButton.GetComponent<UI2DSprite>().SetDimensions((int)againButtonSprite.textureRect.width, (int)againButtonSprite.textureRect.height);
-                AgainButton.transform.localPosition = new Vector3(float.Parse(point[0]), float.Parse(point[1]), 0f);
+                AgainButton.transform.localPosition = new Vector3(float.Parse(point[0], CultureInfo.InvariantCulture), float.Parse(point[1], CultureInfo.InvariantCulture), 0f);
 
                 AgainButton.GetComponent<ScoutButton>().setBeforeParam();
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class CharacterFullscreenControl : MonoBehaviour {
 
@@ -85,21 +86,21 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 {
                     var rotation = arr[i].Substring(startStr.Length);
 
-                    _bg.transform.localRotation = Quaternion.Euler(0, 0, float.Parse(rotation));
+                    _bg.transform.localRotation = Quaternion.Euler(0, 0, float.Parse(rotation, CultureInfo.InvariantCulture));
                 }
                 startStr = "BG_SCALE ";
                 if (arr[i].StartsWith(startStr))
                 {
                     var scale = arr[i].Substring(startStr.Length);
 
-                    _bg.transform.localScale = new Vector3(float.Parse(scale), float.Parse(scale), 1.0f);
+                    _bg.transform.localScale = new Vector3(float.Parse(scale, CultureInfo.InvariantCulture), float.Parse(scale, CultureInfo.InvariantCulture), 1.0f);
                 }
                 startStr = "BASE_ROTATION ";
                 if (arr[i].StartsWith(startStr))
                 {
                     var rotation = arr[i].Substring(startStr.Length);
 
-                    transform.localRotation = Quaternion.Euler(0, 0, float.Parse(rotation));
+                    transform.localRotation = Quaternion.Euler(0, 0, float.Parse(rotation, CultureInfo.InvariantCulture));
                 }
                 startStr = "BACK ";
                 if (arr[i].StartsWith(startStr))
@@ -112,7 +113,7 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 {
                     var scale = arr[i].Substring(startStr.Length);
 
-                    _character.transform.localScale = new Vector3(float.Parse(scale), float.Parse(scale), 1.0f);
+                    _character.transform.localScale = new Vector3(float.Parse(scale, CultureInfo.InvariantCulture), float.Parse(scale, CultureInfo.InvariantCulture), 1.0f);
                 }
                 //IDごとの設定
                 startStr = string.Format("ID_POS {0:0} ", targetId);
@@ -120,8 +121,8 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 {
                     var pos = arr[i].Substring(startStr.Length);
                     var split = pos.Split(new char[] {','});
-                    var x = float.Parse(split[0]);
-                    var y = float.Parse(split[1]);
+                    var x = float.Parse(split[0], CultureInfo.InvariantCulture);
+                    var y = float.Parse(split[1], CultureInfo.InvariantCulture);
 
                     resultPos = new Vector3(x, y, 0);
                     rank = POS_RANK.ID;
@@ -132,8 +133,8 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 {
                     var pos = arr[i].Substring(startStr.Length);
                     var split = pos.Split(new char[] {','});
-                    var x = float.Parse(split[0]);
-                    var y = float.Parse(split[1]);
+                    var x = float.Parse(split[0], CultureInfo.InvariantCulture);
+                    var y = float.Parse(split[1], CultureInfo.InvariantCulture);
 
                     resultPos = new Vector3(x, y, 0);
                     rank = POS_RANK.SIZE;
@@ -144,8 +145,8 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 {
                     var pos = arr[i].Substring(startStr.Length);
                     var split = pos.Split(new char[] {','});
-                    var x = float.Parse(split[0]);
-                    var y = float.Parse(split[1]);
+                    var x = float.Parse(split[0], CultureInfo.InvariantCulture);
+                    var y = float.Parse(split[1], CultureInfo.InvariantCulture);
 
                     resultPos = new Vector3(x, y, 0);
                     rank = POS_RANK.GLOBAL;
@@ -154,19 +155,19 @@ public class CharacterFullscreenControl : MonoBehaviour {
                 if (arr[i].StartsWith(startStr))
                 {
                     var waitStr = arr[i].Substring(startStr.Length);
-                    _FadeoutCount = float.Parse(waitStr);
+                    _FadeoutCount = float.Parse(waitStr, CultureInfo.InvariantCulture);
                 }
                 startStr = "FADE_WAIT ";
                 if (arr[i].StartsWith(startStr))
                 {
                     var waitStr = arr[i].Substring(startStr.Length);
-                    _FadeoutWaitCount = float.Parse(waitStr);
+                    _FadeoutWaitCount = float.Parse(waitStr, CultureInfo.InvariantCulture);
                 }
                 startStr = "FADE_IN ";
                 if (arr[i].StartsWith(startStr))
                 {
                     var waitStr = arr[i].Substring(startStr.Length);
-                    _FadeinCount = float.Parse(waitStr);
+                    _FadeinCount = float.Parse(waitStr, CultureInfo.InvariantCulture);
                 }
             }
             

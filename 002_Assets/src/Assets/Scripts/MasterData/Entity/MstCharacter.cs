@@ -1,5 +1,6 @@
 using LitJson;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MstCharacter {
     // キャラクターのサイズ
@@ -70,7 +71,7 @@ public class MstCharacter {
         Attack = int.Parse(jsonData["attack"].ToString());
         MaxHp = int.Parse(jsonData["maxHp"].ToString());
         MaxAttack = int.Parse(jsonData["maxAttack"].ToString());
-        AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString());
+        AttackSpeed = float.Parse(jsonData["attackSpeed"].ToString(), CultureInfo.InvariantCulture);
         MoveSpeed = int.Parse(jsonData["moveSpeed"].ToString());
         KnockBack = int.Parse(jsonData["knockBack"].ToString());
         Weight = int.Parse(jsonData["weight"].ToString());
@@ -78,13 +79,13 @@ public class MstCharacter {
         AttackRange = int.Parse(jsonData["attackRange"].ToString());
         SameAttackCount = int.Parse(jsonData["sameAttackCount"].ToString());
         SkillChargeSpeed = int.Parse(jsonData["skillChargeSpeed"].ToString());
-        Critical = float.Parse(jsonData["critical"].ToString());
+        Critical = float.Parse(jsonData["critical"].ToString(), CultureInfo.InvariantCulture);
         MstSkillId = int.Parse(jsonData["mstSkillId"].ToString());
         SkillSE = int.Parse(jsonData["skillSE"].ToString());
         GoodField = int.Parse(jsonData["goodField"].ToString());
         BadField = int.Parse(jsonData["badField"].ToString());
         Nocturnal = int.Parse(jsonData["nocturnal"].ToString());
-        MaxLimitBreakReducePercent = float.Parse(jsonData["maxLimitBreakReducePercent"].ToString());
+        MaxLimitBreakReducePercent = float.Parse(jsonData["maxLimitBreakReducePercent"].ToString(), CultureInfo.InvariantCulture);
         tieUpFlg = int.Parse(jsonData["tieUpFlg"].ToString());
         Word = jsonData["word"].ToString();
         Profile = jsonData["profile"].ToString();
@@ -124,7 +125,7 @@ public class MstCharacter {
         returnData += string.Format(",\"Attack\":{0}", Attack);
         returnData += string.Format(",\"MaxHp\":{0}", MaxHp);
         returnData += string.Format(",\"MaxAttack\":{0}", MaxAttack);
-        returnData += string.Format(",\"AttackSpeed\":{0}", AttackSpeed);
+        returnData += string.Format(CultureInfo.InvariantCulture, ",\"AttackSpeed\":{0}", AttackSpeed);
         returnData += string.Format(",\"MoveSpeed\":{0}", MoveSpeed);
         returnData += string.Format(",\"KnockBack\":{0}", KnockBack);
         returnData += string.Format(",\"Weight\":{0}", Weight);
@@ -132,13 +133,13 @@ public class MstCharacter {
         returnData += string.Format(",\"AttackRange\":{0}", AttackRange);
         returnData += string.Format(",\"SameAttackCount\":{0}", SameAttackCount);
         returnData += string.Format(",\"SkillChargeSpeed\":{0}", SkillChargeSpeed);
-        returnData += string.Format(",\"Critical\":{0}", Critical);
+        returnData += string.Format(CultureInfo.InvariantCulture, ",\"Critical\":{0}", Critical);
         returnData += string.Format(",\"MstSkillId\":{0}", MstSkillId);
         returnData += string.Format(",\"SkillSE\":{0}", SkillSE);
         returnData += string.Format(",\"GoodField\":{0}", GoodField);
         returnData += string.Format(",\"BadField\":{0}", BadField);
         returnData += string.Format(",\"Nocturnal\":{0}", Nocturnal);
-        returnData += string.Format(",\"MaxLimitBreakReducePercent\":{0}", MaxLimitBreakReducePercent);
+        returnData += string.Format(CultureInfo.InvariantCulture, ",\"MaxLimitBreakReducePercent\":{0}", MaxLimitBreakReducePercent);
         returnData += string.Format(",\"tieUpFlg\":{0}", tieUpFlg);
         returnData += string.Format(",\"Word\":{0}", JsonMapper.ToJson(Word));
         returnData += string.Format(",\"Profile\":{0}", JsonMapper.ToJson(Profile));

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AdvPlayer : MonoBehaviour
 {
@@ -1094,7 +1095,7 @@ public class AdvPlayer : MonoBehaviour
 		char[] separator = { ',', '\n' };
 		string[] stringArray = ta.text.Split(separator);
 		for (int i = 0; i < stringArray.Length; i += 3) {
-			faceData.Add(new faceDatas(stringArray[i], float.Parse(stringArray[i + 1]), float.Parse(stringArray[i + 2])));
+			faceData.Add(new faceDatas(stringArray[i], float.Parse(stringArray[i + 1], CultureInfo.InvariantCulture), float.Parse(stringArray[i + 2], CultureInfo.InvariantCulture)));
 		}
 	}
 
