@@ -373,17 +373,17 @@ public partial class BattleManager : MonoBehaviour
                 break;
             case BattleCharacterControl.SKILL_TARGET.Beginning_Ally:
                 {
-                    float posX = _characterControl[0].getMotionPos().x;
+                    float posX = float.MinValue;
                     int memberNum = 0;
 
-                    for (int i = 1; i < _characterControl.Count; i++)
+                    for (int i = 0; i < _characterControl.Count; i++)
                     {
                         if (type == 0 && _characterControl[i].getBerserk())
                         {
                             continue;
                         }
 
-                        if (posX < _characterControl[i].getMotionPos().x)
+                        if (0 < _characterControl[i].Hp && posX < _characterControl[i].getMotionPos().x)
                         {
                             posX = _characterControl[i].getMotionPos().x;
                             memberNum = i;
