@@ -91,6 +91,23 @@ public class BattleSceneTests : IDisposable
 		Assert.Contains("AreaMapScene", Tap("Window Root/MissionClearWindow(Clone)"));
 	}
 
+	// The enemy drops coins before two of one costume: the coins, then the costume once with both counted.
+	[Fact]
+	public void TheTreasureShowsEachDropOnceWithItsWholeAmount()
+	{
+		IntoBattle(10102, user => _run.Server.Master["quest"]["10102"]["mstWave"]["1"]["enemyList"][0]["drop"] = JsonNode.Parse(
+			"[{\"type\":2,\"typeValue\":0,\"amount\":5,\"addAmount\":0,\"size\":0,\"color\":0}," + string.Join(",", Enumerable.Repeat(
+			"{\"type\":6,\"typeValue\":1,\"amount\":1,\"addAmount\":0,\"size\":1,\"color\":1}", 2)) + "]"));
+		Summon();
+		Assert.Contains("BattleResultScene", _run.Do("wait 30", "wait 30"));
+		Tap("Window Root/ResultWindow(Clone)", "Window Root/MissionClearWindow(Clone)", "Window Root/TreasureBoxEffectBg");
+		Assert.Contains("ジャバリコインを[ffff00]5枚[-]獲得しました！", Show());
+		Tap("Window Root/TreasureBoxDialog/Button");
+		Assert.Contains("Label \"[ffff00]なつのふく（M）[-]を2着獲得しました！\"", Show());
+		Tap("Window Root/TreasureBoxDialog/Button");
+		Assert.DoesNotContain("TreasureBoxDialog", Show());
+	}
+
 	[Fact]
 	public void ALostBattleWithoutContinuesPostsTheFailureAndGoesBackToTheMap()
 	{

@@ -59,7 +59,8 @@ public class MenuSceneTests
 	{
 		using PlayerRun run = Menu();
 		run.Do("tap UI Root/UITabList/tab_2/mask", "tap UI Root/Setting_Button_List/Option", "tap OptionRoot/Option/Notice/Ap/OFF",
-			"tap OptionRoot/Option/Notice/Trigger/OFF", "tap OptionRoot/Option/BackButton");
+			"tap OptionRoot/Option/Notice/Raid/OFF", "tap OptionRoot/Option/Notice/Trigger/OFF", "tap OptionRoot/Option/BackButton");
+		Assert.Equal(0, (int)run.Server.Player["option"]["raid_push"]);
 		Assert.Equal(0, (int)run.Server.Player["option"]["trigger_push"]);
 		Assert.Equal(0, PlayerPrefs.GetInt("AP"));
 		Assert.Contains("Setting_Button_List", run.Do("show"));

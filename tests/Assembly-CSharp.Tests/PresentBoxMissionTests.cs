@@ -107,6 +107,15 @@ public class PresentBoxMissionTests : IDisposable
 	}
 
 	[Fact]
+	public void OneAllGetPaysEveryMissionCleared()
+	{
+		Home(state => state["user"]["level"] = 3);
+		_run.Server.Master["start"]["mstLevelMission"]["1"]["nextMissionId"] = 0;	// the two missions side by side
+		Do("tap UI Root/HomeButtons/HomeButton3", "tap CommonDialog(Clone)/UI Popup Root/WindowL/SingleButton", "tap UI Root/Bg/_allGetButton");
+		Assert.Equal("[1,2]", State("missionGot").ToJsonString());
+	}
+
+	[Fact]
 	public void AMissionNotClearedYetCannotBeClaimed()
 	{
 		Home();
