@@ -688,7 +688,7 @@ public class QuestPanelControl : MonoBehaviour
                 
                 int questIdWork = 0;
                 
-                int coment = 0;
+                int campaignNoticeId = 0;
                 
                 for (int i = 0; releaseIdList.Length > i; i++)
                 {
@@ -699,22 +699,22 @@ public class QuestPanelControl : MonoBehaviour
 
 		                if (MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].Type == 4 && MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].Type == 4 && MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].WeekType != 0 && nowWeek != MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].WeekType)continue;// 4:周回は専用の曜日以外を登録しない
 		                if (MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].CampaignNoticeId != 0) {
-		                	coment = MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].CampaignNoticeId;
+		                	campaignNoticeId = MasterData.mstQuest[trnUserQuest.id][areaInfo.id][questIdWork].CampaignNoticeId;
 		                }
                         
 	                    if(UserData.trnUserClearQuestDifficulty.ContainsKey(trnUserQuest.id) && UserData.trnUserClearQuestDifficulty[trnUserQuest.id].ContainsKey(areaInfo.id) && UserData.trnUserClearQuestDifficulty[trnUserQuest.id][areaInfo.id].ContainsKey(questIdWork)){}else{
 	                    	// 突破できるレベルに足りていない時の判定
-	                    	bool ok__ = false;
+	                    	bool alreadyShown = false;
 		                    for (int i2 = 0; arr.Length > i2; i2++) {
 		                    	if(arr[i2] == string.Empty)continue;
 									
 								string[] a2 = arr[i2].Split('-');
 								if(int.Parse(a2[0]) == trnUserQuest.id && int.Parse(a2[1]) == areaInfo.id && int.Parse(a2[2]) == questIdWork && int.Parse(a2[3]) == 0){
-									ok__ = true;
+									alreadyShown = true;
 									break;
 								}
 	                       	}
-	                       	if(!ok__){
+	                       	if(!alreadyShown){
 	                       		miss++;
 	                       		dispFlg = true;
                     		}
@@ -742,7 +742,7 @@ public class QuestPanelControl : MonoBehaviour
 				symbolIdList.Add(questIdWork);
 				zeroClearFlagList.Add(dispFlg);
 				countList.Add(miss);
-				campaignNoticeIdList.Add(coment);
+				campaignNoticeIdList.Add(campaignNoticeId);
             }
         }
 		

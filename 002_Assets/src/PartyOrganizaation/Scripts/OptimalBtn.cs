@@ -100,9 +100,9 @@ public class OptimalBtn : MonoBehaviour {
             return;
         }
 
-        IDictionary hoge = UserData.trnUserCharacter;
+        IDictionary userCharacters = UserData.trnUserCharacter;
         List<string> notChara = new List<string>();
-        foreach (DictionaryEntry pair in hoge)
+        foreach (DictionaryEntry pair in userCharacters)
         {
             int trnId = int.Parse(pair.Key.ToString());
             int mstId = UserData.trnUserCharacter[trnId].mstId;

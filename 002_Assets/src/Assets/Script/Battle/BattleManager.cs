@@ -350,8 +350,8 @@ public partial class BattleManager : MonoBehaviour{
 			if(0 < _enemyControl[i].Hp){
 				Vector3 before = _enemyControl[i].getMotionPos();
 				float sabun = (700 - beginPos);
-				float xxx = before.x + sabun;
-				_enemyControl[i].setMotionPos(new Vector3(xxx, before.y, before.z) );
+				float movedX = before.x + sabun;
+				_enemyControl[i].setMotionPos(new Vector3(movedX, before.y, before.z) );
 				_enemyControl[i].setAnime("advance", true);
 			}
 		}

@@ -860,7 +860,7 @@ public partial class BattleManager : MonoBehaviour
 			NGUITools.SetActive(Big[i], false);
 		}
 
-		kl();
+		endTipsLoading();
 	}
 
 	// ウェーブ開始（フィールドを戻し、敵を生成してウェーブ演出の後に開始）

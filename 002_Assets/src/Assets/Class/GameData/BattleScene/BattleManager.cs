@@ -213,7 +213,7 @@ public partial class BattleManager : MonoBehaviour
     }
  
 
-    void kl()
+    void endTipsLoading()
     {
         if (TutorialData.TutorialEnd != UserData.trnUserBasic.tutorialProgress)
         {
