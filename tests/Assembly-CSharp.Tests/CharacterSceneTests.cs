@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 18: a character's status, buildup, limit break and kemolution.
+// A character's status, buildup, limit break and kemolution.
 [Collection("Player")]
 public class CharacterSceneTests : IDisposable
 {

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Friends (issue 24): lists, search by ID, requests, approval and removal, played through the Player against the server stand-in.
+// Friends: lists, search by ID, requests, approval and removal, played through the Player against the server stand-in.
 [Collection("Player")]
 public class FriendSceneTests
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The home screen (issue 13), played through the Player against the server stand-in.
+// The home screen, played through the Player against the server stand-in.
 [Collection("Player")]
 public class HomeSceneTests
 {

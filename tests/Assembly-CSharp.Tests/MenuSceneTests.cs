@@ -2,7 +2,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// The menu (issue 25): options, takeover, profile, catalogs and story reminiscence, played through the Player against the server stand-in.
+// The menu: options, takeover, profile, catalogs and story reminiscence, played through the Player against the server stand-in.
 [Collection("Player")]
 public class MenuSceneTests
 {

@@ -3,7 +3,7 @@ using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
-// Issue 17: the party menu, the party screen in its modes (deck, change, farewell, box list with sort and filter) and farewell.
+// The party menu, the party screen in its modes (deck, change, farewell, box list with sort and filter) and farewell.
 [Collection("Player")]
 public class PartySceneTests : IDisposable
 {

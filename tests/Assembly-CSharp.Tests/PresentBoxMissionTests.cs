@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 
-// The present box and the missions (issue 23), played through the Player from HomeScene against the server stand-in.
+// The present box and the missions, played through the Player from HomeScene against the server stand-in.
 [Collection("Player")]
 public class PresentBoxMissionTests : IDisposable
 {
