@@ -23,6 +23,11 @@ public class TutorialWaveController : MonoBehaviour
     // Update is called once per frame
     void Update ()
     {
+        if(_tutorialBattleBase == null)
+        {
+            return;
+        }
+
         _tutorialBattleBase.Update();
     }
 
