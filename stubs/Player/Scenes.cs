@@ -300,7 +300,8 @@ public static partial class Scenes
 
 	// Scenes whose jobs come later: the root with the scene's controller.
 	// The scenario player: AdvPlayer finds the view, text window, touch area and console by name; its prefabs are kept under
-	// the inactive root Prefabs. A tap on AdvTouchArea shows the whole line, then the next; Skip ends the scenario.
+	// the inactive root Prefabs, and puts a page's emotion (Spine) under Emotions. A tap on AdvTouchArea shows the whole line,
+	// then the next; Skip ends the scenario.
 	static void StoryScene()
 	{
 		UiRoot();
@@ -320,6 +321,7 @@ public static partial class Scenes
 		Link(player, "title_pre", Obj("Prefabs/AdvTitle", typeof(AdvTitleAnim)));
 		Obj("AdvView");
 		Obj("Spine Root");
+		Obj("Emotions");
 		Obj("AdvTextWindow/Text", typeof(TextView));
 		Link(Obj("AdvTextWindow", typeof(AdvTextWindow)).GetComponent<AdvTextWindow>(), "_nameText", Obj("AdvTextWindow/NameText", typeof(UILabel)).GetComponent<UILabel>());
 		Camera camera = Obj("UI Root/Camera").GetComponent<Camera>();

@@ -40,8 +40,10 @@ public class StorySceneTests : NewPlayerTestBase
 		string shown = Do("show");
 		Assert.Contains("NameText \"サーバル\"", shown);
 		Assert.Contains("Text \"さばんなちほーにはいろんなフレンズがいるんだよ。\"", shown);
-		Do(Touch, Touch);
-		Assert.Contains("NameText \"ヒグマ\"", Do("wait 3", "show"));
+		Do(Touch);	// the next page, its emotion (emo_1) played out under Emotions
+		string next = Do("show");
+		Assert.Contains("NameText \"ヒグマ\"", next);
+		Assert.Contains("Emotions\n  emo_1(Clone)", next.Replace("\r", ""));
 		Assert.Contains("LoadingScene", Do(Touch));
 	}
 

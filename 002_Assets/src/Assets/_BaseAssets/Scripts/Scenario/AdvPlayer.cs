@@ -999,6 +999,8 @@ public class AdvPlayer : MonoBehaviour
 	private void processingSpineAnimationTextTag() {
 		if (string.Empty != advData.getSpineFileName(currentPage) && null == _spineAni) {
 			GameObject spineObject = GameObject.Find("Emotions");
+			_spineAni = Instantiate(Resources.Load(advSpinePath + advData.getSpineFileName(currentPage))) as GameObject;
+			_spineAni.transform.parent = spineObject.transform;
 			Debug.Log("play spine!!" + _spineAni);
 			_spineAni.transform.position = advData.getSpineAnimationCoordinate(currentPage);
 			SkeletonAnimation sa = _spineAni.GetComponent<SkeletonAnimation>();
