@@ -219,6 +219,20 @@ public class QuestSceneTests : IDisposable
 		Assert.Equal(1, QuestSelectControl.selectAreaId);
 	}
 
+	// An area over SP_AREA_ID whose released quests are all gone from the master data tells so and shows the first area.
+	[Fact]
+	public void AnAreaOverSpAreaIdWithNoQuestOnTellsSoAndShowsTheFirstArea()
+	{
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["2"] = new JsonObject { ["id"] = 2, ["releaseIds"] = "10201" };
+		_run.Server.Player["userMap"]["1"]["areaInfo"]["1001"] = new JsonObject { ["id"] = 1001, ["releaseIds"] = "100199" };
+		OpenAreaMap();
+		Tap("UI Root/Panels/AreaSelectButton");
+		Tap("UI Root/Panels/ScrollView/1001");
+		string shown = Show();
+		Assert.Contains("現在、イベントクエストは開催されていません。", shown);
+		Assert.Contains("titleText \"さばんなちほー\"", shown);
+	}
+
 	[Fact]
 	public void SharingTheRaidMarksItShared()
 	{

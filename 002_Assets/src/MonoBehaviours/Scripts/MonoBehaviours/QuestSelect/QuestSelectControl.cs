@@ -723,6 +723,8 @@ public class QuestSelectControl : MonoBehaviour
 		// スーパーであるが、解放リストが存在しない場合は通常に戻る
 		if (true == isSpMap && 0 == releaseIds.Count && 0 == openRaidQuestIdList.Count) {
 			isSpMap = false;
+			selectMapId = 1;
+			selectAreaId = 1;
 
 			// 該当シンボルは現在開催されていません
 			CommonDialog.OpenFromText("現在、イベントクエストは開催されていません。", "OK");
