@@ -2227,10 +2227,10 @@ public class BattleCharacterControl : MonoBehaviour
 			
 			BattleManager.SKILL_USER user = BattleManager.SKILL_USER.Chara;
 			if( _isEnemy ) {
-				user = BattleManager.SKILL_USER.Chara;
+				user = BattleManager.SKILL_USER.Enemy;
 			}
 			else if( _isSupport ) {
-				user = BattleManager.SKILL_USER.Enemy;
+				user = BattleManager.SKILL_USER.Supporter;
 			}
 			
 			if( _battleManager.checkLimitSkillEfect( user, _SkillIdList[ i ], _CharacterIndex ) ) { 				//制限かかってたらスキル発動しない
