@@ -87,7 +87,7 @@ static public class UserData
 				trnUserItem.Remove(goldMstId);
 			}
 			
-			int parkCoinMstId = 1;
+			int parkCoinMstId = 5;
 			
 			if(trnUserItem.ContainsKey(parkCoinMstId)){
 				trnUserBasic.parkCoin = trnUserItem[parkCoinMstId].count;
