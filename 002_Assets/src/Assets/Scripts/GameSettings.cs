@@ -261,7 +261,7 @@ public static class GameSettings
                 break;
 
             case ConnectType.Release:
-                url = "http://web.game-title.example/";
+                url = "https://web.game-title.example/";
                 break;
 
             default:
