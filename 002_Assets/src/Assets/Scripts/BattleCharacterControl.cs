@@ -2170,6 +2170,7 @@ public class BattleCharacterControl : MonoBehaviour
 							_SkillEffectIntervalTimeList.RemoveAt( i );
 							updateBaloon( SKILL_EFFECT_TYPE.DeleteBalloon );
 							skillExists = true;
+							break;
 						}
 					}
 					
@@ -2561,8 +2562,6 @@ public class BattleCharacterControl : MonoBehaviour
 				if( 0 < effect.Value ) {
 					effect.Value = effect.Value * -1;
 				}
-				
-				damagedRate += damagedRate * ( effect.Value * 0.01f );
 				
 				if( 0 == effect.ValueType ) {
 					damagedRate += damagedRate * ( effect.Value * 0.01f );
