@@ -121,7 +121,6 @@ public class SceneTransitionManager : MonoBehaviour
 	{
 		_loadedSceneName = string.Empty;
 
-		_instance._callBackList.Clear();
 		isFadeOut = false;
 
 		preSceneName = Application.loadedLevelName;
@@ -141,6 +140,8 @@ public class SceneTransitionManager : MonoBehaviour
 		{
 			return;
 		}
+
+		_instance._callBackList.Clear();
 
 		if (isAnim)
 		{
