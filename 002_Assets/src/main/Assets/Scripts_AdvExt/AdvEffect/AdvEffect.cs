@@ -875,12 +875,12 @@ public class AdvEffect : MonoBehaviour {
 			Debug.Log("XXXXX position : " + transform.position);
 			Debug.Log("XXXXX local position : " + transform.localPosition);
 
-			AnimationCurve curveX = AnimationCurve.Linear(0, transform.position.x, 0.1f, transform.position.x +0.15f);
+			AnimationCurve curveX = AnimationCurve.Linear(0, transform.localPosition.x, 0.1f, transform.localPosition.x +0.15f);
 
 
 
-			AnimationCurve curveY = AnimationCurve.Linear(0, transform.position.y, 0.1f, transform.position.y);
-			AnimationCurve curveZ = AnimationCurve.Linear(0, transform.position.z, 0.1f, transform.position.z);
+			AnimationCurve curveY = AnimationCurve.Linear(0, transform.localPosition.y, 0.1f, transform.localPosition.y);
+			AnimationCurve curveZ = AnimationCurve.Linear(0, transform.localPosition.z, 0.1f, transform.localPosition.z);
 				
 			AnimationClip clip = new AnimationClip();
 			clip.wrapMode = WrapMode.PingPong;
